@@ -1,0 +1,5 @@
+public enum AD_TYPE
+{
+	ATTACK = 0,
+	DEFENSE,
+}

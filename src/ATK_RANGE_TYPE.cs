@@ -1,0 +1,5 @@
+public enum ATK_RANGE_TYPE
+{
+	MOVE_ALL_RANGE = 0,
+	MY_SHIP_ONLY,
+}

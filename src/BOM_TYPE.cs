@@ -1,0 +1,12 @@
+public enum BOM_TYPE
+{
+	NONE = 0,
+	TIME,
+	HIT,
+	HIT_YUKA,
+	HIT_VECTOR,
+	BOM,
+	BOM_TIME,
+	BOM_TIME_HIT,
+	BOM_HIT_YUKA,
+}

@@ -1,0 +1,7 @@
+public enum BTL_EFF_FORCE_TYPE
+{
+	OFF = 0,
+
+	FORCE,
+	FORCE_DEAD,
+}

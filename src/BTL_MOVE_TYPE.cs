@@ -1,0 +1,7 @@
+public enum BTL_MOVE_TYPE
+{
+	JUMP = 0,
+	BRIDGE,
+	FLY,
+	SHIP_OBJ,
+}

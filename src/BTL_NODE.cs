@@ -1,0 +1,13 @@
+public enum BTL_NODE
+{
+	/// <summary>
+	/// NONE is -1; MAX equals the four nodes.
+	/// </summary>
+	NONE = -1,
+	VECTOR = 0,
+	KOSI,
+	BUKI_R,
+	BUKI_L,
+
+	MAX,
+}

@@ -1,0 +1,40 @@
+public enum BTL_SHIP_OBJ_NODE
+{
+	SHIP_OBJ01 = 0,
+	SHIP_OBJ02,
+	SHIP_OBJ03,
+	SHIP_OBJ04,
+	SHIP_OBJ05,
+	SHIP_OBJ06,
+	SHIP_OBJ07,
+	SHIP_OBJ08,
+	SHIP_OBJ09,
+	SHIP_OBJ10,
+	SHIP_OBJ11,
+	SHIP_OBJ12,
+	SHIP_OBJ13,
+	SHIP_OBJ14,
+	SHIP_OBJ15,
+	SHIP_OBJ16,
+	SHIP_OBJ17,
+	SHIP_OBJ18,
+	SHIP_OBJ19,
+	SHIP_OBJ20,
+	SHIP_OBJ21,
+	SHIP_OBJ22,
+	SHIP_OBJ23,
+	SHIP_OBJ24,
+	SHIP_OBJ25,
+	SHIP_OBJ26,
+	SHIP_OBJ27,
+	SHIP_OBJ28,
+	SHIP_OBJ29,
+	SHIP_OBJ30,
+
+    /// <summary>
+    /// MAST_FLAG follows the thirty object slots, so it is index thirty and MAX is thirty-one.
+    /// </summary>
+    MAST_FLAG,
+
+	MAX,
+}

@@ -1,0 +1,10 @@
+public enum BUKI_TYPE
+{
+	RIGHT = 0,
+	LEFT,
+
+	/// <summary>
+	/// MAX equals two hands.
+	/// </summary>
+	MAX,
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// Kept as an empty component so scenes that reference it still resolve.
+/// </summary>
+public class BtlDebugDraw : MonoBehaviour {
+}

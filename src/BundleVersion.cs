@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty singleton; it has no members of its own.
+/// </summary>
+public class BundleVersion : SingletonBase<BundleVersion>
+{
+}

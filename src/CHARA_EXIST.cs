@@ -1,0 +1,5 @@
+public enum CHARA_EXIST
+{
+	OFF = 0,
+	ON,
+}

@@ -1,0 +1,6 @@
+public enum CHARA_MOVE_STATE
+{
+	WAIT = 0,
+	SHIP_MOVE,
+	BRIDGE_MOVE,
+}

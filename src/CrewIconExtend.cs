@@ -1,0 +1,8 @@
+using CodeStage.AntiCheat.ObscuredTypes;
+
+/// <summary>
+/// Base type for components that extend a crew icon.
+/// </summary>
+public abstract class CrewIconExtend : UnityEngine.MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace CysaRix {
+	[RequireComponent(typeof(Camera))]
+	public class HGCaptureMovie : MonoBehaviour {
+
+	}
+}

@@ -1,0 +1,44 @@
+using UnityEngine;
+
+/// <summary>
+/// Request for game/GetUserScoutLineup.do; it has no parameters and posts an empty form.
+/// </summary>
+public class GameGetUserScoutLineupRequest : ServerWebRequestFunctions
+{
+	/// <summary>
+	/// The private constructor forces callers through Create, which wires both factory delegates.
+	/// </summary>
+	private GameGetUserScoutLineupRequest()
+	{
+		ReqFactoryDelegate = RequestFactory;
+		RespFactoryDelegate = ResponseFactory;
+	}
+
+	public static GameGetUserScoutLineupRequest Create()
+	{
+		return new GameGetUserScoutLineupRequest();
+	}
+
+	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
+	{
+		string url = stBaseURL + "game/GetUserScoutLineup.do";
+		WWWForm wWWForm = new WWWForm();
+		// The session flag and SIM server type are set on every request built here.
+		return new ServerWebRequest(url, wWWForm, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameGetUserScoutLineup", funcs)
+		{
+			sessionExist = true,
+			ServerType = SERVER_TYPE.SIM
+		};
+	}
+
+	public ServerWebRequest RequestFactory(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs)
+	{
+		// The default path always targets NetworkContext.commonURL.
+		return RequestFactory_Common(rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, funcs, NetworkContext.commonURL);
+	}
+
+	public static ServerWebResponse ResponseFactory()
+	{
+		return new GameGetUserScoutLineupResponse();
+	}
+}

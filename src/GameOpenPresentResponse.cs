@@ -1,0 +1,38 @@
+using System.Collections.Generic;
+
+public class GameOpenPresentResponse : ServerWebResponse
+{
+	/// <summary>
+	/// The __type tag must match the name passed to the request, "GameOpenPresent".
+	/// </summary>
+	public GameOpenPresentResponse()
+	{
+        __type = "GameOpenPresent";
+
+	}
+
+    // コレクションのパース関数
+    public override System.Collections.IEnumerator ParseResponse(Dictionary<string, object> dictionary)
+    {
+        // Parsing is driven step by step so the caller can spread it over frames.
+        System.Collections.IEnumerator enSp = ServerResponseParseHelper.ParseClass_GameOpenPresentResponse(dictionary, this);
+        while ( true )
+        {
+            try
+            {
+                if ( !enSp.MoveNext() )
+                {
+                    break;
+                }
+            }
+            catch ( System.Exception except )
+            {
+                System.Exception eXception = except;
+                SetException( eXception );
+                break;
+            }
+
+            yield return enSp;
+        }
+    }
+}

@@ -1,0 +1,38 @@
+/// <summary>
+/// NONE is -1, so VOICE_1 is 0 and VOICE_20 is 19; the named voices follow from 20 on.
+/// </summary>
+public enum HERO_VOICE_ID
+{
+	NONE = -1,
+	VOICE_1,
+	VOICE_2,
+	VOICE_3,
+	VOICE_4,
+	VOICE_5,
+	VOICE_6,
+	VOICE_7,
+	VOICE_8,
+	VOICE_9,
+	VOICE_10,
+	VOICE_11,
+	VOICE_12,
+	VOICE_13,
+	VOICE_14,
+	VOICE_15,
+	VOICE_16,
+	VOICE_17,
+	VOICE_18,
+	VOICE_19,
+	VOICE_20,
+	NEW_COMMER,
+	BOARDING,
+	BATTLE_SHIP_START,
+	BATTLE_DAMAGE_SKILL,
+	BATTLE_SUPPORT_SKILL,
+	BATTLE_DEFEAT,
+	BATTLE_DEAD,
+	RESULT_LV_UP,
+	FAILURE,
+	ATTACK,
+	DAMAGE
+}

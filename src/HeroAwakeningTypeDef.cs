@@ -1,0 +1,10 @@
+/// <summary>
+/// Unrecognize is -1, so Normal is 0 and is the default.
+/// </summary>
+public enum HeroAwakeningTypeDef
+{
+	Unrecognize = -1,
+	Normal,
+	AwakeningQuest,
+	Awakening
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Takes the same arguments as GachaExecEventHolder.
+/// </summary>
+public interface IGachaConnectCommand
+{
+	void DoGacha(SvGachaPack pack, int count);
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Starts the draw animation for a response.
+/// </summary>
+public interface IGachaDirectionCommand
+{
+	void Play(GameGachaExecResponse resp);
+}

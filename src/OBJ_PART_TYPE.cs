@@ -1,0 +1,13 @@
+using UnityEngine;
+
+/// <summary>
+/// MAX counts the parts and must stay last.
+/// </summary>
+public enum OBJ_PART_TYPE
+{
+	BOTTOM,
+	CENTER,
+	TOP,
+	//~
+	MAX,
+}

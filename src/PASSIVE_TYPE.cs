@@ -1,0 +1,33 @@
+using UnityEngine;
+
+public enum PASSIVE_TYPE
+{
+	/// <summary>
+	/// NONE is 0 and MAX counts the types; new passive effects go before MAX so stored ordinals
+	/// stay stable.
+	/// </summary>
+	NONE,
+	ATTACK_CHANGE,
+	ATK_SPD_CHANGE,
+	RANGE_CHANGE,
+	HIT_RANGE_CHANGE,
+	SPEED_CHANGE,
+	GUARD_CHANGE,
+	HP_CHANGE,
+	FLY,
+	KNOCK_BACK_OFF,
+	DAMAGE_CUT_CHARA,
+	DAMAGE_CUT_SHIP,
+	DAMAGE_CUT_MONSTER,
+	DAMAGE_CUT_MOTHER_CANNON,
+	SKILL_RELOAD,
+	HOUGEKI_TEC_CHANGE,
+	SOUTEN_TEC_CHANGE,
+	TRAP_RELEASE,
+	TRAP_INVALID,
+	PIERCE_INVALID,
+	PARALYSIS_RESIST,
+	POISON_RESIST,
+	DEBUFF_RESIST,
+	MAX,
+}

@@ -1,0 +1,50 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/*
+ * @Brief マニュアルで回したい時は0にしてここにセットして
+ * 				SetFlag(true) を呼べばok
+ * 	ゲーム、タイムスケール中でも一定のアニメーション再生速度で回せる
+ */
+public class ParticleSystemTimeScale : MonoBehaviour
+{
+	/// <summary>
+	/// Start replaces this list with an empty one, so items added earlier, including through the
+	/// Inspector, are lost.
+	/// </summary>
+	public List<ParticleSystem> m_ps_list = null;
+	private bool m_flag = false;
+	public void SetFlag(bool flag)
+	{
+		m_flag = flag;
+	}
+	void Awake()
+	{
+	}
+	void Start()
+	{
+		m_ps_list = new List<ParticleSystem>();
+	}
+	void Update()
+	{
+		if(m_flag == false)
+			return;
+
+		foreach(var p in m_ps_list)
+		{
+			if( p == null )
+				continue;
+			//常に一定のアニメーション再生速度で回されるようになる。
+			p.Simulate(BtlFunc.GetFrameTimeConst(), true, false);
+		}
+	}
+	public void SetPlayParticle()
+	{
+		foreach(var p in m_ps_list)
+		{
+			if( p == null )
+				continue;
+			p.Play();
+		}
+	}
+}

@@ -1,0 +1,4 @@
+using UnityEngine;
+
+// ロケーションキーからアセットパスを取得するデリゲート
+public delegate string PathFromGUIDDelegate( string path );

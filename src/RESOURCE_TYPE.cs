@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public enum RESOURCE_TYPE
+{
+	/// <summary>
+	/// Implicit order from 0; reordering changes stored values.
+	/// </summary>
+	GOLD,
+	FOOD,
+	CP,
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Empty reply body.
+/// </summary>
+public class SvOptionData
+{
+};

@@ -1,0 +1,25 @@
+using UnityEngine;
+
+/// <summary>
+/// Phase 30 only plays its drama and accepts every command at once.
+/// </summary>
+public class TutorialEvolve : TutorialPhaseSequenceBase
+{
+	protected override string DramaFilePath { get { return "Tutorial/ingame/sim_13"; } }
+	public override int PhaseNumber { get { return 30; } }
+	public override TutorialType TutorialType { get { return global::TutorialType.Ingame; } }
+
+	protected override void OnDramaLoadDone()
+	{
+		base.OnDramaLoadDone();
+	}
+
+	protected override void OnTutorialCommand(string param)
+	{
+	}
+
+	protected override bool IsTutorialCommandDone()
+	{
+		return true;
+	}
+}

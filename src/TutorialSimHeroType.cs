@@ -1,0 +1,26 @@
+using UnityEngine;
+
+/// <summary>
+/// 応急修理について
+/// </summary>
+public class TutorialSimHeroType : TutorialPhaseSequenceBase
+{
+    protected override string DramaFilePath { get { return "Tutorial/ingame/sim_05"; } }
+
+    /// <summary>チュートリアル全体におけるフェイズ番号</summary>
+    public override int PhaseNumber { get { return 9; } }
+
+    public override TutorialType TutorialType { get { return TutorialType.Ingame; } }
+
+    /// <summary>チュートリアル制御の開始</summary>
+    protected override void OnTutorialCommand(string param)
+    {
+        TutorialCommandWarning(param);
+    }
+
+    /// <summary>存在する場合には、チュートリアル制御の終了判定の動作</summary>
+    protected override bool IsTutorialCommandDone()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,8 @@
+public enum TutorialType
+{
+	/// <summary>
+	/// Intro is 0 and the default.
+	/// </summary>
+	Intro,	// オープニング
+	Ingame,	// インゲーム
+}

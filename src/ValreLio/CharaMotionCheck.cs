@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace ValreLio
+{
+	/// <summary>
+	/// Empty component with no fields or methods.
+	/// </summary>
+	public class CharaMotionCheck : MonoBehaviour
+	{
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace ValreLio
+{
+	public class ShipSinkCheck : MonoBehaviour
+	{
+	}
+}
