@@ -1,6 +1,4 @@
 using UnityEngine;
-using KCV;
-using KCV.Battle;
 
 public class BtlGauge : BtlSpriteBase {
 

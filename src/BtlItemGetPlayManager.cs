@@ -1,6 +1,4 @@
 using UnityEngine;
-using KCV.SortieBattle;
-using KCV.Battle;
 
 #region cs class BtlItemGetPlayer
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Evolution = Constant.HERO_EVOLUTION_TYPE;
 
 //合成メイン上部UI制御
 

@@ -1,4 +1,3 @@
-using CodeStage.AntiCheat.ObscuredTypes;
 
 /// <summary>
 /// Base type for components that extend a crew icon.

@@ -4,11 +4,8 @@ using UnityEngine;
 using UnityEditor;
 #endif
 
-using Net;
 using System;
 using System.Security.Cryptography;
-using Thrift.Protocol;
-using Thrift.Transport;
 using ExtensionMethods;
 
 /// <summary>

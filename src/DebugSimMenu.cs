@@ -1,7 +1,5 @@
 using UnityEngine;
 
-using Thrift.Protocol;
-using Thrift.Transport;
 
 public class DebugSimMenu : AbstractDebugMenu
 {

@@ -1,5 +1,4 @@
 using System;
-using CsvHelper;
 using UnityEngine;
 using System.Xml.Serialization;
 

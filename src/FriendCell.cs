@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using HeroUnitDefines;
 
 // フレンドのセル制御
 public class FriendCell : MonoBehaviour

@@ -1,6 +1,4 @@
 using UnityEngine;
-using AI;
-using AI.Serial;
 using SimpleAI.Navigation;
 
 [RequireComponent(typeof (NavigationAgentComponent))]

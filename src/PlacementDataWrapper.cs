@@ -1,4 +1,3 @@
-using CsvHelper;
 using UnityEngine;
 using System.Xml.Serialization;
 

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
-using MiniJSON;
 
 public class ServerWebAccessManager : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using MiniJSON;
 using System;
 using System.Security.Cryptography;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Net;
-using MiniJSON;
 using System;
 
 public abstract class ServerWebResponse

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using ValraLix;
 
 /// <summary>
 /// 船の差し替え個所にいれるマテリアル、艦隊でマテリアルはPARTICLE以外全部同じ

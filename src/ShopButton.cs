@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Attribute = InventorySlotItem.AttributeInfo;
 
 public class ShopButton : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using SocialPoint.Base;
 
 public class SimNewBadgeManager : SingletonBase<SimNewBadgeManager> 
 {

@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using BattleStateMachineInternal;
-using Heroine.Functions;
 
 /// <summary>
 /// Test data change util.

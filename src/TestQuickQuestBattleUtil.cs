@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Linq;
 using System.Collections.Generic;
-using Heroine.Functions;
 /// <summary>
 /// Test quick quest battle util.
 /// </summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Heroine.Functions;
 
 /// <summary>
 /// Test user data addtion util.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Heroine.Functions;
 
 public class TestUserRankingUtil : MonoBehaviour {
 

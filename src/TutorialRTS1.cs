@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SimpleJSON;
 
 // スマフォ起動初バトル
 // 最初の出撃完了 After the first war

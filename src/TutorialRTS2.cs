@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using SimpleJSON;
 
 // スマフォ起動2戦目(HPゲージが赤になったら撤退できる)
 // 2回目の出撃完了

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using SimpleJSON;
 
 /// <summary>
 /// 母港チュートリアル1

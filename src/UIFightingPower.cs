@@ -1,4 +1,3 @@
-using FarmData;
 using UnityEngine;
 
 public class UIFightingPower : BtlUIComponent

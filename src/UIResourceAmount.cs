@@ -1,4 +1,3 @@
-using FarmData;
 using System;
 using UnityEngine;
 

@@ -1,5 +1,4 @@
 using System;
-using Attribute = InventorySlotItem.AttributeInfo;
 
 namespace Scout
 {
