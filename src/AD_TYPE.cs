@@ -2,4 +2,5 @@ public enum AD_TYPE
 {
 	ATTACK = 0,
 	DEFENSE,
+	AD_ATK = ATTACK, ATK = ATTACK, AD_DEF = DEFENSE,
 }

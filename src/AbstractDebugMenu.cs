@@ -1,19 +1,5 @@
 using UnityEngine;
 
-//リスト追加したらEnumも足してください
-public enum DebugState
-{
-    Close,
-    Top,
-    System,
-    Battle,
-    Sim,
-    Map,
-    Tool,
-    LogView,
-	Tutorial,
-}
-
 /// <summary>
 /// One page of the debug menu; DebugManager calls End on the old page and Begin on the new one when
 /// the state changes.

@@ -31,8 +31,8 @@ public class AchievementWindow : MonoBehaviour
     public static AchievementWindow CreateAndOpen()
     {
         AchievementTabWindow window =
-            FullWindowBase.CreateContentAndFullWindow<AchievementTabWindow>(
-            "Assets/Resources/Prefabs/Interfaces/Sim/achievement_tab_list.prefab", FullWindowBase.PANEL_TYPE.UI_DIALOG);
+            (AchievementTabWindow)FullWindowBase.CreateContentAndFullWindow(
+            "Assets/Resources/Prefabs/Interfaces/Sim/achievement_tab_list.prefab", PANEL_TYPE.UI_DIALOG);
 
         // SetDelegate runs before Load subscribes to OpenedDelegate and ClosedDelegate, so those
         // subscriptions go onto whatever SetDelegate prepared.

@@ -1011,7 +1011,7 @@ public class AssetBundleData : MonoBehaviour
 	}
 	
 	/** 指定された素材を読み込み解除する */
-	public static void Unload( string file, bool unloadAllLoadedObjects )
+	public static void Unload( string file, bool unloadAllLoadedObjects = true )
 	{
 		if( !ResourceLoader.NeedDownloadData ){
 			return;

@@ -52,7 +52,7 @@ public class AssetBundleManager : SingletonBase<AssetBundleManager>
     /// <summary>
     /// Yields nothing when LoadFile started no work, so callers can always iterate it the same way.
     /// </summary>
-    public static IEnumerator WaitForLoad(string path, bool expect_cache)
+    public static IEnumerator WaitForLoad(string path, bool expect_cache = false)
     {
         if (LoadFile(path, expect_cache))
         {
@@ -63,7 +63,7 @@ public class AssetBundleManager : SingletonBase<AssetBundleManager>
         }
     }
 
-    public static IEnumerator WaitForLoad(string[] paths, bool expect_cache)
+    public static IEnumerator WaitForLoad(string[] paths, bool expect_cache = false)
     {
         if (LoadFile(paths, expect_cache))
         {
@@ -78,7 +78,7 @@ public class AssetBundleManager : SingletonBase<AssetBundleManager>
     /// Drains the wait first so the final yielded value is the asset, cast to T, or null when the
     /// cast fails.
     /// </summary>
-    public static IEnumerator<T> LoadAsset<T>(string path, bool expect_cache) where T : UnityEngine.Object
+    public static IEnumerator<T> LoadAsset<T>(string path, bool expect_cache = false) where T : UnityEngine.Object
     {
         IEnumerator itr = WaitForLoad(path, expect_cache);
 
@@ -268,7 +268,7 @@ public class AssetBundleManager : SingletonBase<AssetBundleManager>
     {
         foreach (var pair in SimMain.GetAssetBundleUnloadList())
         {
-            foreach (string file in pair.Value)
+            foreach (string file in pair.Value as List<string>)
             {
                 UnloadFile(file);
             }
@@ -297,7 +297,7 @@ public class AssetBundleManager : SingletonBase<AssetBundleManager>
     {
         foreach (var pair in FriendSimMain.GetAssetBundleUnloadList())
         {
-            foreach (string file in pair.Value)
+            foreach (string file in pair.Value as List<string>)
             {
                 UnloadFile(file);
             }
@@ -365,7 +365,7 @@ public class AssetBundleManager : SingletonBase<AssetBundleManager>
     }
 
 	// LoadStorageOrDownload.
-    public static bool LoadFile(string[] paths, bool expect_cache)
+    public static bool LoadFile(string[] paths, bool expect_cache = false)
     {
         foreach (string path in paths)
         {
@@ -436,7 +436,7 @@ public class AssetBundleManager : SingletonBase<AssetBundleManager>
         }
 
         // Data not queued for download goes straight to the load queue.
-        if (!AssetBundleDownload.Instance.AddDownload(data, enqueue_download: true, default_delegate: null))
+        if (!AssetBundleDownload.Instance.AddDownload(data, immediate: true, dlgt: null))
         {
             AssetBundleLoad.Instance.AddLoad(data);
         }
@@ -563,7 +563,7 @@ public class AssetBundleManager : SingletonBase<AssetBundleManager>
 
         // Mode switches to Loading only when DownloadStart reports it began work, so an empty
         // queue leaves download at Wait.
-        if (AssetBundleDownload.Instance.DownloadStart(download, indicator, full_retry: true))    // リトライを繰り返し続ける.
+        if (AssetBundleDownload.Instance.DownloadStart(download, indicator, enableRetry: true))    // リトライを繰り返し続ける.
         {
             m_DownloadMode = Mode.Loading;
         }

@@ -29,7 +29,7 @@ public class AtomAtomInviteRequest : ServerWebRequestFunctions
 		form.AddField("platform", this.platform.ToString());
 		ServerWebRequest ret = new ServerWebRequest(stURL, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "AtomAtomInvite", funcs);
 		ret.sessionExist = true;
-		ret.ServerType = ServerWebAccessManager.SERVER_TYPE.SIM;
+		ret.ServerType = SERVER_TYPE.SIM;
 		return ret;
 	}
 

@@ -33,7 +33,7 @@ public class AtomAtomRewardRequest : ServerWebRequestFunctions
 		ServerWebRequest ret = new ServerWebRequest(stURL, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "AtomAtomReward", funcs);
 		// Requires an existing session on the SIM server.
 		ret.sessionExist = true;
-		ret.ServerType = ServerWebAccessManager.SERVER_TYPE.SIM;
+		ret.ServerType = SERVER_TYPE.SIM;
 		return ret;
 	}
 

@@ -15,7 +15,7 @@ public class AtomManagerJack : AtomManager
             if ( success )
             {
                 DialogMessage.Open(DialogBase.Type.Confirm, Localization.Get("ATOM_REWARD_CONTEXT"),
-                                   Localization.Get("ATOM_REWARD_TITLE"), Localization.Get("DIALOG_BUTTON_OK"), "");
+                                   Localization.Get("ATOM_REWARD_TITLE"), Localization.Get("DIALOG_BUTTON_OK"), "", null, null);
                 resultCallback(true);
             }
             else

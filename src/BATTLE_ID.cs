@@ -10,4 +10,5 @@ public enum BATTLE_ID
 	TEST,
 	
 	MAX,
+	BOSS = QUEST,
 }

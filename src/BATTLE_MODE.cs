@@ -23,4 +23,6 @@ public enum BATTLE_MODE
 
     FRIEND_REQUEST,
     NEXT_SCENE,
+    // Names BtlUI and Ship use for the battle step.
+    WAIT = BATTLE, BATTLE_START = BATTLE, WIN_INFO = BATTLE,
 }

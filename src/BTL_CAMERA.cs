@@ -25,5 +25,6 @@ public enum BTL_CAMERA
 	/// <summary>
 	/// MAX counts every mode, including NONE at zero.
 	/// </summary>
-	MAX
+	MAX,
+	BATTLE_INIT = BATTLE_INIT_QUEST, APPROACH = BATTLE_START, STRONGHOLD_APPROACH = BATTLE_START_FORT,
 }

@@ -10,4 +10,9 @@ public enum BTL_NODE
 	BUKI_L,
 
 	MAX,
+	// The object's own transform rather than a model node (ship objects).
+	PRESET,
+	SHIP = PRESET,
+	HAND_R = BUKI_R,
+	HAND_L = BUKI_L,
 }

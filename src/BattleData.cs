@@ -21,12 +21,12 @@ public class BattleData : IdRecord
 	/// <summary>
 	/// The id from the base is written first, then time; TextRead follows the same order.
 	/// </summary>
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		tw.WriteFloat(time);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		time = tr.ReadFloat();

@@ -292,7 +292,7 @@ public class UIDialogData : IdRecord
 	/// <summary>
 	/// This overload always uses id 0. Both overloads default to left alignment.
 	/// </summary>
-	public UIDialogData(string _title, string _context, DialogBase.Type _dialog_type, string _btn_txt_accept, string _btn_txt_deny) : base( new IdKey( 0 ) )
+	public UIDialogData(string _title, string _context, DialogBase.Type _dialog_type, string _btn_txt_accept, string _btn_txt_deny = "") : base( new IdKey( 0 ) )
 	{
 		title			= _title;
 		context			= _context;

@@ -93,7 +93,7 @@ public class BootMain : SingletonBase<BootMain> {
 
 	protected override void OnSingletonAwake()
 	{
-        NetworkContext.rootURL = "http://game-server.example/socialsv/";
+        NetworkContext.rootURL = System.Environment.GetEnvironmentVariable("GAME_ROOT_URL") ?? "http://game-server.example/socialsv/";
         UIManager.BeginGroup("boot");
 		m_boot_ui = UIManager.Create("Assets/Resources/Prefabs/Interfaces/Common/boot_ui.prefab", PANEL_TYPE.UI_DIALOG, UIAnchor.Side.Center).GetComponent<BootUI>();
 		UIManager.EndGroup();

@@ -92,7 +92,7 @@ public class BtlCamera : GameCamera
 
 		if (m_move_range)
 		{
-			BtlCameraMoveRange.Type type = (BtlMain.GetBtlMain().IsFortBattle() ? BtlCameraMoveRange.Type.FORT : BtlCameraMoveRange.Type.LINE);
+			BtlCameraMoveRange.Type type = (BtlMain.GetBtlMain().IsFortBattle() ? BtlCameraMoveRange.Type.Fort : BtlCameraMoveRange.Type.Normal);
 			m_move_range.Load(type);
 		}
 	}

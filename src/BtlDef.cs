@@ -3,6 +3,7 @@ using UnityEngine;
 public class BtlDef {
 	// 汎用.
 	public static int PLAYER_MAX		= 2;
+	public static int PLAYER_DEFFENCE	= 1;		//!< index of the defending side in player_data.
 	public static int SHIP_MAX			= 10;		//!< 船出す最大ユニット格納数.
 	public static int HERO_MAX			= 10;
 

@@ -334,7 +334,7 @@ public class BtlEffectManager : MonoBehaviour
 	}
 
 	// お任せパーティクルセット.
-	public void SetEffectOneshot(int _eff_id, Vector3 pos, float rot_y)
+	public void SetEffectOneshot(int _eff_id, Vector3 pos, float rot_y = 0.0f)
 	{
 		int idx = -1;
 		int uniq = -1;
@@ -448,7 +448,7 @@ public class BtlEffectManager : MonoBehaviour
 	/// <param name="idx">エフェクト配列番号.</param>
 	/// <param name="uniq">エフェクトユニック.</param>
 	/// <param name="fade">フェードアウト(秒).</param>
-	public void EndEffect(int eff_id, int idx, int uniq, float fade)
+	public void EndEffect(int eff_id, int idx, int uniq, float fade = 0.0f)
 	{
 		BtlEffect effect = GetEffect(eff_id, idx, uniq);
 		if (effect != null)

@@ -552,10 +552,10 @@ public class BtlFunc
     {
         if( is_leader ){
             return(pl_idx == 0)
-                        ? BTL_SPRITE.GAUGE_P_LEADER : BTL_SPRITE.GAUGE_E_LEADER;
+                        ? BTL_SPRITE.HP_BAR_LEADER_ATTACK : BTL_SPRITE.HP_BAR_LEADER_DEFENSE;
         }
         return (pl_idx == 0)
-                    ? BTL_SPRITE.GAUGE_P_HP : BTL_SPRITE.GAUGE_E_HP;
+                    ? BTL_SPRITE.HP_BAR_ATTACK : BTL_SPRITE.HP_BAR_DEFENSE;
     }
 
     /// <summary>

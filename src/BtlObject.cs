@@ -884,7 +884,7 @@ public abstract class BtlObject : MonoBehaviour
 				}
 				// RENEWAL and PLUS reuse the existing slot with the same id and restart its time;
 				// PLUS also raises the stacking count. Other modes always take a new slot.
-				if (data.multiple == STATUS_CHANGE_SAME_TYPE.RENEWAL || data.multiple == STATUS_CHANGE_SAME_TYPE.PLUS)
+				if (data.multiple == STATUS_CHANGE_SAME_TYPE.UPDATE || data.multiple == STATUS_CHANGE_SAME_TYPE.PLUS)
 				{
 					for (int j = 0; j < BtlDef.STATUS_COUNT_MAX; j++)
 					{
@@ -1419,7 +1419,7 @@ public abstract class BtlObject : MonoBehaviour
 
 	public void ShowSkillAttackRangeCursor(SKILL_ATTACK_RANGE_TYPE type, BtlObject tgt_object, AttackData attack_data, Vector3 center_pos, float rot_y, float range, bool recalc, bool no_rot_skill)
 	{
-		if (type == SKILL_ATTACK_RANGE_TYPE.NONE_HIT_TARGET || type == SKILL_ATTACK_RANGE_TYPE.NONE_RANGE)
+		if (type == SKILL_ATTACK_RANGE_TYPE.NONE_HIT || type == SKILL_ATTACK_RANGE_TYPE.NONE_RANGE)
 		{
 		}
 		else if (type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_HIT || type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_RANGE)
@@ -1557,7 +1557,7 @@ public abstract class BtlObject : MonoBehaviour
 
 	public void SearchAttackRangeBtlObject_sub(List<BtlObject> obj_list, BtlPlayer player, AttackData attack_data, AttackHitData hit_data, AttackFlyData fly_data, BtlObject tgt_object, Vector3 center_pos, int except_chara_idx)
 	{
-		if (hit_data.hit_target == HIT_TARGET.MYSELF)
+		if (hit_data.hit_target == HIT_TGT.MYSELF)
 		{
 			AddBtlObjectList(obj_list, this);
 		}

@@ -421,7 +421,7 @@ public class BtlPlayer
 				m_global_status_change_timer[i] = status_change_data.time;
 				// The slot and timer are claimed even when the target type is not ALL, which
 				// leaves it counting down with no characters affected.
-				if ( status_change_data.st_tgt_type == ST_ATTR_TGT_TYPE.ALL ) 
+				if ( status_change_data.st_tgt_type == STATUS_CHANGE_TARGET_TYPE.ALL_UNIT ) 
 				{
 					foreach( CharaBase chara in m_soldier ) {
 						if ( chara.IsLive() ) 
@@ -669,7 +669,7 @@ public class BtlPlayer
             // 開始時の量を各開始時に加算。ＳＰ宝箱がぶんどられたときに友軍が回復してしまうため。　
     		res[(int)RESOURCE_TYPE.GOLD] = m_ship[shipIndex].m_ship_all_data.plunder_gold;
     		res[(int)RESOURCE_TYPE.FOOD] = m_ship[shipIndex].m_ship_all_data.plunder_food;
-            res[(int)RESOURCE_TYPE.HUMAN] = 0;
+            res[(int)RESOURCE_TYPE.CP] = 0;
 
             var resourceList = m_ship[shipIndex].GetShipObject()
                                                             .Select( (obj) => obj.gameObject.GetComponent<ShipObjectResource>() )

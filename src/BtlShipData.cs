@@ -19,12 +19,12 @@ public class BtlShipPlacementOneData : BinaryData
 		lv = _lv;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		tw.WriteInt32(ship_id);
 		tw.WriteInt32(lv);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		ship_id = tr.ReadInt32();
 		lv = tr.ReadInt32();
@@ -46,12 +46,12 @@ public class BtlShipObjPlacementOneData : BinaryData
 		lv = _lv;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		tw.WriteInt32(ship_obj_id);
 		tw.WriteInt32(lv);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		ship_obj_id = tr.ReadInt32();
 		lv = tr.ReadInt32();
@@ -91,7 +91,7 @@ public class BtlShipPlacementData : LevelRecord
 		ex_id = _ex_id;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		tw.WriteString(set_name);
@@ -113,7 +113,7 @@ public class BtlShipPlacementData : LevelRecord
 		}
 		tw.WriteInt32(ex_id);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		set_name = tr.ReadString();

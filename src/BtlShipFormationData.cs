@@ -25,14 +25,14 @@ public class BtlShipFormationOneData : BinaryData
 		y = _y;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		tw.WriteInt32(file_id);
 		tw.WriteInt32(placement_id);
 		tw.WriteFloat(x);
 		tw.WriteFloat(y);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		file_id = tr.ReadInt32();
 		placement_id = tr.ReadInt32();
@@ -74,7 +74,7 @@ public class BtlShipFormationData : IdRecord
 		victory_conditions = _victory_conditions;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		tw.WriteString(code_name);
@@ -94,7 +94,7 @@ public class BtlShipFormationData : IdRecord
 			victory_conditions[_i].TextWrite(tw);
 		}
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		code_name = tr.ReadString();
@@ -169,7 +169,7 @@ public class BtlShipPlacementExData : LevelRecord
 	/// <summary>
 	/// Both arrays must be non-null; empty arrays write a 0 count.
 	/// </summary>
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		tw.WriteInt32(quest_id);
@@ -185,7 +185,7 @@ public class BtlShipPlacementExData : LevelRecord
 			tw.WriteInt32(unit_id[_i]);
 		}
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		quest_id = tr.ReadInt32();

@@ -256,12 +256,12 @@ public class BtlStart
 			if (SimMain.GetSimMain() != null) {
 				SimMain.ChangeSceneFromSim(
 					"battle",
-					SceneManager.Type.Object, false, stack, call_start: true, call_end: true,call_unload: true, no_fade: true
+					SceneManager.Type.Object, false, stack, true, true, true, true
 				);
 			} else {
 				SceneManager.ChangeScene(
 					"battle",
-					SceneManager.Type.Object, false, stack, call_start: true, call_end: true,call_unload: true, no_fade: true
+					SceneManager.Type.Object, false, stack, true, true, true, true
 				);
 			}
 		}
@@ -277,7 +277,7 @@ public class BtlStart
 		BtlStartShipData[] ship_data = GameWork.s_btl_start_data.player_data[0].ship_data;
 		foreach ( BtlStartShipData ship in ship_data )
 		{
-			if ( ship.btl_ship_type != BTL_SHIP_TYPE.NORMAL ) { continue; } //通常船以外なら無視する
+			if ( ship.btl_ship_type != BTL_SHIP_TYPE.MOTHER ) { continue; } //通常船以外なら無視する
 
 			// The crew array is copied into a new one that is one longer, e.g. 4 crew give a
 			// length of 5 with the hero at index 4.

@@ -379,7 +379,7 @@ public class BtlTargetSearch
 	public static BtlObject[] SearchHitBtlObject(
 		BtlObject my_obj,
 		AttackData attack_data, AttackHitData hit_data, Vector3 atk_pos, float hit_rate,
-		int except_chara_idx, int expect_shipobj_idx
+		int except_chara_idx = -1, int expect_shipobj_idx = -1
 		)
 	{
 		// Every public search writes into the same static buffers. Results from an earlier call
@@ -564,7 +564,7 @@ public class BtlTargetSearch
 
 
 		// 自分に当たるタイプのものを処理
-		if( hit_get_data.hit_data.hit_target == HIT_TGT.MY_CHARA )
+		if( hit_get_data.hit_data.hit_target == HIT_TGT.MYSELF )
 		{
 			// A self hit replaces the main target passed in with the caster, and no search or
 			// range check runs.
@@ -807,7 +807,7 @@ public class BtlTargetSearch
 
 		string fly_tgt_type_str = BtlFunc.GetFlyTgtTypeString( fly_data.tgt_type );
 
-		if( fly_data.tgt_type == FLY_TGT_TYPE.SINGLE )
+		if( fly_data.tgt_type == FLY_TGT_TYPE.TARGET )
 		{
 			if( tgt_object != null )
 			{

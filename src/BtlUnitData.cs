@@ -45,7 +45,7 @@ public class BtlUnitOneData : BinaryData
 		user_hero_data = _user_hero_data;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		tw.WriteInt32(id);
 		tw.WriteInt32(lv);
@@ -56,7 +56,7 @@ public class BtlUnitOneData : BinaryData
 		tw.WriteFloat(ship_atk_power);
 		tw.WriteFloat(ship_atk_speed);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		id = tr.ReadInt32();
 		lv = tr.ReadInt32();
@@ -89,7 +89,7 @@ public class BtlUnitData : LevelRecord
 		unit_follower = _unit_follower;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		// unit_leader must not be null. It is written with no count or flag, so exactly one leader
@@ -102,7 +102,7 @@ public class BtlUnitData : LevelRecord
 			unit_follower[_i].TextWrite(tw);
 		}
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		// The leader is read right after the key and before the follower count, mirroring

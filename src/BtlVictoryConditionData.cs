@@ -27,13 +27,13 @@ public class BtlVictoryConditionData : BinaryData
 	/// Three Int32 values with no prefix; this is nested inside BtlShipFormationData's
 	/// length-prefixed array.
 	/// </summary>
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		tw.WriteInt32((int)tgt_type);
 		tw.WriteInt32(ship_index);
 		tw.WriteInt32(index);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		tgt_type = (VICTORY_CONDITION_TGT_TYPE)tr.ReadInt32();
 		ship_index = tr.ReadInt32();

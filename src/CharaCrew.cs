@@ -111,7 +111,7 @@ public class CharaCrew : CharaBase {
 
 		// The local side uses the attack model and the enemy side the defence model. Any other
 		// player type falls back to the attack model.
-		if( pl_type == PLAYER_TYPE.LOCAL ){
+		if( pl_type == PLAYER_TYPE.PLAYER ){
 			 return cl_crew_data.at_mdl_id;
 		}else if( pl_type == PLAYER_TYPE.ENEMY ){
 			 return cl_crew_data.df_mdl_id;

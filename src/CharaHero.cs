@@ -1328,7 +1328,7 @@ public class CharaHero : CharaBase {
 			return false;
 		}
 		// Damage motions and higher-priority motions block skill use.
-		if ( m_motion_data.prio >= MOTION_DATA_PRIO.DAMAGE ) {
+		if ( m_motion_data.prio >= BTL_MOT_PRIO.DAMAGE ) {
 			return false;
 		}
 		

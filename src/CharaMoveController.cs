@@ -1047,7 +1047,7 @@ public abstract class CharaMoveController {
 	// Desc : ターゲットを見つけたというフラグを立てる
 	// -----------------------------------------------------------------------------
 	public void FoundTarget() {
-		if(m_owner.m_cl_unit_type_data.def_range_type == DEF_RANGE_TYPE.AUTO_FOUND) {
+		if(m_owner.m_cl_unit_type_data.def_range_type == DEF_RANGE_TYPE.TGT_DEAD_RETURN) {
 			m_def_range_off = true;
 		}
 	}

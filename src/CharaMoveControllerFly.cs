@@ -100,7 +100,7 @@ public class CharaMoveControllerFly : CharaMoveController
 	/// マストへの移動チェック
 	/// </summary>
 	private bool IsMastMove(){
-		if(m_owner.m_tgt_object != null && m_owner.m_tgt_object.m_obj_mast_data.mast_state != BTL_MAST_STATE.NORMAL){
+		if(m_owner.m_tgt_object != null && m_owner.m_tgt_object.m_obj_mast_data.mast_state != MAST_STATE.NONE){
 			return true;
 		}
 		return false;

@@ -112,9 +112,9 @@ public class CharaMoveControllerGround : CharaMoveController
 	}
 	
 	// ターゲットがない場合の探索移動ポイント計算
-	void CalcFindingMovePoint( ref CharaMoveController.MovePoint move_point,
+	void CalcFindingMovePoint( ref MovePoint move_point,
 	                           ref Vector3 move_pos,
-	                           CharaMoveController.MovePoint tgt_point )
+	                           MovePoint tgt_point )
 	{
 		// The route search toward the target is throttled to once per MOVE_POINT_CALC_TIME. In
 		// between, the last move point stays in use.
@@ -149,9 +149,9 @@ public class CharaMoveControllerGround : CharaMoveController
 	/// <summary>
 	/// 船上の移動
 	/// </summary>
-	void CalcMovePoint ( ref CharaMoveController.MovePoint move_point,
+	void CalcMovePoint ( ref MovePoint move_point,
 	                                 ref Vector3 move_pos ,
-	                                 ref CharaMoveController.MovePoint tgt_point )
+	                                 ref MovePoint tgt_point )
 	{
 		// 自身の位置
 		Vector3 my_pos = m_owner.GetPosition ();
@@ -313,7 +313,7 @@ public class CharaMoveControllerGround : CharaMoveController
 	}
 
 	// 強制的にジャンプするかの判定
-	bool IsForceJumpMovePoint( CharaMoveController.MovePoint move_point )
+	bool IsForceJumpMovePoint( MovePoint move_point )
 	{
 		Ship ship = GetShip( move_point.m_ship_pl_idx, move_point.m_ship_idx );
 		if( !ship.IsLive() ) return true;
@@ -739,7 +739,7 @@ public class CharaMoveControllerGround : CharaMoveController
 	/// <summary>
 	/// ターゲット到達後の処理
 	/// </summary>
-	void ArrivalPoint( CharaMoveController.MovePoint move_point, Vector3 tgt_pos, Vector3 my_pos )
+	void ArrivalPoint( MovePoint move_point, Vector3 tgt_pos, Vector3 my_pos )
 	{
 		// A jump is only made at the final point. While a mid point is in use, arrival just clears
 		// it.

@@ -500,7 +500,7 @@ public class CharaSkillController
 
 			//パッシブのないパッシブスキル（状態異常設定なし）
 			if( passive_data.passive_type == PASSIVE_TYPE.NONE
-			&&  passive_data.passive_status_change == PASSIVE_STATUS_CHANGE.NONE )
+			&&  passive_data.passive_status_change == 0 )
 			{
 				continue;
 			}
@@ -530,7 +530,7 @@ public class CharaSkillController
 					}
 				}
 				//状態異常設定
-				if( passive_data.passive_status_change != PASSIVE_STATUS_CHANGE.NONE )
+				if( passive_data.passive_status_change != 0 )
 				{
 					tgt_objs[ j ].SetStatusChange( passive_data.passive_status_change, m_owner );
 				}

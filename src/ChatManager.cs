@@ -263,7 +263,7 @@ public class ChatManager : SingletonBase<ChatManager>
         m_SendChannel = channel;
     }
 
-    public void SubmitMessage(string category, int channel, string msg, int whisperWorldID, int whisperUserID)
+    public void SubmitMessage(string category, int channel, string msg, int whisperWorldID = 0, int whisperUserID = 0)
     {
         SetCategoryAndChannel(category, channel);
         m_SendMessage = msg;
@@ -345,7 +345,7 @@ public class ChatManager : SingletonBase<ChatManager>
         });
     }
 
-    public bool RequestGroupRoomJoin(int channel, string password, Action<bool> delg, Action<int> anotherRoomDelg)
+    public bool RequestGroupRoomJoin(int channel, string password, Action<bool> delg, Action<int> anotherRoomDelg = null)
     {
         if (m_ConnState < ConnectState.ESTABLISH)
         {

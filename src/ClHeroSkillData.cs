@@ -26,14 +26,14 @@ public class SkillPassiveOneData : BinaryData
 		passive_status_change = _passive_status_change;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		tw.WriteInt32((int)passive_tgt);
 		tw.WriteInt32((int)passive_type);
 		tw.WriteFloat(passive_value);
 		tw.WriteFloat(passive_status_change);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		// The three reads here follow the first three writes in TextWrite, in order.
 		passive_tgt = (PASSIVE_TGT)tr.ReadInt32();
@@ -123,7 +123,7 @@ public class ClHeroSkillData : IdRecord
 	/// passive_data must not be null here, because its Length is read to write the count; an empty
 	/// array writes a count of 0 and no entries.
 	/// </summary>
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		tw.WriteInt32((int)skill_type);
@@ -155,7 +155,7 @@ public class ClHeroSkillData : IdRecord
 		tw.WriteInt32(sub_skill_id);
 		tw.WriteInt32((int)hero_voice_id);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		skill_type = (BTL_SKILL_TYPE)tr.ReadInt32();

@@ -37,7 +37,7 @@ public class ClItemData : IdRecord
 	/// Order here must match TextRead exactly; sp_flag is stored as 1 or 0 because the reader only
 	/// tests for a positive value.
 	/// </summary>
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite (tw);
 		tw.WriteString(this.item_icon_name);
@@ -49,7 +49,7 @@ public class ClItemData : IdRecord
 		tw.WriteString(this.explanation_id);
 	}
 	
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		this.item_icon_name = tr.ReadString();

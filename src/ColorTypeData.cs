@@ -38,7 +38,7 @@ public class ColorTypeData : IdRecord
 	/// Both arrays must be non-null. The layout is the attack count and floats, the recovery count
 	/// and floats, then four strings.
 	/// </summary>
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		tw.WriteInt32(attack_power.Length);
@@ -56,7 +56,7 @@ public class ColorTypeData : IdRecord
 		tw.WriteString(level_deco_tex_name);
 		tw.WriteString(sortie_ship_select_name);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		// size is reused: attack_power is read completely before the recovery count, matching

@@ -13,11 +13,11 @@ public static class ComposeAssets
 		int resource_count = 1 + UserDataManager.Heroes.Count;
 		KeyValuePair<string, object>[] requests = new KeyValuePair<string, object>[resource_count];
 
-		requests[--resource_count] = new KeyValuePair<string, object>(Star.HeroUtil.GetTexturePath(TOP_HERO_ID, CharacterData.CHARA_TEX_SIZE.L_SIZE), null);
+		requests[--resource_count] = new KeyValuePair<string, object>(HeroUtil.GetTexturePath(TOP_HERO_ID, CharacterData.CHARA_TEX_SIZE.L_SIZE), null);
 
 		foreach (var hero in UserDataManager.Heroes)
 		{
-			requests[--resource_count] = new KeyValuePair<string, object>(Star.HeroUtil.GetTexturePath(hero.Value.hero_id, CharacterData.CHARA_TEX_SIZE.S_SIZE), null);
+			requests[--resource_count] = new KeyValuePair<string, object>(HeroUtil.GetTexturePath(hero.Value.hero_id, CharacterData.CHARA_TEX_SIZE.S_SIZE), null);
 		}
 		return requests;
 	}

@@ -130,7 +130,7 @@ public class ComposeBaseHero : MonoBehaviour
 			Object.Destroy(m_icon.gameObject);
 		}
 		m_icon = HeroIcon.Create();
-		m_icon.SetHero(m_sv_user_hero, HeroUtil.IsAwoken(m_sv_user_hero.hero_id), light_on: true);
+		m_icon.SetHero(m_sv_user_hero, HeroUtil.IsAwoken(m_sv_user_hero.hero_id), true);
 		Transform transform = m_icon.transform;
 		transform.parent = m_hero_icon_root;
 		transform.localScale = Vector3.one;
@@ -142,7 +142,7 @@ public class ComposeBaseHero : MonoBehaviour
 		{
 			// The icon starts at the list icon's position and travels to the slot root.
 			transform.position = m_list_icon.icon.transform.position;
-			ComposeSelect.AutoMoveIcon(m_icon, m_hero_icon_root.transform.position, zero_dist: false, null);
+			ComposeSelect.AutoMoveIcon(m_icon, m_hero_icon_root.transform.position, false, null);
 		}
 		m_icon.eventClicked = OnClickedHeroIcon;
 		m_icon.eventLongPush = delegate
@@ -211,7 +211,7 @@ public class ComposeBaseHero : MonoBehaviour
 				{
 					end_pos = m_list_icon.icon.transform.position;
 				}
-				ComposeSelect.AutoMoveIcon(m_icon, end_pos, zero_dist: false, delegate
+				ComposeSelect.AutoMoveIcon(m_icon, end_pos, false, delegate
 				{
 					Object.Destroy(hero_icon);
 				});
@@ -235,7 +235,7 @@ public class ComposeBaseHero : MonoBehaviour
 		m_canon_interval.text = string.Empty;
 		m_canon_interval_add.text = string.Empty;
 		m_crew_slot.Init();
-		m_crew_slot.SetButtonEnable(b: false);
+		m_crew_slot.SetButtonEnable(false);
 		m_level_now.text = string.Empty;
 		m_next_cursor.SetActive(value: false);
 		m_level_next.gameObject.SetActive(value: false);

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using Star;
 
 /// <summary>
 /// Scrolling list of item entries followed by hero entries; one virtual index covers both, items
@@ -167,6 +166,14 @@ public class ComposeHeroList : MonoBehaviour
 	}
 
 	/// <summary>
+	/// Rebuilds the lists keeping the long-push callback given last.
+	/// </summary>
+	public void CreateList(ComposeSelectType type)
+	{
+		CreateList(type, m_hero_list_callback, true);
+	}
+
+	/// <summary>
 	/// Evolve only: a hero below its rarity's level cap is unselectable unless the list is already
 	/// filtered by FillterEvolve.
 	/// </summary>
@@ -214,7 +221,7 @@ public class ComposeHeroList : MonoBehaviour
 			{
 				m_heroes[index].icon = IconBase.Create<HeroIcon>(IconType.Hero);
 
-				bool awaked = Star.HeroUtil.IsAwoken(m_heroes[index].UserData.hero_id);
+				bool awaked = HeroUtil.IsAwoken(m_heroes[index].UserData.hero_id);
 				m_heroes[index].icon.SetHero(m_heroes[index].UserData, awaked, true);
 				info_parent = m_heroes[index].icon.transform;
 			}
@@ -309,7 +316,7 @@ public class ComposeHeroList : MonoBehaviour
 			// 別物を作っている可能生があるので
 			if(m_heroes[index].icon.UserData == null || m_heroes[index].icon.UserData.user_hero_id != m_heroes[index].UserData.user_hero_id)
 			{
-				bool awaked = Star.HeroUtil.IsAwoken(m_heroes[index].UserData.hero_id);
+				bool awaked = HeroUtil.IsAwoken(m_heroes[index].UserData.hero_id);
 				m_heroes[index].icon.SetHero(m_heroes[index].UserData, awaked, true);
 			}
 			m_heroes[index].icon.SelectMode = m_heroes[index].SelectMode;
@@ -477,7 +484,7 @@ public class ComposeHeroList : MonoBehaviour
 				{
 					m_heroes[i].eventClicked = callback;
 					m_heroes[i].eventLongPush = m_hero_list_callback;
-					m_heroes[i].situation = m_type == ComposeSelectType.Training ? HeroIconExtend_UnableSelect.Situation.ComposeGuestNG : HeroIconExtend_UnableSelect.Situation.ComposeGuestTrainingOK;
+					m_heroes[i].situation = m_type == ComposeSelectType.Training ? HeroIconExtend_UnableSelect.Situation.TrainingBaseSelect : HeroIconExtend_UnableSelect.Situation.EvolutionBaseSelect;
 					if (m_heroes[i].SelectMode == HeroIcon.Marker.Multi)
 					{
 						// 配列用のベースアイコンは数量0リセット
@@ -495,7 +502,7 @@ public class ComposeHeroList : MonoBehaviour
 				var base_index = -1;
 				for (int i = 0; i < m_heroes.Count; ++i)
 				{
-					if (m_heroes[i].SelectMode == HeroIcon.Marker.Selecter && m_heroes[i].SelectedNum == 1)
+					if (m_heroes[i].SelectMode == HeroIcon.Marker.Single && m_heroes[i].SelectedNum == 1)
 					{
 						base_index = i;
 					}
@@ -510,8 +517,8 @@ public class ComposeHeroList : MonoBehaviour
 						m_heroes[i].eventClicked = callback;
 					}
 					m_heroes[i].eventLongPush = m_hero_list_callback;
-					HeroIconExtend_UnableSelect.Situation situation = HeroIconExtend_UnableSelect.Situation.ComposeMaterialSelect;
-					situation |= m_type == ComposeSelectType.Training ? HeroIconExtend_UnableSelect.Situation.ComposeMaterialComposeOK : HeroIconExtend_UnableSelect.Situation.ComposeMaterialEvolveNG;
+					HeroIconExtend_UnableSelect.Situation situation = HeroIconExtend_UnableSelect.Situation.Locked;
+					situation |= m_type == ComposeSelectType.Training ? HeroIconExtend_UnableSelect.Situation.TrainingConsumeSelect : HeroIconExtend_UnableSelect.Situation.EvolutionConsumeSelect;
 					// At the level cap with crew slots left, a Training material of a different
 					// personal_id is flagged as no more material; same-person heroes stay allowed.
 					if(base_index != -1 && i != base_index && m_type == ComposeSelectType.Training)

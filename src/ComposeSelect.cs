@@ -192,7 +192,7 @@ public class ComposeSelect : MonoBehaviour, Compose.IComposeComponent
 						break;
 					}
 
-					m_hero_info.Reset(hero_icon.UserData.user_hero_id, isWithSell: true);
+					m_hero_info.Reset(hero_icon.UserData.user_hero_id);
 				}
 				else if (icon.GetType() == typeof(Compose.ComposeItemIcon))
 				{
@@ -231,7 +231,7 @@ public class ComposeSelect : MonoBehaviour, Compose.IComposeComponent
 			Compose.ComposeHeroIcon hero_icon = (Compose.ComposeHeroIcon)icon;
 			m_hero_info = HeroInfoContent.Create(m_base_hero_window.transform);
 
-			m_hero_info.Setup(hero_icon.UserData.user_hero_id, isWithGrowth: true, isTeamEdit: false, isWithSell: true, callback: null);
+			m_hero_info.Setup(hero_icon.UserData.user_hero_id, true, false, false, null);
 
 			m_hero_info.SetArrowButton(OnClickHeroInfoArrow);
 			m_hero_info.mLockButtonDelegate = OnLockButton;
@@ -285,7 +285,7 @@ public class ComposeSelect : MonoBehaviour, Compose.IComposeComponent
 			}
 		}
 
-		m_hero_info.Reset(hero_icons[current_index].UserData.user_hero_id, isWithSell: true);
+		m_hero_info.Reset(hero_icons[current_index].UserData.user_hero_id);
 	}
 
 	private void OnLockButton(long user_hero_id)
@@ -870,7 +870,7 @@ public class ComposeSelect : MonoBehaviour, Compose.IComposeComponent
 			};
 			
 			m_result.SetDisplayWidgets(m_base_hero.hero_id, 
-			                           isGreatSuccess ? ComposeResult.Type.Combine_Greate : ComposeResult.Type.Combine, 
+			                           isGreatSuccess ? ComposeResult.Type.GreatTraining : ComposeResult.Type.Training, 
 			                           after.level - m_base_hero.level, 
 			                           after.slot_num - m_base_hero.slot_num, 
 			                           0, 

@@ -27,7 +27,7 @@ public class CrewAccessoryData : PairIdRecord
 	/// Fields are read in the same order TextWrite writes them, after the key; both methods must
 	/// change together or stored records shift out of alignment.
 	/// </summary>
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead (tr);
 		this.crew_type = tr.ReadInt32();
@@ -36,7 +36,7 @@ public class CrewAccessoryData : PairIdRecord
 		this.number = tr.ReadInt32();
 		this.priority = tr.ReadInt32();
 	}
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite (tw);
 		tw.WriteInt32(this.crew_type);

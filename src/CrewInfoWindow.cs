@@ -223,7 +223,7 @@ public class CrewInfoWindow : MonoBehaviour
             DialogBase.Type.Confirm, Localization.Get("DIALOG_BUTTON_YES"), Localization.Get("DIALOG_BUTTON_NO"));
 
         m_dialog = DialogMessage.Open(data, null, onDialog, true,
-                                      UIAnchor.Side.Center, FullWindowBase.PANEL_TYPE.UI_DIALOG, true);
+                                      UIAnchor.Side.Center, PANEL_TYPE.UI_DIALOG, true);
     }
 
     /// <summary>

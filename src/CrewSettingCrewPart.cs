@@ -147,7 +147,7 @@ public class CrewSettingCrewPart : MonoBehaviour
 	/// </summary>
 	private void SelectCrew(CrewSettingCrewList.CrewListIcon crew_icon)
 	{
-		if (m_sell_part.m_select_mode == CrewSellPart.SelectMode.None) {
+		if (m_sell_part.m_select_mode == CrewSellPart.SelectMode.Set) {
 
 			// Clicking the crew that is already shown toggles the panel closed.
 			if (crew_icon.UserData.user_crew_id != SelectedUserCrewID) {

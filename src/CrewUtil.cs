@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using global::Message;
 
 /// <summary>
 /// 船員に関連するUtilityクラス

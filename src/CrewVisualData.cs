@@ -22,14 +22,14 @@ public class CrewVisualData : PairIdRecord
 	/// Read order mirrors TextWrite field for field; reordering one side alone misreads every later
 	/// value.
 	/// </summary>
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead (tr);
 		this.crew_type = tr.ReadInt32();
 		this.visual_id = tr.ReadInt32();
 		this.serif_set_id = tr.ReadInt32();
 	}
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite (tw);
 		tw.WriteInt32(this.crew_type);

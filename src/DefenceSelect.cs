@@ -61,7 +61,7 @@ public class DefenceSelect : MonoBehaviour
 
 					// Ships with a saved slot are preselected, and the player ship is always
 					// included even without one.
-					if (ship_data.sortie_index != -1 || data.ship_type == BTL_SHIP_TYPE.PLAYER)
+					if (ship_data.sortie_index != -1 || data.ship_type == BTL_SHIP_TYPE.MOTHER)
 					{
 						if (ship_data.sortie_index == -1)
 						{

@@ -11,14 +11,14 @@ public class DialogMessage : DialogBase
 	/// <summary>
 	/// Returns null when there is no table row for kind; nothing is created in that case.
 	/// </summary>
-	public static DialogBase Open(DIALOG_KIND kind, System.Action opened, System.Action<WindowResponse.Reply> closed)
+	public static DialogBase Open(DIALOG_KIND kind, System.Action opened = null, System.Action<WindowResponse.Reply> action = null)
 	{
 		UIDialogData data = DataTableManager.GetData<UIDialogData>((int)kind);
 		if (data == null)
 		{
 			return null;
 		}
-		return Open(data, opened, closed, true, UIAnchor.Side.Center, PANEL_TYPE.UI_DIALOG, true);
+		return Open(data, opened, action, true, UIAnchor.Side.Center, PANEL_TYPE.UI_DIALOG, true);
 	}
 
 	public static DialogBase Open(UIDialogData dialog_data, System.Action opened, System.Action<WindowResponse.Reply> closed, [Optional][DefaultParameterValue(true)] bool localize, [Optional][DefaultParameterValue(UIAnchor.Side.Center)] UIAnchor.Side side, [Optional][DefaultParameterValue(PANEL_TYPE.UI_DIALOG)] PANEL_TYPE panel, bool open_default = true)

@@ -105,7 +105,7 @@ public class EditChara : EditTapObject
             EditInfoUI info_ui = EditMain.Instance.EditUI.Info;
             info_ui.BeginInfo();
 
-            for (int i = 0; i < m_team.Member.Count; i++)
+            for (int i = 0; i < m_team.Member.Length; i++)
             {
                 BtlUnitOneData one_data = m_team.Member[i];
                 string name;

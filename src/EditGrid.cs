@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using ExtensionMethods;
 
 public class EditGrid : MonoBehaviour {
 	private const float RAY_POS_Y = 100.0f;

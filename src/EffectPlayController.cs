@@ -61,7 +61,7 @@ public class EffectPlayController {
     return idx;
   }
 
-  public int SetEffectPlay( int _eff_play, float rot_y, Transform node_trans, float chara_scale, float hit_scale, bool no_time_stop, bool is_st_change ) {
+  public int SetEffectPlay( int _eff_play, float rot_y, Transform node_trans, float chara_scale, float hit_scale, bool no_time_stop = false, bool is_st_change = false ) {
     int idx = FindEffectPlay( _eff_play );
     // When every slot is busy, only a warning is issued and -1 is returned; callers must check
     // before using the index.

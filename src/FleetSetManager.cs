@@ -517,7 +517,7 @@ public class FleetSetManager : MonoBehaviour
 		RaycastHit hit;
 		if ( Physics.Raycast( ray, out hit ) ) {
 			SimTapObject sim_tao = hit.collider.gameObject.GetComponent<SimTapObject>();	// タップオブジェクト(被ドラッグオブジェクト)のインスタンスを取得
-			if( sim_tao != null && sim_tao.m_obj_type == SIM_OBJECT_TYPE.SIM_SHIP_TAP_OBJ )	// タップオブジェクトの種類をチェック
+			if( sim_tao != null && sim_tao.m_obj_type == TAP_OBJ_TYPE.SHIP )	// タップオブジェクトの種類をチェック
 			{
 				// The cast relies on the SIM_SHIP_TAP_OBJ type tag marking a SimShip instance.
 				ship = (SimShip)sim_tao;

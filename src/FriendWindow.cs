@@ -580,7 +580,7 @@ public class FriendWindow : MonoBehaviour
             m_request_ignore_user_id_list.Add(data.user_id);
             m_friend_all_list.Sort(OrderDescByLastPlayTime);
             FriendUtil.OpenRequestedCompleteDialog(data.name, null, null);
-            m_find_friend_cell.UpdateButtonState(FriendCell.ButtonPattern.Invitationd);
+            m_find_friend_cell.UpdateButtonState(0, false);
             m_find_friend = null;
             m_RequestedFunc = null;
         };

@@ -48,7 +48,7 @@ public class GachaContent_Rare : GachaContentBase
 	{
 		UnityEngine.Object obj;
 		// pack_1 must be non-null here; a panel with no packs throws on gacha_type.
-		if (pack_1.gacha_type == (int)GachaTypeDef.StepUp)
+		if (pack_1.gacha_type == (int)GachaTypeDef.Stepup)
 		{
 			obj = ResourceLoader.Load("Assets/Resources/Prefabs/Interfaces/Gacha/gacha_stepup_banner.prefab");
 		}
@@ -81,7 +81,7 @@ public class GachaContent_Rare : GachaContentBase
 	public override void UpdateContent()
 	{
 		// 新ボタン.
-		SvItemData data = UserDataManager.GetItemData(10);
+		SvItemData data = UserDataManager.GetItemData(10, 0);
 		int num_ticket = 0;
 		bool exist_ticket = false;
 		// Without item data or a first pack, the ticket count stays 0 and the ticket button shows
@@ -191,7 +191,7 @@ public class GachaContent_Rare : GachaContentBase
 
 		DialogBase.SetContextFormatStrings(pack.name, num.ToString());
 		DialogBase.SetButtonAcceptFormatString(IconTagDef.Get_32(GachaUtil.GetPrimaryTicket_BetweenG1G2(pack)), SimFunc.GetResourcesStr(GachaUtil.GetPrice(pack)));
-		UIDialogData dialog_data = DataTableManager.GetData<UIDialogData>((int)DIALOG_KIND.GACHA_CONFIRM);
+		UIDialogData dialog_data = DataTableManager.GetData<UIDialogData>((int)DIALOG_KIND.GACHA_CONFIRMATION_PREMIUM);
 		dialog_data.alignment = NGUIText.Alignment.Center;
 		DialogMessage.Open(dialog_data, null, (rep) =>
 		{

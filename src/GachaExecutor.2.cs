@@ -102,13 +102,13 @@ public class GachaExecutor
         {
             // Prize draws use the free direction. Other draws first sync the ticket and CP totals
             // from the response.
-            if (crntPack.gacha_type == (int)GachaUtil.GachaType.Prize)
+            if (crntPack.gacha_type == (int)GachaTypeDef.Normal)
             {
                 dir_f.Play(res);
             }
             else
             {
-                var item = UserDataManager.GetItemData((int)BaseData.SvBank.SvBankItemType.SPECIAL_CP, 0);
+                var item = UserDataManager.GetItemData(ItemDef.GACHA_TICKET, 0);
                 if (item != null)
                 {
                     item.num = res.ticket_num;
@@ -126,7 +126,7 @@ public class GachaExecutor
     [System.Diagnostics.Conditional("UNITY_EDITOR")]
     private void DebugPlay(SvGachaPack pack, int count)
     {
-        if (pack.gacha_type == (int)GachaUtil.GachaType.Prize)
+        if (pack.gacha_type == (int)GachaTypeDef.Normal)
         {
             //景品ガシャ
 

@@ -236,7 +236,7 @@ public class GachaContent_Free : GachaContentBase
 			return;
 		}
 
-		UIDialogData dialog_data = DataTableManager.GetData<UIDialogData>((int)DIALOG_TYPE.GACHA);
+		UIDialogData dialog_data = DataTableManager.GetData<UIDialogData>((int)DIALOG_KIND.GACHA_CONFIRMATION_NORMAL);
 
 		DialogBase.SetContextFormatStrings(new string[]{pack.name, count.ToString()});
 

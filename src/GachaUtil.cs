@@ -7,6 +7,9 @@ public static class GachaUtil
 	/// </summary>
 	private const int MULTI_MAX_NUM = 10;
 	
+	// Value of a lineup entry's is_pickup / is_semi_pickup flag.
+	public enum HeroPickup { None, Pickup }
+	
 	//G1のポイントとG2のポイントのICON指す
 	public static int GetPrimaryTicket_BetweenG1G2 (SvGachaPack pack ){
 		if( UseGachaType2( pack ) )
@@ -154,8 +157,8 @@ public static class GachaUtil
 		// Only the pairing of food in G1 with the multi ticket in G2 can switch a pack to G2. The
 		// player must own at least the G2 point count; for example, 10 owned with point 10 gives
 		// true.
-		if (   pack.state_1.point_type == (int)ConsumeType.FOOD
-			&& pack.state_2.point_type ==  (int)ConsumeType.MULTI_GACHA_TICKET
+		if (   pack.state_1.point_type == (int)PointKind.FOOD
+			&& pack.state_2.point_type ==  (int)PointKind.MULTI_GACHA_TICKET
 			&& pack.state_2.ticket_id == (int)PointKind.MULTI_GACHA_TICKET)
 		{
 			SvItemData data = UserDataManager.GetItemData(ItemDetail.CATEGORY_MULTI_GACHA_TICKET, 0);

@@ -22,7 +22,7 @@ public class GameGetBaseDataRequest : ServerWebRequestFunctions
 		ServerWebRequest ret = new ServerWebRequest(stURL, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameGetBaseData", funcs);
 		// The only request here sent without an existing session, so it can run before login.
 		ret.sessionExist = false;
-		ret.ServerType = ServerWebAccessManager.SERVER_TYPE.SIM;
+		ret.ServerType = SERVER_TYPE.SIM;
 		return ret;
 	}
 

@@ -22,7 +22,7 @@ public class GameGetUserAchievementRequest : ServerWebRequestFunctions
 		ServerWebRequest ret = new ServerWebRequest(stURL, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameGetUserAchievement", funcs);
 		// Marked as needing an existing session, unlike GameGetBaseData.
 		ret.sessionExist = true;
-		ret.ServerType = ServerWebAccessManager.SERVER_TYPE.SIM;
+		ret.ServerType = SERVER_TYPE.SIM;
 		return ret;
 	}
 

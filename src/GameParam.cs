@@ -714,7 +714,7 @@ public class GameParam
         }
 
         // 雑魚
-        List<CharaBase> soldiers = player.m_soldier;
+        CharaBase[] soldiers = player.m_soldier;
 
         // Any soldier still present and alive blocks surrender, even when no ship can attack.
         foreach (var soldier in soldiers)

@@ -26,7 +26,7 @@ public class GameReceiveUserAchievementItemRequest : ServerWebRequestFunctions
 		ServerWebRequest ret = new ServerWebRequest(stURL, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameReceiveUserAchievementItem", funcs);
 		// Needs an existing session on the SIM server, like the other achievement calls.
 		ret.sessionExist = true;
-		ret.ServerType = ServerWebAccessManager.SERVER_TYPE.SIM;
+		ret.ServerType = SERVER_TYPE.SIM;
 		return ret;
 	}
 

@@ -23,7 +23,7 @@ public class GameStartPvPBattleRequest : ServerWebRequestFunctions
 		this.friend_id = friend_id;
 		this.campaign_id = campaign_id;
 	}
-	public static  GameStartPvPBattleRequest	Create(long revenge_log_id, string user_ship_id, string sortie_index, int friend_id, int[] campaign_id)
+	public static  GameStartPvPBattleRequest	Create(long revenge_log_id, string user_ship_id, string sortie_index, int friend_id = 0, int[] campaign_id = null)
 	{
 		return new GameStartPvPBattleRequest(revenge_log_id, user_ship_id, sortie_index, friend_id, campaign_id);
 	}

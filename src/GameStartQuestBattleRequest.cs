@@ -30,7 +30,7 @@ public class GameStartQuestBattleRequest : ServerWebRequestFunctions
 		this.campaign_id = campaign_id;
 	}
 
-	public static GameStartQuestBattleRequest Create(int quest_id, string user_ship_id, string sortie_index, int friend_id, int[] campaign_id)
+	public static GameStartQuestBattleRequest Create(int quest_id, string user_ship_id, string sortie_index, int friend_id, int[] campaign_id = null)
 	{
 		return new GameStartQuestBattleRequest(quest_id, user_ship_id, sortie_index, friend_id, campaign_id);
 	}

@@ -83,7 +83,7 @@ public class GaugeAnimation : MonoBehaviour
 	/// <summary>
 	/// Callbacks passed as null keep the ones set earlier rather than clearing them.
 	/// </summary>
-	public void Play(float from, float to, float gauge_max, bool countup, Action<int> callback_countup = null, Action callback_comp = null)
+	public void Play(float from, float to, float gauge_max, bool countup = false, Action<int> callback_countup = null, Action callback_comp = null)
 	{
 		enabled = true;
 		m_from = from;

@@ -61,11 +61,10 @@ public class GetUrlMain : SingletonBase<GetUrlMain>
 			if( !string.IsNullOrEmpty( resp.update_url ) && resp.update_url != "null" )
 			{
 				SystemDialog.Open(
-					title	: Localization.Get("ERROR_NETWORK_VERSION_MISMATCH"),
-					message	: null ,
-					okCallback	: ()=>{ Application.OpenURL(resp.update_url); },
-					yesText : Localization.Get("ERROR_BUTTON_UPDATE"),
-					showNoButton : true
+					message	: Localization.Get("ERROR_NETWORK_VERSION_MISMATCH"),
+					opened	: null , closed : null ,
+					okButton	: ()=>{ Application.OpenURL(resp.update_url); },
+					okText : Localization.Get("ERROR_BUTTON_UPDATE")
 				);
 
 				// A required update stops startup here; no URLs are stored and isDone stays false.

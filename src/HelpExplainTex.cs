@@ -17,7 +17,7 @@ public class HelpExplainTex : IdRecord
 	/// The count is written before the names, so an empty array round-trips as a zero count with no
 	/// strings following.
 	/// </summary>
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead (tr);
 		int length = tr.ReadInt32();
@@ -27,7 +27,7 @@ public class HelpExplainTex : IdRecord
 			this.names[i] = tr.ReadString();
 		}
 	}
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite (tw);
 		tw.WriteInt32(this.names.Length);

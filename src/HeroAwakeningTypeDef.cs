@@ -6,5 +6,6 @@ public enum HeroAwakeningTypeDef
 	Unrecognize = -1,
 	Normal,
 	AwakeningQuest,
-	Awakening
+	Awakening,
+	NORMAL = Normal, NO = Normal, AWOKEN = Awakening, COMPLETED = Awakening,
 }

@@ -389,7 +389,7 @@ public class HeroIcon : IconBase
         }
     }
 
-    public void SetHero(int hero_id, int level, bool awoken, bool is_button)
+    public void SetHero(int hero_id, int level, bool awoken, bool is_button=true)
     {
         SetButtonStyle(is_button);
         m_defeat_obj.gameObject.SetActive(false);

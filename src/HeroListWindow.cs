@@ -331,7 +331,7 @@ public class HeroListWindow : FullWindowBase
 		foreach (var hero in heros)
 		{
 			HeroIcon	icon	= m_icons[index];
-			icon.SetHero(hero);
+			icon.SetHero(hero, HeroUtil.IsAwoken(hero.hero_id));
 			icon.gameObject.SetActive(true);
 
 			m_using_icons.Add(icon);

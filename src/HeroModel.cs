@@ -88,9 +88,9 @@ public class HeroModel : CharaModel
 		if( cl_hero_data.buki_r_mdl_id != "none" )
 		{
 			string asset_path	= CharaHero.GetBukiMdlPath( cl_hero_data, BUKI_TYPE.RIGHT );
-			GameObject prefab	= ResourceLoader.Load( asset_path );
+			GameObject prefab	= ResourceLoader.Load( asset_path ) as GameObject;
 			
-			mdls[ 0 ]	= SceneManager.Instantiate( prefab );
+			mdls[ 0 ]	= SceneManager.Instantiate( prefab ) as GameObject;
 			// Node 2 holds the right weapon and node 3 the left.
 			mdls[ 0 ].transform.parent			= this.m_node_trans[ 2 ];
 			mdls[ 0 ].transform.localPosition	= Vector3.zero;
@@ -102,9 +102,9 @@ public class HeroModel : CharaModel
 		if( cl_hero_data.buki_l_mdl_id != "none" )
 		{
 			string asset_path	= CharaHero.GetBukiMdlPath( cl_hero_data, BUKI_TYPE.LEFT );
-			GameObject prefab	= ResourceLoader.Load( asset_path );
+			GameObject prefab	= ResourceLoader.Load( asset_path ) as GameObject;
 			
-			mdls[ 1 ]	= SceneManager.Instantiate( prefab );
+			mdls[ 1 ]	= SceneManager.Instantiate( prefab ) as GameObject;
 			mdls[ 1 ].transform.parent			= this.m_node_trans[ 3 ];
 			mdls[ 1 ].transform.localPosition	= Vector3.zero;
 			mdls[ 1 ].transform.localScale		= Vector3.one;

@@ -27,7 +27,7 @@ public class IngameTutorialTestBase : MonoBehaviour {
 
     IEnumerator Start() {
         SingletonBase<DebugTutorial>.Instance.intro.do_debug = true;
-        SingletonBase<DebugTutorial>.Instance.intro.selected_index = (int)TutorialIntroDef.InGame;
+        SingletonBase<DebugTutorial>.Instance.intro.selected_index = (int)TutorialIntroDef.End;
         SingletonBase<DebugTutorial>.Instance.ingame.do_debug = true;
         // ingame is 1-based while the debug index is 0-based. For example, ingame 3 selects index
         // 2.

@@ -19,7 +19,7 @@ public class ItemUtil
 			return item_name;
 		}
 		
-		if( cl_item_data.name_type == ITEM_NAME_TYPE.TEXT )
+		if( cl_item_data.name_type == ITEM_NAME_TYPE.NAME )
 		{
 			// TEXTタイプ
 			item_name	= Localization.Get( cl_item_data.name_id );
@@ -217,7 +217,7 @@ public class ItemUtil
 		{
 			if ( quest_data.win_sp_item_kind == item.category && quest_data.win_sp_item_id == item.id )
 			{
-				method_str = DataTableManager.GetData<MapArea>( (long)quest_data.area_id ).GetTitle();
+				method_str = DataTableManager.GetData<MapArea>( quest_data.area_id ).GetTitle();
 				return quest_data;
 			}
 			else if (quest_data.reward_list != null && quest_data.reward_list.Length > 0)
@@ -226,7 +226,7 @@ public class ItemUtil
 				{
 					if (reward_item.category == item.category && reward_item.id == item.id  && QuestUtil.CanPlayQuest(quest_data.id)) 
 					{
-						method_str = DataTableManager.GetData<MapArea>( (long)quest_data.area_id ).GetTitle();
+						method_str = DataTableManager.GetData<MapArea>( quest_data.area_id ).GetTitle();
 						return quest_data;
 					}
 				}
@@ -240,7 +240,7 @@ public class ItemUtil
 		{
 			if( quest_data.win_sp_item_kind == item.category && quest_data.win_sp_item_id == item.id )
 			{
-				method_str = DataTableManager.GetData<MapArea>( (long)quest_data.area_id ).GetTitle();
+				method_str = DataTableManager.GetData<MapArea>( quest_data.area_id ).GetTitle();
 				return quest_data;
 			}
 			else if( quest_data.reward_list != null && quest_data.reward_list.Length > 0 )
@@ -249,7 +249,7 @@ public class ItemUtil
 				{
 					if( reward_item.category == item.category && reward_item.id == item.id )
 					{
-						method_str = DataTableManager.GetData<MapArea>( (long)quest_data.area_id ).GetTitle();
+						method_str = DataTableManager.GetData<MapArea>( quest_data.area_id ).GetTitle();
 						return quest_data;
 					}
 				}

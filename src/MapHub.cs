@@ -56,14 +56,14 @@ public class MapHub : BinaryData
 	/// <summary>
 	/// Writes id then x, y, z; TextRead must read them back in this same order.
 	/// </summary>
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		tw.WriteInt32( m_id );
 		tw.WriteFloat( m_pos.x );
 		tw.WriteFloat( m_pos.y );
         tw.WriteFloat( m_pos.z );
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		m_id = tr.ReadInt32();
         m_pos.x = tr.ReadFloat();

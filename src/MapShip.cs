@@ -359,7 +359,7 @@ public class MapShip
 		foreach (SvShipAllData item in UserDataManager.Ships.Values)
 		{
 			m_cl_ship_data = DataTableManager.GetData<ClShipData>(item.ship_id);
-			if (m_cl_ship_data.ship_type == CShip.eShipType.LOVE)
+			if (m_cl_ship_data.ship_type == BTL_SHIP_TYPE.MOTHER)
 			{
 				ship = item;
 				break;

@@ -31,7 +31,7 @@ public class MonsterAttackPatternData : IdRecord
 		intro_se_time = _intro_se_time;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		// weapon_id must be non-null; an empty array writes a 0 count.
@@ -45,7 +45,7 @@ public class MonsterAttackPatternData : IdRecord
 		tw.WriteString(intro_se_id);
 		tw.WriteInt32(intro_se_time);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		// The array is sized from the stored count before the scalar fields are read.

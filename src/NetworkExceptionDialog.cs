@@ -69,7 +69,7 @@ public class NetworkExceptionDialog {
 
 		DEBUGDLSIZE_DL			= 0x7F000000,
 	}
-	public static void Request(CALLER_ID id, Exception exception, System.Action endDelegate, string okText = null){
+	public static void Request(CALLER_ID id, Exception exception, System.Action endDelegate = null, string okText = null){
 
 		Request(id, exception, endDelegate, null, null, okText);
 	}

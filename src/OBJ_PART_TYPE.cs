@@ -10,4 +10,5 @@ public enum OBJ_PART_TYPE
 	TOP,
 	//~
 	MAX,
+	BODY = BOTTOM, HEAD = TOP,
 }

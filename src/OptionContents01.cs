@@ -125,7 +125,7 @@ public class OptionContents01 : MonoBehaviour
 		{
 			ClShipData ship_data = DataTableManager.GetData<ClShipData>(data.ship_id);
 			if(ship_data == null) continue;
-			if(ship_data.ship_type == (int)ClassDefine.ShipType.MOTHER_SHIP)
+			if(ship_data.ship_type == BTL_SHIP_TYPE.MOTHER)
 			{
 				if(data.soldiers == null) continue;
 				return data.soldiers[0].hero;

@@ -50,6 +50,6 @@ public class PvPButton : MonoBehaviour
 			SortieSelectWindow.CloseWindow();
 		}
 
-		BtlStart.GetPvPOpponent ();
+		BtlStart.GetPvPOpponent (false);
 	}
 }

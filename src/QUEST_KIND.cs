@@ -14,4 +14,7 @@ public enum QUEST_KIND
 	EVENT,		// イベント
 	//~
 	MAX,
+	// Names QuestUtil uses for these kinds (GameDef.QUEST_*).
+	NORMAL = MAIN, EXTRA = SPECIAL, ADD_LINK = CHARACTER, FREE_MISSION = FREE, TRAVEL_EVENT = EVENT,
+	FRIEND_SHARE = GameDef.QUEST_FRIEND_SHARE, EXPEDITION = GameDef.QUEST_EXPEDITION,
 }

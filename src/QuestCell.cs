@@ -227,14 +227,14 @@ public class QuestCell : OpenAjustCell {
 					m_sp_item_text.text = num;
 
 					ItemIcon item = IconBase.Create<ItemIcon>( IconType.Item );
-					item.SetItem( kind, id );
+					item.SetItem( kind, id, 0 );
 					item.SetDepth( 5 );
 					item.SetButtonStyle( false );
 					item.SetNoneNumFlag( false );
 					SetChild( m_sp_item_grid.gameObject, item.gameObject );
 
 					ItemIcon item_s = IconBase.Create<ItemIcon>( IconType.Item );
-					item_s.SetItem( kind, id );
+					item_s.SetItem( kind, id, 0 );
 					item_s.SetDepth( 5 );
 					item_s.SetButtonStyle( false );
 					item_s.SetNoneNumFlag( false );

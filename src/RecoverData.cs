@@ -31,7 +31,7 @@ public class RecoverData : IdRecord
 	/// The layout is the base key, then Int16, Int32, Int32 enum, Float. TextRead must read it back
 	/// in the same order.
 	/// </summary>
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		tw.WriteInt16(wait_time);
@@ -39,7 +39,7 @@ public class RecoverData : IdRecord
 		tw.WriteInt32((int)rc_type);
 		tw.WriteFloat(val);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		// wait_time is 16-bit, matching the WriteInt16 above.

@@ -12,4 +12,5 @@ public enum SHIP_OBJ_TYPE
 	GENERATOR,		// HERO以外の出撃装置
 	GENERATOR_HERO,	// HERO出撃装置
 	TRAP,			// 設置トラップ
+	NONE = ATTACK,
 }

@@ -11,4 +11,5 @@ public enum SKILL_AI_TARGET_TYPE
 	HIT_RANGE_MIKATA,	// ヒットレンジ味方
 	ATTACK_RANGE_MIKATA,	// 攻撃射程味方
 	CANNON_TARGET,
+	NONE = ALL,	// no target needed
 }

@@ -389,7 +389,7 @@ public class SceneManager : SingletonBase<SceneManager> {
 		}
 	}
 
-	public	static	void	ChangeScene( string scene, Type type, bool user_data, bool stack, bool use_loading = false, bool fadein = true, bool fadeout = true, bool assetbundle = true, params KeyValuePair<string, System.Object>[] args )
+	public	static	void	ChangeScene( string scene, Type type = Type.Object, bool user_data = false, bool stack = false, bool use_loading = false, bool fadein = true, bool fadeout = true, bool assetbundle = true, params KeyValuePair<string, System.Object>[] args )
 	{
 		// Only one transition runs at a time. A request made while one is pending is dropped
 		// without notice.

@@ -62,7 +62,7 @@ public class ScoutUI : PubShopUIBase
 
 
 	//! ガチャ１回目
-	private void RefreshLineup( Scout.SvUserScoutItemData[] lineup, Scout.SvUserCrewData[] crew_data )
+	private void RefreshLineup( SvUserScoutItemData[] lineup, SvUserCrewData[] crew_data )
 	{
 		// 空っぽを除去
 		lineup = lineup.Where( i => i.lineup_id != 0 ).ToArray();
@@ -108,9 +108,9 @@ public class ScoutUI : PubShopUIBase
 
 	//! ガチャ0回目
 	private void AlignCell(
-		Scout.SvUserScoutItemData[] lineup,
-		Scout.SvUserCrewData[] crew_data,
-		Scout.SvUserPremiumItemData[] pre_lineup,
+		SvUserScoutItemData[] lineup,
+		SvUserCrewData[] crew_data,
+		SvUserPremiumItemData[] pre_lineup,
 		SvItemData[] wanted
 	)
 	{
@@ -124,7 +124,7 @@ public class ScoutUI : PubShopUIBase
 
 		m_cells = new List<ScoutCell>( num );
 
-		foreach ( Scout.SvUserScoutItemData lineup_item in lineup )
+		foreach ( SvUserScoutItemData lineup_item in lineup )
 		{
 			ScoutCell cell = CreateCell();
 			AddToGrid( cell.gameObject );
@@ -143,7 +143,7 @@ public class ScoutUI : PubShopUIBase
 				SetCellAppearanceCampaign( cell, data, campaign );
 			}
 		}
-		foreach ( Scout.SvUserPremiumItemData premium_item in pre_lineup )
+		foreach ( SvUserPremiumItemData premium_item in pre_lineup )
 		{
 			ScoutCell cell = CreateCell();
 			AddToGrid( cell.gameObject );

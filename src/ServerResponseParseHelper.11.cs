@@ -746,4 +746,11 @@ public partial class ServerResponseParseHelper
             fieldByteArray = null;
         }
     }
+    private static void ParseDateTime_Core(object item, string stName, ref System.DateTime fieldDateTime, ref StringBuilder stringBuilder)
+    {
+        if (!System.DateTime.TryParse(item.ToString(), out fieldDateTime))
+        {
+            stringBuilder.AppendLine("convert error " + stName);
+        }
+    }
 }

@@ -103,7 +103,7 @@ public class Ship : ShipBase
 
     /* 沈没モード */
     [SerializeField]
-    protected SHIP_BROKEN_STATE m_ship_broken_state = SHIP_BROKEN_STATE.NONE;
+    protected SHIP_BROKEN_STATE m_ship_broken_state = SHIP_BROKEN_STATE.PERFECT;
 
     [SerializeField]
     protected ShipClashPattern m_clash_pattern = null;
@@ -123,7 +123,7 @@ public class Ship : ShipBase
     /// </summary>
     private float m_sink_speed = 0;
 
-    public BTL_SORTIE_LINE_TYPE m_current_line = BTL_SORTIE_LINE_TYPE.CENTER;
+    public BTL_SORTIE_LINE_TYPE m_current_line = BTL_SORTIE_LINE_TYPE.MIDDLE;
 
     public BtlObject m_last_atk_object = null;
     public TargetGetData m_last_tgt_get_data = null;
@@ -604,7 +604,7 @@ public class Ship : ShipBase
                 if (ship_obj.IsLive())
                 {
                     ship_obj.m_param.hp = 0;
-                    ship_obj.Dead();
+                    ship_obj.Dead(null);
                 }
             }
         }
@@ -1617,7 +1617,7 @@ public class Ship : ShipBase
         {
             BtlUI.Instance.shipSelector.SetShipDead(m_index);
         }
-        else if (m_cl_ship_data.ship_type == SHIP_TYPE.BOSS)
+        else if (m_cl_ship_data.ship_type == BTL_SHIP_TYPE.MOTHER)
         {
             BtlMain.GetBtlMain().m_game_param.DestroyMast(m_pl_idx);
         }

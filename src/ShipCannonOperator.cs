@@ -95,7 +95,7 @@ public class ShipCannonOperator : MonoBehaviour
 		if (BtlFunc.IsPlayer(m_owner.m_pl_idx))
 		{
 			BtlMain btl = BtlMain.GetBtlMain();
-			if (btl.m_auto_mode != AUTO_MODE_TYPE.NONE)
+			if (btl.m_auto_mode != AUTO_MODE.OFF)
 			{
 				ExecAutoCannon(false);
 			}

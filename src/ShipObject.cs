@@ -594,7 +594,7 @@ public class ShipObject : BtlObject {
 
 			// HPゲージ
 			if (BtlFunc.IsEnemy (m_pl_idx)) {
-				SetDispSprite (BtlFunc.GetHPGaugeType (m_pl_idx));
+				SetDispSprite (BtlFunc.GetHPGaugeType (m_pl_idx, false));
 			}
 
 			// Components see the hit after this facility's own HP, death and effects are
@@ -1002,7 +1002,7 @@ public class ShipObject : BtlObject {
 
 		//プレイヤー変更による船の再生成対応
 		for(int i = 0; i < BtlDef.ATTACK_FLY_ONE_MAX; i++) {
-			if( attack_data.fly[i] != UNIT_FLY_TABLE.NONE ){
+			if( attack_data.fly[i] != 0 ){
 				BtlMain.GetBtlMain().m_fly_manager.SetFlyObject(
 					m_pl_idx,
 					this,
@@ -1312,7 +1312,7 @@ public class ShipObject : BtlObject {
 
 			// ON・OFFなどの値の場合は、パワーは0
 			if ((pasive_one_data.passive_type == PASSIVE_TYPE.NONE) &&
-				(pasive_one_data.passive_status_change == STATUS_CHANGE.NONE)) {
+				(pasive_one_data.passive_status_change == 0)) {
 				continue;
 			}
 

@@ -30,7 +30,7 @@ public class ShipObjectBasic : ShipObject
 			return;
 		}
 
-        GameObject model_node = m_owner.GetMdlNode();
+        Transform model_node = m_owner.GetMdlNode();
         List<GameObject> broken_objs = new List<GameObject>();
         string  name = transform.name;
 

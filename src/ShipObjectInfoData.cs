@@ -26,13 +26,13 @@ public class ShipObjectInfoData : LevelRecord
 		text_uid = _text_uid;
 	}
 
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		tw.WriteInt32(value);
 		tw.WriteString(text_uid);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		base.TextRead(tr);
 		value = tr.ReadInt32();

@@ -232,7 +232,7 @@ public class ShipObjectUtil : MonoBehaviour {
             if(TryGetAttackHitData(obj_data, out hit_data)) {
                 // A melee or direct hit with no damage of its own still shows attack when its bomb
                 // hit deals damage.
-                if(hit_data.damage_type == DAMAGE_TYPE.MELEE || hit_data.damage_type == DAMAGE_TYPE.DIRECT) {
+                if(hit_data.damage_type == DAMAGE_TYPE.PHYSICAL || hit_data.damage_type == DAMAGE_TYPE.DIRECT) {
                     if(hit_data.damage > 0) {
                         param_str = GetParamStr(SHIP_OBJ_INFO_TYPE.ATTACK, obj_level_data.atk);
                     }

@@ -24,6 +24,7 @@ public class ShopWindow : FullWindowBase
     {
         Canceled,
         Purchased,
+        OK = Purchased,
     }
 
     private Reply m_answer;

@@ -330,7 +330,7 @@ public class SimCommunication : SingletonBase<SimCommunication>
 					null,
 					(WindowResponse.Reply rep) => {
 					if (rep == WindowResponse.Reply.Yes) {
-						QuestUtil.JumpQuestMap (resp.quest_id);
+						QuestUtil.JumpQuestMap (resp.quest_id, false);
 					}
 				});
 			} else {
@@ -342,7 +342,7 @@ public class SimCommunication : SingletonBase<SimCommunication>
 					Localization.Get ("AWAKENING_QUEST_UNREACH_OK"));
 
 				DialogMessage.Open (
-					data);
+					data, null, null);
 			}
 		}
 	}

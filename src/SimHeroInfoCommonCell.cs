@@ -75,7 +75,7 @@ public class SimHeroInfoCommonCell : MonoBehaviour
 		else if (skill_type == BTL_SKILL_TYPE.PASSIVE) {
 			m_bg.spriteName = PASSIVE_BG_NAME;
 		} 
-		else if (skill_type == BTL_SKILL_TYPE.ACTIVE_ENEMY) {
+		else if (skill_type == BTL_SKILL_TYPE.ACTIVE) {
 			m_bg.spriteName = ACTIVE_BG_NAME;
 		}
 		else if (skill_type == BTL_SKILL_TYPE.ACTIVE_SELF) {

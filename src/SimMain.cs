@@ -421,7 +421,7 @@ public class SimMain : SceneObject
 		m_sim_ui.Init();
 		m_effect_manager.Init();
 
-		SimShip[] ships = m_fleet_set_manager.m_ship_list;
+		List<SimShip> ships = m_fleet_set_manager.m_ship_list;
 
 		foreach( SimShip sship in ships ){
 			// Ships created during LOAD start their wake effects here, after the effect manager

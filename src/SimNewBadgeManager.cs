@@ -15,6 +15,10 @@ public class SimNewBadgeManager : SingletonBase<SimNewBadgeManager>
 	[SerializeField] private GameObject  m_tab_mail_badge;
 
 	private int pre_new_flags;
+	// Badge bits the windows clear (GameDef.BADGE_*); the mission badge stands for achievements and daily missions.
+	public static class BadgeDef { public const int Achieve = GameDef.BADGE_ACHIEVEMENT | GameDef.BADGE_DAILY_MISSION; }
+	public static class BadgeKind { public const int SNS = GameDef.BADGE_FRIEND; }
+	public static class NEW_BADGE_TYPE { public const int MAIL = GameDef.BADGE_MAIL_BOX; }
 
 	private void Start()
 	{

@@ -272,7 +272,7 @@ public class SimShip : SimTapObject
 			}
 			// The effect index and unique id are written back through ref so that ExecWakeEffect
 			// can move the same instance later.
-			eff_manager.SetEffect( ref m_wake_eff_idx, ref m_wake_eff_uniq, m_wake_eff_id, pos, Quaternion.identity );
+			eff_manager.SetEffect( ref m_wake_eff_idx, ref m_wake_eff_uniq, m_wake_eff_id, pos, Quaternion.identity, true );
 
 			// サイズ補正.
 			float sx = ep.sx;

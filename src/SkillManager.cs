@@ -532,7 +532,7 @@ public class SkillManager : MonoBehaviour {
 		hero.m_skill_controller.SetSkillReq();
 
 		//スキルカットイン
-		if( BtlMain.GetBtlMain().m_auto_mode == BTL_AUTO_MODE.MANUAL ){
+		if( BtlMain.GetBtlMain().m_auto_mode == AUTO_MODE.OFF ){
 			BtlUI.Instance.skillInfo.SetSkillCutin( hero.m_chara_tex, hero.GetSkillName() );
 		}
 

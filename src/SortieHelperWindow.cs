@@ -43,7 +43,7 @@ public class SortieHelperWindow : WindowContentBase
 
 	public static SortieHelperWindow Open(SvFriendProfileData[] friends, int current, System.Action<int> closed = null)
 	{
-		SortieHelperWindow window = WindowBase.Create<SortieHelperWindow>("Assets/Resources/Prefabs/Interfaces/Common/sortie_helper_window.prefab", WindowBase.PANEL_TYPE.UI_DIALOG, UIAnchor.Side.Center);
+		SortieHelperWindow window = WindowBase.Create<SortieHelperWindow>("Assets/Resources/Prefabs/Interfaces/Common/sortie_helper_window.prefab", PANEL_TYPE.UI_DIALOG, UIAnchor.Side.Center);
 		window.SetupInfo(friends, current);
 		if (closed != null)
 		{

@@ -187,7 +187,7 @@ public class SortieSelect : MonoBehaviour
 				}
 			}
 			
-			if ((int)data.ship_type == (int)BTL_SHIP_TYPE.PLAYER)
+			if ((int)data.ship_type == (int)BTL_SHIP_TYPE.MOTHER)
 			{
 				// 基地から出すのはおかしいんだがちょっとまってくれ
 				ship_data.sortie_index = 100;
@@ -623,7 +623,7 @@ public class SortieSelect : MonoBehaviour
 			// 基本艦は「配置は固定、ただし選択されてなかったら配置位置は０指定」
 			// 基本艦の位置が１とかだったら移動可
 			if( ship_data.sortie_index != -1 
-			|| (int)data.ship_type == (int)BTL_SHIP_TYPE.PLAYER )
+			|| (int)data.ship_type == (int)BTL_SHIP_TYPE.MOTHER )
 			{
 				if( ship_data.sortie_index == -1 ) ship_data.sortie_index = 100;
 				m_selected.Add( ship_data );

@@ -169,7 +169,7 @@ public class SortieSelectWindow : WindowContentBase
 
 	public HeroIcon GetHeroIcon(SvUserHeroData hero)
 	{
-		UIDynamicContent.Child[] childs = m_hero_content.GetChildren();
+		BetterList<UIDynamicContent.Child> childs = m_hero_content.GetChildren();
 		foreach (UIDynamicContent.Child child in childs)
 		{
 			HeroIcon hero_icon = child.transform.GetComponent<HeroIcon>();
@@ -1412,7 +1412,7 @@ public class SortieSelectWindow : WindowContentBase
 		{
 			ClShipData ship_data = DataTableManager.GetData<ClShipData>(enemy.ship_id);
 			// 古い巨大戦なら 
-			if (ship_data.ship_type == BTL_SHIP_TYPE.MONSTER || ship_data.ship_type == BTL_SHIP_TYPE.FORT || ship_data.ship_type == BTL_SHIP_TYPE.NONE && enemies.Length == 1)
+			if (ship_data.ship_type == BTL_SHIP_TYPE.MONSTER || ship_data.ship_type == BTL_SHIP_TYPE.FORT || ship_data.ship_type == BTL_SHIP_TYPE.MOTHER && enemies.Length == 1)
 			{
 				return true;
 			}
@@ -1432,7 +1432,7 @@ public class SortieSelectWindow : WindowContentBase
 		foreach (SvShipAllData enemy in enemies)
 		{
 			ClShipData ship_data = DataTableManager.GetData<ClShipData>(enemy.ship_id);
-			if (ship_data.ship_type == BTL_SHIP_TYPE.MONSTER || ship_data.ship_type == BTL_SHIP_TYPE.FORT || ship_data.ship_type == BTL_SHIP_TYPE.NONE)
+			if (ship_data.ship_type == BTL_SHIP_TYPE.MONSTER || ship_data.ship_type == BTL_SHIP_TYPE.FORT || ship_data.ship_type == BTL_SHIP_TYPE.MOTHER)
 			{
 				m_enemy_label.text = BaseDataManager.GetBaseData().shipList[enemy.ship_id].ship_name;	// 敵の名前
 				m_enemy_huge_texture.SetTexture(ShipBase.GetShipTexturePath(enemy.ship_id, enemy.level));	// 敵表示
@@ -1604,7 +1604,7 @@ public class SortieSelectWindow : WindowContentBase
 		ClShipData ship_data = DataTableManager.GetData<ClShipData>(select_ships[index].ship_id);
 		// Type NONE ships are never removed. This is the same check that SetupInfo uses to force
 		// those ships into the selection.
-		if (ship_data.ship_type != BTL_SHIP_TYPE.NONE)
+		if (ship_data.ship_type != BTL_SHIP_TYPE.MOTHER)
 		{
 			SeManager.PlayCancel();
 			// The cursor moves before the lists change, so it can skip the ship being removed.
@@ -1916,7 +1916,7 @@ public class SortieSelectWindow : WindowContentBase
 					ClShipData ship_data = DataTableManager.GetData<ClShipData>(ship.ship_id);
 					// Ships with level 0 are skipped. Type NONE ships are always included, and get
 					// slot 100 when they had none.
-					if (ship.sortie_index != -1 || ship_data.ship_type == BTL_SHIP_TYPE.NONE)	// 出撃時に乗せたい船　または　母艦ならば
+					if (ship.sortie_index != -1 || ship_data.ship_type == BTL_SHIP_TYPE.MOTHER)	// 出撃時に乗せたい船　または　母艦ならば
 					{
 						if (ship.sortie_index == -1)
 						{

@@ -143,7 +143,7 @@ public class SortieSelectWindowBase : WindowSystem
 	{
 		Object prefab = ResourceLoader.Load(content_prefab_name);
 		GameObject content = (GameObject)Instantiate(prefab);
-		Transform parent = UIManager.GetAnchorTransform(layer);
+		Transform parent = UIManager.GetAnchorTransform(layer, UIAnchor.Side.Center);
 		T component = Create<T>(content, parent);
 
 		return (component);

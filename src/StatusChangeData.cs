@@ -64,7 +64,7 @@ public class StatusChangeData : IdRecord
 	/// The base key is written first and the reader expects it first. time, wait_time and
 	/// damage_gap are 16-bit, so values outside -32768..32767 cannot be stored.
 	/// </summary>
-	public override void TextWrite(System.IO.TextWriter tw)
+	public override void TextWrite(TextWriter tw)
 	{
 		base.TextWrite(tw);
 		tw.WriteInt16(damage_gap);
@@ -83,7 +83,7 @@ public class StatusChangeData : IdRecord
 		tw.WriteInt32(buff_debuff);
 		tw.WriteInt32(use_coef);
 	}
-	public override void TextRead(System.IO.TextReader tr)
+	public override void TextRead(TextReader tr)
 	{
 		// Must stay the exact mirror of TextWrite: same order and same widths, with base first.
 		base.TextRead(tr);

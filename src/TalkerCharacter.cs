@@ -522,7 +522,7 @@ public class TalkerCharacter : MonoBehaviour, IDramaTalker
 		var tcmd	= (TalkCommand)cmd ;
 
 		// 演出がない時はフェードを終えて発言可能にする
-		if( tcmd.tween == CHARA_MOVEMENT.EMPTY )
+		if( tcmd.tween == CHARA_MOVEMENT.NONE )
 		{
 			m_transpearence.End();
 			m_is_ready_to_talk = true ;

@@ -68,6 +68,23 @@ public class TestUtil
     return typeof(T).InvokeMember(function_name, binding_flags, null, instance, args);
   }
 
+  // The forms without a type argument look the member up on the instance's own type (which also
+  // sees protected members of its base classes, but not private ones).
+  public static object GetValue(object instance, string field_name)
+  {
+    return instance.GetType().GetField(field_name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).GetValue(instance);
+  }
+
+  public static void SetValue(object instance, string field_name, object value)
+  {
+    instance.GetType().GetField(field_name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(instance, value);
+  }
+
+  public static object Invoke(object instance, string function_name, params object[] args)
+  {
+    return instance.GetType().InvokeMember(function_name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public | BindingFlags.InvokeMethod, null, instance, args);
+  }
+
   // メソッドをデリゲートに変換
   public static System.Delegate GetMethodAsDelegate<T>(Type delegate_type, object instance, string function_name)
   {

@@ -57,4 +57,5 @@ public enum TutorialIngameDef
 	/// MAX follows RTS_Color, so it is 42.
 	/// </summary>
 	MAX,
+	FIRST_BATTLE		= 1,	// the unused 1: before the first battle (UIButtonLock_Tutorial)
 }

@@ -928,7 +928,7 @@ public class TutorialJSONDumper : MonoBehaviour
 		public void Request()
 		{
 			this.IsDone = false;
-			new ConnectBase().Request(GameGetUserDataRequest.Create(), new System.Action<bool, ServerWebResponse>(OnRecieveResponse), reset_eq_buf: false, is_retry_connect: true);
+			new ConnectBase().Request(GameGetUserDataRequest.Create(), new System.Action<bool, ServerWebResponse>(OnRecieveResponse));
 		}
 
 		private void OnRecieveResponse(bool success, ServerWebResponse response)

@@ -356,7 +356,7 @@ public class TutorialManager : SingletonBase<TutorialManager>
 		// Values at or past Num start directly. A saved phase after TutorialDownload is parked in
 		// s_waitPhase and the download step runs first. GetNextIntro then returns the parked phase
 		// once instead of PhaseNumber + 1.
-		if( TutorialIntroDef.Num <= (TutorialIntroDef)from )
+		if( TutorialIntroDef.End <= (TutorialIntroDef)from )
 		{
 			progress = (TutorialIntroDef)from;
 		}
@@ -861,7 +861,7 @@ public class TutorialManager : SingletonBase<TutorialManager>
 					}
 					break;
 				case TutorialIngameDef.MAP_ShareQuest:
-					if( QuestUtil.GetUserQuestsByKind( (int)QuestUtil.QuestAccountType.PUBLIC ) .Count != 0 )
+					if( QuestUtil.GetUserQuestsByKind( (int)QUEST_KIND.FRIEND_SHARE ) .Count != 0 )
 					{
 						hit = true;
 					}

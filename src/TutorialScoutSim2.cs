@@ -189,7 +189,7 @@ public class TutorialScoutSim2 : TutorialPhaseSequenceBase
             // The ring has a fixed 880 by 204 size rather than one taken from the button.
             m_tutorial.m_focus.SetTarget(sim_gacha, 880, 204, Vector3.zero, OnCircleTap);
             m_tutorial.m_arrow = PointingArrow.Create();
-            m_tutorial.m_arrow.SetTarget((UIWidget)m_tutorial.m_focus.circle, UIAnchor.Side.Top);
+            m_tutorial.m_arrow.SetTarget((UIWidget)m_tutorial.m_focus.circle, UIAnchor.Side.Top, Vector3.zero);
         }
 
         /// <summary>

@@ -12,7 +12,7 @@ public class TutorialSim1_KillTouch : TutorialSimBase
 		if (SingletonBase<FingerGestureHandler>.Instance != null)
 		{
 			// Single taps are turned off so FingerGestures does not step in during the tutorial.
-			FingerGestureHandler.Events[(int)FingerGestureHandler.EventType.Tap].Enabled = false;
+			FingerGestureHandler.Events[(int)FingerGestureHandler.Event.Type.TapPoint].Enabled = false;
 		}
 
 		UIManager.UnlockTouch();

@@ -65,7 +65,7 @@ public class TutorialSim1_UpgradeShip_2 : TutorialSimBase
 
 		if(SingletonBase<FingerGestureHandler>.Instance != null)
 		{
-			FingerGestureHandler.Events[(int)FingerGestureHandler.EventType.Tap].Enabled = false;
+			FingerGestureHandler.Events[(int)FingerGestureHandler.Event.Type.TapPoint].Enabled = false;
 		}
 
 		// 終わり

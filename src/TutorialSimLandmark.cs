@@ -170,7 +170,7 @@ public class TutorialLandmark_1
     /// </summary>
     void TapInfo()
     {
-        BuildingSetDialogsUI window = m_sim_main.GetSimUI.m_building_set_ui;
+        SimBuildingSetUI window = m_sim_main.GetSimUI.m_building_set_ui;
         GameObject btn = window.InfoButton1;
         UISprite sprite = btn.GetComponentInChildren<UISprite>();
         // When InfoButton1 has no sprite, InfoButton2 is used instead; the code assumes one of

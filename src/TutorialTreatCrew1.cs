@@ -195,7 +195,7 @@ public class TutorialTreatCrew1 : TutorialPhaseSequenceBase
 
 	private void Wait_list()
 	{
-		HeroListNew view = m_sim_main.GetSimUI.m_hero_list_new;
+		HeroListWindowNew view = m_sim_main.GetSimUI.m_hero_list_new;
 		// Done only once the hero list has at least one selected hero.
 		if (view.UseHeroList.SelectOpt.m_selected_heros.Count == 0)
 		{
@@ -211,7 +211,7 @@ public class TutorialTreatCrew1 : TutorialPhaseSequenceBase
 		// Stops any running step so nothing competes with the selection callback.
 		m_proc.FuncExec = null;
 
-		HeroListNew view = m_sim_main.GetSimUI.m_hero_list_new;
+		HeroListWindowNew view = m_sim_main.GetSimUI.m_hero_list_new;
 
 		// 閉じるボタン押せないようにする
 		UIButton close_button = view.m_full_window.m_close_button.GetComponent<UIButton>();
@@ -254,7 +254,7 @@ public class TutorialTreatCrew1 : TutorialPhaseSequenceBase
 
 	private void Init_tap_crew_slot()
 	{
-		HeroListNew view = m_sim_main.GetSimUI.m_hero_list_new;
+		HeroListWindowNew view = m_sim_main.GetSimUI.m_hero_list_new;
 		GameObject go = view.HeroInfo.Attachment.CrewSlot.gameObject;
 
 		BoxCollider box = go.GetComponent<BoxCollider>();

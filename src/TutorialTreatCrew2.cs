@@ -1,6 +1,6 @@
 using UnityEngine;
 using Drama;
-using HeroList;
+using static HeroList;
 
 /// <summary>
 /// 武将治療チュートリアル
@@ -120,7 +120,7 @@ public class TutorialTreatCrew2 : TutorialPhaseSequenceBase
 
 	private void Open_hero_list()
 	{
-		HeroListNew view = m_sim_main.GetSimUI.m_hero_list_new;
+		HeroListWindowNew view = m_sim_main.GetSimUI.m_hero_list_new;
 		// If the list is already open no timer is created, so Wait_hero_list relies on the timer
 		// left from an earlier step.
 		if (view.m_full_window.gameObject.activeSelf)
@@ -144,7 +144,7 @@ public class TutorialTreatCrew2 : TutorialPhaseSequenceBase
 			return;
 		}
 
-		HeroListNew view = m_sim_main.GetSimUI.m_hero_list_new;
+		HeroListWindowNew view = m_sim_main.GetSimUI.m_hero_list_new;
 
 		if (view.UseHeroList.SelectOpt.m_selected_heros.Count == 0)
 		{

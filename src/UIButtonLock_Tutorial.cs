@@ -120,6 +120,6 @@ public class UIButtonLock_Tutorial : UIButtonLock
 		                                     DialogBase.Type.Confirm,
 		                                     Localization.Get("DIALOG_BUTTON_OK"),
 		                                     Localization.Get("DIALOG_BUTTON_OK"));
-		DialogMessage.Open(data);
+		DialogMessage.Open(data, null, null);
 	}
 }

@@ -213,7 +213,7 @@ public class UIShipSelector : BtlUIComponent
 			{
 				// スキル発動モード
 				CharaSkillController.CHECK_SKILL_TARGET_TYPE type = sk_btn.m_hero.m_skill_controller.CheckSkillTarget();
-				if (type == CharaSkillController.CHECK_SKILL_TARGET_TYPE.SUCCESS)
+				if (type == CharaSkillController.CHECK_SKILL_TARGET_TYPE.OK)
 				{
 					bool isDrag = false;
 					bool is_skill_start = BtlUI.Instance.touchOperator.TapChara(sk_btn.m_hero, isDrag);

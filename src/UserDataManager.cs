@@ -10,6 +10,10 @@ public class UserDataManager : SingletonBase<UserDataManager>
 	/// 未読バッジのインスタンス
 	/// </summary>
 	private static int s_new_badge_flags = 0;
+	// The badge bits by name (GameDef.BADGE_*).
+	public const int NEW_BADGE_MAIL = GameDef.BADGE_MAIL_BOX, NEW_BADGE_LOG = GameDef.BADGE_PVP_LOG, NEW_BADGE_ACHV = GameDef.BADGE_ACHIEVEMENT,
+		NEW_BADGE_DAILY = GameDef.BADGE_DAILY_MISSION, NEW_BADGE_FRIEND = GameDef.BADGE_FRIEND, NEW_BADGE_SHOP = GameDef.BADGE_CP_SHOP;
+	public static class UserBadgeType { public const int MAIL = NEW_BADGE_MAIL; }
 
 	/// <summary>
 	/// ログイン初期化済みかどうかのフラグ

@@ -209,7 +209,7 @@ public class WindowBase : WindowSystem
     /// Same as the Transform overload, but parents the window under a UI layer anchor and then
     /// shifts it so its edge sits on that anchor.
     /// </summary>
-    public static T Create<T>( string content_prefab_name, PANEL_TYPE layer, UIAnchor.Side anchor, string go_name = null ) where T : MonoBehaviour
+    public static T Create<T>( string content_prefab_name, PANEL_TYPE layer = PANEL_TYPE.UI_DIALOG, UIAnchor.Side anchor = UIAnchor.Side.Center, string go_name = null ) where T : MonoBehaviour
     {
         var pre = ResourceLoader.Load( content_prefab_name );
         var obj = (GameObject)GameObject.Instantiate( pre );
@@ -521,5 +521,8 @@ public class WindowResponse
         Accept,
         Deny,
         Cancel,
+        // Other names that callers use for the accept (yes/OK/right-hand) button.
+        OK = Accept, Ok = Accept, YES = Accept, Yes = Accept, kYes = Accept,
+        POSITIVE = Accept, Positive = Accept, Approve = Accept, Upgrade = Accept, RIGHT_BUTTON = Accept,
     }
 }

@@ -130,4 +130,12 @@ public class WindowContentBase : UIWidget
     {
 
     }
+
+    /// <summary>
+    /// The window content subclasses create themselves through this; it is WindowBase's layer form.
+    /// </summary>
+    public static T Create<T>( string content_prefab_name, PANEL_TYPE layer, UIAnchor.Side anchor = UIAnchor.Side.Center, string go_name = null ) where T : MonoBehaviour
+    {
+        return WindowBase.Create<T>( content_prefab_name, layer, anchor, go_name );
+    }
 }

@@ -2,6 +2,12 @@ using UnityEngine;
 
 namespace AnimationOrTween
 {
+	public enum Trigger
+	{
+		OnClick,
+		OnActivate,
+	}
+
 	public enum Direction
 	{
 		/// <summary>

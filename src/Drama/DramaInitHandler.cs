@@ -411,7 +411,7 @@ namespace Drama
 			TALKER next_talker = GetNextTalker(cmd);
 			CHARA_POS cp = ToPosition(next_talker);
 			
-			m_hdl_put_chara.PutCharacter(cp, cmd.IdCharacter, isSkip: true);
+			m_hdl_put_chara.PutCharacter(cp, cmd.IdCharacter, immediate: true);
 			
 			m_crnt_talker = next_talker;
 			if (next_talker == TALKER.LEFT || next_talker == TALKER.RIGHT)
@@ -446,7 +446,7 @@ namespace Drama
 				{
 					// キャラ振り分け
 					CHARA_POS pos = ToPosition(next_talker);
-                    m_hdl_put_chara.PutCharacter(pos, cmd.IdCharacter, isSkip: false);
+                    m_hdl_put_chara.PutCharacter(pos, cmd.IdCharacter, immediate: false);
 				}
 			}
 

@@ -21,7 +21,7 @@ namespace Drama
 			// Only SHAKY sets a player, so any other id leaves player null and throws.
 			switch(cmd.id_tween)
 			{
-			case SCREEN_MOVEMENT.SHAKY:
+			case SCREEN_MOVEMENT.SHAKE:
 				player = m_screen_shake;
 				break;
 			}

@@ -1,0 +1,8 @@
+/// <summary>
+/// Map series ids (map_series_data). Normal, event and expedition maps are 1 to 3 (MAP_SERIES);
+/// travel follows them.
+/// </summary>
+public enum SeriesID
+{
+	TRAVEL = 4,
+}
