@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 namespace Host
@@ -14,25 +13,14 @@ namespace Host
 			for (int i = 0; i < args.Length - 1; i++)
 				if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
 			FirstScene.Create();
-			var seen = new Dictionary<string, string>();
-			for (int i = 0; i < frames; i++)
+			string seen = "";
+			for (int i = 0; i < frames && SceneManager.CurrentScene?.name != "sim"; i++)
 			{
 				EngineLoop.Step();
-				Report(seen, "scene", FirstScene.Read("SceneManager", "CurrentScene"));
-				foreach (string url in new[] { "rootURL", "assetURL", "commonURL", "chatURL" })
-					Report(seen, url, FirstScene.Read("NetworkContext", url));
-				Report(seen, "account_id", PlayerPrefs.GetString("account_id", ""));
-				if (seen.TryGetValue("scene", out string s) && s == "sim") break;
+				string now = $"scene={SceneManager.CurrentScene?.name} commonURL={NetworkContext.commonURL} assetURL={NetworkContext.assetURL} account_id={PlayerPrefs.GetString("account_id", "")} user_id={UserDataManager.UserID}";
+				if (now != seen) Console.WriteLine($"[frame {Time.frameCount}] {seen = now}");
 			}
-			return seen.TryGetValue("scene", out string last) && last == "sim" ? 0 : 1;
-		}
-
-		static void Report(Dictionary<string, string> seen, string what, object value)
-		{
-			string text = value?.ToString() ?? "";
-			if (text == "" || (seen.TryGetValue(what, out string old) && old == text)) return;
-			seen[what] = text;
-			Console.WriteLine($"[frame {Time.frameCount}] {what}: {text}");
+			return SceneManager.CurrentScene?.name == "sim" ? 0 : 1;
 		}
 	}
 }

@@ -54,6 +54,7 @@ namespace SimpleAI
 			return GetCellCenter(row * m_numberOfColumns + col);
 		}
 
+		public bool IsInBounds(int index) { return index >= 0 && index < NumberOfCells; }
 		public virtual bool IsInBounds(Vector3 pos)
 		{
 			Vector3 o = Origin;

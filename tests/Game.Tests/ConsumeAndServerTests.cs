@@ -7,9 +7,112 @@ using Xunit;
 
 // Resource spending and its gem price, the server's JSON reader, the login hash, the request
 // signature and the store layer, through the game's own classes.
-[Collection("Engine")]
-public class ConsumeAndServerTests
+public class ConsumeAndServerTests : IDisposable
 {
+	public ConsumeAndServerTests()
+	{
+		ResourceConsumeManager.Initialize();
+		var user = new UserData();
+		user.param = new SvUserParam { gold = 1000, gold_max = 5000, food = 200, food_max = 5000, stamina = 10, stamina_max = 50 };
+		user.cp = new SvUserCP { cp_total = 30 };
+		UserDataManager.SetUserData(user, false);
+	}
+
+	public void Dispose()
+	{
+		InAppPurchaseControl.s_test_products = null;
+		InAppPurchaseControl.s_test_purchase_succeeds = false;
+		EngineLoop.Reset();
+	}
+
+	[Fact]
+	public void SpendWithEnoughGoldTakesItOffAndReportsSpent()
+	{
+		bool? spent = null;
+		ResourceConsumeManager.Consume(ConsumeType.Gold, 300, b => spent = b, false);
+		Assert.True(spent);
+		Assert.Equal(700, UserDataManager.Param.gold);
+	}
+
+	[Fact]
+	public void PlayInstructionOnlyChecksAndTheNextSpendSubtractsAgain()
+	{
+		bool? ok = null;
+		ResourceConsumeManager.PlayInstruction(ConsumeType.Stamina, 5, b => ok = b);
+		Assert.True(ok);
+		Assert.Equal(10, UserDataManager.Param.stamina);
+
+		ResourceConsumeManager.Consume(ConsumeType.Stamina, 5, null, false);
+		Assert.Equal(5, UserDataManager.Param.stamina);
+	}
+
+	[Fact]
+	public void FinishedTimeNeedsNoGems()
+	{
+		bool? spent = null;
+		ResourceConsumeManager.Consume(ConsumeType.Time, 0, b => spent = b, false);
+		Assert.True(spent);
+		Assert.Equal(30, UserDataManager.Cp.cp_total);
+	}
+
+	[Fact]
+	public void GoldBeyondStorageGuidesToFacilitiesAndSpendsNothing()
+	{
+		new GameObject("ui").AddComponent<UIManager>();
+		TestDefine.TEST_MODE = true;
+		TestDefine.TEST_CALLBACK = args => new UIDialogData("title", "context", DialogBase.Type.YesNo, "DIALOG_BUTTON_YES", "DIALOG_BUTTON_NO");
+		try
+		{
+			bool? spent = null;
+			ResourceConsumeManager.Consume(ConsumeType.Gold, 6000, b => spent = b, false);
+			DialogBase dialog = UnityEngine.Object.FindObjectOfType<DialogBase>();
+			Assert.NotNull(dialog);
+			dialog.gameObject.SendMessage("OnReplied", WindowResponse.Reply.Accept);
+			Assert.True(EngineLoop.RunUntil(() => spent != null, 120));
+			Assert.False(spent);
+			Assert.Equal(1000, UserDataManager.Param.gold);
+		}
+		finally
+		{
+			TestDefine.TEST_MODE = false;
+			TestDefine.TEST_CALLBACK = null;
+		}
+	}
+
+	[Fact]
+	public void MissingDecorationPointsOnlyGiveANotice()
+	{
+		new GameObject("ui").AddComponent<UIManager>();
+		UserDataManager.Param.deco_point = 5;
+		bool? spent = null;
+		ResourceConsumeManager.Consume(ConsumeType.DecoPoint, 8, b => spent = b, true);
+		DialogBase dialog = UnityEngine.Object.FindObjectOfType<DialogBase>();
+		Assert.NotNull(dialog);
+		dialog.gameObject.SendMessage("OnReplied", WindowResponse.Reply.Accept);
+		Assert.True(EngineLoop.RunUntil(() => spent != null, 120));
+		Assert.False(spent);
+		Assert.Equal(5, UserDataManager.Param.deco_point);
+	}
+
+	[Fact]
+	public void GemPriceUsesTheExchangeRateOfTheTypeAndRoundsUp()
+	{
+		var data = new BaseData();
+		data.heroPersonalList = new Dictionary<int, SvHeroPersonalData>();
+		data.mapList = new SvMapData[0];
+		data.cpExchangeList = new[] {
+			new SvResourceExchangeData { id = 1, name = "gold", rate = 100 },
+			new SvResourceExchangeData { id = 2, name = "food", rate = 50 },
+			new SvResourceExchangeData { id = 3, name = "time", rate = 60 },
+		};
+		BaseDataManager.SetBaseData(data);
+
+		Assert.Equal(3, ResourceConsumeManager.GetExchangeResult(ExchangeType.GOLD, 250));
+		Assert.Equal(1, ResourceConsumeManager.GetExchangeResult(ExchangeType.FOOD, 50));
+		Assert.Equal(62, ResourceConsumeManager.GetExchangeResult(ExchangeType.TIME, 3661f));
+		Assert.Equal(0, ResourceConsumeManager.GetExchangeResult(ExchangeType.TIME, 0f));
+	}
+
 	[Fact]
 	public void JsonReadsNestedObjectsArraysAndValues()
 	{
@@ -40,6 +143,15 @@ public class ConsumeAndServerTests
 	}
 
 	[Fact]
+	public void LoginHashIsStableAndHidesThePassword()
+	{
+		string hash = LoginUtil.CreateHash("secret1");
+		Assert.Equal(hash, LoginUtil.CreateHash("secret1"));
+		Assert.NotEqual(hash, LoginUtil.CreateHash("secret2"));
+		Assert.Matches("^[0-9a-f]{64}$", hash);
+	}
+
+	[Fact]
 	public void RequestParametersEndWithTheMd5OfParamsAndAccount()
 	{
 		string signed = ServerParamsUtil.Encrypt_Core("a=1", "12345");
@@ -48,5 +160,42 @@ public class ConsumeAndServerTests
 		Assert.Equal(8 + 2 * 3 + 32, signed.Length);
 		Assert.StartsWith(key, signed);
 		Assert.EndsWith(md5, signed);
+	}
+
+	[Fact]
+	public void StoreIsNotPreparedAndAPurchaseFails()
+	{
+		var store = new GameObject("in_app_purchase").AddComponent<InAppPurchaseControlJack>();
+		InAppPurchaseControl.Instance.StartInitialize();
+		Assert.False(InAppPurchaseControl.Instance.IsPrepared());
+		var products = new List<InAppPurchaseControl.ProductInfo>();
+		InAppPurchaseControl.Instance.GetProductInfo(ref products);
+		Assert.Empty(products);
+
+		Exception failure = null;
+		bool paid = false;
+		store.PurchaseFailureDelegate = (tinfo, code, ex) => failure = ex;
+		store.purchaseSuccessDelegate = (tinfo, cp, destination) => paid = true;
+		store.SelectProduct("gem_100");
+		Assert.NotNull(failure);
+		Assert.False(paid);
+	}
+
+	[Fact]
+	public void EvenATestLineupAsksTheAgeBeforeAPurchase()
+	{
+		InAppPurchaseControl.s_test_products = new List<InAppPurchaseControl.ProductInfo> {
+			new InAppPurchaseControl.ProductInfo { productID = "gem_100", cpBuy = 100 } };
+		InAppPurchaseControl.s_test_purchase_succeeds = true;
+		var store = new GameObject("in_app_purchase").AddComponent<InAppPurchaseControlJack>();
+		store.StartInitialize();
+		Assert.True(store.IsPrepared());
+
+		bool asked = false, paid = false;
+		store.PurchaseRedistAgeDelegate = (accept, deny) => { asked = true; deny(); };
+		store.purchaseSuccessDelegate = (tinfo, cp, destination) => paid = true;
+		store.SelectProduct("gem_100");
+		Assert.True(asked);
+		Assert.False(paid);
 	}
 }
