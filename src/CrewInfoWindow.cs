@@ -132,7 +132,7 @@ public class CrewInfoWindow : MonoBehaviour
 
     public void CrearGrid()
     {
-        List<Transform> child_list = m_bonus_grid.GetChildList();
+        List<Transform> child_list = new List<Transform>(m_bonus_grid.GetChildList());
         foreach (Transform child in child_list)
         {
             m_bonus_grid.RemoveChild(child);
@@ -191,7 +191,7 @@ public class CrewInfoWindow : MonoBehaviour
         {
             yield return null;
         }
-        List<Transform> list = m_bonus_grid.GetChildList();
+        List<Transform> list = new List<Transform>(m_bonus_grid.GetChildList());
         foreach (Transform child in list)
         {
             child.gameObject.SetActive(false);

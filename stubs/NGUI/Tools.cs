@@ -71,7 +71,6 @@ public class BetterList<T> : IEnumerable<T>
 	}
 
 	/// <summary>One caller (CrewInfoWindow) takes UIGrid.GetChildList() as a List: it gets a copy.</summary>
-	public static implicit operator List<T>(BetterList<T> list) { return list == null ? null : new List<T>(list); }
 }
 
 public static class RealTime

@@ -486,10 +486,17 @@ namespace UnityEngine
 	{
 		public AndroidJavaObject(string className, params object[] args) { }
 		public void Call(string methodName, params object[] args) { }
-		public T Call<T>(string methodName, params object[] args) { return default(T); }
+		public T Call<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Answer<T>(methodName); }
+		public T GetStatic<T>(string fieldName) { return Answer<T>(fieldName); }
+		// a Java object for an object, the device id and the manifest's versionName, else nothing
+		static T Answer<T>(string name)
+		{
+			if (typeof(T) == typeof(AndroidJavaObject)) return (T)(object)new AndroidJavaObject(name);
+			if (typeof(T) != typeof(string)) return default(T);
+			return (T)(object)(name == "getUUID" ? SystemInfo.deviceUniqueIdentifier : name == "VersionName" ? "1.0.1" : "");
+		}
 	}
 	public class AndroidJavaClass : AndroidJavaObject { public AndroidJavaClass(string className) : base(className) { } }
 
