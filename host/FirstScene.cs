@@ -24,6 +24,8 @@ namespace Host
 			root.AddComponent<DataTableManager>();
 			root.AddComponent<AssetBundleManager>();
 			root.AddComponent<AssetBundleData>();
+			root.AddComponent<AssetBundleDownload>();
+			root.AddComponent<AssetBundleLoad>();
 			Child(root, "Fade", typeof(UISprite), typeof(BoxCollider), typeof(Fade));
 			Child(root, "Loading", typeof(UIWidget), typeof(BoxCollider), typeof(Loading));
 			root.AddComponent<StaticManager>();

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Http;
+using System.Net.Security;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
@@ -102,6 +103,9 @@ namespace HTTP
 		static HttpClient NewClient(IWebProxy proxy)
 		{
 			SocketsHttpHandler handler = new SocketsHttpHandler { UseCookies = false, Proxy = proxy, UseProxy = proxy != null };
+			// the game-server stand-in on this machine answers https with a certificate of its own
+			handler.SslOptions.RemoteCertificateValidationCallback = (sender, cert, chain, errors) => errors == SslPolicyErrors.None
+				|| (IPAddress.TryParse(((SslStream)sender).TargetHostName, out IPAddress ip) && IPAddress.IsLoopback(ip));
 			return new HttpClient(handler) { Timeout = Timeout.InfiniteTimeSpan };
 		}
 
