@@ -59,7 +59,7 @@ public class ShipHitCollider : MonoBehaviour
 
         // Sets bounciness on the material returned by Resources.Load; the same asset reference can
         // be returned for every caller.
-        add_collider.material = Resources.Load(PHISIC_MATERIAL_PATH) as PhysicMaterial;
+        add_collider.material = Resources.Load(PHISIC_MATERIAL_PATH, typeof(PhysicMaterial)) as PhysicMaterial;
         add_collider.material.bounciness = m_owner.m_sv_ship_data.bounciness;
 
         SetCollider(add_collider);

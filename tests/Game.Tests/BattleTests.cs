@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+// A battle set up from its start data runs through BtlMain frame by frame to its result; then the
+// rules it rests on: the time limit, damage to ship facilities and the cannons' target search.
+public class BattleTests : IDisposable
+{
+	const int SHIP = 10010000, DECK = 1, HULL = 2;
+	static readonly string s_data = Path.Combine(Application.dataPath, "..", "tests", "Game.Tests", "BattleData");
+	readonly List<string> m_errors = new List<string>();
+	readonly string m_download_dir = ABD.GetFileLoadPath() + TextFiles.ROOT;
+	readonly bool m_made_download_dir;
+
+	public BattleTests()
+	{
+		EngineLoop.Reset();
+		Application.RegisterLogCallback((msg, trace, type) => { if (type == LogType.Exception || type == LogType.Error) m_errors.Add(msg); });
+		UnityEngine.Random.seed = 1;
+		m_made_download_dir = !Directory.Exists(m_download_dir);
+		LoadDownloadedAssets();
+		LoadBaseData();
+		UserDataManager.SetUserData(new UserData { param = new SvUserParam { gold = 1000, food = 500 } }, false);
+		CreateFirstScene();
+		// the battle tables, as the common load adds them
+		DataTableManager.Instance.gameObject.AddComponent<BtlTblLoad>();
+		Assert.True(EngineLoop.RunUntil(() => !DataTableManager.IsLoading(), 10));
+	}
+
+	public void Dispose()
+	{
+		Title.s_btl_start_data = null;
+		EngineLoop.Reset();
+		ABD.Clear();
+		if (m_made_download_dir && Directory.Exists(m_download_dir) && Directory.GetFileSystemEntries(m_download_dir).Length == 0) Directory.Delete(m_download_dir);
+	}
+
+	// What the boot download leaves behind: each file under Assets/Download, and the test battle's
+	// own data, loaded from its bundle.
+	void LoadDownloadedAssets()
+	{
+		Directory.CreateDirectory(m_download_dir);
+		AddBundles(Path.Combine(Application.dataPath, "Download", "Prefabs"), "Assets/Download/Prefabs/");
+		AddBundles(s_data, "Assets/Download/");
+	}
+
+	static void AddBundles(string dir, string prefix)
+	{
+		foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+		{
+			string name = prefix + Path.GetRelativePath(dir, file).Replace('\\', '/');
+			if (name.EndsWith(".json")) continue;
+			var zip = new MemoryStream();
+			using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+			using (var entry = archive.CreateEntry(name).Open())
+			{
+				byte[] bytes = File.ReadAllBytes(file);
+				entry.Write(bytes, 0, bytes.Length);
+			}
+			ABD.DataDictionary[name] = new DownloadData { type = ABD.FILE_TYPE_ASSET, path = name.Substring(0, name.LastIndexOf('/') + 1),
+				file = Path.GetFileNameWithoutExtension(name), ext = Path.GetExtension(name).TrimStart('.'), state = DownloadData.STATE.LOADED,
+				asset = AssetBundle.CreateFromMemoryImmediate(zip.ToArray()) };
+		}
+	}
+
+	// The master data as the server sends it, read by the game's own response parser.
+	static void LoadBaseData()
+	{
+		var response = new GameGetBaseDataResponse();
+		var parse = response.ParseResponse(new ServerSimpleJSON(File.ReadAllText(Path.Combine(s_data, "basedata.json")), false).parse());
+		while (parse.MoveNext()) { }
+		BaseDataManager.SetBaseData(response.basedata);
+	}
+
+	// The objects of the game's first scene that a scene change relies on (Host.FirstScene has them
+	// all, with the server access that keeps one registration a process, and the boot scene).
+	static void CreateFirstScene()
+	{
+		var root = new GameObject("SystemRoot");
+		root.AddComponent<SystemRoot>();
+		var additive = new GameObject("AdditiveScene");
+		additive.transform.parent = root.transform;
+		var scenes = root.AddComponent<SceneManager>();
+		Set(scenes, "m_BootScene", new SceneManager.Scene("none", SceneManager.Type.Object, false));
+		Set(scenes, "m_AdditiveSceneObject", additive);
+		root.AddComponent<UIManager>();
+		root.AddComponent<DataTableManager>();
+		root.AddComponent<AssetBundleManager>();
+		root.AddComponent<AssetBundleData>().IsComplete = true;
+		root.AddComponent<AssetBundleDownload>();
+		root.AddComponent<AssetBundleLoad>();
+		foreach (var fade in new[] { typeof(Fade), typeof(Loading) })
+		{
+			var go = new GameObject(fade.Name);
+			go.transform.parent = root.transform;
+			go.AddComponent(fade == typeof(Fade) ? typeof(UISprite) : typeof(UIWidget));
+			go.AddComponent<BoxCollider>();
+			go.AddComponent(fade);
+		}
+		root.AddComponent<StaticManager>();
+		root.AddComponent<GameWork>();
+		root.AddComponent<TutorialManager>();
+		root.AddComponent<BgmManager>();
+	}
+
+	static void Set(object target, string field, object value)
+	{
+		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+
+	static SvShipAllData Ship(long key, params int[] added_objs)
+	{
+		var objs = Array.ConvertAll(added_objs, id => new SvShipObjectOne { user_ship_id = key, index = 0, level = 1, obj_id = id });
+		return new SvShipAllData { key = key, ship_id = SHIP, level = 1, soldiers = new SvSoldierTeamObj[0], objdata = objs };
+	}
+
+	// As the battle test launcher does: start data for both sides, then the battle scene, up to the
+	// moment the player may press START.
+	BtlMain StartBattle(BATTLE_ID battle_id, int time_limit, SvShipAllData player, SvShipAllData enemy)
+	{
+		var data = new BtlStartData { battle_id = battle_id, time_limit = time_limit, bg_model = "_other_rtsarea_ocean_01_01_", bgm_name = "RTS_02" };
+		BtlStart.SetPlayerData(out data.player_data[0], new[] { player }, "PLAYER", Vector3.zero, 0f);
+		BtlStart.SetPlayerData(out data.player_data[1], new[] { enemy }, "ENEMY", BtlDef.PvP_ENEMY_INIT_POS, BtlDef.PvP_ENEMY_INIT_DIR);
+		Title.s_btl_start_data = data;
+		SceneManager.ChangeScene("battle");
+		Assert.True(EngineLoop.RunUntil(() => BtlMain.GetBtlMain() != null && BtlMain.GetBtlMain().m_mode == BATTLE_MODE.QUEST_BATTLE_WAIT || m_errors.Count > 0, 300));
+		Assert.Empty(m_errors);
+		return BtlMain.GetBtlMain();
+	}
+
+	static void PressStart(BtlMain main)
+	{
+		BtlUI.Instance.m_start_btn.onClick(BtlUI.Instance.m_start_btn.gameObject);
+		EngineLoop.Step();
+		Assert.Equal(BATTLE_MODE.BATTLE, main.m_mode);
+	}
+
+	static ShipCannon EnemyCannon(BtlMain main)
+	{
+		ShipCannon cannon = main.GetShip(1, 0).GetShipCannonManager().Operator[0].Cannons[0];
+		cannon.CalcAttackParam();
+		return cannon;
+	}
+
+	static AttackHitData Hit(DAMAGE_TYPE type, int damage, float obj_damage)
+	{
+		return new AttackHitData { hit_target = HIT_TGT.TEKI_SHIPOBJ, damage_type = type, damage = damage, obj_damage = obj_damage, damage_eff_chara = new int[3], damage_eff_obj = new int[3] };
+	}
+
+	[Fact]
+	public void EnemyCannonSinksThePlayersShipAndTheResultShowsTheDefeat()
+	{
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, Ship(1), Ship(2));
+		PressStart(main);
+		Assert.True(EngineLoop.RunUntil(() => main.m_mode >= BATTLE_MODE.RESULT || m_errors.Count > 0, 3000), "mode " + main.m_mode);
+		Assert.Empty(m_errors);
+
+		GameParam gp = main.m_game_param;
+		Assert.True(gp.m_is_end);
+		Assert.False(gp.IsWin());
+		Assert.False(gp.m_is_timeup_end);
+		Assert.False(main.GetShip(0, 0).IsLive());
+		Assert.True(main.GetShip(1, 0).IsLive());
+		Assert.Equal(0f, gp.m_ship_hps[0].GetRatio());
+		Assert.Equal(1f, gp.m_ship_hps[1].GetRatio());
+		// four bombs of 30 (the deck's 100 HP and the overkill) from the enemy's only ship
+		Assert.Equal(120, gp.m_ship_attack_damage[1][0]);
+		Assert.Equal(0, gp.CalcStarCount());
+		Assert.False(GameWork.s_map_start_data.m_is_battle_cleared);
+
+		// the result screen closes on NEXT and the battle moves on
+		Assert.NotNull(main.m_ui_result);
+		main.m_ui_result.m_next_button.onClick(main.m_ui_result.gameObject);
+		Assert.True(EngineLoop.RunUntil(() => main.m_mode == BATTLE_MODE.NEXT_SCENE, 10));
+		Assert.Empty(m_errors);
+	}
+
+	[Fact]
+	public void QuestBattleEndsWhenItsOwnTimeLimitRunsOutWithNoWinner()
+	{
+		BtlMain main = StartBattle(BATTLE_ID.QUEST, 3, Ship(1), Ship(2));
+		PressStart(main);
+		int start = Time.frameCount;
+		GameParam gp = main.m_game_param;
+		Assert.True(EngineLoop.RunUntil(() => gp.m_is_end, 120));
+		Assert.InRange(Time.frameCount - start, 88, 93);
+		Assert.True(gp.m_is_timeup_end);
+		Assert.False(gp.IsWin());
+		// the enemy's first shot comes only 5 s into the battle
+		Assert.Equal(1f, gp.m_ship_hps[0].GetRatio());
+		Assert.Equal(0, gp.CalcStarCount());
+		EngineLoop.Step();
+		Assert.Equal(BATTLE_MODE.PRODUCT, main.m_mode);
+		Assert.Empty(m_errors);
+	}
+
+	[Fact]
+	public void DamageToAFacilityFollowsTheCannonsAttackAndTheHitRatesUpToTheCap()
+	{
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, Ship(1, HULL), Ship(2));
+		PressStart(main);
+		ShipCannon cannon = EnemyCannon(main);
+		ShipObject deck = main.GetShip(0, 0).GetShipObject()[0];
+		bool critical;
+		// 30 x cannon attack 1000 / 1000 x facility rate
+		Assert.Equal(30, BtlFunc.CalcDamagePoint(out critical, cannon, deck, Hit(DAMAGE_TYPE.PHYSICAL, 30, 1f)));
+		Assert.Equal(15, BtlFunc.CalcDamagePoint(out critical, cannon, deck, Hit(DAMAGE_TYPE.PHYSICAL, 30, 0.5f)));
+		Assert.Equal(90, BtlFunc.CalcDamagePoint(out critical, cannon, deck, Hit(DAMAGE_TYPE.PHYSICAL, 30, 10f)));
+		Assert.Equal(7, BtlFunc.CalcDamagePoint(out critical, cannon, deck, Hit(DAMAGE_TYPE.DIRECT, 7, 0.5f)));
+		Assert.False(critical);
+
+		// a hit takes the damage off the facility, its ship and the side's life
+		AttackData attack = DataTableManager.GetData<AttackData>(1);
+		deck.Damage(cannon, ATK_TYPE.LONG, attack, Hit(DAMAGE_TYPE.PHYSICAL, 30, 1f), cannon.m_attack_param, cannon.m_passive_param, 0f);
+		Assert.Equal(70, deck.m_param.hp);
+		Assert.Equal(130, main.GetShip(0, 0).CalcHP());
+		Assert.Equal(130f / 160f, main.m_game_param.m_ship_hps[0].GetRatio(), 4);
+		Assert.Equal(30, main.m_game_param.m_ship_attack_damage[1][0]);
+		Assert.Empty(m_errors);
+	}
+
+	[Fact]
+	public void CannonSearchTakesTheNearestLiveFacilityWithinItsRange()
+	{
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, Ship(1, HULL), Ship(2));
+		PressStart(main);
+		ShipCannon cannon = EnemyCannon(main);
+		Vector3 pos = main.GetShip(1, 0).GetShipPosition();
+		ShipObject[] objs = main.GetShip(0, 0).GetShipObject();
+		Func<ShipObject, float> dist = o => { Vector3 d = o.GetPosition() - pos; d.y = 0f; return d.magnitude; };
+		ShipObject near = dist(objs[0]) < dist(objs[1]) ? objs[0] : objs[1], far = near == objs[0] ? objs[1] : objs[0];
+		Assert.True(dist(far) - dist(near) > 1f);
+		var search = new TargetGetData { atk_type = ATK_TYPE.LONG, atk_move_type = BTL_MOVE_TYPE.SHIP_OBJ, search_type = SEARCH_TYPE.NEAREST,
+			tgt_type = BTL_TGT_TYPE.ANY, find_type = OBJ_FIND_TYPE.OPPOSITE_SHIP, find_color_type = ColorTypeDef.ALL,
+			search_range_out = 1000f, search_h_max = 100f, search_h_min = -100f, deg = -1f };
+
+		Assert.Same(near, BtlTargetSearch.GetDistAngleBtlObject(0, cannon, pos, search));
+		search.search_range_out = dist(near) - 0.5f;
+		Assert.Null(BtlTargetSearch.GetDistAngleBtlObject(0, cannon, pos, search));
+		search.search_range_out = 1000f;
+
+		// a destroyed facility is no longer a target
+		near.Damage(cannon, ATK_TYPE.LONG, DataTableManager.GetData<AttackData>(1), Hit(DAMAGE_TYPE.DIRECT, 1000, 1f), cannon.m_attack_param, cannon.m_passive_param, 0f);
+		Assert.False(near.IsLive());
+		Assert.Same(far, BtlTargetSearch.GetDistAngleBtlObject(0, cannon, pos, search));
+		Assert.True(main.GetShip(0, 0).IsLive());
+		Assert.Empty(m_errors);
+	}
+}
