@@ -7,18 +7,18 @@ namespace Host
 	// scene gives their fields.
 	public static class FirstScene
 	{
-		public static GameObject Create()
+		// bootScene: the scene SceneManager starts with; webAccess: the server access, which the game
+		// registers once a process (a test that builds the scene again without it leaves it out).
+		public static GameObject Create(string bootScene = "boot", bool webAccess = true)
 		{
 			GameObject root = new GameObject("SystemRoot");
 			root.AddComponent<SystemRoot>();
 			GameObject additive = new GameObject("AdditiveScene");
 			additive.transform.parent = root.transform;
-			GameObject web = new GameObject("ServerWebAccess");
-			web.transform.parent = root.transform;
-			web.AddComponent<ServerWebAccessInitializer>();
+			if (webAccess) Child(root, "ServerWebAccess", typeof(ServerWebAccessInitializer));
 
 			SceneManager scenes = root.AddComponent<SceneManager>();
-			Set(scenes, "m_BootScene", new SceneManager.Scene("boot", SceneManager.Type.Object, false));
+			Set(scenes, "m_BootScene", new SceneManager.Scene(bootScene, SceneManager.Type.Object, false));
 			Set(scenes, "m_AdditiveSceneObject", additive);
 			root.AddComponent<UIManager>();
 			root.AddComponent<DataTableManager>();

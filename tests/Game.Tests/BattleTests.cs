@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -76,40 +75,10 @@ public class BattleTests : IDisposable
 		BaseDataManager.SetBaseData(response.basedata);
 	}
 
-	// The objects of the game's first scene that a scene change relies on (Host.FirstScene has them
-	// all, with the server access that keeps one registration a process, and the boot scene).
+	// The game's first scene without the boot flow and the server access, the download completed.
 	static void CreateFirstScene()
 	{
-		var root = new GameObject("SystemRoot");
-		root.AddComponent<SystemRoot>();
-		var additive = new GameObject("AdditiveScene");
-		additive.transform.parent = root.transform;
-		var scenes = root.AddComponent<SceneManager>();
-		Set(scenes, "m_BootScene", new SceneManager.Scene("none", SceneManager.Type.Object, false));
-		Set(scenes, "m_AdditiveSceneObject", additive);
-		root.AddComponent<UIManager>();
-		root.AddComponent<DataTableManager>();
-		root.AddComponent<AssetBundleManager>();
-		root.AddComponent<AssetBundleData>().IsComplete = true;
-		root.AddComponent<AssetBundleDownload>();
-		root.AddComponent<AssetBundleLoad>();
-		foreach (var fade in new[] { typeof(Fade), typeof(Loading) })
-		{
-			var go = new GameObject(fade.Name);
-			go.transform.parent = root.transform;
-			go.AddComponent(fade == typeof(Fade) ? typeof(UISprite) : typeof(UIWidget));
-			go.AddComponent<BoxCollider>();
-			go.AddComponent(fade);
-		}
-		root.AddComponent<StaticManager>();
-		root.AddComponent<GameWork>();
-		root.AddComponent<TutorialManager>();
-		root.AddComponent<BgmManager>();
-	}
-
-	static void Set(object target, string field, object value)
-	{
-		target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+		Host.FirstScene.Create("none", false).GetComponent<AssetBundleData>().IsComplete = true;
 	}
 
 	static SvShipAllData Ship(long key, params int[] added_objs)
