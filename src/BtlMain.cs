@@ -206,6 +206,10 @@ public class BtlMain : MonoBehaviour
 			foreach ( BtlPlayer player in m_player ) {
 				player.BattleStart();
 			}
+			// 全軍突撃：攻撃側の船が敵の前線へ向かう
+			foreach ( BtlPlayer player in m_player ) {
+				player.AllAttack();
+			}
 			m_player[0].BattleStartMode();
 			BtlUI.Instance.timeKeeper.SetBattleMode();
 			break;

@@ -37,6 +37,7 @@ namespace UnityEngine
 			foreach (var b in bs)
 				if (b.m_live && !b.m_started && !b.m_destroyed) { b.m_started = true; Messages.Call(b, "Start"); }
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "FixedUpdate");
+			Rigidbody.Simulate(FixedDeltaTime);
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "Update");
 			RunInvokes();
 			RunCoroutines(false);

@@ -379,7 +379,23 @@ namespace UnityEngine
 		public RigidbodyConstraints constraints { get; set; }
 		public RigidbodyInterpolation interpolation { get; set; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
-		public void AddForce(Vector3 force, ForceMode mode) { if (mode == ForceMode.VelocityChange) velocity += force; else if (mode == ForceMode.Impulse) velocity += force / mass; }
+		public void AddForce(Vector3 force, ForceMode mode) { if (mode == ForceMode.VelocityChange) velocity += force; else if (mode == ForceMode.Impulse) velocity += force / mass; else velocity += (mode == ForceMode.Acceleration ? force : force / mass) * EngineLoop.FixedDeltaTime; }
+		// the physics step: each awake body in the scene moves by its velocity on the axes not frozen
+		static readonly List<Rigidbody> s_bodies = new List<Rigidbody>();
+		internal override void EngineAwake() { s_bodies.Add(this); }
+		internal static void Simulate(float dt)
+		{
+			s_bodies.RemoveAll(b => b.m_destroyed || b.m_go == null || b.m_go.m_destroyed || !b.m_go.m_inScene);
+			foreach (var b in s_bodies)
+			{
+				if (!b.m_go.activeInHierarchy) continue;
+				Vector3 v = b.velocity; var c = b.constraints;
+				if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
+				if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
+				if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
+				b.transform.position += v * dt;
+			}
+		}
 	}
 	public class Collision
 	{

@@ -6,7 +6,8 @@ using UnityEngine;
 using Xunit;
 
 // A battle set up from its start data runs through BtlMain frame by frame to its result; then the
-// rules it rests on: the time limit, damage to ship facilities and the cannons' target search.
+// rules it rests on: the time limit, damage to ship facilities, the cannons' target search and the
+// attacker's sail to the enemy's front with a hero aboard.
 public class BattleTests : IDisposable
 {
 	const int SHIP = 10010000, DECK = 1, HULL = 2;
@@ -27,6 +28,7 @@ public class BattleTests : IDisposable
 		CreateFirstScene();
 		// the battle tables, as the common load adds them
 		DataTableManager.Instance.gameObject.AddComponent<BtlTblLoad>();
+		DataTableManager.Instance.gameObject.AddComponent<CharaTblLoad>();
 		Assert.True(EngineLoop.RunUntil(() => !DataTableManager.IsLoading(), 10));
 	}
 
@@ -79,6 +81,12 @@ public class BattleTests : IDisposable
 	static void CreateFirstScene()
 	{
 		Host.FirstScene.Create("none", false).GetComponent<AssetBundleData>().IsComplete = true;
+	}
+
+	// Of the common tables, only the characters (the heroes' texture names).
+	class CharaTblLoad : DataTableLoader
+	{
+		public override Dictionary<string, Type> DataDefine { get { return new Dictionary<string, Type> { { "character_data.txt", typeof(CharacterData) } }; } }
 	}
 
 	static SvShipAllData Ship(long key, params int[] added_objs)
@@ -217,6 +225,42 @@ public class BattleTests : IDisposable
 		Assert.False(near.IsLive());
 		Assert.Same(far, BtlTargetSearch.GetDistAngleBtlObject(0, cannon, pos, search));
 		Assert.True(main.GetShip(0, 0).IsLive());
+		Assert.Empty(m_errors);
+	}
+
+	[Fact]
+	public void AtTheStartTheAttackersShipSailsToTheEnemyFrontAndStopsWhileItsHeroLandsInTheSea()
+	{
+		SvShipAllData mine = Ship(1);
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 20 }, crew_list = new SvUserCrewData[0] } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, Ship(2));
+		Ship ship = main.GetShip(0, 0), enemy = main.GetShip(1, 0);
+		CharaHero hero = main.m_player[0].m_hero[0];
+		Assert.True(hero.IsExist() && hero.IsLive());
+		Assert.Equal(50, hero.m_param.hp);
+		float enemy_front = enemy.GetHeadPosition().x, start = ship.GetHeadPosition().x;
+		int stops = 0;
+		ship.eventStoped += () => stops++;
+		PressStart(main);
+		Assert.True(ship.IsMove());
+
+		// the player attacks: full sail toward the enemy's front, stopping once within a unit of it
+		Assert.True(EngineLoop.RunUntil(() => ship.IsStop() || m_errors.Count > 0, 300));
+		Assert.Empty(m_errors);
+		Assert.Equal(1, stops);
+		Assert.InRange(enemy_front - ship.GetHeadPosition().x, 0f, 1f);
+		Assert.True(ship.GetHeadPosition().x - start > 40f);
+		Assert.Equal(Vector3.zero, ship.rigidbody.velocity);
+		EngineLoop.Run(30);
+		Assert.Equal(1, stops);
+		Assert.InRange(enemy_front - ship.GetHeadPosition().x, 0f, 1f);
+
+		// the hero, dropped from above with no deck cell under it, fell into the sea and swims there
+		Assert.True(hero.IsLive());
+		Assert.Equal(main.GetOceanHeight(), hero.GetPosition().y, 3);
+		Assert.True(hero.m_move_controller.m_ocean);
+		Assert.Equal(BTL_MOTION.IDLE_SWIM, hero.m_motion_id);
+		Assert.Equal(-1, hero.m_ship_idx);
 		Assert.Empty(m_errors);
 	}
 }
