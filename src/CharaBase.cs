@@ -815,6 +815,8 @@ public class CharaBase : BtlObject {
 		m_ship_pl_idx		= ship_pl_idx;
 		m_ship_idx			= ship_idx;
 		transform.parent	= parent;
+		// 着地済みにしてから高さを合わせる（空中のままだと当たり判定が再び着地を呼ぶ）
+		m_move_controller.m_air = false;
 		m_move_controller.m_ocean = false;
 		m_move_controller.HitShip();
 		gameObject.layer	= 0;

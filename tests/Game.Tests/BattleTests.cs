@@ -10,7 +10,7 @@ using Xunit;
 // attacker's sail to the enemy's front with a hero aboard.
 public class BattleTests : IDisposable
 {
-	const int SHIP = 10010000, DECK = 1, HULL = 2;
+	const int SHIP = 10010000, DECK_SHIP = 10020000, DECK = 1, HULL = 2;
 	static readonly string s_data = Path.Combine(Application.dataPath, "..", "tests", "Game.Tests", "BattleData");
 	readonly List<string> m_errors = new List<string>();
 	readonly string m_download_dir = ABD.GetFileLoadPath() + TextFiles.ROOT;
@@ -262,5 +262,37 @@ public class BattleTests : IDisposable
 		Assert.Equal(BTL_MOTION.IDLE_SWIM, hero.m_motion_id);
 		Assert.Equal(-1, hero.m_ship_idx);
 		Assert.Empty(m_errors);
+	}
+
+	[Fact]
+	public void AHeroLandsOnItsDeckAndAtTheEnemyFrontBoardsTheEnemyShipToAttackItsFacility()
+	{
+		SvShipAllData mine = Ship(1), enemy = Ship(2);
+		mine.ship_id = enemy.ship_id = DECK_SHIP;
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 20 }, crew_list = new SvUserCrewData[0] } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, enemy);
+		Ship ship = main.GetShip(0, 0);
+		ShipObject facility = main.GetShip(1, 0).GetShipObject()[0];
+		CharaHero hero = main.m_player[0].m_hero[0];
+		PressStart(main);
+		// dropped from above, the hero lands on a cell of its own deck (grid_0001: 9 x 3 cells, 2 high)
+		Assert.True(EngineLoop.RunUntil(() => !hero.m_move_controller.m_air || m_errors.Count > 0, 60));
+		Assert.Empty(m_errors);
+		Assert.Equal(0, hero.m_ship_pl_idx);
+		Assert.Equal(0, hero.m_ship_idx);
+		Assert.False(hero.m_move_controller.m_ocean);
+		Assert.Equal(ship.Grid.GetCellIndex(hero.GetPosition()), hero.m_move_controller.m_now_cell_idx);
+		Assert.Equal(2f, hero.GetPosition().y - ship.transform.position.y, 3);
+
+		// it rides along, and once the ship has stopped at the enemy front it jumps across, lands
+		// on the enemy's deck and attacks the facility it found there
+		Assert.True(EngineLoop.RunUntil(() => hero.m_ship_pl_idx == 1 && hero.m_motion_id == BTL_MOTION.ATTACK_01 || m_errors.Count > 0, 600));
+		Assert.Empty(m_errors);
+		Assert.True(ship.IsStop());
+		Assert.Equal(1, hero.m_ship_pl_idx);
+		Assert.Same(facility, hero.m_tgt_object);
+		Assert.True(hero.CheckAttackRange(hero.GetPosition(), facility.GetPosition(), facility.GetRadius()));
+		Assert.True(hero.m_first_fly_idx >= 0);
+		Assert.True(hero.IsLive());
 	}
 }
