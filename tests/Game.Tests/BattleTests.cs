@@ -269,7 +269,7 @@ public class BattleTests : IDisposable
 	{
 		SvShipAllData mine = Ship(1), enemy = Ship(2);
 		mine.ship_id = enemy.ship_id = DECK_SHIP;
-		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 20 }, crew_list = new SvUserCrewData[0] } };
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 1 }, crew_list = new SvUserCrewData[0] } };
 		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, enemy);
 		Ship ship = main.GetShip(0, 0);
 		ShipObject facility = main.GetShip(1, 0).GetShipObject()[0];
@@ -294,5 +294,10 @@ public class BattleTests : IDisposable
 		Assert.True(hero.CheckAttackRange(hero.GetPosition(), facility.GetPosition(), facility.GetRadius()));
 		Assert.True(hero.m_first_fly_idx >= 0);
 		Assert.True(hero.IsLive());
+		// the shot it fired during the jump has already hit (30 a hit), and so does this one
+		Assert.Equal(70, facility.m_param.hp);
+		Assert.True(EngineLoop.RunUntil(() => facility.m_param.hp < 70 || m_errors.Count > 0, 30));
+		Assert.Equal(40, facility.m_param.hp);
+		Assert.Equal(60, main.m_game_param.m_hero_attack_damage[0][0]);
 	}
 }
