@@ -19,12 +19,12 @@ namespace Drama
 	/// <summary>
 	/// Each Requier interface exposes one asset a command needs loaded.
 	/// </summary>
-	public interface IBgRequier
+	public interface IBgRequier : ICommand
 	{
 		string BgName { get; }
 	}
 
-	public interface ITexturesRequier
+	public interface ITexturesRequier : ICommand
 	{
 		/// <summary>
 		/// Several texture names may be required by one command.
@@ -32,7 +32,7 @@ namespace Drama
 		string[] TexNames { get; }
 	}
 
-	public interface ITextureCharaRequier
+	public interface ITextureCharaRequier : ICommand
 	{
 		/// <summary>
 		/// Character is named by numeric id, not by name.
@@ -40,17 +40,17 @@ namespace Drama
 		int IdCharacter { get; }
 	}
 
-	public interface ITextureObjectRequier
+	public interface ITextureObjectRequier : ICommand
 	{
 		string TexName { get; }
 	}
 
-	public interface ITextRequier
+	public interface ITextRequier : ICommand
 	{
 		string DramaTextName { get; }
 	}
 
-	public interface IVoiceRequier
+	public interface IVoiceRequier : ICommand
 	{
 		/// <summary>
 		/// Voice is named by numeric id.
@@ -58,7 +58,7 @@ namespace Drama
 		int IdVoice { get; }
 	}
 
-	public interface IEffectRequier
+	public interface IEffectRequier : ICommand
 	{
 		string EffectName { get; }
 	}

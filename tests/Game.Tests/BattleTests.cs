@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using UnityEngine;
 using Xunit;
 
@@ -45,27 +44,8 @@ public class BattleTests : IDisposable
 	void LoadDownloadedAssets()
 	{
 		Directory.CreateDirectory(m_download_dir);
-		AddBundles(Path.Combine(Application.dataPath, "Download", "Prefabs"), "Assets/Download/Prefabs/");
-		AddBundles(s_data, "Assets/Download/");
-	}
-
-	static void AddBundles(string dir, string prefix)
-	{
-		foreach (string file in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
-		{
-			string name = prefix + Path.GetRelativePath(dir, file).Replace('\\', '/');
-			if (name.EndsWith(".json")) continue;
-			var zip = new MemoryStream();
-			using (var archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-			using (var entry = archive.CreateEntry(name).Open())
-			{
-				byte[] bytes = File.ReadAllBytes(file);
-				entry.Write(bytes, 0, bytes.Length);
-			}
-			ABD.DataDictionary[name] = new DownloadData { type = ABD.FILE_TYPE_ASSET, path = name.Substring(0, name.LastIndexOf('/') + 1),
-				file = Path.GetFileNameWithoutExtension(name), ext = Path.GetExtension(name).TrimStart('.'), state = DownloadData.STATE.LOADED,
-				asset = AssetBundle.CreateFromMemoryImmediate(zip.ToArray()) };
-		}
+		Downloaded.AddBundles(Path.Combine(Application.dataPath, "Download", "Prefabs"), "Assets/Download/Prefabs/");
+		Downloaded.AddBundles(s_data, "Assets/Download/");
 	}
 
 	// The master data as the server sends it, read by the game's own response parser.
