@@ -77,8 +77,8 @@ public class DramaTests : IDisposable
 	[Fact]
 	public void AnEpisodeShowsItsNarrationAndTalkInOrderThenChangesToTheRequestedScene()
 	{
-		// afterwards the login scene (one that waits quietly with no server)
-		var next = new ChangeSceneParam("login", SceneManager.Type.Object, false, false, false, true, true, true);
+		// afterwards the store set-up scene (one that needs no server)
+		var next = new ChangeSceneParam("in_app_purchase_init", SceneManager.Type.Object, false, false, false, true, true, true);
 		DramaDataManager.Instance.RequestChangeScene(next, "test/1/1");
 		Assert.True(EngineLoop.RunUntil(() => DramaSceneMain.Instance != null && GameObject.FindObjectOfType<DramaPlayer>() != null || m_errors.Count > 0, 300));
 		Assert.True(m_errors.Count == 0, string.Join("\n", m_errors));
@@ -99,10 +99,10 @@ public class DramaTests : IDisposable
 		Assert.Equal("Kai", right_name.text);
 		Tap();
 		WaitLine(() => Shown(left), "Raise the anchor!");
-		Assert.NotEqual("login", SceneManager.CurrentScene.name);
+		Assert.NotEqual("in_app_purchase_init", SceneManager.CurrentScene.name);
 		Tap();
 
-		Assert.True(EngineLoop.RunUntil(() => SceneManager.CurrentScene.name == "login" || m_errors.Count > 0, 300), SceneManager.CurrentScene.name);
+		Assert.True(EngineLoop.RunUntil(() => SceneManager.CurrentScene.name == "in_app_purchase_init" || m_errors.Count > 0, 300), SceneManager.CurrentScene.name);
 		Assert.True(m_errors.Count == 0, string.Join("\n", m_errors));
 		Assert.Null(GameObject.FindObjectOfType<DramaPlayer>());
 	}
