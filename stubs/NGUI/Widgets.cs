@@ -24,7 +24,15 @@ public abstract class UIRect : MonoBehaviour
 	public abstract float alpha { get; set; }
 	public abstract float CalculateFinalAlpha(int frameID);
 	public abstract Vector3[] localCorners { get; }
-	public abstract Vector3[] worldCorners { get; }
+	public Vector3[] worldCorners
+	{
+		get
+		{
+			Vector3[] c = localCorners;
+			for (int i = 0; i < 4; ++i) c[i] = cachedTransform.TransformPoint(c[i]);
+			return c;
+		}
+	}
 
 	/// <summary>Centres of the left, top, right and bottom edges, in relativeTo's space (world when null).</summary>
 	public virtual Vector3[] GetSides(Transform relativeTo)
@@ -94,16 +102,6 @@ public class UIWidget : UIRect
 			Vector2 po = pivotOffset;
 			float x0 = -po.x * mWidth, y0 = -po.y * mHeight, x1 = x0 + mWidth, y1 = y0 + mHeight;
 			return new Vector3[] { new Vector3(x0, y0), new Vector3(x0, y1), new Vector3(x1, y1), new Vector3(x1, y0) };
-		}
-	}
-
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] c = localCorners;
-			for (int i = 0; i < 4; ++i) c[i] = cachedTransform.TransformPoint(c[i]);
-			return c;
 		}
 	}
 
@@ -325,16 +323,6 @@ public class UIPanel : UIRect
 			Vector4 cr = finalClipRegion;
 			float x0 = cr.x - cr.z * 0.5f, y0 = cr.y - cr.w * 0.5f, x1 = x0 + cr.z, y1 = y0 + cr.w;
 			return new Vector3[] { new Vector3(x0, y0), new Vector3(x0, y1), new Vector3(x1, y1), new Vector3(x1, y0) };
-		}
-	}
-
-	public override Vector3[] worldCorners
-	{
-		get
-		{
-			Vector3[] c = localCorners;
-			for (int i = 0; i < 4; ++i) c[i] = cachedTransform.TransformPoint(c[i]);
-			return c;
 		}
 	}
 
