@@ -38,6 +38,41 @@ namespace Host
 			return root;
 		}
 
+		// A game component by its name (or full name), for --add.
+		public static System.Type ComponentType(string name)
+		{
+			foreach (System.Type t in typeof(SystemRoot).Assembly.GetTypes())
+				if ((t.Name == name || t.FullName == name) && typeof(Component).IsAssignableFrom(t)) return t;
+			return null;
+		}
+
+		// An in-game test: its code (coroutines included) reports to IntegrationTest.
+		public static bool IsInGameTest(System.Type type)
+		{
+			if (type == null) return false;
+			var types = new System.Collections.Generic.List<System.Type> { type };
+			types.AddRange(type.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public));
+			foreach (System.Type t in types)
+				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+					for (int i = 0; i + 4 < il.Length; i++)
+					{
+						if (il[i] != 0x28) continue;	// call
+						try { if (t.Module.ResolveMethod(System.BitConverter.ToInt32(il, i + 1))?.DeclaringType == typeof(IntegrationTest)) return true; }
+						catch (System.ArgumentException) { }
+					}
+				}
+			return false;
+		}
+
+		// TestNetWorkAccessor's server address, as the test scene's inspector sets it: the stand-in.
+		public static void PointTestsAtServer(string authority)
+		{
+			foreach (TestNetWorkAccessor a in Object.FindObjectsOfType<TestNetWorkAccessor>())
+				if (string.IsNullOrEmpty(a.TestTragetServerIPAddress)) a.TestTragetServerIPAddress = authority;
+		}
+
 		static GameObject Child(GameObject parent, string name, params System.Type[] components)
 		{
 			GameObject go = new GameObject(name);

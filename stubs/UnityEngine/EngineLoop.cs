@@ -29,10 +29,17 @@ namespace UnityEngine
 			return done();
 		}
 
+		// the host's input: the key is up during the next frame; the OnGUI button with the caption is
+		// pressed on the next OnGUI pass (GuiHit tells whether one took it)
+		public static void KeyUp(KeyCode key) { Input.s_pending = key; }
+		public static void GuiButton(string caption) { GUI.s_pending = caption; GUI.s_hit = false; }
+		public static bool GuiHit { get { return GUI.s_hit; } }
+
 		public static void Step()
 		{
 			if (Volatile.Read(ref PendingIO) > 0) Thread.Sleep(2);
 			Time.Advance(FixedDeltaTime);
+			Input.NextFrame();
 			var bs = s_behaviours.ToArray();
 			foreach (var b in bs)
 				if (b.m_live && !b.m_started && !b.m_destroyed) { b.m_started = true; Messages.Call(b, "Start"); }
@@ -42,6 +49,9 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "LateUpdate");
+			GUI.s_pass = GUI.s_pending; GUI.s_pending = null;
+			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "OnGUI");
+			GUI.s_pass = null;
 			RunCoroutines(true);
 			for (int i = 0; i < s_destroy.Count; i++)
 				if (s_destroy[i].Value <= Time.time) { var o = s_destroy[i].Key; s_destroy.RemoveAt(i--); DestroyNow(o); }

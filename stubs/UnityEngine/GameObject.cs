@@ -129,7 +129,8 @@ namespace UnityEngine
 			{
 				if (!go.activeInHierarchy) continue;
 				if (slash < 0) { if (go.name == first) return go; continue; }
-				if (go.m_transform.m_parent != null || go.name != first) continue;
+				// "/a/b" starts at a root; "a/b" at any object named a
+				if ((name[0] == '/' && go.m_transform.m_parent != null) || go.name != first) continue;
 				var t = go.m_transform.Find(path.Substring(slash + 1));
 				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}

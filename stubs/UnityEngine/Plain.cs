@@ -419,7 +419,7 @@ namespace UnityEngine
 		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
 	}
 
-	// ---- input: no touch, no keys ----
+	// ---- input: no touch; a key released by the host (EngineLoop.KeyUp) for one frame ----
 	public struct Touch
 	{
 		public Vector2 position { get; set; }
@@ -432,12 +432,15 @@ namespace UnityEngine
 		public static Touch[] touches { get { return new Touch[0]; } }
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
-		public static bool GetKeyUp(KeyCode key) { return false; }
+		internal static KeyCode? s_pending, s_up;
+		internal static void NextFrame() { s_up = s_pending; s_pending = null; }
+		public static bool GetKeyDown(KeyCode key) { return s_up == key; }
+		public static bool GetKeyUp(KeyCode key) { return s_up == key; }
 		public static bool GetButtonDown(string name) { return false; }
 	}
 
-	// ---- immediate-mode GUI: nothing is drawn, nothing is pressed ----
+	// ---- immediate-mode GUI: nothing is drawn; the button whose caption starts with the one the host
+	// pressed (EngineLoop.GuiButton) returns true on the next OnGUI pass ----
 	public class GUIStyle
 	{
 		public GUIStyle() { }
@@ -457,8 +460,17 @@ namespace UnityEngine
 		public static void Label(Rect r, string text) { }
 		public static void Label(Rect r, string text, GUIStyle style) { }
 		public static void Box(Rect r, string text) { }
-		public static bool Button(Rect r, string text) { return false; }
-		public static bool Button(Rect r, string text, GUIStyle style) { return false; }
+		internal static string s_pending, s_pass;
+		internal static bool s_hit;
+		internal static bool Pressed(string text)
+		{
+			if (s_pass == null || text == null || !text.TrimStart().StartsWith(s_pass)) return false;
+			s_pass = null;
+			s_hit = true;
+			return true;
+		}
+		public static bool Button(Rect r, string text) { return Pressed(text); }
+		public static bool Button(Rect r, string text, GUIStyle style) { return Pressed(text); }
 		public static bool Toggle(Rect r, bool value, string text) { return value; }
 		public static bool Toggle(Rect r, bool value, string text, GUIStyle style) { return value; }
 		public static string TextField(Rect r, string text) { return text; }
@@ -475,8 +487,8 @@ namespace UnityEngine
 		public static GUILayoutOption MaxHeight(float h) { return s_opt; }
 		public static void Label(string text, params GUILayoutOption[] o) { }
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) { }
-		public static bool Button(string text, params GUILayoutOption[] o) { return false; }
-		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return false; }
+		public static bool Button(string text, params GUILayoutOption[] o) { return GUI.Pressed(text); }
+		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return GUI.Pressed(text); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return value; }
 		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] o) { return value; }
 		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] o) { return selected; }
