@@ -75,8 +75,22 @@ public partial class GameServer
 		u.Ships.Add(new SvShipAllData { key = u.NewId(), sortie_index = 1, level = 1, ship_id = 1 });
 		u.Heroes.Add(new SvUserHeroData { user_hero_id = u.NewId(), user_ship_id = u.Ships[0].key, rarity = 1, level = 1, slot_num = 1, hero_id = 1,
 			personal_id = 1, hp = 100, atk = 10, cannon_skill = 10, cannon_interval = 10, is_leader = 1 });
+		NewUserHome(u);
+		NewUserMenus(u);
+		NewUserSocial(u);
+		NewUserQuest(u);
+		NewUserShop(u);
+		NewUserTutorial(u);
 		return u;
 	}
+
+	// What each area gives a new account besides (GameServer.<Area>.cs).
+	partial void NewUserHome(User u);
+	partial void NewUserMenus(User u);
+	partial void NewUserSocial(User u);
+	partial void NewUserQuest(User u);
+	partial void NewUserShop(User u);
+	partial void NewUserTutorial(User u);
 
 	/// <summary>The user_data object of a reply: the whole state of the user.</summary>
 	private UserData UserData()
