@@ -45,7 +45,7 @@ namespace Host
 		public static void Settle()
 		{
 			int quiet = 0;
-			for (int i = 0; i < SettleFrames && quiet < 5; i++)
+			for (int i = 0; i < SettleFrames && quiet < 10; i++)
 			{
 				EngineLoop.Step();
 				quiet = Busy() ? 0 : quiet + 1;
@@ -54,7 +54,8 @@ namespace Host
 
 		static bool Busy()
 		{
-			if (EngineLoop.PendingIO > 0 || !SceneManager.IsDone) return true;
+			if (EngineLoop.PendingIO > 0 || !SceneManager.IsDone || DataTableManager.IsLoading() || DramaDataManager.IsLoading) return true;
+			if (AssetBundleDownload.Instance != null && AssetBundleDownload.Instance.IsDownload || AssetBundleLoad.Instance != null && AssetBundleLoad.Instance.IsLoad) return true;
 			foreach (SERVER_TYPE t in Enum.GetValues(typeof(SERVER_TYPE)))
 			{
 				ServerWebAccessManager m = ServerWebAccessManager.Instance(t);

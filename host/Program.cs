@@ -8,14 +8,15 @@ namespace Host
 	// The program's start: starts the game-server stand-in (unless GAME_ROOT_URL names a server),
 	// creates the first scene's objects, runs frames and prints what the boot flow reaches, then
 	// reads the player's input from standard input (Commands) until its end.
-	// Usage: Host [--frames N] [--port P] [--player] [--add TYPE]...; --player answers the boot
-	// dialogs as a player would; --add puts a game component in the first scene (a tool, a debug
-	// menu, an in-game test: then the run ends with the test's result).
+	// Usage: Host [--frames N] [--port P] [--intro-progress N] [--player] [--add TYPE]...; --player
+	// answers the boot dialogs as a player would; --intro-progress: where a new account starts the
+	// intro tutorial (15: past it; default 0, its start); --add puts a game component in the first
+	// scene (a tool, a debug menu, an in-game test: then the run ends with the test's result).
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
-			int frames = 20000, port = 8765;
+			int frames = 20000, port = 8765, intro = 0;
 			bool player = Array.IndexOf(args, "--player") >= 0;
 			var added = new List<string>();
 			for (int i = 0; i < args.Length - 1; i++)
@@ -23,11 +24,12 @@ namespace Host
 				if (args[i] == "--frames") frames = int.Parse(args[i + 1]);
 				if (args[i] == "--port") port = int.Parse(args[i + 1]);
 				if (args[i] == "--add") added.Add(args[i + 1]);
+				if (args[i] == "--intro-progress") intro = int.Parse(args[i + 1]);
 			}
 			GameServer server = null;
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_ROOT_URL")))
 			{
-				server = new GameServer(port, null, Application.persistentDataPath);
+				server = new GameServer(port, null, Application.persistentDataPath) { NewUserIntroProgress = intro };
 				server.Start();
 				Environment.SetEnvironmentVariable("GAME_ROOT_URL", server.RootUrl);
 				Console.WriteLine($"game-server stand-in at {server.RootUrl}");
@@ -41,11 +43,11 @@ namespace Host
 			}
 			bool test = added.Any(n => FirstScene.IsInGameTest(FirstScene.ComponentType(n)));
 			string seen = "";
-			for (int i = 0; i < frames && (test ? IntegrationTest.Results.Count == 0 : SceneManager.CurrentScene?.name != "sim"); i++)
+			for (int i = 0; i < frames && (test ? IntegrationTest.Results.Count == 0 : SceneManager.CurrentScene?.name != "sim" && TutorialManager.IsIntroDone); i++)
 			{
 				EngineLoop.Step();
 				if (test) FirstScene.PointTestsAtServer(new Uri(Environment.GetEnvironmentVariable("GAME_ROOT_URL")).Authority);
-				string pressed = player ? Player.PressDialog() : null;
+				string pressed = player && TutorialManager.IsIntroDone ? Player.PressDialog() : null;
 				if (pressed != null) Console.WriteLine($"[frame {Time.frameCount}] pressed {pressed}");
 				string now = $"scene={SceneManager.CurrentScene?.name} commonURL={NetworkContext.commonURL} assetURL={NetworkContext.assetURL} account_id={PlayerPrefs.GetString("account_id", "")} user_id={UserDataManager.UserID} base_data={BaseDataManager.IsValidBaseData()}";
 				if (now != seen) Console.WriteLine($"[frame {Time.frameCount}] {seen = now}");
@@ -59,7 +61,7 @@ namespace Host
 			}
 			else
 			{
-				code = SceneManager.CurrentScene?.name == "sim" ? 0 : 1;
+				code = SceneManager.CurrentScene?.name == "sim" || !TutorialManager.IsIntroDone ? 0 : 1;
 				Commands.Settle();
 				string line;
 				while ((line = Console.ReadLine()) != null)

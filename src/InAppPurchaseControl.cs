@@ -43,6 +43,12 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 	private List<ProductInfo> m_products = null;
 	private bool m_age_entered = false;
 
+	// The store's object lives as long as the app: it leaves the boot's scene, which the boot removes.
+	void Start()
+	{
+		transform.parent = null;
+	}
+
 	/// <summary>
 	/// ストアの準備(商品一覧の取得)
 	/// </summary>

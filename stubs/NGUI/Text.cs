@@ -93,9 +93,11 @@ public static class Localization
 
 	public static string language { get { return mLanguage; } set { mLanguage = value ?? ""; } }
 
-	/// <summary>The text of the key in the current language, or the key itself when there is none.</summary>
+	/// <summary>The text of the key in the current language, or the key itself when there is none.
+	/// Before any CSV is loaded, the "Localization" text of Resources is, as NGUI loads it.</summary>
 	public static string Get(string key)
 	{
+		if (mLanguages.Length == 0) LoadCSV(UnityEngine.Resources.Load("Localization") as TextAsset);
 		string[] vals;
 		int index = System.Array.IndexOf(mLanguages, mLanguage);
 		if (key != null && index >= 0 && mDictionary.TryGetValue(key, out vals) && index < vals.Length) return vals[index];

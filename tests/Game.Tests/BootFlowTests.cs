@@ -9,7 +9,7 @@ using Xunit;
 // One test, since the game keeps its boot state in statics that only a new process clears.
 public class BootFlowTests : IDisposable
 {
-	readonly GameServer m_server = new GameServer(0);
+	readonly GameServer m_server = new GameServer(0) { NewUserIntroProgress = 15 };	// past the intro tutorial
 	readonly string m_data = Path.Combine(Path.GetTempPath(), "boot-flow-" + Guid.NewGuid().ToString("N"));
 	readonly List<string> m_dialogs = new List<string>();
 

@@ -14,9 +14,11 @@ public sealed class PlayerRun : IDisposable
 	public readonly List<string> Errors = new List<string>();
 
 	// Starts the host with --player (and args), types the lines, and returns what each printed:
-	// [0] the boot, then one entry a line.
+	// [0] the boot, then one entry a line. A new account starts past the intro tutorial unless
+	// args name its --intro-progress.
 	public string[] PlayWith(string args, params string[] lines)
 	{
+		if (!args.Contains("--intro-progress")) args += " --intro-progress 15";
 		var info = new ProcessStartInfo("dotnet", "\"" + typeof(Host.Program).Assembly.Location + "\" --player --port 0 " + args)
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
