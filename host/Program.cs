@@ -8,15 +8,18 @@ namespace Host
 	// The program's start: starts the game-server stand-in (unless GAME_ROOT_URL names a server),
 	// creates the first scene's objects, runs frames and prints what the boot flow reaches, then
 	// reads the player's input from standard input (Commands) until its end.
-	// Usage: Host [--frames N] [--port P] [--intro-progress N] [--player] [--add TYPE]...; --player
-	// answers the boot dialogs as a player would; --intro-progress: where a new account starts the
-	// intro tutorial (15: past it; default 0, its start); --add puts a game component in the first
-	// scene (a tool, a debug menu, an in-game test: then the run ends with the test's result).
+	// Usage: Host [--frames N] [--port P] [--intro-progress N] [--ingame-progress BITS] [--player]
+	// [--add TYPE]...; --player answers the boot dialogs as a player would; --intro-progress: where
+	// a new account starts the intro tutorial (15: past it; default 0, its start); --ingame-progress:
+	// the in-game tutorials a new account has done (bit n: tutorial n; default 0, none); --add puts
+	// a game component in the first scene (a tool, a debug menu, an in-game test: then the run ends
+	// with the test's result).
 	public static class Program
 	{
 		public static int Main(string[] args)
 		{
 			int frames = 20000, port = 8765, intro = 0;
+			long ingame = 0;
 			bool player = Array.IndexOf(args, "--player") >= 0;
 			var added = new List<string>();
 			for (int i = 0; i < args.Length - 1; i++)
@@ -25,11 +28,12 @@ namespace Host
 				if (args[i] == "--port") port = int.Parse(args[i + 1]);
 				if (args[i] == "--add") added.Add(args[i + 1]);
 				if (args[i] == "--intro-progress") intro = int.Parse(args[i + 1]);
+				if (args[i] == "--ingame-progress") ingame = long.Parse(args[i + 1]);
 			}
 			GameServer server = null;
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_ROOT_URL")))
 			{
-				server = new GameServer(port, null, Application.persistentDataPath) { NewUserIntroProgress = intro };
+				server = new GameServer(port, null, Application.persistentDataPath) { NewUserIntroProgress = intro, NewUserIngameProgress = ingame };
 				server.Start();
 				Environment.SetEnvironmentVariable("GAME_ROOT_URL", server.RootUrl);
 				Console.WriteLine($"game-server stand-in at {server.RootUrl}");

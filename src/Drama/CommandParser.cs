@@ -100,10 +100,14 @@ namespace Drama
 		public static ICommand CreateCommand( string[] datas, int row_num )
 		{
 			COMMAND cmd;
+			// Lines whose column 1 is not a COMMAND name are skipped, which lets headers and
+			// blank lines through.
+			if( datas.Length <= CMD_INDEX )
+			{
+				return null;
+			}
 			try
 			{
-				// Lines whose column 1 is not a COMMAND name are skipped, which lets headers and
-				// blank lines through.
 				cmd = ( COMMAND )System.Enum.Parse( typeof( COMMAND ), datas[ CMD_INDEX ] );
 			}
 			catch( System.ArgumentException )

@@ -18,11 +18,12 @@ namespace Drama
 			/* 吹き出し情報を終了 */
 			foreach(KeyValuePair<TALKER, IDramaTalker> kvp in m_prop.talkers)
 			{
-				// The cast assumes the outside and right talkers are TalkerCharacter.
+				// The outside talker is a TalkerBalloon: its balloon is its talk box.
 				if(kvp.Key == TALKER.OUTSIDE || kvp.Key == TALKER.RIGHT)
 				{
-					TalkerCharacter talker_character = (TalkerCharacter)kvp.Value;
-					talker_character.CloseBalloon();
+					TalkerCharacter talker_character = kvp.Value as TalkerCharacter;
+					if(talker_character != null) talker_character.CloseBalloon();
+					else ((TalkBalloon)kvp.Value.TalkingBox).Close();
 				}
 			}
 

@@ -5,6 +5,14 @@ using System.Collections.Generic;
 
 public partial class GameServer
 {
+	/// <summary>ingame_progress of a new account: bit n set = in-game tutorial n done (0: none done).</summary>
+	public long NewUserIngameProgress = 0;
+
+	partial void NewUserTutorial(User u)
+	{
+		u.IngameProgress = NewUserIngameProgress;
+	}
+
 	partial void AddTutorialApi()
 	{
 		// the phase the intro goes on from (the client sends the one after the phase it finished)

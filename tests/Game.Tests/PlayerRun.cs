@@ -14,11 +14,12 @@ public sealed class PlayerRun : IDisposable
 	public readonly List<string> Errors = new List<string>();
 
 	// Starts the host with --player (and args), types the lines, and returns what each printed:
-	// [0] the boot, then one entry a line. A new account starts past the intro tutorial unless
-	// args name its --intro-progress.
+	// [0] the boot, then one entry a line. A new account starts past the intro tutorial and with
+	// the in-game tutorials done, unless args name its --intro-progress or --ingame-progress.
 	public string[] PlayWith(string args, params string[] lines)
 	{
 		if (!args.Contains("--intro-progress")) args += " --intro-progress 15";
+		if (!args.Contains("--ingame-progress")) args += " --ingame-progress " + TutorialManager.INGAME_COMPLETE;
 		var info = new ProcessStartInfo("dotnet", "\"" + typeof(Host.Program).Assembly.Location + "\" --player --port 0 " + args)
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
