@@ -108,6 +108,24 @@ public class DramaTests : IDisposable
 	}
 
 	[Fact]
+	public void AVoiceFromOutsideThenASceneChange_TheBalloonClosesAndTheNamedSceneFollows()
+	{
+		// the opening, as the download leaves it: its category and its data
+		ABD.CategoryDictionary["opening"] = new List<DownloadData>();
+		Downloaded.AddBundles(Path.Combine(Application.dataPath, "Download", "Prefabs", "Models", "Opening"), "Assets/Download/Prefabs/Models/Opening/");
+		// the episode has a blank line before the voice
+		DramaDataManager.Instance.RequestChangeScene(null, "test/1/2");
+		Assert.True(EngineLoop.RunUntil(() => GameObject.FindObjectOfType<DramaPlayer>() != null || m_errors.Count > 0, 300));
+		UILabel outside = Find<UILabel>("scaling/transform/outside/balloon/label");
+		WaitLine(() => Shown(outside), "All hands on deck!");
+		Tap();
+
+		Assert.True(EngineLoop.RunUntil(() => SceneManager.CurrentScene.name == "opening" || m_errors.Count > 0, 300), SceneManager.CurrentScene.name);
+		Assert.True(m_errors.Count == 0, string.Join("\n", m_errors));
+		Assert.True(EngineLoop.RunUntil(() => GameObject.Find("op_skip/button") != null, 100));
+	}
+
+	[Fact]
 	public void TheParserSkipsLinesThatNameNoCommandKeepsAHalfReadLineAndAlwaysEndsTheEpisode()
 	{
 		var parser = new Drama.CommandParser("branch,command,p1\n,NARRATION,5\n,SOMETHING,1\nA,NARRATION,x\n");
