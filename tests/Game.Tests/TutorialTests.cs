@@ -1,0 +1,46 @@
+using Xunit;
+
+// The tutorials from the program's start by the player's input (README, "The player's input"):
+// a new account's intro tutorial, its opening and name input.
+public class TutorialTests
+{
+	const string Buttons = "press window_dialog_/frame/dialog_/position/buttons/";
+	const string NameWindow = "user_name_input_window(Clone)";
+
+	[Fact]
+	public void ANewAccountStartsTheIntro_NoTransfer_TheFirstQuestsEpisode_ThenItsBattle()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the tutorial download asks only for what this phone has not downloaded yet
+			string[] o = run.PlayWith("--intro-progress 0", "show", Buttons + "yesno_no", Buttons + "confirm", "frames 60", "show",
+				"press tap", "frames 100", "show", "press tap", "frames 100", "show");
+			Assert.Equal(0, run.ExitCode);
+			Assert.Contains("Do you have a saved game to bring over from another phone?", o[1]);
+			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[2]);
+			Assert.Contains("scene: drama", o[5]);
+			Assert.Contains("narration/label = A pirate fleet blocks the harbour mouth.", o[5]);
+			Assert.Contains("All hands! We sail out and break their line.", o[8]);
+			Assert.Contains("scene: battle", o[11]);
+			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap START to begin the battle.", o[11]);
+		}
+	}
+
+	[Fact]
+	public void TheOpeningCanBeSkipped_AnEmptyNameIsRefused_TheNameTakenIsTheUsers()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith("--intro-progress 11", Buttons + "confirm", "show", "press op_skip/button",
+				"type " + NameWindow + "/input", "press " + NameWindow + "/button", "show",
+				"type " + NameWindow + "/input Rose", "press " + NameWindow + "/button", "show", Buttons + "noyes_yes", "show");
+			Assert.Contains("scene: opening", o[2]);
+			Assert.Contains("op_skip/button/label = Skip", o[2]);
+			Assert.Contains("scene: user_name_input", o[6]);
+			Assert.DoesNotContain("window_dialog_", o[6]);
+			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Sail as Rose?", o[9]);
+			Assert.Contains("GameServer: game/InputUserName.do res=0", o[10]);
+			Assert.Contains("user: Rose", o[11]);
+		}
+	}
+}
