@@ -1,7 +1,7 @@
 // Stand-in for the game server: the tutorials' requests (the intro's phase, the in-game tutorials'
-// bits, the player's name).
-using System;
-using System.Collections.Generic;
+// bits, the player's name, the intro's draw).
+using System.Linq;
+using System.Text.Json;
 
 public partial class GameServer
 {
@@ -15,10 +15,18 @@ public partial class GameServer
 
 	partial void AddTutorialApi()
 	{
-		// the phase the intro goes on from (the client sends the one after the phase it finished)
+		// the phase the intro goes on from (the client sends the one after the phase it finished);
+		// past the home port's part (SIM_1 = 10) the account keeps what the intro's quests won
 		api["game/NotifyTutorialPhase.do"] = f =>
 		{
-			user.IntroProgress = int.Parse(f["phase"]);
+			int phase = int.Parse(f["phase"]);
+			if (user.IntroProgress <= 10 && phase > 10)
+			{
+				foreach (int quest in new[] { 101, 102 })
+					if (!user.Quests.Exists(q => q.quest_id == quest)) user.Quests.Add(new SvQuestAllData { quest_id = quest, is_accepted = 1, is_cleared = 1 });
+				user.Ships.Add(new SvShipAllData { key = user.NewId(), level = 1, ship_id = 1 });
+			}
+			user.IntroProgress = phase;
 			return Ok();
 		};
 		// bit n of ingame_progress: in-game tutorial n is done
@@ -33,6 +41,18 @@ public partial class GameServer
 			if (name.Length == 0) return Error(1, "the name is empty");
 			user.Param.name = name;
 			return Ok(("user_data", UserData()));
+		};
+		// the intro's draw at the pub: one hero of the master data, kept by the account (the client
+		// shows it over the intro's own user data, so no user_data)
+		api["game/GachaTutorial.do"] = f =>
+		{
+			var heroes = baseData.GetProperty("heroList").EnumerateArray().Where(h => h.GetProperty("is_mob").GetInt32() == 0).ToArray();
+			JsonElement b = heroes[random.Next(heroes.Length)];
+			var hero = new SvUserHeroData { user_hero_id = user.NewId(), hero_id = b.GetProperty("id").GetInt32(), personal_id = b.GetProperty("personal_id").GetInt32(),
+				rarity = b.GetProperty("init_rarity").GetInt32(), level = 1, slot_num = 1, hp = b.GetProperty("init_hp").GetInt32(), atk = b.GetProperty("init_atk").GetInt32(),
+				cannon_skill = b.GetProperty("init_cannon_skill").GetInt32(), cannon_interval = b.GetProperty("init_cannon_interval").GetInt32() };
+			user.Heroes.Add(hero);
+			return Ok(("heroes", new[] { hero }));
 		};
 	}
 }
