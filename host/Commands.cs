@@ -61,6 +61,9 @@ namespace Host
 				ServerWebAccessManager m = ServerWebAccessManager.Instance(t);
 				if (m != null && m.IsConnecting) return true;
 			}
+			// a story line still typing, a portrait or the screen still fading in or out
+			if (Object.FindObjectsOfType<TalkBox>().Any(x => x.IsTyping) || Object.FindObjectsOfType<UIComponentFader>().Any(x => x.IsFading)
+				|| Object.FindObjectsOfType<TalkerCharacter>().Any(x => x.IsTweening || !x.IsReadyToTalk) || Object.FindObjectsOfType<DramaFade>().Any(x => !x.IsDone)) return true;
 			return Object.FindObjectsOfType<WindowSystem>().Any(x => x.IsOpening || x.IsClosing);
 		}
 
