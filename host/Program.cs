@@ -28,6 +28,8 @@ namespace Host
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_ROOT_URL")))
 			{
 				server = new GameServer(port, null, Application.persistentDataPath);
+				long start = GameServer.Now();	// the server in this process keeps the game's clock, which runs with the frames
+				GameServer.Clock = () => start + (long)(Time.realtimeSinceStartup * 1000);
 				server.Start();
 				Environment.SetEnvironmentVariable("GAME_ROOT_URL", server.RootUrl);
 				Console.WriteLine($"game-server stand-in at {server.RootUrl}");

@@ -334,7 +334,7 @@ namespace UnityEngine
 		public void Simulate(float t, bool withChildren, bool restart) { }
 	}
 
-	// ---- physics: nothing is ever hit ----
+	// ---- physics ----
 	public class PhysicMaterial : Object { public float bounciness { get; set; } }
 	public class Collider : Component
 	{
@@ -410,13 +410,40 @@ namespace UnityEngine
 		public Collider collider { get; set; }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
 	}
+	// a ray hits the boxes (bounds) of the enabled colliders of active objects on the mask's layers, nearest first
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { hitInfo = new RaycastHit(); return false; }
-		public static RaycastHit[] RaycastAll(Ray ray) { return new RaycastHit[0]; }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, -1); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance) { return Raycast(ray, out hitInfo, distance, -1); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float distance, int layerMask)
+		{
+			var all = RaycastAll(ray, distance, layerMask);
+			hitInfo = all.Length > 0 ? all[0] : new RaycastHit();
+			return all.Length > 0;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float distance, int layerMask) { return Raycast(new Ray(origin, direction), out hitInfo, distance, layerMask); }
+		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, -1); }
+		static RaycastHit[] RaycastAll(Ray ray, float distance, int layerMask)
+		{
+			var hits = new List<RaycastHit>();
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+			{
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				Bounds b = c.bounds;
+				float near = 0f, far = distance;
+				for (int i = 0; i < 3 && near <= far; i++)	// the slabs of the box, axis by axis
+				{
+					float o = ray.origin[i], d = ray.direction[i], lo = b.min[i], hi = b.max[i];
+					if (Mathf.Abs(d) < 1e-6f) { if (o < lo || o > hi) near = far + 1f; continue; }
+					float t1 = (lo - o) / d, t2 = (hi - o) / d;
+					near = Mathf.Max(near, Mathf.Min(t1, t2));
+					far = Mathf.Min(far, Mathf.Max(t1, t2));
+				}
+				if (near <= far) hits.Add(new RaycastHit { collider = c, distance = near, point = ray.origin + ray.direction * near });
+			}
+			hits.Sort((x, y) => x.distance.CompareTo(y.distance));
+			return hits.ToArray();
+		}
 	}
 
 	// ---- input: no touch; a key released by the host (EngineLoop.KeyUp) for one frame ----

@@ -39,4 +39,38 @@ public class HomeTests
 			Assert.Contains("gold=3500", again[2]);
 		}
 	}
+
+	[Fact]
+	public void ResourceShipsBringTheirStore_ThenFillAgainWithTime()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3],
+				"press _sim_resourceship_gold_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "show",
+				"press _sim_resourceship_food_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "show",
+				"frames 9100", "press _sim_resourceship_gold_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "show");
+			Assert.Contains("gold=4500 food=3000", o[7]);	// 3000, the login bonus 500, the store 1000
+			Assert.Contains("gold=4500 food=4000", o[10]);
+			Assert.Contains("gold=4550 food=4000", o[14]);	// five minutes at 600 an hour
+		}
+	}
+
+	[Fact]
+	public void BuildingUpgradesWithItsTimer_ShortOfGoldTheGemOfferIsDenied()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3],
+				"press _sim_tavern_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button02", "press sim_landmark_upgrade_info_window(Clone)/upgrade_button", "show",
+				"frames 1900", "press _sim_tavern_02_(Clone)", "show",
+				"press _sim_resourceship_gold_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button02", "press sim_landmark_upgrade_info_window(Clone)/upgrade_button", "show",
+				"back", "show");
+			Assert.Contains("uiHPBar02_build(Clone)/now = 1:0", o[8]);
+			Assert.Contains("gold=2500", o[8]);
+			Assert.Contains("SimBuildingSetUI/root/param/level_value = 2", o[11]);
+			Assert.Contains("You need 2,500 more gold. Pay the rest in gems?", o[15]);
+			Assert.DoesNotContain("window:", o[17]);
+			Assert.Contains("gold=2500 food=3000 gem=100", o[17]);
+		}
+	}
 }
