@@ -21,6 +21,12 @@ public partial class GameServer
 		u.IngameProgress |= (1L << 17) | (1L << 33);
 		long now = Now();
 		foreach (SvProductAllData p in u.Products) Produce(u, p, now, true);
+		// a brig to upgrade, a frigate still to build (level 0), a galleon half way to level 2
+		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 2, level = 1, pos_x = 0, pos_y = -60 });
+		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 3, level = 0 });
+		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 4, level = 1, pos_x = -60, pos_y = -60, is_building = 1,
+			last_build_start_time = now, last_build_end_time = now + 600000 });
+		u.Item(8, 0).num = 2;	// stamina potions
 	}
 
 	partial void AddHomeApi()
@@ -81,6 +87,124 @@ public partial class GameServer
 			user.Param.gold = Math.Min(user.Param.gold + LandmarkLevel(l.landmark_id, l.level + 1).GetProperty("gold").GetInt32() / 2, user.Param.gold_max);
 			return Ok(("user_data", UserData()));
 		};
+		// Ships: an upgrade (a level-0 ship's build too) is done at once; a ship still building finishes with gems or is stopped.
+		api["game/UpgradeUserShip.do"] = f =>
+		{
+			SvShipAllData ship = UserShip(f);
+			JsonElement next = ShipLevel(ship, ship.level + 1);
+			if (ship.is_building == 1 || next.ValueKind == JsonValueKind.Undefined) return Error(1, "the ship cannot be upgraded now");
+			SvItemData drawings = user.Item(17, ship.ship_id);	// the ship's design drawings (ItemDef.SHIP_DESIGN_DRAWING)
+			int need = next.GetProperty("req_drawings").GetInt32();
+			if (drawings.num < need || !Pay(next.GetProperty("gold").GetInt32(), 0)) return Error(1, "too little gold, gems or drawings");
+			drawings.num -= need;
+			ship.level++;
+			Place(ship, f["pos_x"], f["pos_y"]);
+			return Ok(("ships", new[] { user.ShipToSend(ship) }), ("user_data", new UserData { param = user.Param, cp = user.Cp() }));
+		};
+		api["game/ImmediateBuildUserShip.do"] = f =>
+		{
+			SvShipAllData ship = UserShip(f);
+			if (ship.is_building == 0) return Error(1, "the ship is not building");
+			int cost = GemsForTime(ship.last_build_end_time - Now()), use = int.Parse(f["use_cp"]);
+			if (use < cost - 1 || !user.SpendCp(use)) return Error(1, "too few gems");
+			ship.level++;
+			ship.is_building = 0;
+			Place(ship, f["pos_x"], f["pos_y"]);
+			return Ok(("ships", new[] { user.ShipToSend(ship) }), ("user_data", new UserData { cp = user.Cp() }));
+		};
+		api["game/CancelUserShip.do"] = f =>
+		{
+			SvShipAllData ship = UserShip(f);
+			if (ship.is_building == 0) return Error(1, "the ship is not building");
+			ship.is_building = 0;
+			ship.last_build_end_time = 0;
+			user.Param.gold = Math.Min(user.Param.gold + ShipLevel(ship, ship.level + 1).GetProperty("gold").GetInt32() / 2, user.Param.gold_max);
+			return Ok(("user_data", new UserData { param = user.Param }));
+		};
+		api["game/MoveUserShip.do"] = f =>
+		{
+			string[] ids = f["user_ship_ids"].Split('_'), xs = f["pos_x"].Split('_'), ys = f["pos_y"].Split('_');
+			for (int i = 0; i < ids.Length; i++)
+			{
+				SvShipAllData ship = user.Ship(long.Parse(ids[i]));
+				if (ship == null) return Error(1, "no ship " + ids[i]);
+				Place(ship, xs[i], ys[i]);
+			}
+			return Ok();
+		};
+		api["game/GetUserShip.do"] = f =>
+		{
+			long key = long.Parse(f["user_ship_id"]);
+			return Ok(("ships", user.Ships.Where(x => key == 0 || x.key == key).Select(user.ShipToSend).ToArray()));
+		};
+		api["game/UpgradeUserShipObj.do"] = f =>
+		{
+			SvShipObjectOne obj = user.ShipObjs.Find(x => x.user_ship_obj_id == long.Parse(f["user_ship_obj_id"]));
+			JsonElement next = obj == null ? default : ShipObjLevel(obj.obj_id, obj.level + 1);
+			if (next.ValueKind == JsonValueKind.Undefined) return Error(1, "the part cannot be upgraded");
+			if (!Pay(next.GetProperty("gold").GetInt32(), 0)) return Error(1, "too little gold and gems");
+			obj.level++;
+			obj.hp = next.GetProperty("hp").GetInt32();
+			obj.atk = next.GetProperty("atk").GetInt32();
+			return Ok(("user_data", new UserData { param = user.Param, cp = user.Cp() }));
+		};
+		// A hero boards a ship; the hero who was on it goes ashore.
+		api["game/PutUserHero.do"] = f =>
+		{
+			SvShipAllData ship = UserShip(f);
+			SvUserHeroData hero = user.Hero(long.Parse(f["user_hero_id"]));
+			if (hero == null) return Error(1, "no such hero");
+			foreach (SvUserHeroData h in user.Heroes.Where(x => x.user_ship_id == ship.key)) h.user_ship_id = 0;
+			hero.user_ship_id = ship.key;
+			return Ok(("user_data", UserData()));
+		};
+		// Stamina: the potion (item 8, PvP cost 9) and the gem product (category 19) refill the gauge, over its top if need be.
+		api["game/UseItem.do"] = f =>
+		{
+			int category = int.Parse(f["category"]), id = int.Parse(f["id"]);
+			SvItemData item = user.Item(category, id);
+			if ((category != 8 && category != 9) || item.num <= 0) return Error(1, "the item cannot be used");
+			item.num--;
+			Recover(category == 9);
+			return Ok(("user_data", UserData()));
+		};
+		api["game/PurchaseProduct.do"] = f =>
+		{
+			JsonElement product = baseData.GetProperty("shopProductList").EnumerateArray().FirstOrDefault(x => x.GetProperty("product_id").GetInt32() == int.Parse(f["product_id"]));
+			if (product.ValueKind == JsonValueKind.Undefined || product.GetProperty("item").GetProperty("category").GetInt32() != 19) return Error(1, "no such product");
+			if (!user.SpendCp(product.GetProperty("req_gem").GetInt32())) return Error(1, "too few gems");
+			Recover(product.GetProperty("item").GetProperty("id").GetInt32() == 1);
+			return Ok(("user_data", UserData()));
+		};
+	}
+
+	SvShipAllData UserShip(Dictionary<string, string> f)
+	{
+		return user.Ship(long.Parse(f["user_ship_id"]));
+	}
+
+	static void Place(SvShipAllData ship, string x, string y)
+	{
+		ship.pos_x = float.Parse(x);
+		ship.pos_y = float.Parse(y);
+	}
+
+	JsonElement ShipLevel(SvShipAllData ship, int level)
+	{
+		JsonElement s = baseData.GetProperty("shipList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == ship.ship_id);
+		return s.GetProperty("level").EnumerateArray().FirstOrDefault(x => x.GetProperty("level_id").GetInt32() == level);
+	}
+
+	JsonElement ShipObjLevel(int obj_id, int level)
+	{
+		JsonElement o = baseData.GetProperty("shipObjectList").EnumerateArray().FirstOrDefault(x => x.GetProperty("id").GetInt32() == obj_id);
+		return o.ValueKind == JsonValueKind.Undefined ? o : o.GetProperty("level").EnumerateArray().FirstOrDefault(x => x.GetProperty("level_id").GetInt32() == level);
+	}
+
+	void Recover(bool pvp)
+	{
+		if (pvp) user.Param.pvp_cost += user.Param.pvp_cost_max;
+		else user.Param.stamina += user.Param.stamina_max;
 	}
 
 	SvLandmarkAllData UserLandmark(Dictionary<string, string> f)

@@ -5,7 +5,7 @@ using Xunit;
 public class HomeTests
 {
 	// the taps that close the arrival pop-ups of a first start (login bonus, today's notice)
-	static readonly string[] Arrival = { "frames 100", "press login_bonus_got_window(Clone)/button",
+	static readonly string[] Arrival = { "frames 200", "press login_bonus_got_window(Clone)/button",
 		"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close" };
 
 	[Fact]
@@ -27,13 +27,13 @@ public class HomeTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.Play("frames 100", "show", Arrival[1], Arrival[2], "show", Arrival[3], "show");
+			string[] o = run.Play(Arrival[0], "show", Arrival[1], Arrival[2], "show", Arrival[3], "show");
 			Assert.Contains("login_bonus_got_window(Clone)/got_text = Gold×500", o[2]);
 			Assert.Contains("gold=3500", o[2]);
 			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/window_info_window(Clone)", o[5]);
 			Assert.DoesNotContain("window:", o[7]);
 
-			string[] again = run.Play("frames 100", "show");
+			string[] again = run.Play(Arrival[0], "show");
 			Assert.DoesNotContain("login_bonus", again[2]);
 			Assert.Contains("window_info_window(Clone)", again[2]);
 			Assert.Contains("gold=3500", again[2]);
