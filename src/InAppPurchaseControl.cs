@@ -43,6 +43,13 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 	private List<ProductInfo> m_products = null;
 	private bool m_age_entered = false;
 
+	// The store connection lasts as long as the app: once loaded it leaves the boot's additive
+	// scene, which the boot removes when it ends.
+	private void Start()
+	{
+		transform.parent = null;
+	}
+
 	/// <summary>
 	/// ストアの準備(商品一覧の取得)
 	/// </summary>

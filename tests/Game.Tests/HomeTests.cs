@@ -73,4 +73,32 @@ public class HomeTests
 			Assert.Contains("gold=2500 food=3000 gem=100", o[17]);
 		}
 	}
+
+	[Fact]
+	public void StaminaRecovers_ByAPotion_ThenByGems()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string bar = "press common_pl_parameter(Clone)/anc_top_left/root_resource_stamina/button", buttons = "press dialog_stamina_recovery/position_node/common_button/";
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3], bar, "show", buttons + "Button03_potion", "show", bar, buttons + "Button02_cp", "show");
+			Assert.Contains("Button03_potion/label = Use a potion", o[6]);
+			Assert.Contains("gem=100 stamina=40/20", o[8]);	// the potion fills the gauge once more
+			Assert.Contains("gem=90 stamina=60/20", o[11]);	// so do 10 gems
+		}
+	}
+
+	[Fact]
+	public void GemShopOpensFromTheBarAndTheSideTab_TheStoreStandInOffersNothing()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3], "press common_pl_parameter(Clone)/anc_top_left/root_resource_gem/button", "tree shop_window(Clone)",
+				"press shop_window(Clone)_full_window/close_button", "frames 30", "show",
+				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_shop", "show");
+			Assert.Contains("grid [UIGrid]", o[6]);
+			Assert.DoesNotContain("shop_item_cell", o[6]);
+			Assert.DoesNotContain("window:", o[9]);
+			Assert.Contains("shop_window(Clone)_full_window/bg_root/shop_window(Clone)", o[12]);
+		}
+	}
 }
