@@ -27,6 +27,8 @@ public partial class GameServer
 		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 4, level = 1, pos_x = -60, pos_y = -60, is_building = 1,
 			last_build_start_time = now, last_build_end_time = now + 600000 });
 		u.Item(8, 0).num = 2;	// stamina potions
+		u.Heroes.Add(new SvUserHeroData { user_hero_id = u.NewId(), rarity = 1, level = 1, slot_num = 1, hero_id = 2, personal_id = 2, hp = 100, atk = 10,
+			cannon_skill = 10, cannon_interval = 10 });	// a mate ashore, to put on a ship
 	}
 
 	partial void AddHomeApi()

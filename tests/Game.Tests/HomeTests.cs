@@ -101,4 +101,27 @@ public class HomeTests
 			Assert.Contains("shop_window(Clone)_full_window/bg_root/shop_window(Clone)", o[12]);
 		}
 	}
+
+	[Fact]
+	public void ShipsAreBuiltUpgradedAndFinishedWithGems_AHeroBoardsABrig()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3],
+				"press sim_main_ui/anc_bottom_right/root_build/button", "press select_tab_item_part(Clone)/button", "press FleetSetUI/root/set_01/root_button02", "show",
+				"press ship_02_mdl(Clone)", "press FleetSetUI/root/set_01/root_button02", "press sim_ship_level_up_window_2(Clone)/upgrade_button", "press ship_02_mdl(Clone)", "show",
+				"press ship_04_mdl(Clone)", "press FleetSetUI/root/set_02/root_button03", "press position/buttons/confirm", "show",
+				"press ship_02_mdl(Clone)", "press FleetSetUI/root/set_01/root_button01", "press hero_part/icon/hero_icon(Clone)/button",
+				"press sim_ship_info_new(Clone)_tab_menu/scroll/list/select_tab_item_part(Clone)/button", "show", "tree ship_02_mdl(Clone)");
+			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[8]);	// the frigate, for 500 gold
+			Assert.Contains("gold=3000", o[8]);
+			Assert.Contains("FleetSetUI/root/param/level_value = 2", o[13]);	// the brig, for 1,500
+			Assert.Contains("gold=1500", o[13]);
+			Assert.Matches("gem=4[0-2] ", o[17]);	// the galleon's ten minutes at 10 seconds a gem
+			Assert.Contains("hero_part/name = First mate", o[22]);
+			Assert.Contains("The hero is aboard.", o[22]);
+			Assert.Contains("_heropos_agt_ []", o[23]);
+			Assert.Contains("    hero_", o[23]);	// the mate stands on the brig's deck
+		}
+	}
 }
