@@ -23,6 +23,7 @@ public partial class GameServer
 		foreach (SvProductAllData p in u.Products) Produce(u, p, now, true);
 		// a brig to upgrade, a frigate still to build (level 0), a galleon half way to level 2
 		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 2, level = 1, pos_x = 0, pos_y = -60 });
+		u.ShipObjs.Add(new SvShipObjectOne { user_ship_id = u.LastId, user_ship_obj_id = u.NewId(), index = 0, level = 1, obj_id = 1, hp = 100, atk = 10 });	// the brig's cannon
 		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 3, level = 0 });
 		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 4, level = 1, pos_x = -60, pos_y = -60, is_building = 1,
 			last_build_start_time = now, last_build_end_time = now + 600000 });

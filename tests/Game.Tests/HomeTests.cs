@@ -103,7 +103,7 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void ShipsAreBuiltUpgradedAndFinishedWithGems_AHeroBoardsABrig()
+	public void ShipsAreBuiltUpgradedAndFinishedWithGems_AHeroBoardsABrig_ItsCannonIsUpgraded()
 	{
 		using (var run = new PlayerRun())
 		{
@@ -112,7 +112,8 @@ public class HomeTests
 				"press ship_02_mdl(Clone)", "press FleetSetUI/root/set_01/root_button02", "press sim_ship_level_up_window_2(Clone)/upgrade_button", "press ship_02_mdl(Clone)", "show",
 				"press ship_04_mdl(Clone)", "press FleetSetUI/root/set_02/root_button03", "press position/buttons/confirm", "show",
 				"press ship_02_mdl(Clone)", "press FleetSetUI/root/set_01/root_button01", "press hero_part/icon/hero_icon(Clone)/button",
-				"press sim_ship_info_new(Clone)_tab_menu/scroll/list/select_tab_item_part(Clone)/button", "show", "tree ship_02_mdl(Clone)");
+				"press sim_ship_info_new(Clone)_tab_menu/scroll/list/select_tab_item_part(Clone)/button", "show", "tree ship_02_mdl(Clone)",
+				"press obj_icon(Clone)/button", "press sim_obj_info_window(Clone)/upgrade_button", "show");
 			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[8]);	// the frigate, for 500 gold
 			Assert.Contains("gold=3000", o[8]);
 			Assert.Contains("FleetSetUI/root/param/level_value = 2", o[13]);	// the brig, for 1,500
@@ -122,6 +123,8 @@ public class HomeTests
 			Assert.Contains("The hero is aboard.", o[22]);
 			Assert.Contains("_heropos_agt_ []", o[23]);
 			Assert.Contains("    hero_", o[23]);	// the mate stands on the brig's deck
+			Assert.Contains("obj_icon(Clone)/button/level/label = Lv.2/3", o[26]);	// the brig's cannon, for 300
+			Assert.Contains("gold=1200", o[26]);
 		}
 	}
 }
