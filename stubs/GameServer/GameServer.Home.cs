@@ -9,10 +9,10 @@ public partial class GameServer
 	/// <summary>The server's clock (ms since 1970): the wall clock, or the game's own clock when the host sets one.</summary>
 	public static Func<long> Clock = () => DateTimeOffset.Now.ToUnixTimeMilliseconds();
 
-	/// <summary>A new account's buildings: the tavern and the gold and food ships, each at level 1, the ships full.</summary>
+	/// <summary>A new account's buildings: the tavern, the gold and food ships (full), the inn and the dojo, each at level 1.</summary>
 	partial void NewUserHome(User u)
 	{
-		foreach (int id in new[] { 1, 2, 3 })
+		foreach (int id in new[] { 1, 2, 3, 4, 5 })
 			u.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = u.NewId(), landmark_id = id, level = 1, type = LandmarkInt(id, "type") });
 		foreach (int type in new[] { 1, 2 })
 			u.Products.Add(new SvProductAllData { user_product_id = u.NewId(), type = type });
@@ -70,7 +70,7 @@ public partial class GameServer
 			SvLandmarkAllData l = UserLandmark(f);
 			if (l == null) return Error(1, "no such building");
 			if (l.is_building == 1 && l.last_build_end_time <= Now()) LevelUp(l);
-			return Ok(("landmarks", new[] { l }));
+			return Ok(("landmarks", new[] { l }), ("user_data", new UserData { products = user.Products.ToArray() }));
 		};
 		api["game/ImmediateBuildUserLandmark.do"] = f =>
 		{
@@ -80,7 +80,7 @@ public partial class GameServer
 			int cost = GemsForTime(l.last_build_end_time - Now()), use = int.Parse(f["use_cp"]);
 			if (use < cost - 1 || !user.SpendCp(use)) return Error(1, "too few gems");
 			LevelUp(l);
-			return Ok(("user_data", new UserData { cp = user.Cp() }));
+			return Ok(("user_data", new UserData { cp = user.Cp(), products = user.Products.ToArray() }));
 		};
 		api["game/CancelUserLandmark.do"] = f =>
 		{
