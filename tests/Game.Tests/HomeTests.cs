@@ -5,7 +5,7 @@ using Xunit;
 public class HomeTests
 {
 	// the taps that close the arrival pop-ups of a first start (login bonus, today's notice)
-	static readonly string[] Arrival = { "frames 100", "press login_bonus_got_window(Clone)/button",
+	static readonly string[] Arrival = { "frames 200", "press login_bonus_got_window(Clone)/button",
 		"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close" };
 
 	[Fact]
@@ -27,16 +27,104 @@ public class HomeTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.Play("frames 100", "show", Arrival[1], Arrival[2], "show", Arrival[3], "show");
+			string[] o = run.Play(Arrival[0], "show", Arrival[1], Arrival[2], "show", Arrival[3], "show");
 			Assert.Contains("login_bonus_got_window(Clone)/got_text = Gold×500", o[2]);
 			Assert.Contains("gold=3500", o[2]);
 			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/window_info_window(Clone)", o[5]);
 			Assert.DoesNotContain("window:", o[7]);
 
-			string[] again = run.Play("frames 100", "show");
+			string[] again = run.Play(Arrival[0], "show");
 			Assert.DoesNotContain("login_bonus", again[2]);
 			Assert.Contains("window_info_window(Clone)", again[2]);
 			Assert.Contains("gold=3500", again[2]);
+		}
+	}
+
+	[Fact]
+	public void ResourceShipsBringTheirStore_ThenFillAgainWithTime()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3],
+				"press _sim_resourceship_gold_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "show",
+				"press _sim_resourceship_food_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "show",
+				"frames 9100", "press _sim_resourceship_gold_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "show");
+			Assert.Contains("gold=4500 food=3000", o[7]);	// 3000, the login bonus 500, the store 1000
+			Assert.Contains("gold=4500 food=4000", o[10]);
+			Assert.Contains("gold=4550 food=4000", o[14]);	// five minutes at 600 an hour
+		}
+	}
+
+	[Fact]
+	public void BuildingUpgradesWithItsTimer_ShortOfGoldTheGemOfferIsDenied()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3],
+				"press _sim_tavern_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button02", "press sim_landmark_upgrade_info_window(Clone)/upgrade_button", "show",
+				"frames 1900", "press _sim_tavern_02_(Clone)", "show",
+				"press _sim_resourceship_gold_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button02", "press sim_landmark_upgrade_info_window(Clone)/upgrade_button", "show",
+				"back", "show");
+			Assert.Contains("uiHPBar02_build(Clone)/now = 1:0", o[8]);
+			Assert.Contains("gold=2500", o[8]);
+			Assert.Contains("SimBuildingSetUI/root/param/level_value = 2", o[11]);
+			Assert.Contains("You need 2,500 more gold. Pay the rest in gems?", o[15]);
+			Assert.DoesNotContain("window:", o[17]);
+			Assert.Contains("gold=2500 food=3000 gem=100", o[17]);
+		}
+	}
+
+	[Fact]
+	public void StaminaRecovers_ByAPotion_ThenByGems()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string bar = "press common_pl_parameter(Clone)/anc_top_left/root_resource_stamina/button", buttons = "press dialog_stamina_recovery/position_node/common_button/";
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3], bar, "show", buttons + "Button03_potion", "show", bar, buttons + "Button02_cp", "show");
+			Assert.Contains("Button03_potion/label = Use a potion", o[6]);
+			Assert.Contains("gem=100 stamina=40/20", o[8]);	// the potion fills the gauge once more
+			Assert.Contains("gem=90 stamina=60/20", o[11]);	// so do 10 gems
+		}
+	}
+
+	[Fact]
+	public void GemShopOpensFromTheBarAndTheSideTab_TheStoreStandInOffersNothing()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3], "press common_pl_parameter(Clone)/anc_top_left/root_resource_gem/button", "tree shop_window(Clone)",
+				"press shop_window(Clone)_full_window/close_button", "frames 30", "show",
+				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_shop", "show");
+			Assert.Contains("grid [UIGrid]", o[6]);
+			Assert.DoesNotContain("shop_item_cell", o[6]);
+			Assert.DoesNotContain("window:", o[9]);
+			Assert.Contains("shop_window(Clone)_full_window/bg_root/shop_window(Clone)", o[12]);
+		}
+	}
+
+	[Fact]
+	public void ShipsAreBuiltUpgradedAndFinishedWithGems_AHeroBoardsABrig_ItsCannonIsUpgraded()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3],
+				"press sim_main_ui/anc_bottom_right/root_build/button", "press select_tab_item_part(Clone)/button", "press FleetSetUI/root/set_01/root_button02", "show",
+				"press ship_02_mdl(Clone)", "press FleetSetUI/root/set_01/root_button02", "press sim_ship_level_up_window_2(Clone)/upgrade_button", "press ship_02_mdl(Clone)", "show",
+				"press ship_04_mdl(Clone)", "press FleetSetUI/root/set_02/root_button03", "press position/buttons/confirm", "show",
+				"press ship_02_mdl(Clone)", "press FleetSetUI/root/set_01/root_button01", "press hero_part/icon/hero_icon(Clone)/button",
+				"press sim_ship_info_new(Clone)_tab_menu/scroll/list/select_tab_item_part(Clone)/button", "show", "tree ship_02_mdl(Clone)",
+				"press obj_icon(Clone)/button", "press sim_obj_info_window(Clone)/upgrade_button", "show");
+			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[8]);	// the frigate, for 500 gold
+			Assert.Contains("gold=3000", o[8]);
+			Assert.Contains("FleetSetUI/root/param/level_value = 2", o[13]);	// the brig, for 1,500
+			Assert.Contains("gold=1500", o[13]);
+			Assert.Matches("gem=4[0-2] ", o[17]);	// the galleon's ten minutes at 10 seconds a gem
+			Assert.Contains("hero_part/name = First mate", o[22]);
+			Assert.Contains("The hero is aboard.", o[22]);
+			Assert.Contains("_heropos_agt_ []", o[23]);
+			Assert.Contains("    hero_", o[23]);	// the mate stands on the brig's deck
+			Assert.Contains("obj_icon(Clone)/button/level/label = Lv.2/3", o[26]);	// the brig's cannon, for 300
+			Assert.Contains("gold=1200", o[26]);
 		}
 	}
 }
