@@ -43,8 +43,9 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 	private List<ProductInfo> m_products = null;
 	private bool m_age_entered = false;
 
-	// The store's object lives as long as the app: it leaves the boot's scene, which the boot removes.
-	void Start()
+	// The store connection lasts as long as the app: once loaded it leaves the boot's additive
+	// scene, which the boot removes when it ends.
+	private void Start()
 	{
 		transform.parent = null;
 	}
