@@ -1,7 +1,7 @@
 using Xunit;
 
 // The tutorials from the program's start by the player's input (README, "The player's input"):
-// a new account's intro tutorial, its opening and name input.
+// a new account's intro tutorial, its opening and name input; an in-game tutorial.
 public class TutorialTests
 {
 	const string Buttons = "press window_dialog_/frame/dialog_/position/buttons/";
@@ -41,6 +41,26 @@ public class TutorialTests
 			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Sail as Rose?", o[9]);
 			Assert.Contains("GameServer: game/InputUserName.do res=0", o[10]);
 			Assert.Contains("user: Rose", o[11]);
+		}
+	}
+
+	[Fact]
+	public void AtHomeTheResourceTutorialRunsWhileItsBitIsUnset_ThenNeverAgain()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the first start: the tutorial leads to the gold ship's store, instead of the day's pop-ups
+			string[] o = run.PlayWith("--ingame-progress 0", "frames 200", "show", "press tap", "press tutorial_focus_circle/circle", "show");
+			Assert.Contains("text_box/label = [282828]Collect the resources your port made.", o[2]);
+			Assert.DoesNotContain("login_bonus", o[2]);
+			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[4]);
+			Assert.Contains("gold=4000", o[5]);
+			Assert.DoesNotContain("Collect the resources", o[5]);
+
+			// the second start: its bit is set
+			string[] again = run.PlayWith("--ingame-progress 0", "frames 200", "show");
+			Assert.DoesNotContain("Collect the resources", again[2]);
+			Assert.Contains("window_login_bonus_window(Clone)", again[2]);
 		}
 	}
 }
