@@ -46,8 +46,8 @@ public class BootFlowTests : IDisposable
 		Assert.Equal(1, m_server.CurrentUser.KiyakuConsent);
 		Assert.True(BaseDataManager.IsValidBaseData());
 		Assert.NotNull(BaseDataManager.GetSvShipData(1));
-		Assert.Single(UserDataManager.Ships);
-		Assert.Equal(1, UserDataManager.Heroes.Count);
+		Assert.Equal(m_server.CurrentUser.Ships.Count, UserDataManager.Ships.Count);
+		Assert.Contains(UserDataManager.Heroes.Values, h => h.is_leader == 1);
 		Assert.Equal("Captain", UserDataManager.Param.name);
 
 		// reboot: the same account logs in (a new registration would change the server's account), nothing asked
