@@ -60,7 +60,7 @@ namespace Host
 				ServerWebAccessManager m = ServerWebAccessManager.Instance(t);
 				if (m != null && m.IsConnecting) return true;
 			}
-			return Object.FindObjectsOfType<WindowSystem>().Any(x => x.IsOpening || x.IsClosing);
+			return Object.FindObjectsOfType<WindowSystem>().Any(x => x.IsOpening || x.IsClosing) || Object.FindObjectsOfType<UIComponentFader>().Any(f => f.IsFading);	// full windows close through a fade
 		}
 
 		// A tap on the object at PATH: NGUI's OnPress and OnClick; a world object gets the game's tap.
@@ -110,7 +110,7 @@ namespace Host
 			return EngineLoop.GuiHit ? string.Empty : "no OnGUI button \"" + caption + "\"\n";
 		}
 
-		// The scene, the open windows and dialogs, the active labels and the user's figures.
+		// The scene, the open windows and dialogs, the active labels, the toggles that are on and the user's figures.
 		public static void Show(System.IO.TextWriter w)
 		{
 			w.WriteLine("scene: " + SceneManager.CurrentScene?.name);
@@ -119,6 +119,8 @@ namespace Host
 			foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
 				if (label.enabled && !string.IsNullOrEmpty(label.text))
 					w.WriteLine("label: " + PathOf(label.transform) + " = " + label.text.Replace("\n", "\\n"));
+			foreach (UIToggle toggle in Object.FindObjectsOfType<UIToggle>())
+				if (toggle.value) w.WriteLine("toggle: " + PathOf(toggle.transform) + " = on");
 			SvUserParam u = UserDataManager.IsReady ? UserDataManager.Param : null;
 			if (u != null)
 				w.WriteLine($"user: {u.name} level={u.level} gold={u.gold} food={u.food} gem={UserDataManager.Cp?.cp_total} stamina={u.stamina}/{u.stamina_max}");

@@ -56,7 +56,7 @@ namespace UnityEngine
 			var h = s_log;
 			if (h != null) try { h(condition, stackTrace, type); } catch (Exception e) { Console.Error.WriteLine(e); }
 		}
-		public static void OpenURL(string url) { }
+		public static void OpenURL(string url) { Debug.Log("Application.OpenURL: " + url); }
 		public static void Quit() { EngineLoop.QuitRequested = true; PlayerPrefs.Save(); }
 		// scenes are not shipped: a level load does nothing and is done at once
 		public static void LoadLevel(string name) { }

@@ -1,4 +1,4 @@
-// Stand-in for gree's WebViewObject: keeps what it is told (URL, visibility) and shows nothing.
+// Stand-in for gree's WebViewObject: keeps what it is told (URL, visibility), logs the URL it loads and shows nothing.
 using System;
 using UnityEngine;
 
@@ -15,6 +15,7 @@ public class WebViewObject : MonoBehaviour
 	public void LoadURL(string url)
 	{
 		this.url = url;
+		Debug.Log("WebViewObject: " + url);
 	}
 
 	public void SetVisibility(bool visibility)

@@ -1,0 +1,152 @@
+// Stand-in for the game server: the home menus' requests (present box, item box, missions,
+// crews, heroes, hero talk, options and the account transfer).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class GameServer
+{
+	public partial class User
+	{
+		public List<SvPresent> Presents = new List<SvPresent>();
+		public int PresentsReceived, UsesToday;
+		public DateTime MissionDay;
+		public List<int> MissionsReceived = new List<int>(), AchievementsReceived = new List<int>();
+
+		/// <summary>Adds rewards to the user (resources capped at their maximum, items counted).</summary>
+		public void Give(SvItemData r)
+		{
+			switch (r.category)
+			{
+				case 1: Param.gold = Math.Min(Param.gold + r.num, Param.gold_max); break;
+				case 2: Param.food = Math.Min(Param.food + r.num, Param.food_max); break;
+				case 3: CpFree += r.num; break;
+				default: Item(r.category, r.id).num += r.num; break;
+			}
+		}
+	}
+
+	partial void NewUserMenus(User u)
+	{
+		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 }));
+		u.Presents.Add(Present(u, "Notice", "The harbour opens at dawn.", null));
+	}
+
+	private static SvPresent Present(User u, string title, string body, params SvItemData[] rewards)
+	{
+		return new SvPresent { user_present_id = u.NewId(), is_new = 1, title = title, body = body, received_time = Now(), limit_time = -1,
+			reward_list = rewards ?? new SvItemData[0] };
+	}
+
+	partial void AddMenuApi()
+	{
+		// Present box: unreceived presents are listed; receiving gives their rewards.
+		api["game/GetUserPresent.do"] = f => Ok(("presents", Presents()));
+		api["game/OpenPresent.do"] = f =>
+		{
+			foreach (long id in Ids(f, "user_present_id")) { var p = user.Presents.Find(x => x.user_present_id == id); if (p != null) p.is_new = 0; }
+			return Ok();
+		};
+		api["game/ReceivePresent.do"] = f =>
+		{
+			long id = Ids(f, "user_present_id").FirstOrDefault();
+			foreach (SvPresent p in user.Presents.Where(x => x.is_received == 0 && (id == 0 || x.user_present_id == id)).ToList())
+			{
+				foreach (SvItemData r in p.reward_list) user.Give(r);
+				p.is_received = 1;
+				user.PresentsReceived++;
+			}
+			return Ok(("presents", Presents()), ("is_delete", Int(f, "is_delete")), ("user_data", UserData()));
+		};
+		api["game/DeletePresent.do"] = f =>
+		{
+			var ids = Ids(f, "user_present_id");
+			user.Presents.RemoveAll(p => ids.Contains(p.user_present_id) || (ids.Contains(0) && p.reward_list.Length == 0));
+			return Ok();
+		};
+
+		// Item box: a stamina potion adds a full stamina, a PvP potion the PvP cost, a resource ticket adds its id in gold or food.
+		api["game/UseItem.do"] = f =>
+		{
+			int category = Int(f, "category"), id = Int(f, "id");
+			SvItemData item = user.Items.Find(i => i.category == category && i.id == id);
+			if (item == null || item.num <= 0) return Error(1, "no such item");
+			item.num--;
+			Missions();
+			user.UsesToday++;
+			if (category == 8) user.Param.stamina += user.Param.stamina_max;
+			else if (category == 9) user.Param.pvp_cost = user.Param.pvp_cost_max;
+			else if (category == 1000) user.Give(new SvItemData { category = 1, num = id });
+			else if (category == 2000) user.Give(new SvItemData { category = 2, num = id });
+			return Ok(("user_data", UserData()));
+		};
+
+		// Missions: two daily ones (log in, use an item) and one achievement (receive a present).
+		api["game/GetUserDailyMission.do"] = f => Ok(("missions", Missions()));
+		api["game/ReceiveUserDailyMissionItem.do"] = f =>
+		{
+			SvDailyMission m = Missions().FirstOrDefault(x => x.mission_id == Int(f, "mission_id"));
+			if (m == null || m.is_completed == 0 || m.is_received == 1) return Error(1, "the mission is not done or already received");
+			foreach (SvItemData r in m.reward_list) user.Give(r);
+			user.MissionsReceived.Add(m.mission_id);
+			return Ok(("user_data", UserData()));
+		};
+		api["game/GetUserAchievement.do"] = f => Ok(("achievements", Achievements()));
+		api["game/ReceiveUserAchievementItem.do"] = f =>
+		{
+			SvAchievement a = Achievements().FirstOrDefault(x => x.achievement_id == Int(f, "achievement_id"));
+			if (a == null || a.is_receivable == 0) return Error(1, "the achievement is not reached or already received");
+			foreach (SvItemData r in a.reward_list) user.Give(r);
+			user.AchievementsReceived.Add(a.achievement_id);
+			return Ok(("user_data", UserData()));
+		};
+	}
+
+	/// <summary>Today's daily missions (the day starts at 05:00).</summary>
+	private SvDailyMission[] Missions()
+	{
+		DateTime day = DateTime.Now.AddHours(-5).Date;
+		if (user.MissionDay != day) { user.MissionDay = day; user.UsesToday = 0; user.MissionsReceived.Clear(); }
+		return new[] { Mission(1, "Daily login", "Log in today.", 1, new SvItemData { category = 1, num = 500 }),
+			Mission(2, "Use an item", "Use an item from the item box.", user.UsesToday, new SvItemData { category = 8, num = 1 }) };
+	}
+
+	private SvDailyMission Mission(int id, string title, string text, int val, SvItemData reward)
+	{
+		return new SvDailyMission { mission_id = id, title_text = title, explain_text = text, val = Math.Min(val, 1), max_val = 1, is_completed = val >= 1 ? 1 : 0,
+			is_received = user.MissionsReceived.Contains(id) ? 1 : 0, reward_list = new[] { reward } };
+	}
+
+	private SvAchievement[] Achievements()
+	{
+		bool got = user.AchievementsReceived.Contains(1);
+		return new[] { new SvAchievement { achievement_id = 1, title_text = "Mail carrier", explain_text = "Receive a present.", val = user.PresentsReceived, next_val = 1,
+			progress = got ? 1 : 0, progress_max = 1, is_receivable = !got && user.PresentsReceived >= 1 ? 1 : 0, reward_list = new[] { new SvItemData { category = 3, num = 10 } } } };
+	}
+
+	private SvPresent[] Presents()
+	{
+		return user.Presents.Where(p => p.is_received == 0).ToArray();
+	}
+
+	private static int Int(Dictionary<string, string> f, string key)
+	{
+		string v;
+		int n;
+		return f.TryGetValue(key, out v) && int.TryParse(v, out n) ? n : 0;
+	}
+
+	/// <summary>A list field: the client joins ids with "_" (ConnectBase.GetUnderScoreString) or ",".</summary>
+	private static List<long> Ids(Dictionary<string, string> f, string key)
+	{
+		string v;
+		var ids = new List<long>();
+		if (f.TryGetValue(key, out v))
+			foreach (string s in v.Split('_', ','))
+			{
+				long n;
+				if (long.TryParse(s, out n)) ids.Add(n);
+			}
+		return ids;
+	}
+}
