@@ -2,7 +2,9 @@
 // crews, heroes, hero talk, options and the account transfer).
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Text.Json;
 
 public partial class GameServer
 {
@@ -12,6 +14,7 @@ public partial class GameServer
 		public int PresentsReceived, UsesToday;
 		public DateTime MissionDay;
 		public List<int> MissionsReceived = new List<int>(), AchievementsReceived = new List<int>();
+		public string TransferHash;	// the hash of the transfer password, once one is registered
 
 		/// <summary>Adds rewards to the user (resources capped at their maximum, items counted).</summary>
 		public void Give(SvItemData r)
@@ -40,6 +43,40 @@ public partial class GameServer
 
 	partial void AddMenuApi()
 	{
+		// Options: rename, invite code, transfer password, and the data transfer that swaps in a parked account.
+		api["game/InputUserName.do"] = f =>
+		{
+			string name = f.TryGetValue("name", out string v) ? v.Trim() : string.Empty;
+			if (name == string.Empty) return Error(1, "the name is empty");
+			user.Param.name = name;
+			return Ok(("user_data", UserData()));
+		};
+		Switches["enable_invite"] = 1;
+		api["atom/AtomInvite.do"] = f => Ok(("invite_code", user.FriendCode.ToString()), ("invite_url", RootUrl + "web/invite?code=" + user.FriendCode));
+		api["common/AccountTransferPasswordRegist.do"] = f =>
+		{
+			if (!f.TryGetValue("account_id", out string id) || id != user.AccountId) return Error(1, "not this account");
+			user.TransferHash = f["password"];
+			return Ok();
+		};
+		noLogin.Add("common/AccountTransfer.do");
+		api["common/AccountTransfer.do"] = f =>
+		{
+			f.TryGetValue("account_id", out string id);
+			f.TryGetValue("password", out string hash);
+			User to = user != null && user.AccountId == id ? user : Parked().Find(a => a.AccountId == id);
+			if (to == null || string.IsNullOrEmpty(to.TransferHash) || to.TransferHash != hash) return Error(1, "wrong account id or password");
+			if (to != user)
+			{
+				Parked().Remove(to);
+				if (user != null) Parked().Add(user);
+				user = to;
+				if (AccountsFile() != null) File.WriteAllText(AccountsFile(), JsonSerializer.Serialize(parked, json));
+			}
+			user.LoggedIn = false;
+			return Ok(("account_id", user.AccountId), ("account_hash", hash));
+		};
+
 		// Present box: unreceived presents are listed; receiving gives their rewards.
 		api["game/GetUserPresent.do"] = f => Ok(("presents", Presents()));
 		api["game/OpenPresent.do"] = f =>
@@ -122,6 +159,26 @@ public partial class GameServer
 		bool got = user.AchievementsReceived.Contains(1);
 		return new[] { new SvAchievement { achievement_id = 1, title_text = "Mail carrier", explain_text = "Receive a present.", val = user.PresentsReceived, next_val = 1,
 			progress = got ? 1 : 0, progress_max = 1, is_receivable = !got && user.PresentsReceived >= 1 ? 1 : 0, reward_list = new[] { new SvItemData { category = 3, num = 10 } } } };
+	}
+
+	/// <summary>The accounts this server keeps besides its user, which a data transfer swaps in (gameserver_accounts.json
+	/// beside the user's file); at first one ready account, "2000000001" with the transfer password "captain2".</summary>
+	private List<User> parked;
+
+	private List<User> Parked()
+	{
+		if (parked != null) return parked;
+		if (AccountsFile() != null && File.Exists(AccountsFile())) return parked = JsonSerializer.Deserialize<List<User>>(File.ReadAllText(AccountsFile()), json);
+		User other = NewUser("2000000001");
+		other.Param.name = "Second Captain";
+		other.TransferHash = LoginUtil.CreateHash("captain2");
+		other.KiyakuConsent = 1;
+		return parked = new List<User> { other };
+	}
+
+	private string AccountsFile()
+	{
+		return userFile == null ? null : Path.Combine(Path.GetDirectoryName(userFile), "gameserver_accounts.json");
 	}
 
 	private SvPresent[] Presents()
