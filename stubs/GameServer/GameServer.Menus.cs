@@ -31,6 +31,11 @@ public partial class GameServer
 
 	partial void NewUserMenus(User u)
 	{
+		// the roster building, whose icon opens the hero list, and two more heroes on no ship
+		u.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = u.NewId(), landmark_id = 3, level = 1, type = 3 });
+		foreach (int level in new[] { 5, 3 })
+			u.Heroes.Add(new SvUserHeroData { user_hero_id = u.NewId(), rarity = 1, level = level, slot_num = 1, hero_id = 1, personal_id = 1,
+				hp = 100 + level * 10, atk = 10 + level, cannon_skill = 10, cannon_interval = 10 });
 		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 }));
 		u.Presents.Add(Present(u, "Notice", "The harbour opens at dawn.", null));
 	}
@@ -75,6 +80,34 @@ public partial class GameServer
 			}
 			user.LoggedIn = false;
 			return Ok(("account_id", user.AccountId), ("account_hash", hash));
+		};
+
+		// Heroes: favourite lock, sale (gold for the hero, free gacha points for its crews), leader.
+		api["game/LockFavoriteHero.do"] = f =>
+		{
+			List<long> ids = Ids(f, "user_hero_ids"), locks = Ids(f, "locks");
+			for (int i = 0; i < ids.Count && i < locks.Count; i++) if (user.Hero(ids[i]) != null) user.Hero(ids[i]).is_locked = (int)locks[i];
+			return Ok();
+		};
+		api["game/SellUserHeroes.do"] = f =>
+		{
+			List<SvUserHeroData> heroes = Ids(f, "user_hero_id").Select(user.Hero).ToList();
+			if (heroes.Any(h => h == null || h.is_leader == 1 || h.is_locked == 1)) return Error(1, "a leader, a locked hero or no hero");
+			int heroPrice = heroes.Sum(h => SellPrice(h.rarity, "hero_price"));
+			List<SvUserCrewData> crews = user.Crews.Where(c => heroes.Any(h => h.user_hero_id == c.user_hero_id)).ToList();
+			int crewPrice = crews.Sum(c => SellPrice(c.rarity, "crew_price"));
+			user.Heroes.RemoveAll(heroes.Contains);
+			user.Crews.RemoveAll(crews.Contains);
+			user.Give(new SvItemData { category = 1, num = heroPrice });
+			user.Param.free_gacha_point += crewPrice;
+			return Ok(("total_hero_price", heroPrice), ("total_crew_price", crewPrice), ("user_data", UserData()));
+		};
+		api["game/SetLeader.do"] = f =>
+		{
+			SvUserHeroData leader = user.Hero(Ids(f, "user_hero_id").FirstOrDefault());
+			if (leader == null) return Error(1, "no such hero");
+			foreach (SvUserHeroData h in user.Heroes) h.is_leader = h == leader ? 1 : 0;
+			return Ok(("user_data", UserData()));
 		};
 
 		// Present box: unreceived presents are listed; receiving gives their rewards.
@@ -179,6 +212,14 @@ public partial class GameServer
 	private string AccountsFile()
 	{
 		return userFile == null ? null : Path.Combine(Path.GetDirectoryName(userFile), "gameserver_accounts.json");
+	}
+
+	/// <summary>What a hero or a crew of a rarity sells for (unitSellingList of the master data).</summary>
+	private int SellPrice(int rarity, string field)
+	{
+		foreach (var r in baseData.GetProperty("unitSellingList").EnumerateArray())
+			if (r.GetProperty("id").GetInt32() == rarity) return r.GetProperty(field).GetInt32();
+		return 0;
 	}
 
 	private SvPresent[] Presents()
