@@ -32,7 +32,11 @@ public partial class GameServer
 	partial void NewUserMenus(User u)
 	{
 		// the roster building, whose icon opens the hero list, and two more heroes on no ship
-		u.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = u.NewId(), landmark_id = 3, level = 1, type = 3 });
+		u.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = u.NewId(), landmark_id = 4, level = 1, type = 3 });
+		// three crews on no hero yet
+		foreach (var (name, level, rarity) in new[] { ("Jack", 1, 1), ("Anne", 1, 1), ("Mary", 2, 2) })
+			u.Crews.Add(new SvUserCrewData { user_crew_id = u.NewId(), crew_id = 1, name = name, level = level, rarity = rarity, visual_id = 1,
+				base_hp = 50, hp = 50 * level, base_atk = 5, atk = 5 * level });
 		foreach (int level in new[] { 5, 3 })
 			u.Heroes.Add(new SvUserHeroData { user_hero_id = u.NewId(), rarity = 1, level = level, slot_num = 1, hero_id = 1, personal_id = 1,
 				hp = 100 + level * 10, atk = 10 + level, cannon_skill = 10, cannon_interval = 10 });
@@ -108,6 +112,40 @@ public partial class GameServer
 			if (leader == null) return Error(1, "no such hero");
 			foreach (SvUserHeroData h in user.Heroes) h.is_leader = h == leader ? 1 : 0;
 			return Ok(("user_data", UserData()));
+		};
+
+		// Crews: put on a hero (a crew left out of the hero's list goes), release (food), upgrade (food), fire, sell (free gacha points).
+		api["game/PutUserCrews.do"] = f =>
+		{
+			SvUserHeroData hero = user.Hero(Ids(f, "user_hero_id").FirstOrDefault());
+			List<long> ids = Ids(f, "user_crew_id");
+			if (hero == null || ids.Count > hero.slot_num || ids.Any(id => user.Crews.All(c => c.user_crew_id != id))) return Error(1, "no such hero or crew, or no free slot");
+			user.Crews.RemoveAll(c => c.user_hero_id == hero.user_hero_id && !ids.Contains(c.user_crew_id));
+			foreach (SvUserCrewData c in user.Crews) if (ids.Contains(c.user_crew_id)) c.user_hero_id = hero.user_hero_id;
+			return Ok(("team", user.Team(hero)), ("user_data", UserData()));
+		};
+		api["game/ReleaseUserCrews.do"] = f => CrewChange(f, c => CrewCost(c, c.level, "req_food_fire", "fire_coefficient"), c => c.user_hero_id = 0);
+		api["game/UpgradeUserCrew.do"] = f => CrewChange(f, c => CrewCost(c, c.level + 1, "req_food_lv", "level_up_coefficient"), c =>
+		{
+			c.level++;
+			c.hp += c.base_hp;
+			c.atk += c.base_atk;
+		});
+		api["game/FireUserCrews.do"] = f =>
+		{
+			List<long> ids = Ids(f, "user_crew_id");
+			user.Crews.RemoveAll(c => ids.Contains(c.user_crew_id));
+			return Ok();
+		};
+		api["game/SellUserCrews.do"] = f =>
+		{
+			List<long> ids = Ids(f, "user_crew_id");
+			List<SvUserCrewData> crews = user.Crews.Where(c => ids.Contains(c.user_crew_id)).ToList();
+			if (crews.Count == 0) return Error(1, "no such crew");
+			int price = crews.Sum(c => SellPrice(c.rarity, "crew_price"));
+			user.Crews.RemoveAll(crews.Contains);
+			user.Param.free_gacha_point += price;
+			return Ok(("total_price", price), ("user_data", UserData()));
 		};
 
 		// Present box: unreceived presents are listed; receiving gives their rewards.
@@ -212,6 +250,28 @@ public partial class GameServer
 	private string AccountsFile()
 	{
 		return userFile == null ? null : Path.Combine(Path.GetDirectoryName(userFile), "gameserver_accounts.json");
+	}
+
+	/// <summary>Pays a crew's cost in food and applies the change; the reply carries the crew and the user.</summary>
+	private Dictionary<string, object> CrewChange(Dictionary<string, string> f, Func<SvUserCrewData, int> cost, Action<SvUserCrewData> change)
+	{
+		SvUserCrewData crew = user.Crews.Find(c => c.user_crew_id == Ids(f, "user_crew_id").FirstOrDefault());
+		if (crew == null || cost(crew) < 0) return Error(1, "no such crew, or at its last level");
+		if (user.Param.food < cost(crew)) return Error(1, "not enough food");
+		user.Param.food -= cost(crew);
+		change(crew);
+		return Ok(("crew", crew), ("user_data", UserData()));
+	}
+
+	/// <summary>The food a crew's level costs (crew growth and rarity tables of the master data); -1 past the last level.</summary>
+	private int CrewCost(SvUserCrewData crew, int level, string field, string coefficient)
+	{
+		foreach (var g in baseData.GetProperty("crewGrowthTypeList").EnumerateArray())
+			foreach (var l in g.GetProperty("level").EnumerateArray())
+				if (l.GetProperty("level_id").GetInt32() == level)
+					foreach (var r in baseData.GetProperty("crewRarityTypeList")[0].GetProperty("rarity").EnumerateArray())
+						if (r.GetProperty("rarity_id").GetInt32() == crew.rarity) return (int)(l.GetProperty(field).GetInt32() * r.GetProperty(coefficient).GetSingle());
+		return -1;
 	}
 
 	/// <summary>What a hero or a crew of a rarity sells for (unitSellingList of the master data).</summary>

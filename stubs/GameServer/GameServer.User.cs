@@ -100,7 +100,7 @@ public partial class GameServer
 		{
 			ships = u.Ships.Select(u.ShipToSend).ToArray(),
 			quests = u.Quests.ToArray(),
-			soldiers = u.Heroes.Select(u.Team).ToArray(),
+			soldiers = u.Heroes.Select(u.Team).Append(u.Team(new SvUserHeroData())).ToArray(),	// crews on no hero come in a team of no hero
 			shipObjs = u.ShipObjs.ToArray(),
 			param = u.Param,
 			areas = u.Areas.ToArray(),
