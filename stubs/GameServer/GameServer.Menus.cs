@@ -16,31 +16,14 @@ public partial class GameServer
 		public List<int> MissionsReceived = new List<int>(), AchievementsReceived = new List<int>();
 		public string TransferHash;	// the hash of the transfer password, once one is registered
 
-		/// <summary>Adds rewards to the user (resources capped at their maximum, items counted).</summary>
-		public void Give(SvItemData r)
-		{
-			switch (r.category)
-			{
-				case 1: Param.gold = Math.Min(Param.gold + r.num, Param.gold_max); break;
-				case 2: Param.food = Math.Min(Param.food + r.num, Param.food_max); break;
-				case 3: CpFree += r.num; break;
-				default: Item(r.category, r.id).num += r.num; break;
-			}
-		}
 	}
 
 	partial void NewUserMenus(User u)
 	{
-		// the roster building, whose icon opens the hero list, and two more heroes on no ship
+		// the roster building, whose icon opens the hero list; presents: items, and heroes and crews to recruit
 		u.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = u.NewId(), landmark_id = 4, level = 1, type = 3 });
-		// three crews on no hero yet
-		foreach (var (name, level, rarity) in new[] { ("Jack", 1, 1), ("Anne", 1, 1), ("Mary", 2, 2) })
-			u.Crews.Add(new SvUserCrewData { user_crew_id = u.NewId(), crew_id = 1, name = name, level = level, rarity = rarity, visual_id = 1,
-				base_hp = 50, hp = 50 * level, base_atk = 5, atk = 5 * level });
-		foreach (int level in new[] { 5, 3 })
-			u.Heroes.Add(new SvUserHeroData { user_hero_id = u.NewId(), rarity = 1, level = level, slot_num = 1, hero_id = 1, personal_id = 1,
-				hp = 100 + level * 10, atk = 10 + level, cannon_skill = 10, cannon_interval = 10 });
 		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 }));
+		u.Presents.Add(Present(u, "New recruits", "Two heroes and three crews join you.", new SvItemData { category = 6, id = 1, num = 2 }, new SvItemData { category = 7, id = 1, num = 3 }));
 		u.Presents.Add(Present(u, "Notice", "The harbour opens at dawn.", null));
 	}
 
@@ -102,7 +85,7 @@ public partial class GameServer
 			int crewPrice = crews.Sum(c => SellPrice(c.rarity, "crew_price"));
 			user.Heroes.RemoveAll(heroes.Contains);
 			user.Crews.RemoveAll(crews.Contains);
-			user.Give(new SvItemData { category = 1, num = heroPrice });
+			Give(new SvItemData { category = 1, num = heroPrice });
 			user.Param.free_gacha_point += crewPrice;
 			return Ok(("total_hero_price", heroPrice), ("total_crew_price", crewPrice), ("user_data", UserData()));
 		};
@@ -148,7 +131,7 @@ public partial class GameServer
 			return Ok(("total_price", price), ("user_data", UserData()));
 		};
 
-		// Present box: unreceived presents are listed; receiving gives their rewards.
+		// Present box: unreceived presents are listed; receiving one (or all that hold rewards) gives its rewards.
 		api["game/GetUserPresent.do"] = f => Ok(("presents", Presents()));
 		api["game/OpenPresent.do"] = f =>
 		{
@@ -158,9 +141,9 @@ public partial class GameServer
 		api["game/ReceivePresent.do"] = f =>
 		{
 			long id = Ids(f, "user_present_id").FirstOrDefault();
-			foreach (SvPresent p in user.Presents.Where(x => x.is_received == 0 && (id == 0 || x.user_present_id == id)).ToList())
+			foreach (SvPresent p in user.Presents.Where(x => x.is_received == 0 && (id == 0 ? x.reward_list.Length > 0 : x.user_present_id == id)).ToList())
 			{
-				foreach (SvItemData r in p.reward_list) user.Give(r);
+				foreach (SvItemData r in p.reward_list) Give(r);
 				p.is_received = 1;
 				user.PresentsReceived++;
 			}
@@ -184,8 +167,8 @@ public partial class GameServer
 			user.UsesToday++;
 			if (category == 8) user.Param.stamina += user.Param.stamina_max;
 			else if (category == 9) user.Param.pvp_cost = user.Param.pvp_cost_max;
-			else if (category == 1000) user.Give(new SvItemData { category = 1, num = id });
-			else if (category == 2000) user.Give(new SvItemData { category = 2, num = id });
+			else if (category == 1000) Give(new SvItemData { category = 1, num = id });
+			else if (category == 2000) Give(new SvItemData { category = 2, num = id });
 			return Ok(("user_data", UserData()));
 		};
 
@@ -195,7 +178,7 @@ public partial class GameServer
 		{
 			SvDailyMission m = Missions().FirstOrDefault(x => x.mission_id == Int(f, "mission_id"));
 			if (m == null || m.is_completed == 0 || m.is_received == 1) return Error(1, "the mission is not done or already received");
-			foreach (SvItemData r in m.reward_list) user.Give(r);
+			foreach (SvItemData r in m.reward_list) Give(r);
 			user.MissionsReceived.Add(m.mission_id);
 			return Ok(("user_data", UserData()));
 		};
@@ -204,7 +187,7 @@ public partial class GameServer
 		{
 			SvAchievement a = Achievements().FirstOrDefault(x => x.achievement_id == Int(f, "achievement_id"));
 			if (a == null || a.is_receivable == 0) return Error(1, "the achievement is not reached or already received");
-			foreach (SvItemData r in a.reward_list) user.Give(r);
+			foreach (SvItemData r in a.reward_list) Give(r);
 			user.AchievementsReceived.Add(a.achievement_id);
 			return Ok(("user_data", UserData()));
 		};
@@ -251,6 +234,36 @@ public partial class GameServer
 	{
 		return userFile == null ? null : Path.Combine(Path.GetDirectoryName(userFile), "gameserver_accounts.json");
 	}
+
+	/// <summary>Gives a reward: resources up to their maximum, new heroes and crews (of the master data's hero or crew id), items counted.</summary>
+	private void Give(SvItemData r)
+	{
+		switch (r.category)
+		{
+			case 1: user.Param.gold = Math.Min(user.Param.gold + r.num, user.Param.gold_max); break;
+			case 2: user.Param.food = Math.Min(user.Param.food + r.num, user.Param.food_max); break;
+			case 3: user.CpFree += r.num; break;
+			case 6:
+				JsonElement h = baseData.GetProperty("heroList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == r.id);
+				for (int i = 0; i < r.num; i++)
+					user.Heroes.Add(new SvUserHeroData { user_hero_id = user.NewId(), hero_id = r.id, personal_id = h.GetProperty("personal_id").GetInt32(), level = 1, slot_num = 1,
+						rarity = h.GetProperty("init_rarity").GetInt32(), hp = h.GetProperty("init_hp").GetInt32(), atk = h.GetProperty("init_atk").GetInt32(),
+						cannon_skill = h.GetProperty("init_cannon_skill").GetInt32(), cannon_interval = h.GetProperty("init_cannon_interval").GetInt32() });
+				break;
+			case 7:
+				JsonElement c = baseData.GetProperty("crewList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == r.id);
+				for (int i = 0; i < r.num; i++)
+				{
+					int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
+					user.Crews.Add(new SvUserCrewData { user_crew_id = user.NewId(), crew_id = r.id, name = CrewNames[user.Crews.Count % CrewNames.Length], level = 1, rarity = 1,
+						visual_id = 1, base_hp = hp, hp = hp, base_atk = atk, atk = atk });
+				}
+				break;
+			default: user.Item(r.category, r.id).num += r.num; break;
+		}
+	}
+
+	private static readonly string[] CrewNames = { "Jack", "Anne", "Mary", "Ned", "Calico" };
 
 	/// <summary>Pays a crew's cost in food and applies the change; the reply carries the crew and the user.</summary>
 	private Dictionary<string, object> CrewChange(Dictionary<string, string> f, Func<SvUserCrewData, int> cost, Action<SvUserCrewData> change)

@@ -1,0 +1,143 @@
+using System.Linq;
+using Xunit;
+
+// The home menus from the program's start by the player's input (README, "The player's input"):
+// present box, item box, missions, options, web pages, heroes and crews.
+public class MenuTests
+{
+	const string Tab = "press sim_main_ui/anc_left/tab/tab_bg", Dialog = "press window_dialog_/frame/dialog_/position/buttons/";
+
+	// Closes the arrival pop-ups (login bonus, today's notice), then types the lines; [i] is what line i printed.
+	static string[] Play(PlayerRun run, params string[] lines)
+	{
+		string[] arrival = { "frames 200", "press login_bonus_got_window(Clone)/button", "press window_login_bonus_window(Clone)/frame/close",
+			"press window_info_window(Clone)/frame/close" };
+		string[] o = run.Play(arrival.Concat(lines).ToArray());
+		Assert.DoesNotContain("Exception", string.Join("", o));
+		return o.Skip(arrival.Length + 1).ToArray();
+	}
+
+	[Fact]
+	public void PresentReceived_ItsPotionIsInTheItemBox_AndFillsTheStamina()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Tab, "press sim_main_ui/anc_left/tab/grid/root_mailbox", "press present_cell(Clone)/open", Dialog + "confirm", "show",
+				"press present_box_list(Clone)_full_window/close_button", "press sim_main_ui/anc_left/tab/grid/root_item_box", "show",
+				"press item_box_cell(Clone)/buttons/use", "show");
+			Assert.Contains("present_cell(Clone)/title = New recruits", o[4]);
+			Assert.DoesNotContain("Welcome aboard", o[4]);
+			Assert.Contains("gold=4500", o[4]);
+			Assert.Contains("item_box_cell(Clone)/name = Stamina Potion", o[7]);
+			Assert.Contains("item_box_cell(Clone)/num = Owned: 2", o[7]);
+			Assert.Contains("item_box_cell(Clone)/num = Owned: 1", o[9]);
+			Assert.Contains("stamina=40/20", o[9]);
+		}
+	}
+
+	[Fact]
+	public void DailyMissionReward_IsReceived_AnUnfinishedOneHasNoButton()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, "press sim_main_ui/anc_bottom_right/root_mission/button", "show", "press daily_event_cell(Clone)/complete_button", "show",
+				"press daily_event_cell(Clone)/complete_button");
+			Assert.Contains("daily_event_cell(Clone)/name = Daily login", o[1]);
+			Assert.Contains("gold=3500", o[1]);
+			Assert.Contains("Reward received.", o[3]);
+			Assert.Contains("gold=4000", o[3]);
+			Assert.DoesNotContain("Daily login", o[3]);
+			Assert.Contains("nothing active at daily_event_cell(Clone)/complete_button", o[4]);
+		}
+	}
+
+	[Fact]
+	public void Options_RenameRefusesAnEmptyName_ShowsTheNewOne_AndASettingIsKeptAfterARestart()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Tab, "press sim_main_ui/anc_left/tab/grid/root_option", "press option_01(Clone)/user_name",
+				"type user_name_input_window(Clone)/input  ", "press user_name_input_window(Clone)/ok", "show",
+				"type user_name_input_window(Clone)/input Blackbeard", "press user_name_input_window(Clone)/ok", Dialog + "noyes_yes", "show",
+				"press common_tab_list(Clone)/tabs3/tab2", "press option_02(Clone)/bgm_off", "show");
+			Assert.DoesNotContain("window_dialog_", o[5]);
+			Assert.Contains("common_pl_parameter(Clone)/anc_top_left/root_prof/name = Blackbeard", o[9]);
+			Assert.Contains("option_01(Clone)/name = Blackbeard", o[9]);
+			Assert.Contains("option_02(Clone)/bgm_off = on", o[12]);
+
+			o = Play(run, Tab, "press sim_main_ui/anc_left/tab/grid/root_option", "press common_tab_list(Clone)/tabs3/tab2", "show");
+			Assert.Contains("option_02(Clone)/bgm_off = on", o[3]);
+			Assert.DoesNotContain("bgm_on = on", o[3]);
+			Assert.Contains("user: Blackbeard", o[3]);
+		}
+	}
+
+	[Fact]
+	public void DataTransfer_AWrongPasswordIsRefused_TheRightOneRebootsAsTheOtherAccount()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Tab, "press sim_main_ui/anc_left/tab/grid/root_option", "press common_tab_list(Clone)/tabs3/tab3",
+				"press option_03(Clone)/scroll/transfer_code", "type option_04(Clone)/password secret1", "type option_04(Clone)/password_confirm secret1",
+				"press option_04(Clone)/ok", "show", "press window_option_04(Clone)/frame/close",
+				"press option_03(Clone)/scroll/transfer", "type transfer_window(Clone)/account_id 2000000001", "type transfer_window(Clone)/password wrong!",
+				"press transfer_window(Clone)/ok", "show", Dialog + "system",
+				"type transfer_window(Clone)/password captain2", "press transfer_window(Clone)/ok", "frames 600", "show");
+			Assert.Contains("The transfer password is set.", o[7]);
+			Assert.Contains("wrong account id or password", o[13]);
+			Assert.Contains("user: Second Captain", o[18]);
+			Assert.Contains("scene: sim", o[18]);
+		}
+	}
+
+	[Fact]
+	public void HelpPage_ShowsTheUrlFromGetUrl_AndCloses()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Tab, "press sim_main_ui/anc_left/tab/grid/root_help", "show", "press help/close", "show");
+			Assert.Matches("WebViewObject: http://127.0.0.1:[0-9]+/web/help", o[1]);
+			Assert.Contains("help/title = Help", o[2]);
+			Assert.DoesNotContain("help/title", o[4]);
+		}
+	}
+
+	// The second present brings two heroes and three crews.
+	static readonly string[] Recruits = { Tab, "press sim_main_ui/anc_left/tab/grid/root_mailbox", "press present_box_list(Clone)/all_receive", Dialog + "noyes_yes",
+		"press present_box_list(Clone)_full_window/close_button" };
+
+	[Fact]
+	public void HeroRoster_Sorts_ALockedHeroIsNotSold_AnotherIs()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Recruits.Concat(new[] { "press sim_icon(Clone)", "press sort_item(Clone)#5", "show",
+				"press arrows/right", "press hero_info_part(Clone)/chara_tex", "press sim_hero_info_new(Clone)/main/lock", "press hero_info_part(Clone)/sell/button", "show",
+				"press arrows/right", "press hero_info_part(Clone)/sell/button", Dialog + "confirm", Dialog + "confirm", "show" }).ToArray()).Skip(Recruits.Length).ToArray();
+			Assert.Contains("list/sort/label = By level", o[2]);
+			Assert.Contains("list/count = Heroes 3/50", o[2]);
+			Assert.Contains("A locked hero cannot be sold.", o[7]);
+			Assert.Contains("sim_hero_info_new(Clone)/main/lock = on", o[7]);
+			Assert.Contains("list/count = Heroes 2/50", o[12]);
+			Assert.Contains("gold=4600", o[12]);
+		}
+	}
+
+	[Fact]
+	public void Crews_PutOnAHero_TakenOff_ThenDismissedForFreeGachaPoints()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Recruits.Concat(new[] { "press sim_icon(Clone)", "press hero_info_part(Clone)/attach/crew_slot", "press crew_icon(Clone)#2",
+				"press crew/info/set", "press crew_setting(Clone)/dialog/window/ok", "show", "press crew_icon(Clone)#1",
+				"press hero/info/release", "press crew_setting(Clone)/dialog/window/ok", "show",
+				"press crew/sell/multi", "press crew_icon(Clone)#2", "press crew/sell/sell", Dialog + "confirm", "show" }).ToArray()).Skip(Recruits.Length).ToArray();
+			Assert.Contains("crew/count = Crews 2/200", o[5]);
+			Assert.Contains("hero/scroll/grid/crew_icon(Clone)/root/name = Mary", o[5]);
+			Assert.Contains("crew/count = Crews 3/200", o[9]);
+			Assert.Contains("food=2950", o[9]);
+			Assert.Contains("Dismissed the 1-star Mary: 5 free gacha points.", o[14]);
+			Assert.Contains("crew/count = Crews 2/200", o[14]);
+		}
+	}
+}
