@@ -188,6 +188,17 @@ public class SimCharaManager : MonoBehaviour
 				PlaceHero(hero, captains);
 			}
 		}
+
+		// A hero with something to say (a meeting, an awakening) gets a talk icon above it.
+		SimUnitCommunicationManager.Initialize();
+		foreach (Party party in m_parties.Values)
+		{
+			List<UnitCommunicate> talks = SimUnitCommunicationManager.GetHeroTalk(party.m_hero_data.user_hero_id);
+			if (talks == null || talks.Count == 0) { continue; }
+			SimUnitIcon icon = SimUnitIcon.Instantiate();
+			icon.transform.parent = transform;
+			icon.SetSimChara(party.m_hero, talks);
+		}
 	}
 
 	/// <summary>

@@ -20,8 +20,10 @@ public partial class GameServer
 
 	partial void NewUserMenus(User u)
 	{
-		// the roster building, whose icon opens the hero list; presents: items, and heroes and crews to recruit
+		// the roster building, whose icon opens the hero list; the leader not yet met (a talk on the island);
+		// presents: items, and heroes and crews to recruit
 		u.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = u.NewId(), landmark_id = 4, level = 1, type = 3 });
+		u.Unlocks.Add(new SvUnlockData { item_category = 6, item_id = 1, param_0 = "-1" });
 		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 }));
 		u.Presents.Add(Present(u, "New recruits", "Two heroes and three crews join you.", new SvItemData { category = 6, id = 1, num = 2 }, new SvItemData { category = 7, id = 1, num = 3 }));
 		u.Presents.Add(Present(u, "Notice", "The harbour opens at dawn.", null));
@@ -129,6 +131,24 @@ public partial class GameServer
 			user.Crews.RemoveAll(crews.Contains);
 			user.Param.free_gacha_point += price;
 			return Ok(("total_price", price), ("user_data", UserData()));
+		};
+
+		// Hero talk: a meeting's drama is played (the hero is met), an awakening opens its first quest, a crew's talk marks the hero.
+		api["game/OpenDramaEncount.do"] = f => HeroUnlock(f, "0", null);
+		api["game/OpenAwakeningQuest.do"] = f =>
+		{
+			JsonElement personal = baseData.GetProperty("heroPersonalList").EnumerateArray().FirstOrDefault(p => p.GetProperty("id").GetInt32() == Int(f, "hero_id"));
+			int quest = personal.ValueKind == JsonValueKind.Object ? personal.GetProperty("awaken_start_quest_id").GetInt32() : 0;
+			if (quest == 0) return Error(1, "the hero has no awakening quest");
+			if (user.Quests.All(q => q.quest_id != quest)) user.Quests.Add(new SvQuestAllData { quest_id = quest });
+			return HeroUnlock(f, "1", ("quest_id", quest));
+		};
+		api["game/OpenUnitCommunication.do"] = f =>
+		{
+			SvUserHeroData hero = user.Hero(Ids(f, "user_hero_id").FirstOrDefault());
+			if (hero == null) return Error(1, "no such hero");
+			hero.hero_level_achieve = hero.level;
+			return Ok(("hero", hero));
 		};
 
 		// Present box: unreceived presents are listed; receiving one (or all that hold rewards) gives its rewards.
@@ -264,6 +284,15 @@ public partial class GameServer
 	}
 
 	private static readonly string[] CrewNames = { "Jack", "Anne", "Mary", "Ned", "Calico" };
+
+	/// <summary>Sets the state of the hero's unlock record (-1 not met, 0 met, 1 awakening opened).</summary>
+	private Dictionary<string, object> HeroUnlock(Dictionary<string, string> f, string state, (string, object)? field)
+	{
+		SvUnlockData unlock = user.Unlocks.Find(u => u.item_category == 6 && u.item_id == Int(f, "hero_id"));
+		if (unlock == null) user.Unlocks.Add(unlock = new SvUnlockData { item_category = 6, item_id = Int(f, "hero_id") });
+		unlock.param_0 = state;
+		return field == null ? Ok(("user_data", UserData())) : Ok(field.Value, ("user_data", UserData()));
+	}
 
 	/// <summary>Pays a crew's cost in food and applies the change; the reply carries the crew and the user.</summary>
 	private Dictionary<string, object> CrewChange(Dictionary<string, string> f, Func<SvUserCrewData, int> cost, Action<SvUserCrewData> change)

@@ -140,4 +140,19 @@ public class MenuTests
 			Assert.Contains("crew/count = Crews 2/200", o[14]);
 		}
 	}
+
+	[Fact]
+	public void HeroTalk_TheIconOnTheIslandPlaysTheMeetingDrama_OnceOnly()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, "press sim_unit_icon(Clone)", "frames 60", "show", "press tap", "frames 60", "press tap", "frames 60", "show");
+			Assert.Contains("chara_left/balloon/label = [282828]So you are the new captain.[-]", o[2]);
+			Assert.Contains("GameServer: game/OpenDramaEncount.do res=0", o[5]);
+			Assert.DoesNotContain("balloon", o[7]);
+
+			o = Play(run, "press sim_unit_icon(Clone)");
+			Assert.Contains("nothing active at sim_unit_icon(Clone)", o[0]);
+		}
+	}
 }
