@@ -63,11 +63,14 @@ namespace Host
 			return Object.FindObjectsOfType<WindowSystem>().Any(x => x.IsOpening || x.IsClosing) || Object.FindObjectsOfType<UIComponentFader>().Any(f => f.IsFading);	// full windows close through a fade
 		}
 
-		// A tap on the object at PATH: NGUI's OnPress and OnClick; a world object gets the game's tap.
+		// A tap on the object at PATH: NGUI's OnPress and OnClick; a world object gets the game's tap. An object
+		// whose colliders are all off (a disabled button) is not hit.
 		public static string Press(string path)
 		{
 			GameObject go = Find(path);
 			if (go == null) return "nothing active at " + path + "\n";
+			Collider[] colliders = go.GetComponents<Collider>();
+			if (colliders.Length > 0 && colliders.All(c => !c.enabled)) return "no tap reaches " + path + ": its collider is off\n";
 			if (!HasMessage(go, "OnClick"))
 			{
 				bool tapped = false;

@@ -24,7 +24,8 @@ public partial class GameServer
 		// presents: items, and heroes and crews to recruit
 		u.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = u.NewId(), landmark_id = 4, level = 1, type = 3 });
 		u.Unlocks.Add(new SvUnlockData { item_category = 6, item_id = 1, param_0 = "-1" });
-		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 }));
+		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 },
+			new SvItemData { category = 18, id = 1, num = 3 }));
 		u.Presents.Add(Present(u, "New recruits", "Two heroes and three crews join you.", new SvItemData { category = 6, id = 1, num = 2 }, new SvItemData { category = 7, id = 1, num = 3 }));
 		u.Presents.Add(Present(u, "Notice", "The harbour opens at dawn.", null));
 	}
