@@ -11,7 +11,8 @@ public partial class GameServer
 	public partial class User
 	{
 		public List<SvPresent> Presents = new List<SvPresent>();
-		public int PresentsReceived, UsesToday;
+		public int PresentsReceived;
+		public bool MailOpenedToday;
 		public DateTime MissionDay;
 		public List<int> MissionsReceived = new List<int>(), AchievementsReceived = new List<int>();
 		public string TransferHash;	// the hash of the transfer password, once one is registered
@@ -153,7 +154,12 @@ public partial class GameServer
 		};
 
 		// Present box: unreceived presents are listed; receiving one (or all that hold rewards) gives its rewards.
-		api["game/GetUserPresent.do"] = f => Ok(("presents", Presents()));
+		api["game/GetUserPresent.do"] = f =>
+		{
+			Missions();
+			user.MailOpenedToday = true;
+			return Ok(("presents", Presents()));
+		};
 		api["game/OpenPresent.do"] = f =>
 		{
 			foreach (long id in Ids(f, "user_present_id")) { var p = user.Presents.Find(x => x.user_present_id == id); if (p != null) p.is_new = 0; }
@@ -184,8 +190,6 @@ public partial class GameServer
 			SvItemData item = user.Items.Find(i => i.category == category && i.id == id);
 			if (item == null || item.num <= 0) return Error(1, "no such item");
 			item.num--;
-			Missions();
-			user.UsesToday++;
 			if (category == 8) user.Param.stamina += user.Param.stamina_max;
 			else if (category == 9) user.Param.pvp_cost = user.Param.pvp_cost_max;
 			else if (category == 1000) Give(new SvItemData { category = 1, num = id });
@@ -193,7 +197,7 @@ public partial class GameServer
 			return Ok(("user_data", UserData()));
 		};
 
-		// Missions: two daily ones (log in, use an item) and one achievement (receive a present).
+		// Missions: two daily ones (log in, open the present box) and one achievement (receive a present).
 		api["game/GetUserDailyMission.do"] = f => Ok(("missions", Missions()));
 		api["game/ReceiveUserDailyMissionItem.do"] = f =>
 		{
@@ -218,9 +222,9 @@ public partial class GameServer
 	private SvDailyMission[] Missions()
 	{
 		DateTime day = DateTime.Now.AddHours(-5).Date;
-		if (user.MissionDay != day) { user.MissionDay = day; user.UsesToday = 0; user.MissionsReceived.Clear(); }
+		if (user.MissionDay != day) { user.MissionDay = day; user.MailOpenedToday = false; user.MissionsReceived.Clear(); }
 		return new[] { Mission(1, "Daily login", "Log in today.", 1, new SvItemData { category = 1, num = 500 }),
-			Mission(2, "Use an item", "Use an item from the item box.", user.UsesToday, new SvItemData { category = 8, num = 1 }) };
+			Mission(2, "Read the mail", "Open the present box.", user.MailOpenedToday ? 1 : 0, new SvItemData { category = 8, num = 1 }) };
 	}
 
 	private SvDailyMission Mission(int id, string title, string text, int val, SvItemData reward)

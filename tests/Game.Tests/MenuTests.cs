@@ -43,6 +43,7 @@ public class MenuTests
 			string[] o = Play(run, "press sim_main_ui/anc_bottom_right/root_mission/button", "show", "press daily_event_cell(Clone)/complete_button", "show",
 				"press daily_event_cell(Clone)/complete_button");
 			Assert.Contains("daily_event_cell(Clone)/name = Daily login", o[1]);
+			Assert.Contains("daily_event_cell(Clone)/name = Read the mail", o[1]);
 			Assert.Contains("gold=3500", o[1]);
 			Assert.Contains("Reward received.", o[3]);
 			Assert.Contains("gold=4000", o[3]);
