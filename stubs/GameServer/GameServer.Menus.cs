@@ -21,9 +21,7 @@ public partial class GameServer
 
 	partial void NewUserMenus(User u)
 	{
-		// the roster building, whose icon opens the hero list; the leader not yet met (a talk on the island);
-		// presents: items, and heroes and crews to recruit
-		u.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = u.NewId(), landmark_id = 4, level = 1, type = 3 });
+		// the leader not yet met (a talk on the island); presents: items, and heroes and crews to recruit
 		u.Unlocks.Add(new SvUnlockData { item_category = 6, item_id = 1, param_0 = "-1" });
 		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 },
 			new SvItemData { category = 18, id = 1, num = 3 }));
@@ -181,20 +179,6 @@ public partial class GameServer
 			var ids = Ids(f, "user_present_id");
 			user.Presents.RemoveAll(p => ids.Contains(p.user_present_id) || (ids.Contains(0) && p.reward_list.Length == 0));
 			return Ok();
-		};
-
-		// Item box: a stamina potion adds a full stamina, a PvP potion the PvP cost, a resource ticket adds its id in gold or food.
-		api["game/UseItem.do"] = f =>
-		{
-			int category = Int(f, "category"), id = Int(f, "id");
-			SvItemData item = user.Items.Find(i => i.category == category && i.id == id);
-			if (item == null || item.num <= 0) return Error(1, "no such item");
-			item.num--;
-			if (category == 8) user.Param.stamina += user.Param.stamina_max;
-			else if (category == 9) user.Param.pvp_cost = user.Param.pvp_cost_max;
-			else if (category == 1000) Give(new SvItemData { category = 1, num = id });
-			else if (category == 2000) Give(new SvItemData { category = 2, num = id });
-			return Ok(("user_data", UserData()));
 		};
 
 		// Missions: two daily ones (log in, open the present box) and one achievement (receive a present).

@@ -28,9 +28,9 @@ public class MenuTests
 			Assert.Contains("present_cell(Clone)/title = New recruits", o[4]);
 			Assert.DoesNotContain("Welcome aboard", o[4]);
 			Assert.Contains("gold=4500", o[4]);
-			Assert.Contains("item_box_cell(Clone)/name = Stamina Potion", o[7]);
-			Assert.Contains("item_box_cell(Clone)/num = Owned: 2", o[7]);
-			Assert.Contains("item_box_cell(Clone)/num = Owned: 1", o[9]);
+			Assert.Contains("item_box_cell(Clone)/name = Stamina potion", o[7]);
+			Assert.Contains("item_box_cell(Clone)/num = Owned: 4", o[7]);
+			Assert.Contains("item_box_cell(Clone)/num = Owned: 3", o[9]);
 			Assert.Contains("stamina=40/20", o[9]);
 		}
 	}
@@ -112,15 +112,15 @@ public class MenuTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = Play(run, Recruits.Concat(new[] { "press sim_icon(Clone)", "press sort_item(Clone)#5", "show",
+			string[] o = Play(run, Recruits.Concat(new[] { "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "press sort_item(Clone)#5", "show",
 				"press arrows/right", "press hero_info_part(Clone)/chara_tex", "press sim_hero_info_new(Clone)/main/lock", "press hero_info_part(Clone)/sell/button", "show",
 				"press arrows/right", "press hero_info_part(Clone)/sell/button", Dialog + "confirm", Dialog + "confirm", "show" }).ToArray()).Skip(Recruits.Length).ToArray();
-			Assert.Contains("list/sort/label = By level", o[2]);
-			Assert.Contains("list/count = Heroes 3/50", o[2]);
-			Assert.Contains("A locked hero cannot be sold.", o[7]);
-			Assert.Contains("sim_hero_info_new(Clone)/main/lock = on", o[7]);
-			Assert.Contains("list/count = Heroes 2/50", o[12]);
-			Assert.Contains("gold=4600", o[12]);
+			Assert.Contains("list/sort/label = By level", o[3]);
+			Assert.Contains("list/count = Heroes 4/50", o[3]);
+			Assert.Contains("A locked hero cannot be sold.", o[8]);
+			Assert.Contains("sim_hero_info_new(Clone)/main/lock = on", o[8]);
+			Assert.Contains("list/count = Heroes 3/50", o[13]);
+			Assert.Contains("gold=4600", o[13]);
 		}
 	}
 
@@ -129,16 +129,16 @@ public class MenuTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = Play(run, Recruits.Concat(new[] { "press sim_icon(Clone)", "press hero_info_part(Clone)/attach/crew_slot", "press crew_icon(Clone)#2",
+			string[] o = Play(run, Recruits.Concat(new[] { "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "press hero_info_part(Clone)/attach/crew_slot", "press crew_icon(Clone)#2",
 				"press crew/info/set", "press crew_setting(Clone)/dialog/window/ok", "show", "press crew_icon(Clone)#1",
 				"press hero/info/release", "press crew_setting(Clone)/dialog/window/ok", "show",
 				"press crew/sell/multi", "press crew_icon(Clone)#2", "press crew/sell/sell", Dialog + "confirm", "show" }).ToArray()).Skip(Recruits.Length).ToArray();
-			Assert.Contains("crew/count = Crews 2/200", o[5]);
-			Assert.Contains("hero/scroll/grid/crew_icon(Clone)/root/name = Mary", o[5]);
-			Assert.Contains("crew/count = Crews 3/200", o[9]);
-			Assert.Contains("food=2950", o[9]);
-			Assert.Contains("Dismissed the 1-star Mary: 5 free gacha points.", o[14]);
-			Assert.Contains("crew/count = Crews 2/200", o[14]);
+			Assert.Contains("crew/count = Crews 2/200", o[6]);
+			Assert.Contains("hero/scroll/grid/crew_icon(Clone)/root/name = Mary", o[6]);
+			Assert.Contains("crew/count = Crews 3/200", o[10]);
+			Assert.Contains("food=2950", o[10]);
+			Assert.Contains("Dismissed the 1-star Mary: 5 free gacha points.", o[15]);
+			Assert.Contains("crew/count = Crews 2/200", o[15]);
 		}
 	}
 
