@@ -108,19 +108,25 @@ public class MenuTests
 		"press present_box_list(Clone)_full_window/close_button" };
 
 	[Fact]
-	public void HeroRoster_Sorts_ALockedHeroIsNotSold_AnotherIs()
+	public void HeroRoster_Sorts_ALockedHeroIsNotSold_AnotherIs_AndTheLeaderChanges()
 	{
 		using (var run = new PlayerRun())
 		{
 			string[] o = Play(run, Recruits.Concat(new[] { "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "press sort_item(Clone)#5", "show",
 				"press arrows/right", "press hero_info_part(Clone)/chara_tex", "press sim_hero_info_new(Clone)/main/lock", "press hero_info_part(Clone)/sell/button", "show",
-				"press arrows/right", "press hero_info_part(Clone)/sell/button", Dialog + "confirm", Dialog + "confirm", "show" }).ToArray()).Skip(Recruits.Length).ToArray();
+				"press arrows/right", "press hero_info_part(Clone)/sell/button", Dialog + "confirm", Dialog + "confirm", "show",
+				"press hero_list_part(Clone)_full_window/close_button", "press common_pl_parameter(Clone)/anc_top_left/root_prof",
+				"press select_tab_item_part(Clone)#1/button", "show" }).ToArray()).Skip(Recruits.Length).ToArray();
 			Assert.Contains("list/sort/label = By level", o[3]);
 			Assert.Contains("list/count = Heroes 4/50", o[3]);
 			Assert.Contains("A locked hero cannot be sold.", o[8]);
 			Assert.Contains("sim_hero_info_new(Clone)/main/lock = on", o[8]);
 			Assert.Contains("list/count = Heroes 3/50", o[13]);
 			Assert.Contains("gold=4600", o[13]);
+			Assert.Contains("GameServer: game/LockFavoriteHero.do res=0", o[11]);
+			Assert.Contains("GameServer: game/SellUserHeroes.do res=0", o[11]);
+			Assert.Contains("GameServer: game/SetLeader.do res=0", o[16]);
+			Assert.Contains("The leader is set.", o[17]);
 		}
 	}
 
