@@ -149,6 +149,20 @@ public class MenuTests
 	}
 
 	[Fact]
+	public void CrewTraining_SpendsFood_AndRaisesTheLevel()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Recruits.Concat(new[] { "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "press hero_info_part(Clone)/attach/crew_slot",
+				"press crew_icon(Clone)#2", "press crew/info/reinforce", "press crew_setting(Clone)/dialog/window/ok", "frames 30", "show" }).ToArray()).Skip(Recruits.Length).ToArray();
+			Assert.Contains("GameServer: game/UpgradeUserCrew.do res=0", o[5]);
+			Assert.Contains("Mary has trained.", o[7]);
+			Assert.Contains("crew_icon(Clone)/root/level = Lv.2", o[7]);
+			Assert.Contains("food=2800", o[7]);
+		}
+	}
+
+	[Fact]
 	public void HeroTalk_TheIconOnTheIslandPlaysTheMeetingDrama_OnceOnly()
 	{
 		using (var run = new PlayerRun())
