@@ -189,12 +189,23 @@ public class SimCharaManager : MonoBehaviour
 			}
 		}
 
-		// A hero with something to say (a meeting, an awakening) gets a talk icon above it.
+		// A hero with something to say (a meeting, an awakening), or whose crews have (a level reached), gets a talk icon
+		// above it; the crews do not walk the island, so their lines are the hero's icon's too.
 		SimUnitCommunicationManager.Initialize();
 		foreach (Party party in m_parties.Values)
 		{
-			List<UnitCommunicate> talks = SimUnitCommunicationManager.GetHeroTalk(party.m_hero_data.user_hero_id);
-			if (talks == null || talks.Count == 0) { continue; }
+			long user_hero_id = party.m_hero_data.user_hero_id;
+			List<UnitCommunicate> talks = SimUnitCommunicationManager.GetHeroTalk(user_hero_id) ?? new List<UnitCommunicate>();
+			SvSoldierTeamObj team;
+			if (UserDataManager.Soldiers.TryGetValue(user_hero_id, out team) && team.crew_list != null)
+			{
+				foreach (SvUserCrewData crew in team.crew_list)
+				{
+					List<UnitCommunicate> lines = SimUnitCommunicationManager.GetCrewTalk(crew);
+					if (lines != null) { talks.AddRange(lines); }
+				}
+			}
+			if (talks.Count == 0) { continue; }
 			SimUnitIcon icon = SimUnitIcon.Instantiate();
 			icon.transform.parent = transform;
 			icon.SetSimChara(party.m_hero, talks);

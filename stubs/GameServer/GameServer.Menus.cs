@@ -147,8 +147,20 @@ public partial class GameServer
 		{
 			SvUserHeroData hero = user.Hero(Ids(f, "user_hero_id").FirstOrDefault());
 			if (hero == null) return Error(1, "no such hero");
-			hero.hero_level_achieve = hero.level;
-			return Ok(("hero", hero));
+			// The talk's step is reached for its kind (hero level, HP, attack, crews' levels), and its reward is given.
+			JsonElement talk = baseData.GetProperty("unitCommuList").EnumerateArray().FirstOrDefault(t => t.GetProperty("id").GetInt32() == Int(f, "unit_commu_id"));
+			if (talk.ValueKind != JsonValueKind.Object) return Error(1, "no such talk");
+			int step = talk.GetProperty("progress").GetInt32();
+			switch (talk.GetProperty("commu_type").GetInt32())
+			{
+				case 1: hero.hero_level_achieve = step; break;
+				case 2: hero.hero_hp_achieve = step; break;
+				case 3: hero.hero_atk_achieve = step; break;
+				case 4: hero.crew_level_achieve = step; break;
+			}
+			if (talk.GetProperty("item_category").GetInt32() != 0)
+				Give(new SvItemData { category = talk.GetProperty("item_category").GetInt32(), id = talk.GetProperty("item_id").GetInt32(), num = talk.GetProperty("item_num").GetInt32() });
+			return Ok(("hero", hero), ("user_data", UserData()));
 		};
 
 		// Present box: unreceived presents are listed; receiving one (or all that hold rewards) gives its rewards.

@@ -176,4 +176,24 @@ public class MenuTests
 			Assert.Contains("nothing active at sim_unit_icon(Clone)", o[0]);
 		}
 	}
+
+	[Fact]
+	public void CrewTalk_ACrewOnTheCaptainSpeaksOverHisHead_AndItsGoldIsGiven()
+	{
+		using (var run = new PlayerRun())
+		{
+			// The meeting is played first (it comes before any other talk); Mary goes aboard, the two others are dismissed
+			// (a crew on no hero would start the crew tutorial at the next start).
+			Play(run, new[] { "press sim_unit_icon(Clone)", "frames 60", "press tap", "frames 60", "press tap", "frames 60" }.Concat(Recruits).Concat(new[] {
+				"press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "press hero_info_part(Clone)/attach/crew_slot", "press crew_icon(Clone)#2",
+				"press crew/info/set", "press crew_setting(Clone)/dialog/window/ok", "press crew/sell/multi", "press crew_icon(Clone)#2", "press crew_icon(Clone)#3",
+				"press crew/sell/sell", Dialog + "confirm", Dialog + "confirm" }).ToArray());
+
+			string[] o = Play(run, "press sim_unit_icon(Clone)", "frames 200", "show", "press sim_serif_balloon(Clone)", "frames 60", "show", Dialog + "confirm", "show");
+			Assert.Contains("sim_serif_balloon(Clone)/label = Captain, the crew is ready. Here is a little something from the hold.", o[2]);
+			Assert.Contains("GameServer: game/OpenUnitCommunication.do res=0", o[4]);
+			Assert.Contains("Treasure", o[5]);
+			Assert.Contains("gold=4600", o[7]);
+		}
+	}
 }
