@@ -196,4 +196,18 @@ public class MenuTests
 			Assert.Contains("gold=4600", o[7]);
 		}
 	}
+
+	[Fact]
+	public void NoticeMail_IsDeleted_AndStaysGoneWhenTheBoxIsOpenedAgain()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Tab, "press sim_main_ui/anc_left/tab/grid/root_mailbox", "press present_cell(Clone)#3/open", "show", Dialog + "noyes_no",
+				"press present_box_list(Clone)_full_window/close_button", "press sim_main_ui/anc_left/tab/grid/root_mailbox", "show");
+			Assert.Contains("window_dialog_/frame/dialog_/position/buttons/noyes_no/label = Delete", o[3]);
+			Assert.Contains("GameServer: game/DeletePresent.do res=0", o[4]);
+			Assert.Contains("present_box_list(Clone)/count = 2 mails", o[7]);
+			Assert.DoesNotContain("title = Notice", o[7]);
+		}
+	}
 }
