@@ -61,17 +61,20 @@ namespace Host
 				ServerWebAccessManager m = ServerWebAccessManager.Instance(t);
 				if (m != null && m.IsConnecting) return true;
 			}
-			// a story line still typing, a portrait or the screen still fading in or out
-			if (Object.FindObjectsOfType<TalkBox>().Any(x => x.IsTyping) || Object.FindObjectsOfType<UIComponentFader>().Any(x => x.IsFading)
-				|| Object.FindObjectsOfType<TalkerCharacter>().Any(x => x.IsTweening || !x.IsReadyToTalk) || Object.FindObjectsOfType<DramaFade>().Any(x => !x.IsDone)) return true;
-			return Object.FindObjectsOfType<WindowSystem>().Any(x => x.IsOpening || x.IsClosing);
+			// a story line still typing, a portrait or the story's screen still fading in or out
+			if (Object.FindObjectsOfType<TalkBox>().Any(x => x.IsTyping) || Object.FindObjectsOfType<TalkerCharacter>().Any(x => x.IsTweening || !x.IsReadyToTalk)
+				|| Object.FindObjectsOfType<DramaFade>().Any(x => !x.IsDone)) return true;
+			return Object.FindObjectsOfType<WindowSystem>().Any(x => x.IsOpening || x.IsClosing) || Object.FindObjectsOfType<UIComponentFader>().Any(f => f.IsFading);	// full windows close through a fade
 		}
 
-		// A tap on the object at PATH: NGUI's OnPress and OnClick; a world object gets the game's tap.
+		// A tap on the object at PATH: NGUI's OnPress and OnClick; a world object gets the game's tap. An object
+		// whose colliders are all off (a disabled button) is not hit.
 		public static string Press(string path)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = Find(path);
 			if (go == null) return "nothing active at " + path + "\n";
+			Collider[] colliders = go.GetComponents<Collider>();
+			if (colliders.Length > 0 && colliders.All(c => !c.enabled)) return "no tap reaches " + path + ": its collider is off\n";
 			if (!HasMessage(go, "OnClick"))
 			{
 				bool tapped = false;
@@ -86,6 +89,17 @@ namespace Host
 			return string.Empty;
 		}
 
+		// The object at PATH; "NAME#N/rest" is the rest below the N-th active object named NAME, for lists of
+		// like-named cells (in the order they were made).
+		static GameObject Find(string path)
+		{
+			var m = System.Text.RegularExpressions.Regex.Match(path, @"^([^/#]+)#(\d+)(/.*)?$");
+			if (!m.Success) return GameObject.Find(path);
+			GameObject go = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == m.Groups[1].Value).ElementAtOrDefault(int.Parse(m.Groups[2].Value) - 1);
+			Transform found = go == null ? null : m.Groups[3].Value == string.Empty ? go.transform : go.transform.Find(m.Groups[3].Value.Substring(1));
+			return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+		}
+
 		// A tap on a world object (building, ship, map node) as the game's own tap handler hears it.
 		static partial void TapWorld(GameObject go, ref bool tapped);
 
@@ -98,7 +112,7 @@ namespace Host
 		// Text typed into the UIInput at PATH, then submitted.
 		public static string Type(string path, string text)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = Find(path);
 			UIInput input = go != null ? go.GetComponentInChildren<UIInput>() : null;
 			if (input == null) return "no input at " + path + "\n";
 			input.value = text;
@@ -114,7 +128,7 @@ namespace Host
 			return EngineLoop.GuiHit ? string.Empty : "no OnGUI button \"" + caption + "\"\n";
 		}
 
-		// The scene, the open windows and dialogs, the active labels and the user's figures.
+		// The scene, the open windows and dialogs, the active labels, the toggles that are on and the user's figures.
 		public static void Show(System.IO.TextWriter w)
 		{
 			w.WriteLine("scene: " + SceneManager.CurrentScene?.name);
@@ -123,6 +137,8 @@ namespace Host
 			foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
 				if (label.enabled && !string.IsNullOrEmpty(label.text))
 					w.WriteLine("label: " + PathOf(label.transform) + " = " + label.text.Replace("\n", "\\n"));
+			foreach (UIToggle toggle in Object.FindObjectsOfType<UIToggle>())
+				if (toggle.value) w.WriteLine("toggle: " + PathOf(toggle.transform) + " = on");
 			SvUserParam u = UserDataManager.IsReady ? UserDataManager.Param : null;
 			if (u != null)
 				w.WriteLine($"user: {u.name} level={u.level} gold={u.gold} food={u.food} gem={UserDataManager.Cp?.cp_total} stamina={u.stamina}/{u.stamina_max}");
@@ -133,7 +149,7 @@ namespace Host
 		{
 			if (path != string.Empty)
 			{
-				GameObject go = GameObject.Find(path);
+				GameObject go = Find(path);
 				if (go == null) w.WriteLine("nothing active at " + path);
 				else Tree(w, go.transform, 0);
 				return;

@@ -32,13 +32,13 @@ public class TutorialTests
 		using (var run = new PlayerRun())
 		{
 			string[] o = run.PlayWith("--intro-progress 11", Buttons + "confirm", "show", "press op_skip/button",
-				"type " + NameWindow + "/input", "press " + NameWindow + "/button", "show",
-				"type " + NameWindow + "/input Rose", "press " + NameWindow + "/button", "show", Buttons + "noyes_yes", "show");
+				"type " + NameWindow + "/input", "press " + NameWindow + "/ok", "show",
+				"type " + NameWindow + "/input Rose", "press " + NameWindow + "/ok", "show", Buttons + "noyes_yes", "show");
 			Assert.Contains("scene: opening", o[2]);
 			Assert.Contains("op_skip/button/label = Skip", o[2]);
 			Assert.Contains("scene: user_name_input", o[6]);
 			Assert.DoesNotContain("window_dialog_", o[6]);
-			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Sail as Rose?", o[9]);
+			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Call yourself Rose?", o[9]);
 			Assert.Contains("GameServer: game/InputUserName.do res=0", o[10]);
 			Assert.Contains("user: Rose", o[11]);
 		}
