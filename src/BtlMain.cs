@@ -57,6 +57,7 @@ public class BtlMain : MonoBehaviour
 	Ocean						m_ocean;
 	ConnectBase					m_connector = new ConnectBase();
 	bool						m_load_completed;		// シーンのテーブル読み込みが終わった
+	bool						m_pvp_start_requested;	// PvPの開始通信を出した
 	bool						m_end_requested;		// 終了通信を出した
 	bool						m_end_responded;
 	SvLevelupData				m_levelup_data;
@@ -380,10 +381,14 @@ public class BtlMain : MonoBehaviour
 		}
 	}
 
-	// PvPの開始ボタン
+	// PvPの開始ボタン（PvPはサーバーが戦闘を開いてから：その戦闘IDを終了通信で送る）
 	public void PushBattleStartButton()
 	{
-		if ( m_mode == BATTLE_MODE.PVP_BATTLE_WAIT || m_mode == BATTLE_MODE.QUEST_BATTLE_WAIT ) {
+		if ( m_mode == BATTLE_MODE.PVP_BATTLE_WAIT && !m_pvp_start_requested ) {
+			m_pvp_start_requested = true;
+			BtlStart.StartPvPBattle( 0, () => ChangeMode( BATTLE_MODE.BATTLE ) );
+		}
+		else if ( m_mode == BATTLE_MODE.QUEST_BATTLE_WAIT ) {
 			ChangeMode( BATTLE_MODE.BATTLE );
 		}
 	}

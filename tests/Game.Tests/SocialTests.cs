@@ -1,0 +1,63 @@
+using Xunit;
+
+// Friends, a friend's base, chat and PvP from the program's start by the player's input (README,
+// "The player's input"); the server stand-in's other players are the friends and opponents.
+public class SocialTests
+{
+	// the taps that close the arrival pop-ups of a first start (login bonus, today's notice)
+	static readonly string[] Arrival = { "frames 100", "press login_bonus_got_window(Clone)/button",
+		"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close" };
+	const string Friends = "press sim_main_ui/anc_left/tab/grid/root_friend", Tab = "press common_tab_list(Clone)/tab_3/toggle_",
+		Cell = "common_tab_list(Clone)/scroll/grid/friend_list_cell(Clone)/";
+
+	static string[] Play(PlayerRun run, params string[] lines)
+	{
+		var all = new System.Collections.Generic.List<string>(Arrival) { "press sim_main_ui/anc_left/tab/tab_bg" };
+		all.AddRange(lines);
+		string[] o = run.Play(all.ToArray());
+		Assert.DoesNotContain("Exception", o[0]);
+		return o[(Arrival.Length + 1)..];
+	}
+
+	[Fact]
+	public void FriendRequestAccepted_IsListed_AnUnknownCodeIsNotFound()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Friends, Tab + "1", "show", "press " + Cell + "button_0", Tab + "0", "show",
+				Tab + "2", "type friend_search(Clone)/input 100000009", "press friend_search(Clone)/search", "show");
+			Assert.Contains(Cell + "button_0/label = Accept", o[3]);
+			Assert.Contains("tab_3/toggle_0/label = Friends(1/20)", o[6]);
+			Assert.Contains(Cell + "button_0/label = Remove", o[6]);
+			Assert.Contains("friend_search(Clone)/not_found = No player has this friend code.", o[10]);
+		}
+	}
+
+	[Fact]
+	public void VisitAFriendsBase_AndBackHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, Friends, Tab + "1", "show", "press " + Cell + "button_2", "frames 60", "show",
+				"press friend_sim_main_ui/home_button", "frames 60", "show");
+			string name = o[3].Substring(o[3].IndexOf(Cell + "name = ") + (Cell + "name = ").Length).Split('\n')[0];
+			Assert.Contains("scene: sim_friend", o[6]);
+			Assert.Contains("friend_sim_main_ui/name = " + name, o[6]);
+			Assert.Contains("scene: sim", o[9]);
+			Assert.Contains("user: Captain", o[9]);
+		}
+	}
+
+	[Fact]
+	public void ChatMessageSent_IsReadBackInTheRoom_NothingTypedSendsNothing()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, "press sim_main_ui/anc_bottom_left/root_chat/button", "press chat_log_window(Clone)/send", "frames 100", "show",
+				"type chat_log_window(Clone)/input Ahoy, anyone here?", "press chat_log_window(Clone)/send", "frames 100", "show");
+			Assert.Contains("window_chat_log_window(Clone)", o[4]);
+			Assert.DoesNotContain("chat_log_cell", o[4]);
+			Assert.Contains("log_list/grid/chat_log_cell(Clone)/label = [u][Captain][/u] Ahoy, anyone here?", o[8]);
+		}
+	}
+}
