@@ -22,7 +22,7 @@ public partial class GameServer
 	{
 		public List<Player> Others = new List<Player>();
 		public int RankPoint = 1000, PvPReadyCount, PvPOpponent;
-		public long PvPBattleId, PvPRevengeLog;
+		public long PvPBattleId, PvPRevengeLog, LastAttack;
 		public Dictionary<long, int> DefenceSortie = new Dictionary<long, int>();	// ship key -> sortie index of the defence fleet
 		public List<SvPvPBattleAttackLog> AttackLogs = new List<SvPvPBattleAttackLog>();
 		public List<SvPvPBattleDefenceLog> DefenceLogs = new List<SvPvPBattleDefenceLog>();
@@ -167,8 +167,8 @@ public partial class GameServer
 			return Ok(("ranking_id", 1), ("start_time", week), ("end_time", week + 7 * 86400000L), ("start_reward_time", week + 7 * 86400000L),
 				("end_reward_time", week + 8 * 86400000L), ("top_players", all.Take(top).ToArray()),
 				("near_players", all.Skip(Math.Max(0, me - 2)).Take(5).ToArray()),
-				("reward_list", new[] { new SvRankingReward { start_rank = 1, end_rank = 1, items = new[] { new SvItemData { category = 4, id = 0, num = 100 } } },
-					new SvRankingReward { start_rank = 2, end_rank = 10, items = new[] { new SvItemData { category = 4, id = 0, num = 30 } } } }));
+				("reward_list", new[] { new SvRankingReward { start_rank = 1, end_rank = 1, items = new[] { new SvItemData { category = 3, id = 0, num = 100 } } },
+					new SvRankingReward { start_rank = 2, end_rank = 10, items = new[] { new SvItemData { category = 3, id = 0, num = 30 } } } }));
 		};
 		api["game/GetPvPLog.do"] = f => Ok(("logs_attack", user.AttackLogs.AsEnumerable().Reverse().ToArray()), ("logs_defence", user.DefenceLogs.AsEnumerable().Reverse().ToArray()));
 		api["game/OpenPvPLog.do"] = f =>
@@ -266,6 +266,7 @@ public partial class GameServer
 				battle_date = Now(), party = p.Ships.ToArray() });
 			user.PvPBattleId = 0;
 			user.PvPRevengeLog = 0;
+			user.LastAttack = Now();
 			return Ok(("items", new SvItemData[0]), ("result", result), ("levelup", new SvLevelupData { level = user.Param.level, friend_max = user.FriendMax,
 				stamina_max = user.Param.stamina_max, friend_max_before = user.FriendMax, stamina_max_before = user.Param.stamina_max }), ("user_data", UserData()));
 		};
@@ -337,8 +338,8 @@ public partial class GameServer
 	{
 		SvUserHeroData leader = user.Heroes.Find(h => h.is_leader == 1) ?? new SvUserHeroData();
 		var all = user.Others.Select(o => new SvRankingPlayer { user_id = o.Profile.user_id, name = o.Profile.name, level = o.Profile.level, point = o.RankPoint,
-			hero_id = o.Profile.hero_id, hero_rarity = o.Profile.hero_rarity, hero_level = o.Profile.hero_level }).ToList();
-		all.Add(new SvRankingPlayer { user_id = user.UserId, name = user.Param.name, level = user.Param.level, point = user.RankPoint, hero_id = leader.hero_id,
+			last_attack_time = o.Profile.last_play_time, hero_id = o.Profile.hero_id, hero_rarity = o.Profile.hero_rarity, hero_level = o.Profile.hero_level }).ToList();
+		all.Add(new SvRankingPlayer { user_id = user.UserId, name = user.Param.name, level = user.Param.level, point = user.RankPoint, last_attack_time = user.LastAttack, hero_id = leader.hero_id,
 			hero_rarity = leader.rarity, hero_level = leader.level });
 		all = all.OrderByDescending(r => r.point).ToList();
 		for (int i = 0; i < all.Count; i++) all[i].rank = i + 1;
