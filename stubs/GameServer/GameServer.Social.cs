@@ -91,14 +91,14 @@ public partial class GameServer
 		return f;
 	}
 
-	static int Int(Dictionary<string, string> f, string key)
+	static int IntOf(Dictionary<string, string> f, string key)
 	{
 		string v;
 		int n;
 		return f.TryGetValue(key, out v) && int.TryParse(v, out n) ? n : 0;
 	}
 
-	static long[] Longs(Dictionary<string, string> f, string key)
+	static long[] LongsOf(Dictionary<string, string> f, string key)
 	{
 		string v;
 		return f.TryGetValue(key, out v) && v != string.Empty ? v.Split('_').Select(long.Parse).ToArray() : new long[0];
@@ -109,14 +109,14 @@ public partial class GameServer
 		//==================== friends ====================
 		api["game/SearchFriend.do"] = f =>
 		{
-			Player p = user.Others.Find(o => o.FriendCode == Int(f, "friend_code"));
+			Player p = user.Others.Find(o => o.FriendCode == IntOf(f, "friend_code"));
 			if (p == null) return Ok(("friend", new SvFriendProfileData()));	// the client shows "not found"
 			SvFriendProfileData known = user.Friend(p.Profile.user_id);
 			return Ok(("friend", Profile(p, known != null ? known.status : 0)));
 		};
 		api["game/RequestFriend.do"] = f =>
 		{
-			Player p = user.Other(Int(f, "user_id"));
+			Player p = user.Other(IntOf(f, "user_id"));
 			if (p == null) return Error(1, "No such player.");
 			if (user.Friend(p.Profile.user_id) != null) return Error(1, p.Profile.name + " is already on your friend list.");
 			user.Friends.Add(Profile(p, FriendRequested));
@@ -124,31 +124,31 @@ public partial class GameServer
 		};
 		api["game/AcceptFriendRequest.do"] = f =>
 		{
-			SvFriendProfileData r = user.Friend(Int(f, "user_id"));
+			SvFriendProfileData r = user.Friend(IntOf(f, "user_id"));
 			if (r == null || r.status != FriendReceived) return Error(1, "There is no such friend request.");
 			if (user.Friends.Count(x => x.status == FriendAccepted) >= user.FriendMax) return Error(1, "Your friend list is full.");
 			r.status = FriendAccepted;
 			r.is_new = 1;
 			return Ok();
 		};
-		api["game/DenyFriendRequest.do"] = f => RemoveFriend(Int(f, "user_id"), FriendReceived, "There is no such friend request.");
-		api["game/ReleaseFriend.do"] = f => RemoveFriend(Int(f, "user_id"), FriendAccepted, "This player is not your friend.");
+		api["game/DenyFriendRequest.do"] = f => RemoveFriend(IntOf(f, "user_id"), FriendReceived, "There is no such friend request.");
+		api["game/ReleaseFriend.do"] = f => RemoveFriend(IntOf(f, "user_id"), FriendAccepted, "This player is not your friend.");
 		api["game/ReadFriend.do"] = f =>
 		{
-			int target = Int(f, "target");	// 1 friends, 2 requests, 3 both
+			int target = IntOf(f, "target");	// 1 friends, 2 requests, 3 both
 			foreach (SvFriendProfileData x in user.Friends)
 				if ((x.status == FriendAccepted && (target & 1) != 0) || (x.status == FriendReceived && (target & 2) != 0)) x.is_new = 0;
 			return Ok();
 		};
 		api["game/GetProfile.do"] = f =>
 		{
-			Player p = user.Other(Int(f, "user_id"));
+			Player p = user.Other(IntOf(f, "user_id"));
 			return p == null ? Error(1, "No such player.") : Ok(("user", Profile(p, user.Friend(p.Profile.user_id)?.status ?? 0)));
 		};
 		// The other's base as user_data; the client puts the name and level in from the friend list.
 		api["game/GetUserDataOthers.do"] = f =>
 		{
-			Player p = user.Other(Int(f, "user_id"));
+			Player p = user.Other(IntOf(f, "user_id"));
 			if (p == null) return Error(1, "No such player.");
 			var data = new UserData { ships = p.Ships.ToArray(), soldiers = p.Ships.SelectMany(s => s.soldiers).ToArray(), shipObjs = new SvShipObjectOne[0],
 				param = new SvUserParam { name = p.Profile.name, level = p.Profile.level }, areas = new int[0], products = new SvProductAllData[0],
@@ -161,7 +161,7 @@ public partial class GameServer
 		api["game/GetUserPvPRanking.do"] = f =>
 		{
 			List<SvRankingPlayer> all = Ranking();
-			int top = Math.Max(1, Int(f, "top_num"));
+			int top = Math.Max(1, IntOf(f, "top_num"));
 			int me = all.FindIndex(r => r.user_id == user.UserId);
 			long week = Now() - (long)(DateTime.Now - DateTime.Today).TotalMilliseconds;
 			return Ok(("ranking_id", 1), ("start_time", week), ("end_time", week + 7 * 86400000L), ("start_reward_time", week + 7 * 86400000L),
@@ -177,22 +177,7 @@ public partial class GameServer
 			return Ok();
 		};
 		api["game/GetDefenseUserShip.do"] = f => Ok(("ships", DefenceShips().ToArray()), ("soldiers", user.Heroes.Select(user.Team).ToArray()));
-		api["game/SetUserFormation.do"] = f =>
-		{
-			long[] ships = Longs(f, "user_ship_id"), heroes = Longs(f, "user_hero_id"), index = Longs(f, "sortie_index");
-			bool defence = Int(f, "is_defense") == 1;
-			for (int i = 0; i < ships.Length; i++)
-			{
-				if (user.Ship(ships[i]) == null) return Error(1, "No such ship.");
-				SvUserHeroData old = user.Heroes.Find(h => (defence ? h.defense_user_ship_id : h.user_ship_id) == ships[i]);
-				if (old != null) { if (defence) old.defense_user_ship_id = 0; else old.user_ship_id = 0; }
-				SvUserHeroData hero = i < heroes.Length ? user.Hero(heroes[i]) : null;
-				if (hero != null) { if (defence) hero.defense_user_ship_id = ships[i]; else hero.user_ship_id = ships[i]; }
-				if (defence) user.DefenceSortie[ships[i]] = i < index.Length ? (int)index[i] : -1;
-				else user.Ship(ships[i]).sortie_index = i < index.Length ? (int)index[i] : -1;
-			}
-			return Ok(("user_data", UserData()));
-		};
+		api["game/SetUserFormation.do"] = f => SetFleet(f, IntOf(f, "is_defense") == 1);
 		api["game/ConsumePvPCost.do"] = f =>
 		{
 			if (user.Param.pvp_cost < 1) return Error(1, "Not enough battle points.");
@@ -202,8 +187,8 @@ public partial class GameServer
 		// An opponent from the other players (the attacker of a log for a revenge); searching again costs gold.
 		api["game/ReadyPvPBattle.do"] = f =>
 		{
-			int count = Int(f, "ready_count");
-			long revenge = Int(f, "revenge_log_id");
+			int count = IntOf(f, "ready_count");
+			long revenge = IntOf(f, "revenge_log_id");
 			Player p;
 			if (revenge != 0)
 			{
@@ -233,7 +218,7 @@ public partial class GameServer
 		{
 			Player p = user.Other(user.PvPOpponent);
 			if (p == null) return Error(1, "No opponent has been found.");
-			if (Longs(f, "user_ship_id").Any(k => user.Ship(k) == null)) return Error(1, "No such ship.");
+			if (LongsOf(f, "user_ship_id").Any(k => user.Ship(k) == null)) return Error(1, "No such ship.");
 			user.PvPBattleId = user.NewId();
 			return Ok(("pvp_battle_id", user.PvPBattleId), ("opponent_data", Opponent(p)));
 		};
@@ -241,9 +226,9 @@ public partial class GameServer
 		api["game/EndPvPBattle.do"] = f =>
 		{
 			Player p = user.Other(user.PvPOpponent);
-			if (p == null || Int(f, "pvp_battle_id") != user.PvPBattleId || user.PvPBattleId == 0) return Error(1, "This battle is over.");
-			bool win = Int(f, "is_success") == 1;
-			int gold = win ? Math.Min(Int(f, "gold"), p.Gold) : 0, food = win ? Math.Min(Int(f, "food"), p.Food) : 0;
+			if (p == null || IntOf(f, "pvp_battle_id") != user.PvPBattleId || user.PvPBattleId == 0) return Error(1, "This battle is over.");
+			bool win = IntOf(f, "is_success") == 1;
+			int gold = win ? Math.Min(IntOf(f, "gold"), p.Gold) : 0, food = win ? Math.Min(IntOf(f, "food"), p.Food) : 0;
 			int change = win ? WinPoints(p) : -LosePoints(p);
 			var result = new SvPvPResultData { my_rank_before = Rank(user.UserId), my_rank_point_before = user.RankPoint, my_deco_point_before = user.Param.deco_point,
 				opponent_rank_point_before = p.RankPoint };
@@ -262,7 +247,7 @@ public partial class GameServer
 			SvPvPBattleDefenceLog revenged = user.DefenceLogs.Find(l => l.defence_log_id == user.PvPRevengeLog);
 			if (revenged != null) revenged.revenge_type = 1;
 			user.AttackLogs.Add(new SvPvPBattleAttackLog { attack_log_id = user.NewId(), name = p.Profile.name, user_id = p.Profile.user_id, level = p.Profile.level,
-				rank_point = p.RankPoint, is_succeed = win ? 1 : 0, gold = gold, food = food, star = Math.Min(3, Int(f, "point")), rank_point_changed = change,
+				rank_point = p.RankPoint, is_succeed = win ? 1 : 0, gold = gold, food = food, star = Math.Min(3, IntOf(f, "point")), rank_point_changed = change,
 				battle_date = Now(), party = p.Ships.ToArray() });
 			user.PvPBattleId = 0;
 			user.PvPRevengeLog = 0;
@@ -283,7 +268,7 @@ public partial class GameServer
 		api["chat/ChatGroupRoomList.do"] = f => Ok(("group_room_array", ChatRooms()));
 		api["chat/ChatGroupRoomCreate.do"] = f =>
 		{
-			int chan = Int(f, "channel");
+			int chan = IntOf(f, "channel");
 			if (chan < 0 || chan >= ChatChannels) return Error(1, "No such channel.");
 			if (chatRooms.ContainsKey(chan)) return Error(ChatRoomExists, "The room exists already.");
 			string title;
@@ -293,7 +278,7 @@ public partial class GameServer
 		};
 		api["chat/ChatGroupRoomJoin.do"] = f =>
 		{
-			int chan = Int(f, "channel");
+			int chan = IntOf(f, "channel");
 			if (!chatRooms.ContainsKey(chan)) return Error(1, "No such room.");
 			chatChannel = chan;
 			return Ok();
@@ -306,7 +291,7 @@ public partial class GameServer
 			if (f.TryGetValue("message", out msg) && msg != string.Empty)
 			{
 				if (cat != ChatCategoryName.CHANNEL && cat != ChatCategoryName.ALL) return Error(1, "You cannot speak in this room.");
-				if (cat == ChatCategoryName.CHANNEL && Int(f, "channel") != chatChannel) return Error(1, "You are not in this room.");
+				if (cat == ChatCategoryName.CHANNEL && IntOf(f, "channel") != chatChannel) return Error(1, "You are not in this room.");
 				chatMessages.Add((cat == ChatCategoryName.CHANNEL ? chatChannel : -1,
 					new SSvChatMessage { uid = chatMessages.Count + 1, cat = cat, user_id = user.UserId, user = user.Param.name, msg = msg }));
 			}
@@ -317,6 +302,24 @@ public partial class GameServer
 		Switches["enable_pvp"] = 1;
 		Switches["enable_ranking"] = 1;
 		Switches["enable_chat"] = 1;
+	}
+
+	/// <summary>SetUserFormation: the sortie order and the heroes aboard of the attack fleet or (is_defense) of the defence fleet.</summary>
+	Dictionary<string, object> SetFleet(Dictionary<string, string> f, bool defence)
+	{
+		long[] ships = LongsOf(f, "user_ship_id"), heroes = LongsOf(f, "user_hero_id"), index = LongsOf(f, "sortie_index");
+		if (defence) DefenceShips();
+		for (int i = 0; i < ships.Length; i++)
+		{
+			if (user.Ship(ships[i]) == null) return Error(1, "No such ship.");
+			SvUserHeroData old = user.Heroes.Find(h => (defence ? h.defense_user_ship_id : h.user_ship_id) == ships[i]);
+			if (old != null) { if (defence) old.defense_user_ship_id = 0; else old.user_ship_id = 0; }
+			SvUserHeroData hero = i < heroes.Length ? user.Hero(heroes[i]) : null;
+			if (hero != null) { if (defence) hero.defense_user_ship_id = ships[i]; else hero.user_ship_id = ships[i]; }
+			if (defence) user.DefenceSortie[ships[i]] = i < index.Length ? (int)index[i] : -1;
+			else user.Ship(ships[i]).sortie_index = i < index.Length ? (int)index[i] : -1;
+		}
+		return Ok(("user_data", UserData()));
 	}
 
 	Dictionary<string, object> RemoveFriend(int user_id, int status, string msg)
@@ -363,15 +366,16 @@ public partial class GameServer
 	}
 
 	/// <summary>The user's ships as the defence fleet has them: its sortie order and the heroes put on board for defence
-	/// (until one is set, the attack fleet's).</summary>
-	IEnumerable<SvShipAllData> DefenceShips()
+	/// (until one is set, the attack fleet's, kept from then on).</summary>
+	List<SvShipAllData> DefenceShips()
 	{
-		foreach (SvShipAllData s in user.Ships)
+		if (user.DefenceSortie.Count == 0)
 		{
-			int index;
-			yield return new SvShipAllData { key = s.key, level = s.level, ship_id = s.ship_id, is_building = s.is_building, pos_x = s.pos_x, pos_y = s.pos_y,
-				sortie_index = user.DefenceSortie.TryGetValue(s.key, out index) ? index : s.sortie_index, objdata = user.ShipObjs.Where(o => o.user_ship_id == s.key).ToArray(),
-				soldiers = user.Heroes.Where(h => h.defense_user_ship_id == s.key || (user.DefenceSortie.Count == 0 && h.user_ship_id == s.key)).Select(user.Team).ToArray() };
+			foreach (SvShipAllData s in user.Ships) user.DefenceSortie[s.key] = s.sortie_index;
+			foreach (SvUserHeroData h in user.Heroes) h.defense_user_ship_id = h.user_ship_id;
 		}
+		return user.Ships.Select(s => new SvShipAllData { key = s.key, level = s.level, ship_id = s.ship_id, is_building = s.is_building, pos_x = s.pos_x, pos_y = s.pos_y,
+			sortie_index = user.DefenceSortie.GetValueOrDefault(s.key, -1), objdata = user.ShipObjs.Where(o => o.user_ship_id == s.key).ToArray(),
+			soldiers = user.Heroes.Where(h => h.defense_user_ship_id == s.key).Select(user.Team).ToArray() }).ToList();
 	}
 }
