@@ -497,6 +497,7 @@ public class BtlMain : MonoBehaviour
 		GameEndPvPBattleResponse pvp = response as GameEndPvPBattleResponse;
 		if ( quest != null ) {
 			m_levelup_data = quest.levelup;
+			GameWork.s_btl_result_data.result_data = quest.result;
 		}
 		if ( pvp != null ) {
 			m_levelup_data = pvp.levelup;
@@ -516,7 +517,8 @@ public class BtlMain : MonoBehaviour
 			return;
 		}
 		m_ui_result.m_sv_levelup_data = m_levelup_data;
-		UIResultPvP pvp = obj.GetComponentInChildren<UIResultPvP>();
+		UIResultPvP[] pvps = obj.GetComponentsInChildren<UIResultPvP>( true );	// PvPの部分は閉じてある
+		UIResultPvP pvp = ( pvps.Length > 0 ) ? pvps[0] : null;
 		if ( IsPvPBattle() && pvp != null ) {
 			pvp.gameObject.SetActive( true );
 			pvp.Open( m_ui_result, m_connector, m_pvp_result_data, m_start_data.pvp_oponent_param );
@@ -549,8 +551,12 @@ public class BtlMain : MonoBehaviour
 			// クエストはシーンを積まずに来ている
 			SceneManager.ChangeScene( "map", SceneManager.Type.Object, true );
 		}
-		else {
+		else if ( SceneManager.IsBackScene ) {
 			SceneManager.BackScene();
+		}
+		else {
+			// 起動直後の母港は履歴に積まれていないので、母港へ戻す
+			SceneManager.ChangeScene( SceneUtil.GetSceneChangeParam( Scene.sim ) );
 		}
 	}
 

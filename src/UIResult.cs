@@ -27,13 +27,14 @@ public class UIResult : MonoBehaviour
 
 	void Awake()
 	{
+		// the PvP part reads the result as soon as the window opens, before Start
+		m_result_data = BtlMain.GetBtlMain().m_game_param.GetResult();
 		m_next_button.onClick = OnClickNext;
 		if (m_contents02 != null) { m_contents02.gameObject.SetActive(false); }
 	}
 
 	void Start()
 	{
-		if (m_result_data == null) { m_result_data = BtlMain.GetBtlMain().m_game_param.GetResult(); }
 		// Without saved parameters the level page starts from the current ones and shows no level-up.
 		if (s_old_user_param == null) { s_old_user_param = UserDataManager.Param; }
 

@@ -56,7 +56,7 @@ public partial class GameServer
 	{
 		string name = PlayerNames[random.Next(PlayerNames.Length)] + " " + random.Next(10, 99);
 		var hero = new SvUserHeroData { user_hero_id = u.NewId(), rarity = 1, level = random.Next(1, 10), slot_num = 1, hero_id = 1, personal_id = 1,
-			hp = 100, atk = 10, cannon_skill = 10, cannon_interval = 10, is_leader = 1 };
+			hp = 30, atk = 3, cannon_skill = 10, cannon_interval = 10, is_leader = 1 };
 		var ship = new SvShipAllData { key = u.NewId(), sortie_index = 100, level = 1, ship_id = 1, objdata = new SvShipObjectOne[0],
 			soldiers = new[] { new SvSoldierTeamObj { hero = hero, crew_list = new SvUserCrewData[0] } } };
 		hero.user_ship_id = ship.key;
