@@ -283,7 +283,8 @@ public partial class GameServer
 			chatChannel = chan;
 			return Ok();
 		};
-		// A message (if any) is kept in its room; the answer is what the user can read: the world and their channel.
+		// A message (if any) is kept in its room; the answer is what the user can read: the world and their channel,
+		// and when to ask again (seconds; the client asks at once after sending).
 		api["chat/Chat.do"] = f =>
 		{
 			string cat, msg;
@@ -296,7 +297,7 @@ public partial class GameServer
 					new SSvChatMessage { uid = chatMessages.Count + 1, cat = cat, user_id = user.UserId, user = user.Param.name, msg = msg }));
 			}
 			var seen = chatMessages.Where(m => m.msg.cat == ChatCategoryName.ALL || m.chan == chatChannel).Select(m => m.msg).ToList();
-			return Ok(("chat", seen.Skip(Math.Max(0, seen.Count - ChatKeep)).ToArray()), ("interval", 5));
+			return Ok(("chat", seen.Skip(Math.Max(0, seen.Count - ChatKeep)).ToArray()), ("interval", 30));
 		};
 
 		Switches["enable_pvp"] = 1;
