@@ -551,11 +551,9 @@ public class BtlMain : MonoBehaviour
 			// クエストはシーンを積まずに来ている
 			SceneManager.ChangeScene( "map", SceneManager.Type.Object, true );
 		}
-		else if ( SceneManager.IsBackScene ) {
-			SceneManager.BackScene();
-		}
 		else {
-			// 起動直後の母港は履歴に積まれていないので、母港へ戻す
+			SceneManager.BackScene();
+			// 戻る先がない（起動直後の母港は履歴に積まれない）なら母港へ。戻り中なら無視される
 			SceneManager.ChangeScene( SceneUtil.GetSceneChangeParam( Scene.sim ) );
 		}
 	}
