@@ -36,6 +36,7 @@ public partial class GameServer
 	string chatKey;
 	int chatChannel = -1;
 
+	static readonly string[] Greetings = { "Fair winds, captains!", "Anyone up for a raid?", "Looking for friends, send me a request." };
 	static readonly string[] PlayerNames = { "Anne", "Barbarossa", "Calico Jack", "Drake", "Edward", "Grace", "Henry", "Ivy" };
 
 	/// <summary>Three other players to find, fight and visit; one of them has asked to be a friend, one has raided the base.</summary>
@@ -143,7 +144,10 @@ public partial class GameServer
 		api["game/GetProfile.do"] = f =>
 		{
 			Player p = user.Other(IntOf(f, "user_id"));
-			return p == null ? Error(1, "No such player.") : Ok(("user", Profile(p, user.Friend(p.Profile.user_id)?.status ?? 0)));
+			if (p == null) return Error(1, "No such player.");
+			SvFriendProfileData profile = Profile(p, user.Friend(p.Profile.user_id)?.status ?? 0);
+			profile.rank = Rank(p.Profile.user_id);
+			return Ok(("user", profile));
 		};
 		// The other's base as user_data; the client puts the name and level in from the friend list.
 		api["game/GetUserDataOthers.do"] = f =>
@@ -257,7 +261,17 @@ public partial class GameServer
 		};
 
 		//==================== chat server ====================
-		api["chat/ChatEntry.do"] = f => Ok(("key", chatKey = Guid.NewGuid().ToString("N")), ("room_list", new[] { ChatCategoryName.CHANNEL, ChatCategoryName.ALL }));
+		// Entering the chat: a key for ChatStart; the first time, another player greets the world.
+		api["chat/ChatEntry.do"] = f =>
+		{
+			if (chatMessages.Count == 0 && user.Others.Count > 0)
+			{
+				Player p = user.Others[random.Next(user.Others.Count)];
+				chatMessages.Add((-1, new SSvChatMessage { uid = 1, cat = ChatCategoryName.ALL, user_id = p.Profile.user_id, user = p.Profile.name,
+					msg = Greetings[random.Next(Greetings.Length)] }));
+			}
+			return Ok(("key", chatKey = Guid.NewGuid().ToString("N")), ("room_list", new[] { ChatCategoryName.CHANNEL, ChatCategoryName.ALL }));
+		};
 		api["chat/ChatStart.do"] = f =>
 		{
 			string key;

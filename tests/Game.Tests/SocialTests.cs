@@ -49,15 +49,18 @@ public class SocialTests
 	}
 
 	[Fact]
-	public void ChatMessageSent_IsReadBackInTheRoom_NothingTypedSendsNothing()
+	public void ChatMessageSent_IsReadBackInTheRoom_AnotherPlayersMessageOpensTheirProfile_NothingTypedSendsNothing()
 	{
 		using (var run = new PlayerRun())
 		{
+			const string Log = "chat_log_window(Clone)/log_list/grid/chat_log_cell(Clone)/label";
 			string[] o = Play(run, "press sim_main_ui/anc_bottom_left/root_chat/button", "press chat_log_window(Clone)/send", "frames 100", "show",
-				"type chat_log_window(Clone)/input Ahoy, anyone here?", "press chat_log_window(Clone)/send", "frames 100", "show");
-			Assert.Contains("window_chat_log_window(Clone)", o[4]);
-			Assert.DoesNotContain("chat_log_cell", o[4]);
-			Assert.Contains("log_list/grid/chat_log_cell(Clone)/label = [u][Captain][/u] Ahoy, anyone here?", o[8]);
+				"type chat_log_window(Clone)/input Ahoy, anyone here?", "press chat_log_window(Clone)/send", "frames 100", "show", "press " + Log, "show");
+			Assert.Contains(Log + " = [u][", o[4]);
+			Assert.DoesNotContain("[Captain]", o[4]);
+			Assert.Contains(Log + " = [u][Captain][/u] Ahoy, anyone here?", o[8]);
+			string other = o[4].Substring(o[4].IndexOf(Log + " = [u][") + Log.Length + 7).Split(']')[0];
+			Assert.Contains("chat_friend_window(Clone)/name = " + other, o[10]);
 		}
 	}
 }
