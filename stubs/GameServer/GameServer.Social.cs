@@ -192,7 +192,7 @@ public partial class GameServer
 		api["game/ReadyPvPBattle.do"] = f =>
 		{
 			int count = IntOf(f, "ready_count");
-			long revenge = IntOf(f, "revenge_log_id");
+			long revenge = LongsOf(f, "revenge_log_id").FirstOrDefault();
 			Player p;
 			if (revenge != 0)
 			{
@@ -230,7 +230,7 @@ public partial class GameServer
 		api["game/EndPvPBattle.do"] = f =>
 		{
 			Player p = user.Other(user.PvPOpponent);
-			if (p == null || IntOf(f, "pvp_battle_id") != user.PvPBattleId || user.PvPBattleId == 0) return Error(1, "This battle is over.");
+			if (p == null || LongsOf(f, "pvp_battle_id").FirstOrDefault() != user.PvPBattleId || user.PvPBattleId == 0) return Error(1, "This battle is over.");
 			bool win = IntOf(f, "is_success") == 1;
 			int gold = win ? Math.Min(IntOf(f, "gold"), p.Gold) : 0, food = win ? Math.Min(IntOf(f, "food"), p.Food) : 0;
 			int change = win ? WinPoints(p) : -LosePoints(p);
