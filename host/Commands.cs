@@ -55,11 +55,9 @@ namespace Host
 		static bool Busy()
 		{
 			if (EngineLoop.PendingIO > 0 || !SceneManager.IsDone) return true;
-			foreach (SERVER_TYPE t in Enum.GetValues(typeof(SERVER_TYPE)))
-			{
-				ServerWebAccessManager m = ServerWebAccessManager.Instance(t);
-				if (m != null && m.IsConnecting) return true;
-			}
+			// the game server only: the chat server is asked in the background all along (ChatManager)
+			ServerWebAccessManager m = ServerWebAccessManager.Instance(SERVER_TYPE.SIM);
+			if (m != null && m.IsConnecting) return true;
 			return Object.FindObjectsOfType<WindowSystem>().Any(x => x.IsOpening || x.IsClosing);
 		}
 
