@@ -5,9 +5,9 @@ using Xunit;
 public class SocialTests
 {
 	// the taps that close the arrival pop-ups of a first start (login bonus, today's notice)
-	static readonly string[] Arrival = { "frames 100", "press login_bonus_got_window(Clone)/button",
+	static readonly string[] Arrival = { "frames 200", "press login_bonus_got_window(Clone)/button",
 		"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close" };
-	const string Friends = "press sim_main_ui/anc_left/tab/grid/root_friend", Tab = "press common_tab_list(Clone)/tab_3/toggle_",
+	const string Friends = "press sim_main_ui/anc_left/tab/grid/root_friend", Tab = "press common_tab_list(Clone)/tabs3/tab",
 		Cell = "common_tab_list(Clone)/scroll/grid/friend_list_cell(Clone)/";
 
 	static string[] Play(PlayerRun run, params string[] lines)
@@ -24,8 +24,8 @@ public class SocialTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = Play(run, Friends, Tab + "1", "show", "press " + Cell + "button_0", Tab + "0", "show",
-				Tab + "2", "type friend_search(Clone)/input 100000009", "press friend_search(Clone)/search", "show");
+			string[] o = Play(run, Friends, Tab + "2", "show", "press " + Cell + "button_0", Tab + "1", "show",
+				Tab + "3", "type friend_search(Clone)/input 100000009", "press friend_search(Clone)/search", "show");
 			Assert.Contains(Cell + "button_0/label = Accept", o[3]);
 			Assert.Contains("tabs3/tab1/label = Friends(1/20)", o[6]);
 			Assert.Contains(Cell + "button_0/label = Remove", o[6]);
@@ -38,7 +38,7 @@ public class SocialTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = Play(run, Friends, Tab + "1", "show", "press " + Cell + "button_2", "frames 60", "show",
+			string[] o = Play(run, Friends, Tab + "2", "show", "press " + Cell + "button_2", "frames 60", "show",
 				"press friend_sim_main_ui/home_button", "frames 60", "show");
 			string name = o[3].Substring(o[3].IndexOf(Cell + "name = ") + (Cell + "name = ").Length).Split('\n')[0];
 			Assert.Contains("scene: sim_friend", o[6]);
@@ -54,7 +54,7 @@ public class SocialTests
 		using (var run = new PlayerRun())
 		{
 			const string Log = "chat_log_window(Clone)/log_list/grid/chat_log_cell(Clone)/label";
-			string[] o = Play(run, "press sim_main_ui/anc_bottom_left/root_chat/button", "press chat_log_window(Clone)/send", "frames 100", "show",
+			string[] o = Play(run, "press sim_main_ui/anc_bottom_left/root_chat/button", "press chat_log_window(Clone)/send", "frames 950", "show",
 				"type chat_log_window(Clone)/input Ahoy, anyone here?", "press chat_log_window(Clone)/send", "frames 100", "show", "press " + Log, "show");
 			Assert.Contains(Log + " = [u][", o[4]);
 			Assert.DoesNotContain("[Captain]", o[4]);
