@@ -56,11 +56,9 @@ namespace Host
 		{
 			if (EngineLoop.PendingIO > 0 || !SceneManager.IsDone || DataTableManager.IsLoading() || DramaDataManager.IsLoading) return true;
 			if (AssetBundleDownload.Instance != null && AssetBundleDownload.Instance.IsDownload || AssetBundleLoad.Instance != null && AssetBundleLoad.Instance.IsLoad) return true;
-			foreach (SERVER_TYPE t in Enum.GetValues(typeof(SERVER_TYPE)))
-			{
-				ServerWebAccessManager m = ServerWebAccessManager.Instance(t);
-				if (m != null && m.IsConnecting) return true;
-			}
+			// the game server only: the chat server is asked in the background all along (ChatManager)
+			ServerWebAccessManager m = ServerWebAccessManager.Instance(SERVER_TYPE.SIM);
+			if (m != null && m.IsConnecting) return true;
 			// a story line still typing, a portrait or the story's screen still fading in or out
 			if (Object.FindObjectsOfType<TalkBox>().Any(x => x.IsTyping) || Object.FindObjectsOfType<TalkerCharacter>().Any(x => x.IsTweening || !x.IsReadyToTalk)
 				|| Object.FindObjectsOfType<DramaFade>().Any(x => !x.IsDone)) return true;
