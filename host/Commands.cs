@@ -45,7 +45,7 @@ namespace Host
 		public static void Settle()
 		{
 			int quiet = 0;
-			for (int i = 0; i < SettleFrames && quiet < 10; i++)
+			for (int i = 0; i < SettleFrames && quiet < 5; i++)
 			{
 				EngineLoop.Step();
 				quiet = Busy() ? 0 : quiet + 1;
@@ -56,6 +56,8 @@ namespace Host
 		{
 			if (EngineLoop.PendingIO > 0 || !SceneManager.IsDone || DataTableManager.IsLoading() || DramaDataManager.IsLoading) return true;
 			if (AssetBundleDownload.Instance != null && AssetBundleDownload.Instance.IsDownload || AssetBundleLoad.Instance != null && AssetBundleLoad.Instance.IsLoad) return true;
+			// a download scene still finding out what to fetch, before it asks the player
+			if (Object.FindObjectsOfType<DownloadMain>().Any(x => !x.isDone) && Object.FindObjectsOfType<WindowSystem>().Length == 0) return true;
 			// the game server only: the chat server is asked in the background all along (ChatManager)
 			ServerWebAccessManager m = ServerWebAccessManager.Instance(SERVER_TYPE.SIM);
 			if (m != null && m.IsConnecting) return true;

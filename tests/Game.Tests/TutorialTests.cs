@@ -14,15 +14,15 @@ public class TutorialTests
 		{
 			// the tutorial download asks only for what this phone has not downloaded yet
 			string[] o = run.PlayWith("--intro-progress 0", "show", Buttons + "yesno_no", Buttons + "confirm", "show",
-				"press tap", "show", "press tap", "show");
+				"press tap", "show", "press tap", "frames 100", "show");
 			Assert.Equal(0, run.ExitCode);
 			Assert.Contains("Do you have a saved game to bring over from another phone?", o[1]);
 			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[2]);
 			Assert.Contains("scene: drama", o[4]);
 			Assert.Contains("narration/label = A pirate fleet blocks the harbour mouth.", o[4]);
 			Assert.Contains("All hands! We sail out and break their line.", o[6]);
-			Assert.Contains("scene: battle", o[8]);
-			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap START to begin the battle.", o[8]);
+			Assert.Contains("scene: battle", o[9]);
+			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap START to begin the battle.", o[9]);
 		}
 	}
 
