@@ -1,0 +1,212 @@
+// Stand-in for the game server: the map, the quests, the sortie and the quest battle (open an area,
+// open a treasure box, ready/start/end a quest or expedition battle, the sortie formation, the
+// expedition reset, a friend request to a helper).
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+public partial class GameServer
+{
+	public partial class User
+	{
+		public long QuestBattleId;	// the battle started and not yet ended
+		public int QuestBattleQuest, QuestBattleHelper;
+		public List<int> FriendRequests = new List<int>();
+	}
+
+	/// <summary>The stand-in's other players, lent as helpers to a sortie.</summary>
+	static readonly SvFriendProfileData[] s_helpers = {
+		new SvFriendProfileData { user_id = 900001, name = "Marlin", level = 12, hero_id = 1, hero_rarity = 1, hero_level = 10, hero_hp = 120, hero_atk = 15, status = 1 },
+		new SvFriendProfileData { user_id = 900002, name = "Gull", level = 7, hero_id = 1, hero_rarity = 1, hero_level = 5, hero_hp = 90, hero_atk = 12, status = 1 },
+	};
+
+	/// <summary>A new account: the first quest of the first area, new.</summary>
+	partial void NewUserQuest(User u)
+	{
+		u.Quests.Add(new SvQuestAllData { quest_id = 101, is_new = 1 });
+	}
+
+	partial void AddQuestApi()
+	{
+		api["game/ReadyQuestBattle.do"] = f => ReadyBattle(f, false);
+		api["game/ReadyExpeditionBattle.do"] = f => ReadyBattle(f, true);
+		api["game/StartQuestBattle.do"] = f => StartBattle(f, false);
+		api["game/StartExpeditionBattle.do"] = f => StartBattle(f, true);
+		api["game/EndQuestBattle.do"] = f => EndBattle(f);
+		api["game/EndExpeditionBattle.do"] = f => EndBattle(f);
+		api["game/SetUserFormation.do"] = SetFormation;
+		api["game/OpenArea.do"] = f =>
+		{
+			int area = Int(f, "area_id");
+			if (!MapList().Contains(area)) return Error(1, "no area " + area);
+			if (!user.Areas.Contains(area)) user.Areas.Add(area);
+			foreach (JsonElement q in Quests().Where(q => q.GetProperty("area_id").GetInt32() == area && q.GetProperty("activate_condition").GetInt32() == 0))
+				OpenQuest(q.GetProperty("id").GetInt32());
+			return Ok(("user_data", UserData()));
+		};
+		api["game/OpenTreasureBox.do"] = f =>
+		{
+			SvQuestAllData q = user.Quests.Find(x => x.quest_id == Int(f, "quest_id"));
+			if (q == null || q.is_cleared == 1) return Error(1, "the treasure box is not there");
+			return Ok(("result", Clear(q, Quest(q.quest_id))), ("user_data", UserData()));
+		};
+		api["game/ResetUserExpedition.do"] = f =>
+		{
+			if (user.ExpeditionResets <= 0) return Error(1, "no expedition reset left today");
+			user.ExpeditionResets--;
+			foreach (SvQuestAllData q in user.Quests.Where(q => Quest(q.quest_id).GetProperty("type").GetInt32() == 9)) q.is_cleared = 0;
+			return Ok(("user_data", UserData()));
+		};
+		api["game/RequestFriend.do"] = f =>
+		{
+			int id = Int(f, "user_id");
+			if (!s_helpers.Any(h => h.user_id == id)) return Error(1, "no such player");
+			if (!user.FriendRequests.Contains(id)) user.FriendRequests.Add(id);
+			return Ok();
+		};
+	}
+
+	static int Int(Dictionary<string, string> f, string key)
+	{
+		string v;
+		return f.TryGetValue(key, out v) && int.TryParse(v, out int i) ? i : 0;
+	}
+
+	IEnumerable<JsonElement> Quests() { return baseData.GetProperty("questList").EnumerateArray(); }
+	JsonElement Quest(int id) { return Quests().First(q => q.GetProperty("id").GetInt32() == id); }
+	List<int> MapList() { return baseData.GetProperty("mapList").EnumerateArray().Select(m => m.GetProperty("area_id").GetInt32()).ToList(); }
+
+	void OpenQuest(int id)
+	{
+		if (!user.Quests.Any(q => q.quest_id == id)) user.Quests.Add(new SvQuestAllData { quest_id = id, is_new = 1 });
+	}
+
+	/// <summary>The quest's enemy fleet, as the client reads it: ships with their heroes.</summary>
+	SvShipAllData[] EnemyShips(JsonElement quest)
+	{
+		var ships = new List<SvShipAllData>();
+		int i = 0;
+		foreach (JsonElement e in quest.GetProperty("enemy_ships").EnumerateArray())
+		{
+			var ship = new SvShipAllData { key = 1000 + i, ship_id = e.GetProperty("ship_id").GetInt32(), level = 1, sortie_index = 100 + i++, objdata = new SvShipObjectOne[0] };
+			int hero = e.GetProperty("hero_id").GetInt32();
+			ship.soldiers = hero == 0 ? new SvSoldierTeamObj[0] : new[] { new SvSoldierTeamObj { crew_list = new SvUserCrewData[0],
+				hero = new SvUserHeroData { user_hero_id = 2000 + i, user_ship_id = ship.key, hero_id = hero, level = 1, rarity = 1, hp = e.GetProperty("hero_hp").GetInt32(), atk = 5 } } };
+			ships.Add(ship);
+		}
+		return ships.ToArray();
+	}
+
+	Dictionary<string, object> ReadyBattle(Dictionary<string, string> f, bool expedition)
+	{
+		SvQuestAllData q = user.Quests.Find(x => x.quest_id == Int(f, "quest_id"));
+		if (q == null) return Error(1, "the quest is not open");
+		JsonElement quest = Quest(q.quest_id);
+		var reply = Ok(("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 0f), ("enemy_pos_y", 0f), ("enemy_dir", 0f), ("helper_list", s_helpers));
+		if (expedition) reply["save_data"] = new SvExpeditionSaveData { my_ships = new SvExpeditionSaveShip[0], my_heroes = new SvExpeditionSaveHero[0],
+			enemy_ships = new SvExpeditionSaveShip[0], enemy_heroes = new SvExpeditionSaveHero[0] };
+		return reply;
+	}
+
+	/// <summary>Spends the quest's stamina and gives the battle its id, the enemies and the helper's hero.</summary>
+	Dictionary<string, object> StartBattle(Dictionary<string, string> f, bool expedition)
+	{
+		SvQuestAllData q = user.Quests.Find(x => x.quest_id == Int(f, "quest_id"));
+		if (q == null) return Error(1, "the quest is not open");
+		JsonElement quest = Quest(q.quest_id);
+		int cost = quest.GetProperty("stamina_cost").GetInt32();
+		if (user.Param.stamina < cost) return Error(1, "not enough stamina");
+		user.Param.stamina -= cost;
+		q.is_new = 0;
+		user.QuestBattleId = user.NewId();
+		user.QuestBattleQuest = q.quest_id;
+		user.QuestBattleHelper = Int(f, "friend_id");
+		SvFriendProfileData helper = s_helpers.FirstOrDefault(h => h.user_id == user.QuestBattleHelper);
+		var friend = helper == null ? new SvSoldierTeamObj { hero = new SvUserHeroData(), crew_list = new SvUserCrewData[0] } : new SvSoldierTeamObj { crew_list = new SvUserCrewData[0],
+			hero = new SvUserHeroData { user_hero_id = -helper.user_id, hero_id = helper.hero_id, level = helper.hero_level, rarity = helper.hero_rarity, hp = helper.hero_hp, atk = helper.hero_atk } };
+		return Ok(("quest_battle_id", user.QuestBattleId), ("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 0f), ("enemy_pos_y", 0f), ("enemy_dir", 0f),
+			("friend_hero", friend), ("victory_conditions", new[] { new SvVictoryCondition { cond_tgt = -1 } }), ("sp_ship_num", 0), ("user_data", UserData()));
+	}
+
+	/// <summary>A won battle clears the quest: its rewards, the heroes' experience, the next quests open.</summary>
+	Dictionary<string, object> EndBattle(Dictionary<string, string> f)
+	{
+		long id;
+		if (!long.TryParse(f.GetValueOrDefault("quest_battle_id"), out id) || id != user.QuestBattleId || id == 0) return Error(1, "no such battle");
+		user.QuestBattleId = 0;
+		SvQuestAllData q = user.Quests.Find(x => x.quest_id == user.QuestBattleQuest);
+		var result = new SvQuestResultData { win_ship_list = new int[0], reward_list = new SvItemData[0], crew_list = new long[0] };
+		var levelup = new SvLevelupData { level = user.Param.level, friend_max = user.FriendMax, stamina_max = user.Param.stamina_max,
+			friend_max_before = user.FriendMax, stamina_max_before = user.Param.stamina_max };
+		if (Int(f, "is_success") == 1 && q != null)
+		{
+			q.best_point = Math.Max(q.best_point, Int(f, "point"));
+			result = Clear(q, Quest(q.quest_id));
+			foreach (SvUserHeroData h in user.Heroes.Where(h => h.user_ship_id != 0)) h.exp += 50;
+			LevelUp(levelup);
+		}
+		return Ok(("result", result), ("levelup", levelup), ("user_data", UserData()));
+	}
+
+	/// <summary>The quest cleared: its gold, food, gems, ships and items, and the quests it opens.</summary>
+	SvQuestResultData Clear(SvQuestAllData q, JsonElement quest)
+	{
+		bool first = q.is_cleared == 0;
+		q.is_cleared = 1;
+		q.is_new = 0;
+		var p = user.Param;
+		var result = new SvQuestResultData { win_gold = quest.GetProperty("win_gold").GetInt32(), win_food = quest.GetProperty("win_food").GetInt32(),
+			win_cp = first ? quest.GetProperty("win_gem").GetInt32() : 0, win_landmark = first ? quest.GetProperty("win_landmark").GetInt32() : 0,
+			win_ship_list = new int[0], reward_list = JsonSerializer.Deserialize<SvItemData[]>(quest.GetProperty("reward_list").GetRawText(), json), crew_list = new long[0] };
+		p.gold = Math.Min(p.gold + result.win_gold, p.gold_max);
+		p.food = Math.Min(p.food + result.win_food, p.food_max);
+		user.CpFree += result.win_cp;
+		foreach (SvItemData item in result.reward_list) user.Item(item.category, item.id).num += item.num;
+		if (first && quest.GetProperty("win_ship").GetInt32() != 0)
+		{
+			int ship = quest.GetProperty("win_ship").GetInt32();
+			result.win_ship_list = new[] { ship };
+			user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = ship, level = 1, sortie_index = -1 });
+		}
+		foreach (JsonElement next in Quests().Where(n => n.GetProperty("activate_condition").GetInt32() == 1 && n.GetProperty("activate_parameter").GetInt32() == q.quest_id))
+			OpenQuest(next.GetProperty("id").GetInt32());
+		return result;
+	}
+
+	/// <summary>The user's experience against userLevelList; a new level raises stamina and friends.</summary>
+	void LevelUp(SvLevelupData levelup)
+	{
+		user.Param.exp += 60;
+		foreach (JsonElement l in baseData.GetProperty("userLevelList").EnumerateArray())
+		{
+			if (l.GetProperty("level_id").GetInt32() != user.Param.level + 1 || user.Param.exp < l.GetProperty("req_exp").GetInt32()) continue;
+			user.Param.level++;
+			user.Param.stamina_max = l.GetProperty("stamina_max").GetInt32();
+			user.Param.stamina = Math.Max(user.Param.stamina, user.Param.stamina_max);
+			user.FriendMax = l.GetProperty("friend_max").GetInt32();
+		}
+		levelup.level = user.Param.level;
+		levelup.stamina_max = user.Param.stamina_max;
+		levelup.friend_max = user.FriendMax;
+	}
+
+	/// <summary>Puts each named hero on its ship at its sortie place (hero 0: the ship's hero steps down).</summary>
+	Dictionary<string, object> SetFormation(Dictionary<string, string> f)
+	{
+		string[] ships = f.GetValueOrDefault("user_ship_id", "").Split('_', StringSplitOptions.RemoveEmptyEntries);
+		string[] heroes = f.GetValueOrDefault("user_hero_id", "").Split('_', StringSplitOptions.RemoveEmptyEntries);
+		string[] places = f.GetValueOrDefault("sortie_index", "").Split('_', StringSplitOptions.RemoveEmptyEntries);
+		if (ships.Length != heroes.Length || ships.Length != places.Length) return Error(1, "formation lists differ in length");
+		for (int i = 0; i < ships.Length; i++)
+		{
+			SvShipAllData ship = user.Ship(long.Parse(ships[i]));
+			long hero = long.Parse(heroes[i]);
+			if (ship == null || (hero != 0 && user.Hero(hero) == null)) return Error(1, "no such ship or hero");
+			ship.sortie_index = int.Parse(places[i]);
+			foreach (SvUserHeroData h in user.Heroes.Where(h => h.user_ship_id == ship.key)) h.user_ship_id = 0;
+			if (hero != 0) user.Hero(hero).user_ship_id = ship.key;
+		}
+		return Ok(("user_data", UserData()));
+	}
+}
