@@ -17,8 +17,8 @@ public partial class GameServer
 
 	/// <summary>The stand-in's other players, lent as helpers to a sortie.</summary>
 	static readonly SvFriendProfileData[] s_helpers = {
-		new SvFriendProfileData { user_id = 900001, name = "Marlin", level = 12, hero_id = 1, hero_rarity = 1, hero_level = 10, hero_hp = 120, hero_atk = 15, status = 1 },
-		new SvFriendProfileData { user_id = 900002, name = "Gull", level = 7, hero_id = 1, hero_rarity = 1, hero_level = 5, hero_hp = 90, hero_atk = 12, status = 1 },
+		new SvFriendProfileData { user_id = 900001, name = "Marlin", level = 12, hero_id = 1, hero_rarity = 1, hero_level = 10, hero_hp = 120, hero_atk = 15, status = 0 },
+		new SvFriendProfileData { user_id = 900002, name = "Gull", level = 7, hero_id = 1, hero_rarity = 1, hero_level = 5, hero_hp = 90, hero_atk = 12, status = 0 },
 	};
 
 	/// <summary>A new account: the first quest of the first area, new.</summary>
