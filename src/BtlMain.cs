@@ -492,6 +492,7 @@ public class BtlMain : MonoBehaviour
 		GameEndPvPBattleResponse pvp = response as GameEndPvPBattleResponse;
 		if ( quest != null ) {
 			m_levelup_data = quest.levelup;
+			GameWork.s_btl_result_data.result_data = quest.result;
 		}
 		if ( pvp != null ) {
 			m_levelup_data = pvp.levelup;

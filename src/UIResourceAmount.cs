@@ -45,7 +45,7 @@ public class UIResourceAmount : BtlUIComponent
 	private void OnDestroy()
 	{
 		// A new delegate from the same method and target still removes the one added in Init.
-		BtlMain.GetBtlMain().m_game_param.eventResGet -= new Action<int, RESOURCE_TYPE, int>(this.OnResouceNumChanged);
+		if (BtlMain.GetBtlMain() != null) BtlMain.GetBtlMain().m_game_param.eventResGet -= new Action<int, RESOURCE_TYPE, int>(this.OnResouceNumChanged);
 	}
 
 	public override void Exec()

@@ -103,7 +103,7 @@ public partial class GameServer
 		SvQuestAllData q = user.Quests.Find(x => x.quest_id == Int(f, "quest_id"));
 		if (q == null) return Error(1, "the quest is not open");
 		JsonElement quest = Quest(q.quest_id);
-		var reply = Ok(("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 0f), ("enemy_pos_y", 0f), ("enemy_dir", 0f), ("helper_list", s_helpers));
+		var reply = Ok(("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 170f), ("enemy_pos_y", 0f), ("enemy_dir", 0f), ("helper_list", s_helpers));
 		if (expedition) reply["save_data"] = new SvExpeditionSaveData { my_ships = new SvExpeditionSaveShip[0], my_heroes = new SvExpeditionSaveHero[0],
 			enemy_ships = new SvExpeditionSaveShip[0], enemy_heroes = new SvExpeditionSaveHero[0] };
 		return reply;
@@ -125,7 +125,7 @@ public partial class GameServer
 		SvFriendProfileData helper = s_helpers.FirstOrDefault(h => h.user_id == user.QuestBattleHelper);
 		var friend = helper == null ? new SvSoldierTeamObj { hero = new SvUserHeroData(), crew_list = new SvUserCrewData[0] } : new SvSoldierTeamObj { crew_list = new SvUserCrewData[0],
 			hero = new SvUserHeroData { user_hero_id = -helper.user_id, hero_id = helper.hero_id, level = helper.hero_level, rarity = helper.hero_rarity, hp = helper.hero_hp, atk = helper.hero_atk } };
-		return Ok(("quest_battle_id", user.QuestBattleId), ("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 0f), ("enemy_pos_y", 0f), ("enemy_dir", 0f),
+		return Ok(("quest_battle_id", user.QuestBattleId), ("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 170f), ("enemy_pos_y", 0f), ("enemy_dir", 0f),
 			("friend_hero", friend), ("victory_conditions", new[] { new SvVictoryCondition { cond_tgt = -1 } }), ("sp_ship_num", 0), ("user_data", UserData()));
 	}
 
