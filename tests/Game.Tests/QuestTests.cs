@@ -1,0 +1,72 @@
+using Xunit;
+
+// The map, the sortie and the quest battle, played from the home screen's map button as a player
+// taps through them, each answered by the server stand-in.
+public class QuestTests
+{
+	const string Map = "press sim_main_ui/anc_bottom_right/root_map/button", Hub = "press map_symbol_icon_2d(Clone)/icon",
+		Cell = "press quest_cell(Clone)", Start = "press quest_cell(Clone)/detail/start";
+	static readonly string[] Sortie = { Map, Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", "press sortie_helper_button_cell(Clone)", "frames 200" };
+
+	static string[] Then(string[] first, params string[] more)
+	{
+		var all = new string[first.Length + more.Length];
+		first.CopyTo(all, 0);
+		more.CopyTo(all, first.Length);
+		return all;
+	}
+
+	[Fact]
+	public void TheMapShowsTheAreaAndTheHubsNewQuestAndGoesBackHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Map, "show", Hub, "show", "press MapUIRoot/anc_bottom_right/sim_button", "show");
+			Assert.Contains("scene: map", o[2]);
+			Assert.Contains("area_title/label = Coral Sea", o[2]);
+			Assert.Contains("map_symbol_icon_2d(Clone)/icon/badge/num = 1", o[2]);
+			Assert.Contains("quest_cell(Clone)/title = Pirates at the Reef", o[4]);
+			Assert.Contains("quest_cell(Clone)/badge/text = NEW!", o[4]);
+			Assert.Contains("scene: sim", o[6]);
+		}
+	}
+
+	[Fact]
+	public void TheSortieTakesTheFleetAndAHelperAndSpendsTheQuestsStamina()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Then(Sortie, "show"));
+			Assert.Contains("GameServer: game/ReadyQuestBattle.do res=0", o[4]);
+			Assert.Contains("GameServer: game/StartQuestBattle.do res=0", o[6]);
+			Assert.Contains("scene: battle", o[8]);
+			Assert.Contains("friend/label = Helper", o[8]);
+			Assert.Contains("stamina=15/20", o[8]);
+		}
+	}
+
+	[Fact]
+	public void AWonQuestBattleClearsTheQuestOpensTheNextAndATooDearSortieIsRefused()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "show",
+				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 200", "show",
+				"press questclear_animation/wall", "frames 200", Hub, "show", Cell, Start, "show",
+				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/cancel", "show"));
+			int i = Sortie.Length;
+			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 2]);
+			Assert.Contains("result_friend/name = Marlin", o[i + 4]);
+			Assert.Contains("GameServer: game/RequestFriend.do res=0", o[i + 5]);
+			Assert.Contains("scene: map", o[i + 8]);
+			Assert.Contains("questclear_animation/items/reward_0 =    200", o[i + 8]);
+			Assert.Contains("gold=3700 food=3100 gem=105 stamina=15/20", o[i + 8]);
+			Assert.Contains("quest_cell(Clone)/clear = CLEAR", o[i + 12]);
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 12]);
+			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 15]);
+			Assert.DoesNotContain("StartQuestBattle", o[i + 15] + o[i + 16]);
+			Assert.Contains("stamina=15/20", o[i + 17]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+}
