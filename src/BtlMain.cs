@@ -62,6 +62,7 @@ public class BtlMain : MonoBehaviour
 	SvLevelupData				m_levelup_data;
 	SvPvPResultData				m_pvp_result_data;
 	bool						m_next_scene_done;
+	bool						m_first_clear;			// 初めてクリアした（スキップ設定でも終了ドラマを見せる）
 
 	//=========================================================
 	// Unity
@@ -499,6 +500,7 @@ public class BtlMain : MonoBehaviour
 			m_pvp_result_data = pvp.result;
 		}
 		if ( success && m_game_param.IsWin() ) {
+			m_first_clear = QuestUtil.GetLastUserQuest() != null && QuestUtil.GetLastUserQuest().is_cleared != 1;
 			QuestUtil.SetLastQuestFinished();
 		}
 		m_end_responded = true;
@@ -542,8 +544,14 @@ public class BtlMain : MonoBehaviour
 			SceneManager.ChangeScene( "title" );
 		}
 		else if ( m_start_data.battle_id == BATTLE_ID.QUEST && m_start_data.quest_battle_response != null ) {
-			// クエストはシーンを積まずに来ている
-			SceneManager.ChangeScene( "map", SceneManager.Type.Object, true );
+			// クエストはシーンを積まずに来ている。勝てば終了ドラマを見てから
+			SvQuestData quest = QuestUtil.GetLastBaseQuest();
+			if ( m_game_param.IsWin() && quest != null && !string.IsNullOrEmpty( quest.end_drama_name ) && quest.end_drama_name != "NONE" && ( m_first_clear || !GameFunction.IsSkipDrama() ) ) {
+				SingletonBase<DramaDataManager>.Instance.RequestChangeScene( new ChangeSceneParam( "map", SceneManager.Type.Object, true, false, true, true, true, true ), quest.end_drama_name );
+			}
+			else {
+				SceneManager.ChangeScene( "map", SceneManager.Type.Object, true );
+			}
 		}
 		else {
 			SceneManager.BackScene();

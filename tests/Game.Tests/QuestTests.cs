@@ -6,7 +6,9 @@ public class QuestTests
 {
 	const string Map = "press sim_main_ui/anc_bottom_right/root_map/button", Hub = "press map_symbol_icon_2d(Clone)/icon",
 		Cell = "press quest_cell(Clone)", Start = "press quest_cell(Clone)/detail/start";
-	static readonly string[] Sortie = { Map, Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", "press sortie_helper_button_cell(Clone)", "frames 200" };
+	// to the battle: the quest's opening drama plays in the drama scene on the way, skipped
+	static readonly string[] Sortie = { Map, Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", "press sortie_helper_button_cell(Clone)",
+		"frames 100", "show", "press buttons/skip", "frames 200" };
 
 	static string[] Then(string[] first, params string[] more)
 	{
@@ -38,10 +40,12 @@ public class QuestTests
 		{
 			string[] o = run.Play(Then(Sortie, "show"));
 			Assert.Contains("GameServer: game/ReadyQuestBattle.do res=0", o[4]);
-			Assert.Contains("GameServer: game/StartQuestBattle.do res=0", o[6]);
-			Assert.Contains("scene: battle", o[8]);
-			Assert.Contains("friend/label = Helper", o[8]);
-			Assert.Contains("stamina=15/20", o[8]);
+			Assert.Contains("scene: drama", o[8]);
+			Assert.Contains("narration/label = Pirates have taken the reef.", o[8]);
+			Assert.Contains("GameServer: game/StartQuestBattle.do res=0", o[10]);
+			Assert.Contains("scene: battle", o[11]);
+			Assert.Contains("friend/label = Helper", o[11]);
+			Assert.Contains("stamina=15/20", o[11]);
 		}
 	}
 
@@ -51,21 +55,22 @@ public class QuestTests
 		using (var run = new PlayerRun())
 		{
 			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "show",
-				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 200", "show",
+				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "show", "press buttons/skip", "frames 200", "show",
 				"press questclear_animation/wall", "frames 200", Hub, "show", Cell, Start, "show",
 				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/cancel", "show"));
 			int i = Sortie.Length;
 			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 2]);
 			Assert.Contains("result_friend/name = Marlin", o[i + 4]);
 			Assert.Contains("GameServer: game/RequestFriend.do res=0", o[i + 5]);
-			Assert.Contains("scene: map", o[i + 8]);
-			Assert.Contains("questclear_animation/items/reward_0 =    200", o[i + 8]);
-			Assert.Contains("gold=3700 food=3100 gem=105 stamina=15/20", o[i + 8]);
-			Assert.Contains("quest_cell(Clone)/clear = CLEAR", o[i + 12]);
-			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 12]);
-			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 15]);
-			Assert.DoesNotContain("StartQuestBattle", o[i + 15] + o[i + 16]);
-			Assert.Contains("stamina=15/20", o[i + 17]);
+			Assert.Contains("narration/label = The reef is ours again.", o[i + 8]);
+			Assert.Contains("scene: map", o[i + 11]);
+			Assert.Contains("questclear_animation/items/reward_0 =    200", o[i + 11]);
+			Assert.Contains("gold=3700 food=3100 gem=105 stamina=15/20", o[i + 11]);
+			Assert.Contains("quest_cell(Clone)/clear = CLEAR", o[i + 15]);
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 15]);
+			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 18]);
+			Assert.DoesNotContain("StartQuestBattle", o[i + 18] + o[i + 19]);
+			Assert.Contains("stamina=15/20", o[i + 20]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
