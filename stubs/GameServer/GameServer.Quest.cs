@@ -21,10 +21,11 @@ public partial class GameServer
 		new SvFriendProfileData { user_id = 900002, name = "Gull", level = 7, hero_id = 1, hero_rarity = 1, hero_level = 5, hero_hp = 90, hero_atk = 12, status = 0 },
 	};
 
-	/// <summary>A new account: the first quest of the first area, new.</summary>
+	/// <summary>A new account: the first quest of the first area, the event area and the expedition, new.</summary>
 	partial void NewUserQuest(User u)
 	{
-		u.Quests.Add(new SvQuestAllData { quest_id = 101, is_new = 1 });
+		u.Areas.AddRange(new[] { 100, 200 });
+		foreach (int id in new[] { 101, 1001, 2001 }) u.Quests.Add(new SvQuestAllData { quest_id = id, is_new = 1 });
 	}
 
 	partial void AddQuestApi()
