@@ -62,7 +62,8 @@ public class BtlMain : MonoBehaviour
 	SvLevelupData				m_levelup_data;
 	SvPvPResultData				m_pvp_result_data;
 	bool						m_next_scene_done;
-	bool						m_first_clear;			// 初めてクリアした（スキップ設定でも終了ドラマを見せる）
+	bool						m_first_clear;
+	bool						m_no_result_data;		// 終了通信をしない戦闘（報酬のページがない）			// 初めてクリアした（スキップ設定でも終了ドラマを見せる）
 
 	//=========================================================
 	// Unity
@@ -447,10 +448,12 @@ public class BtlMain : MonoBehaviour
 		m_end_requested = true;
 
 		if ( m_start_data.battle_id == BATTLE_ID.TEST || Title.s_btl_start_data != null || EditMain.s_btl_start_data != null ) {
+			m_no_result_data = true;
 			m_end_responded = true;
 			return;
 		}
 
+		UIResult.s_old_user_param = UserDataManager.Param;	// 終了通信で差し替わる前の値（リザルトのレベルアップ表示）
 		GameParam gp			= m_game_param;
 		GameResultData result	= gp.GetResult();
 		long battle_id			= GameWork.s_map_start_data.m_quest_battle_id;
@@ -514,6 +517,9 @@ public class BtlMain : MonoBehaviour
 			return;
 		}
 		m_ui_result.m_sv_levelup_data = m_levelup_data;
+		if ( m_no_result_data ) {
+			m_ui_result.m_contents02 = null;	// 報酬はサーバーの答えにしかない
+		}
 		UIResultPvP pvp = obj.GetComponentInChildren<UIResultPvP>();
 		if ( IsPvPBattle() && pvp != null ) {
 			pvp.gameObject.SetActive( true );

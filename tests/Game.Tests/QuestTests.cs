@@ -54,23 +54,27 @@ public class QuestTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "show",
+			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "show", "press result_window/next", "show",
 				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "show", "press buttons/skip", "frames 200", "show",
 				"press questclear_animation/wall", "frames 200", Hub, "show", Cell, Start, "show",
 				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/cancel", "show"));
 			int i = Sortie.Length;
 			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 2]);
-			Assert.Contains("result_friend/name = Marlin", o[i + 4]);
-			Assert.Contains("GameServer: game/RequestFriend.do res=0", o[i + 5]);
-			Assert.Contains("narration/label = The reef is ours again.", o[i + 8]);
-			Assert.Contains("scene: map", o[i + 11]);
-			Assert.Contains("questclear_animation/items/reward_0 =    200", o[i + 11]);
-			Assert.Contains("gold=3700 food=3100 gem=105 stamina=15/20", o[i + 11]);
-			Assert.Contains("quest_cell(Clone)/clear = CLEAR", o[i + 15]);
-			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 15]);
-			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 18]);
-			Assert.DoesNotContain("StartQuestBattle", o[i + 18] + o[i + 19]);
-			Assert.Contains("stamina=15/20", o[i + 20]);
+			// the result: the level page, then what was got, then the helper
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 3]);
+			Assert.Contains("result_window/contents01/exp = 60", o[i + 3]);
+			Assert.Contains("contents02/items/item_icon_result(Clone)/button/normal/num = ×1", o[i + 5]);
+			Assert.Contains("result_friend/name = Marlin", o[i + 7]);
+			Assert.Contains("GameServer: game/RequestFriend.do res=0", o[i + 8]);
+			Assert.Contains("narration/label = The reef is ours again.", o[i + 11]);
+			Assert.Contains("scene: map", o[i + 14]);
+			Assert.Contains("questclear_animation/items/reward_0 =    200", o[i + 14]);
+			Assert.Contains("gold=3700 food=3100 gem=105 stamina=15/20", o[i + 14]);
+			Assert.Contains("quest_cell(Clone)/clear = CLEAR", o[i + 18]);
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 18]);
+			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 21]);
+			Assert.DoesNotContain("StartQuestBattle", o[i + 21] + o[i + 22]);
+			Assert.Contains("stamina=15/20", o[i + 23]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
