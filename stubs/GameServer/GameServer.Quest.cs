@@ -93,7 +93,7 @@ public partial class GameServer
 			var ship = new SvShipAllData { key = 1000 + i, ship_id = e.GetProperty("ship_id").GetInt32(), level = 1, sortie_index = 100 + i++, objdata = new SvShipObjectOne[0] };
 			int hero = e.GetProperty("hero_id").GetInt32();
 			ship.soldiers = hero == 0 ? new SvSoldierTeamObj[0] : new[] { new SvSoldierTeamObj { crew_list = new SvUserCrewData[0],
-				hero = new SvUserHeroData { user_hero_id = 2000 + i, user_ship_id = ship.key, hero_id = hero, level = 1, rarity = 1, hp = e.GetProperty("hero_hp").GetInt32(), atk = 5 } } };
+				hero = new SvUserHeroData { user_hero_id = 2000 + i, user_ship_id = ship.key, hero_id = hero, level = 1, rarity = 1, hp = e.GetProperty("hero_hp").GetInt32(), atk = e.TryGetProperty("hero_atk", out JsonElement atk) ? atk.GetInt32() : 5 } } };
 			ships.Add(ship);
 		}
 		return ships.ToArray();
