@@ -56,7 +56,7 @@ public class QuestTests
 		{
 			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "show", "press result_window/next", "show",
 				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "show", "press buttons/skip", "frames 200", "show",
-				"press questclear_animation/wall", "frames 200", Hub, "show", Cell, Start, "show",
+				"press questclear_animation/wall", "frames 100", "show", "press questclear_ship_window(Clone)/root/button", "frames 200", Hub, "show", Cell, Start, "show",
 				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/cancel", "show"));
 			int i = Sortie.Length;
 			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 2]);
@@ -70,11 +70,12 @@ public class QuestTests
 			Assert.Contains("scene: map", o[i + 14]);
 			Assert.Contains("questclear_animation/items/reward_0 =    200", o[i + 14]);
 			Assert.Contains("gold=3700 food=3100 gem=105 stamina=15/20", o[i + 14]);
-			Assert.Contains("quest_cell(Clone)/clear = CLEAR", o[i + 18]);
-			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 18]);
-			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 21]);
-			Assert.DoesNotContain("StartQuestBattle", o[i + 21] + o[i + 22]);
-			Assert.Contains("stamina=15/20", o[i + 23]);
+			Assert.Contains("questclear_ship_window(Clone)/root/name = Gull Frigate", o[i + 17]);
+			Assert.Contains("quest_cell(Clone)/clear = CLEAR", o[i + 21]);
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 21]);
+			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 24]);
+			Assert.DoesNotContain("StartQuestBattle", o[i + 24] + o[i + 25]);
+			Assert.Contains("stamina=15/20", o[i + 26]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
