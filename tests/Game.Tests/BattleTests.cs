@@ -6,7 +6,7 @@ using Xunit;
 
 // A battle set up from its start data runs through BtlMain frame by frame to its result; then the
 // rules it rests on: the time limit, damage to ship facilities, the cannons' target search and the
-// attacker's sail to the enemy's front with a hero aboard.
+// attacker's sail to the enemy's front with a hero aboard, and a defending hero's fight to its death.
 public class BattleTests : IDisposable
 {
 	const int SHIP = 10010000, DECK_SHIP = 10020000, DECK = 1, HULL = 2;
@@ -279,5 +279,35 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => facility.m_param.hp < 70 || m_errors.Count > 0, 30));
 		Assert.Equal(40, facility.m_param.hp);
 		Assert.Equal(60, main.m_game_param.m_hero_attack_damage[0][0]);
+	}
+
+	[Fact]
+	public void TheDefendingHeroTakesOnTheAttackingHeroAndDiesToItsHitsAndItsSideLoses()
+	{
+		SvShipAllData mine = Ship(1), enemy = Ship(2);
+		mine.ship_id = enemy.ship_id = DECK_SHIP;
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 20 }, crew_list = new SvUserCrewData[0] } };
+		enemy.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 8, user_ship_id = 2, hero_id = 1, level = 3, hp = 20, atk = 1 }, crew_list = new SvUserCrewData[0] } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, enemy);
+		CharaHero hero = main.m_player[0].m_hero[0], foe = main.m_player[1].m_hero[0];
+		PressStart(main);
+
+		// the defender's hero picks the attacking hero as its target
+		Assert.True(EngineLoop.RunUntil(() => foe.m_tgt_object != null || m_errors.Count > 0, 60));
+		Assert.Same(hero, foe.m_tgt_object);
+		Assert.True(EngineLoop.RunUntil(() => !foe.IsLive() || m_errors.Count > 0, 120));
+		Assert.Empty(m_errors);
+		// 30 a hit against its 20: it dies, with the cut-in of a defeated enemy, and counts for the end report
+		Assert.Equal(0, foe.m_param.hp);
+		Assert.Equal(BTL_MOTION.DEATH, foe.m_motion_id);
+		Assert.True(hero.IsLive());
+		Assert.Equal(50, hero.m_param.hp);
+		Assert.Contains(1, main.m_game_param.m_defeat_hero_id);
+		Assert.Contains(3, main.m_game_param.m_defeat_hero_lv);
+		UIDefeatCutIn cut_in = BtlUI.Instance.defeatInfo.transform.Find("cut_in_enemy").GetComponentInChildren<UIDefeatCutIn>();
+		Assert.True(cut_in.gameObject.activeSelf);
+		Assert.True(EngineLoop.RunUntil(() => main.m_mode >= BATTLE_MODE.PRODUCT || m_errors.Count > 0, 300));
+		Assert.True(main.m_game_param.IsWin());
+		Assert.Empty(m_errors);
 	}
 }
