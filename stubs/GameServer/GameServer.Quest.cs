@@ -25,6 +25,8 @@ public partial class GameServer
 	partial void NewUserQuest(User u)
 	{
 		u.Areas.AddRange(new[] { 100, 200 });
+		// the formation: the flagship alone; the other ships wait in the pool
+		foreach (SvShipAllData ship in u.Ships.Skip(1)) ship.sortie_index = -1;
 		foreach (int id in new[] { 101, 1001, 2001 }) u.Quests.Add(new SvQuestAllData { quest_id = id, is_new = 1 });
 	}
 

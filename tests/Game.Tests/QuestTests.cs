@@ -5,9 +5,9 @@ using Xunit;
 public class QuestTests
 {
 	const string Map = "press sim_main_ui/anc_bottom_right/root_map/button", Hub = "press map_symbol_icon_2d(Clone)/icon",
-		Cell = "press quest_cell(Clone)", Start = "press quest_cell(Clone)/detail/start";
+		Cell = "press quest_cell(Clone)", Start = "press quest_cell(Clone)/detail/start", Yes = "press window_dialog_/frame/dialog_/position/buttons/noyes_yes";
 	// to the battle: the quest's opening drama plays in the drama scene on the way, skipped
-	static readonly string[] Sortie = { Map, Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", "press sortie_helper_button_cell(Clone)",
+	static readonly string[] Sortie = { Map, Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
 		"frames 100", "show", "press buttons/skip", "frames 200" };
 
 	static string[] Then(string[] first, params string[] more)
@@ -40,12 +40,12 @@ public class QuestTests
 		{
 			string[] o = run.Play(Then(Sortie, "show"));
 			Assert.Contains("GameServer: game/ReadyQuestBattle.do res=0", o[4]);
-			Assert.Contains("scene: drama", o[8]);
-			Assert.Contains("narration/label = Pirates have taken the reef.", o[8]);
-			Assert.Contains("GameServer: game/StartQuestBattle.do res=0", o[10]);
-			Assert.Contains("scene: battle", o[11]);
-			Assert.Contains("friend/label = Helper", o[11]);
-			Assert.Contains("stamina=15/20", o[11]);
+			Assert.Contains("scene: drama", o[9]);
+			Assert.Contains("narration/label = Pirates have taken the reef.", o[9]);
+			Assert.Contains("GameServer: game/StartQuestBattle.do res=0", o[11]);
+			Assert.Contains("scene: battle", o[12]);
+			Assert.Contains("friend/label = Helper", o[12]);
+			Assert.Contains("stamina=15/20", o[12]);
 		}
 	}
 
@@ -57,7 +57,7 @@ public class QuestTests
 			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "show", "press result_window/next", "show",
 				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "show", "press buttons/skip", "frames 200", "show",
 				"press questclear_animation/wall", "frames 100", "show", "press questclear_ship_window(Clone)/root/button", "frames 200", Hub, "show", Cell, Start, "show",
-				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/cancel", "show"));
+				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/position_node/common_button/Button01_cancel", "show"));
 			int i = Sortie.Length;
 			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 2]);
 			// the result: the level page, then what was got, then the helper
