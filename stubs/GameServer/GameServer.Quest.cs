@@ -11,7 +11,7 @@ public partial class GameServer
 	public partial class User
 	{
 		public long QuestBattleId;	// the battle started and not yet ended
-		public int QuestBattleQuest, QuestBattleHelper;
+		public int QuestBattleQuest, QuestBattleHelper, QuestBattleContinues;
 		public List<int> FriendRequests = new List<int>();
 	}
 
@@ -39,6 +39,14 @@ public partial class GameServer
 		api["game/EndQuestBattle.do"] = f => EndBattle(f);
 		api["game/EndExpeditionBattle.do"] = f => EndBattle(f);
 		api["game/SetUserFormation.do"] = SetFormation;
+		api["game/NotifyBattleRecovery.do"] = f =>
+		{
+			long id;
+			if (!long.TryParse(f.GetValueOrDefault("quest_battle_id"), out id) || id != user.QuestBattleId || id == 0) return Error(1, "no such battle");
+			if (!user.SpendCp(Quest(user.QuestBattleQuest).GetProperty("req_cp_continue").GetInt32())) return Error(1, "not enough gems");
+			user.QuestBattleContinues++;
+			return Ok(("continue_num", user.QuestBattleContinues), ("recovery_num", user.QuestBattleContinues), ("user_data", UserData()));
+		};
 		api["game/OpenArea.do"] = f =>
 		{
 			int area = Int(f, "area_id");
@@ -123,6 +131,7 @@ public partial class GameServer
 		user.Param.stamina -= cost;
 		q.is_new = 0;
 		user.QuestBattleId = user.NewId();
+		user.QuestBattleContinues = 0;
 		user.QuestBattleQuest = q.quest_id;
 		user.QuestBattleHelper = Int(f, "friend_id");
 		SvFriendProfileData helper = s_helpers.FirstOrDefault(h => h.user_id == user.QuestBattleHelper);

@@ -179,6 +179,27 @@ public class UIEventTrigger : MonoBehaviour
 	void OnDoubleClick() { Fire(onDoubleClick); }
 }
 
+// Sends the function named to the target (this object if none) with this object, on a click.
+public class UIButtonMessage : MonoBehaviour
+{
+	public enum Trigger { OnClick, OnMouseOver, OnMouseOut, OnPress, OnRelease, OnDoubleClick }
+
+	public GameObject target;
+	public string functionName;
+	public Trigger trigger = Trigger.OnClick;
+	public bool includeChildren;
+
+	void OnClick() { if (enabled && trigger == Trigger.OnClick) Send(); }
+
+	void Send()
+	{
+		if (string.IsNullOrEmpty(functionName)) return;
+		GameObject go = target != null ? target : gameObject;
+		if (includeChildren) go.BroadcastMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+		else go.SendMessage(functionName, gameObject, SendMessageOptions.DontRequireReceiver);
+	}
+}
+
 public class UIButtonColor : MonoBehaviour
 {
 	public enum State { Normal, Hover, Pressed, Disabled }

@@ -34,11 +34,13 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void TheSortieTakesTheFleetAndAHelperAndSpendsTheQuestsStamina()
+	public void TheSortieTakesTheFleetAndAHelperAndSpendsTheQuestsStaminaAndARetryCostsGems()
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.Play(Then(Sortie, "show"));
+			// then the battle menu's retry: paid in gems, the battle starts again through the continue scene
+			string[] o = run.Play(Then(Sortie, "show", "press BattleUIRoot/start_btn", "frames 30", "press BattleUIRoot/end_btn", "press battle_menu(Clone)/continue",
+				"show", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 200", "show"));
 			Assert.Contains("GameServer: game/ReadyQuestBattle.do res=0", o[4]);
 			Assert.Contains("scene: drama", o[9]);
 			Assert.Contains("narration/label = Pirates have taken the reef.", o[9]);
@@ -46,6 +48,10 @@ public class QuestTests
 			Assert.Contains("scene: battle", o[12]);
 			Assert.Contains("friend/label = Helper", o[12]);
 			Assert.Contains("stamina=15/20", o[12]);
+			Assert.Contains("window_dialog_/frame/title/label = Fight on", o[17]);
+			Assert.Contains("GameServer: game/NotifyBattleRecovery.do res=0", o[18]);
+			Assert.Contains("scene: battle", o[20]);
+			Assert.Contains("gem=95 stamina=15/20", o[20]);
 		}
 	}
 
