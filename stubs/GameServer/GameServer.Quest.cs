@@ -66,16 +66,17 @@ public partial class GameServer
 		{
 			if (user.ExpeditionResets <= 0) return Error(1, "no expedition reset left today");
 			user.ExpeditionResets--;
-			foreach (SvQuestAllData q in user.Quests.Where(q => Quest(q.quest_id).GetProperty("type").GetInt32() == 9)) q.is_cleared = 0;
+			foreach (SvQuestAllData q in user.Quests.Where(q => Quests().Any(b => b.GetProperty("id").GetInt32() == q.quest_id && b.GetProperty("type").GetInt32() == 9))) q.is_cleared = 0;
 			return Ok(("user_data", UserData()));
 		};
-		api["game/RequestFriend.do"] = f =>
+		// the social area's friends answer this too; theirs, when present, stays
+		api.TryAdd("game/RequestFriend.do", f =>
 		{
 			int id = Int(f, "user_id");
 			if (!s_helpers.Any(h => h.user_id == id)) return Error(1, "no such player");
 			if (!user.FriendRequests.Contains(id)) user.FriendRequests.Add(id);
 			return Ok();
-		};
+		});
 	}
 
 	static int Int(Dictionary<string, string> f, string key)
