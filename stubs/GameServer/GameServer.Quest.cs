@@ -94,14 +94,14 @@ public partial class GameServer
 		if (!user.Quests.Any(q => q.quest_id == id)) user.Quests.Add(new SvQuestAllData { quest_id = id, is_new = 1 });
 	}
 
-	/// <summary>The quest's enemy fleet, as the client reads it: ships with their heroes.</summary>
+	/// <summary>The quest's enemy fleet, as the client reads it: ships with their heroes; the first carries the quest's item drop.</summary>
 	SvShipAllData[] EnemyShips(JsonElement quest)
 	{
 		var ships = new List<SvShipAllData>();
-		int i = 0;
+		int i = 0, drops = quest.GetProperty("reward_list").GetArrayLength();
 		foreach (JsonElement e in quest.GetProperty("enemy_ships").EnumerateArray())
 		{
-			var ship = new SvShipAllData { key = 1000 + i, ship_id = e.GetProperty("ship_id").GetInt32(), level = 1, sortie_index = 100 + i++, objdata = new SvShipObjectOne[0] };
+			var ship = new SvShipAllData { key = 1000 + i, ship_id = e.GetProperty("ship_id").GetInt32(), level = 1, sortie_index = 100 + i++, objdata = new SvShipObjectOne[0], is_drop = drops-- > 0 ? 1 : 0 };
 			int hero = e.GetProperty("hero_id").GetInt32();
 			ship.soldiers = hero == 0 ? new SvSoldierTeamObj[0] : new[] { new SvSoldierTeamObj { crew_list = new SvUserCrewData[0],
 				hero = new SvUserHeroData { user_hero_id = 2000 + i, user_ship_id = ship.key, hero_id = hero, level = 1, rarity = 1, hp = e.GetProperty("hero_hp").GetInt32(), atk = e.TryGetProperty("hero_atk", out JsonElement atk) ? atk.GetInt32() : 5 } } };
