@@ -62,8 +62,8 @@ public class BtlMain : MonoBehaviour
 	SvLevelupData				m_levelup_data;
 	SvPvPResultData				m_pvp_result_data;
 	bool						m_next_scene_done;
-	bool						m_first_clear;
-	bool						m_no_result_data;		// 終了通信をしない戦闘（報酬のページがない）			// 初めてクリアした（スキップ設定でも終了ドラマを見せる）
+	bool						m_first_clear;			// 初めてクリアした（スキップ設定でも終了ドラマを見せる）
+	bool						m_no_result_data;		// 終了通信をしない戦闘（報酬のページがない）
 
 	//=========================================================
 	// Unity
