@@ -66,6 +66,7 @@ public class QuestTests
 				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/position_node/common_button/Button01_cancel", "show",
 				// the route the quest opened leads to a treasure box, whose find opens the next sea
 				"press map_treasure_icon_2d(Clone)/treasure/button", "frames 200", "show", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100",
+				"show", "press questclear_landmark_window(Clone)/root/button", "frames 100",
 				"press MapUIRoot/anc_bottom/area_open_button", "frames 100", "show", "press buttons/skip", "frames 300", "show"));
 			int i = Sortie.Length;
 			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 2]);
@@ -87,10 +88,11 @@ public class QuestTests
 			Assert.Contains("stamina=15/20", o[i + 26]);
 			Assert.Contains("GameServer: game/OpenTreasureBox.do res=0", o[i + 28]);
 			Assert.Contains("gold=4200", o[i + 29]);
-			Assert.Contains("narration/label = Beyond the reef the storms begin.", o[i + 34]);
-			Assert.Contains("GameServer: game/OpenArea.do res=0", o[i + 36]);
-			Assert.Contains("area_title/label = Storm Reach", o[i + 37]);
-			Assert.Contains("map_symbol_icon_2d(Clone)/icon/label = Storm Gate", o[i + 37]);
+			Assert.Contains("questclear_landmark_window(Clone)/root/name =    Inn", o[i + 32]);
+			Assert.Contains("narration/label = Beyond the reef the storms begin.", o[i + 37]);
+			Assert.Contains("GameServer: game/OpenArea.do res=0", o[i + 39]);
+			Assert.Contains("area_title/label = Storm Reach", o[i + 40]);
+			Assert.Contains("map_symbol_icon_2d(Clone)/icon/label = Storm Gate", o[i + 40]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
