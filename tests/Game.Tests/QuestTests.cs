@@ -19,17 +19,19 @@ public class QuestTests
 	}
 
 	[Fact]
-	public void TheMapShowsTheAreaAndTheHubsNewQuestAndGoesBackHome()
+	public void TheMapShowsItsSeasAndTheHubsNewQuestAndGoesBackHome()
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.Play(Map, "show", Hub, "show", "press MapUIRoot/anc_bottom_right/sim_button", "show");
+			string[] o = run.Play(Map, "show", "press MapUIRoot/anc_bottom_right/area_button", "show", "press area_jump_cell(Clone)", Hub, "show",
+				"press MapUIRoot/anc_bottom_right/sim_button", "show");
 			Assert.Contains("scene: map", o[2]);
 			Assert.Contains("area_title/label = Coral Sea", o[2]);
 			Assert.Contains("map_symbol_icon_2d(Clone)/icon/badge/num = 1", o[2]);
-			Assert.Contains("quest_cell(Clone)/title = Pirates at the Reef", o[4]);
-			Assert.Contains("quest_cell(Clone)/badge/text = NEW!", o[4]);
-			Assert.Contains("scene: sim", o[6]);
+			Assert.Contains("area_jump_cell(Clone)/title = Coral Sea", o[4]);
+			Assert.Contains("quest_cell(Clone)/title = Pirates at the Reef", o[7]);
+			Assert.Contains("quest_cell(Clone)/badge/text = NEW!", o[7]);
+			Assert.Contains("scene: sim", o[9]);
 		}
 	}
 
