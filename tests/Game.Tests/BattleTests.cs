@@ -6,7 +6,8 @@ using Xunit;
 
 // A battle set up from its start data runs through BtlMain frame by frame to its result; then the
 // rules it rests on: the time limit, damage to ship facilities, the cannons' target search and the
-// attacker's sail to the enemy's front with a hero aboard, and a defending hero's fight to its death.
+// attacker's sail to the enemy's front with a hero aboard, a defending hero's fight to its death and a
+// hero's active skill.
 public class BattleTests : IDisposable
 {
 	const int SHIP = 10010000, DECK_SHIP = 10020000, DECK = 1, HULL = 2;
@@ -308,6 +309,36 @@ public class BattleTests : IDisposable
 		Assert.True(cut_in.gameObject.activeSelf);
 		Assert.True(EngineLoop.RunUntil(() => main.m_mode >= BATTLE_MODE.PRODUCT || m_errors.Count > 0, 300));
 		Assert.True(main.m_game_param.IsWin());
+		Assert.Empty(m_errors);
+	}
+
+	[Fact]
+	public void AHerosReadyActiveSkillFiresAtItsFirstTargetAndWaitsItsIntervalBeforeTheNext()
+	{
+		SvShipAllData mine = Ship(1), enemy = Ship(2);
+		mine.ship_id = enemy.ship_id = DECK_SHIP;
+		// hero 2 has skill 1: active, no first wait, an interval of 1 s, the skill motion and the hero's own attack
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 2, level = 1, hp = 50, atk = 20 }, crew_list = new SvUserCrewData[0] } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, enemy);
+		CharaHero hero = main.m_player[0].m_hero[0];
+		CharaSkillController skill = hero.m_skill_controller;
+		PressStart(main);
+		Assert.True(skill.IsSkillReady());
+		Assert.Null(hero.m_tgt_object);
+
+		// the ready skill waits for a target, then plays at once and the skill timer starts over
+		Assert.True(EngineLoop.RunUntil(() => hero.m_motion_id == BTL_MOTION.SKILL_ATTACK_01 || m_errors.Count > 0, 300));
+		Assert.Empty(m_errors);
+		Assert.Same(main.GetShip(1, 0).GetShipObject()[0], hero.m_tgt_object);
+		Assert.False(skill.IsSkillReady());
+		Assert.Equal(1f, skill.m_skill_timer, 3);
+		EngineLoop.Run(15);
+		Assert.InRange(skill.m_skill_timer, 0.4f, 0.6f);
+		Assert.False(skill.IsSkillReady());
+		// ready again after its interval, it fires again and the enemy facility falls
+		Assert.True(EngineLoop.RunUntil(() => main.m_mode >= BATTLE_MODE.PRODUCT || m_errors.Count > 0, 300));
+		Assert.True(main.m_game_param.IsWin());
+		Assert.Equal(0, main.GetShip(1, 0).GetShipObject()[0].m_param.hp);
 		Assert.Empty(m_errors);
 	}
 }
