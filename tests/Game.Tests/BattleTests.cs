@@ -6,8 +6,8 @@ using Xunit;
 
 // A battle set up from its start data runs through BtlMain frame by frame to its result; then the
 // rules it rests on: the time limit, damage to ship facilities, the cannons' target search and the
-// attacker's sail to the enemy's front with a hero aboard, a defending hero's fight to its death and a
-// hero's active skill.
+// attacker's sail to the enemy's front with a hero aboard, a defending hero's fight to its death, a
+// hero's active skill and its crews.
 public class BattleTests : IDisposable
 {
 	const int SHIP = 10010000, DECK_SHIP = 10020000, DECK = 1, HULL = 2;
@@ -339,6 +339,28 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => main.m_mode >= BATTLE_MODE.PRODUCT || m_errors.Count > 0, 300));
 		Assert.True(main.m_game_param.IsWin());
 		Assert.Equal(0, main.GetShip(1, 0).GetShipObject()[0].m_param.hp);
+		Assert.Empty(m_errors);
+	}
+
+	[Fact]
+	public void AHerosCrewsAddTheirHpAndAttackToItAndItBoardsForThemAll()
+	{
+		SvShipAllData mine = Ship(1), enemy = Ship(2);
+		mine.ship_id = enemy.ship_id = DECK_SHIP;
+		var crews = new[] {
+			new SvUserCrewData { user_crew_id = 70, user_hero_id = 7, crew_id = 1, level = 1, hp = 10, atk = 5, base_hp = 10, base_atk = 5 },
+			new SvUserCrewData { user_crew_id = 71, user_hero_id = 7, crew_id = 1, level = 1, hp = 4, atk = 2, base_hp = 4, base_atk = 2 } };
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 20 }, crew_list = crews } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, enemy);
+		CharaHero hero = main.m_player[0].m_hero[0];
+		// the crews go into battle inside their hero: no crew of their own on the deck
+		Assert.Equal(64, hero.m_param.hp);
+		Assert.Equal(64, hero.m_param.max_hp);
+		Assert.Equal(27, hero.m_param.atk);
+		Assert.Null(main.m_player[0].m_crew[0]);
+		Assert.Single(main.m_player[0].m_soldier_exist);
+		PressStart(main);
+		Assert.True(EngineLoop.RunUntil(() => hero.m_ship_pl_idx == 1 || m_errors.Count > 0, 300));
 		Assert.Empty(m_errors);
 	}
 }
