@@ -49,7 +49,7 @@ public partial class GameServer
 		};
 		api["game/OpenArea.do"] = f =>
 		{
-			int area = Int(f, "area_id");
+			int area = FormInt(f, "area_id");
 			if (!MapList().Contains(area)) return Error(1, "no area " + area);
 			if (!user.Areas.Contains(area)) user.Areas.Add(area);
 			foreach (JsonElement q in Quests().Where(q => q.GetProperty("area_id").GetInt32() == area && q.GetProperty("activate_condition").GetInt32() == 0))
@@ -58,7 +58,7 @@ public partial class GameServer
 		};
 		api["game/OpenTreasureBox.do"] = f =>
 		{
-			SvQuestAllData q = user.Quests.Find(x => x.quest_id == Int(f, "quest_id"));
+			SvQuestAllData q = user.Quests.Find(x => x.quest_id == FormInt(f, "quest_id"));
 			if (q == null || q.is_cleared == 1) return Error(1, "the treasure box is not there");
 			return Ok(("result", Clear(q, Quest(q.quest_id))), ("user_data", UserData()));
 		};
@@ -72,14 +72,14 @@ public partial class GameServer
 		// the social area's friends answer this too; theirs, when present, stays
 		api.TryAdd("game/RequestFriend.do", f =>
 		{
-			int id = Int(f, "user_id");
+			int id = FormInt(f, "user_id");
 			if (!s_helpers.Any(h => h.user_id == id)) return Error(1, "no such player");
 			if (!user.FriendRequests.Contains(id)) user.FriendRequests.Add(id);
 			return Ok();
 		});
 	}
 
-	static int Int(Dictionary<string, string> f, string key)
+	static int FormInt(Dictionary<string, string> f, string key)
 	{
 		string v;
 		return f.TryGetValue(key, out v) && int.TryParse(v, out int i) ? i : 0;
@@ -112,7 +112,7 @@ public partial class GameServer
 
 	Dictionary<string, object> ReadyBattle(Dictionary<string, string> f, bool expedition)
 	{
-		SvQuestAllData q = user.Quests.Find(x => x.quest_id == Int(f, "quest_id"));
+		SvQuestAllData q = user.Quests.Find(x => x.quest_id == FormInt(f, "quest_id"));
 		if (q == null) return Error(1, "the quest is not open");
 		JsonElement quest = Quest(q.quest_id);
 		var reply = Ok(("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 170f), ("enemy_pos_y", 0f), ("enemy_dir", 0f), ("helper_list", s_helpers));
@@ -124,7 +124,7 @@ public partial class GameServer
 	/// <summary>Spends the quest's stamina and gives the battle its id, the enemies and the helper's hero.</summary>
 	Dictionary<string, object> StartBattle(Dictionary<string, string> f, bool expedition)
 	{
-		SvQuestAllData q = user.Quests.Find(x => x.quest_id == Int(f, "quest_id"));
+		SvQuestAllData q = user.Quests.Find(x => x.quest_id == FormInt(f, "quest_id"));
 		if (q == null) return Error(1, "the quest is not open");
 		JsonElement quest = Quest(q.quest_id);
 		int cost = quest.GetProperty("stamina_cost").GetInt32();
@@ -134,7 +134,7 @@ public partial class GameServer
 		user.QuestBattleId = user.NewId();
 		user.QuestBattleContinues = 0;
 		user.QuestBattleQuest = q.quest_id;
-		user.QuestBattleHelper = Int(f, "friend_id");
+		user.QuestBattleHelper = FormInt(f, "friend_id");
 		SvFriendProfileData helper = s_helpers.FirstOrDefault(h => h.user_id == user.QuestBattleHelper);
 		var friend = helper == null ? new SvSoldierTeamObj { hero = new SvUserHeroData(), crew_list = new SvUserCrewData[0] } : new SvSoldierTeamObj { crew_list = new SvUserCrewData[0],
 			hero = new SvUserHeroData { user_hero_id = -helper.user_id, hero_id = helper.hero_id, level = helper.hero_level, rarity = helper.hero_rarity, hp = helper.hero_hp, atk = helper.hero_atk } };
@@ -152,9 +152,9 @@ public partial class GameServer
 		var result = new SvQuestResultData { win_ship_list = new int[0], reward_list = new SvItemData[0], crew_list = new long[0] };
 		var levelup = new SvLevelupData { level = user.Param.level, friend_max = user.FriendMax, stamina_max = user.Param.stamina_max,
 			friend_max_before = user.FriendMax, stamina_max_before = user.Param.stamina_max };
-		if (Int(f, "is_success") == 1 && q != null)
+		if (FormInt(f, "is_success") == 1 && q != null)
 		{
-			q.best_point = Math.Max(q.best_point, Int(f, "point"));
+			q.best_point = Math.Max(q.best_point, FormInt(f, "point"));
 			result = Clear(q, Quest(q.quest_id));
 			foreach (SvUserHeroData h in user.Heroes.Where(h => h.user_ship_id != 0)) h.exp += 50;
 			LevelUp(levelup);
