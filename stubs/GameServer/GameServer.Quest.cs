@@ -182,6 +182,16 @@ public partial class GameServer
 			result.win_ship_list = new[] { ship };
 			user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = ship, level = 1, sortie_index = -1 });
 		}
+		JsonElement crew_id;
+		if (first && quest.TryGetProperty("crew_drop", out crew_id))	// a crew who joins at the first clear (crewList)
+		{
+			JsonElement c = baseData.GetProperty("crewList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == crew_id.GetInt32());
+			int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
+			var crew = new SvUserCrewData { user_crew_id = user.NewId(), crew_id = crew_id.GetInt32(), name = "Reef Diver", level = 1, rarity = 1, visual_id = 1,
+				base_hp = hp, hp = hp, base_atk = atk, atk = atk };
+			user.Crews.Add(crew);
+			result.crew_list = new[] { crew.user_crew_id };
+		}
 		foreach (JsonElement next in Quests().Where(n => n.GetProperty("activate_condition").GetInt32() == 1 && n.GetProperty("activate_parameter").GetInt32() == q.quest_id))
 			OpenQuest(next.GetProperty("id").GetInt32());
 		return result;

@@ -76,6 +76,7 @@ public class QuestTests
 			Assert.Contains("result_window/contents01/win = Victory", o[i + 3]);
 			Assert.Contains("result_window/contents01/exp = 60", o[i + 3]);
 			Assert.Contains("contents02/items/item_icon_result(Clone)/button/normal/num = ×1", o[i + 5]);
+			Assert.Contains("contents02/crews/crew_icon(Clone)/root/name = Reef Diver", o[i + 5]);
 			Assert.Contains("result_friend/name = Marlin", o[i + 7]);
 			Assert.Contains("GameServer: game/RequestFriend.do res=0", o[i + 8]);
 			Assert.Contains("narration/label = The reef is ours again.", o[i + 11]);
