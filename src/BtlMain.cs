@@ -57,6 +57,7 @@ public class BtlMain : MonoBehaviour
 	Ocean						m_ocean;
 	ConnectBase					m_connector = new ConnectBase();
 	bool						m_load_completed;		// シーンのテーブル読み込みが終わった
+	bool						m_pvp_start_requested;	// PvPの開始通信を出した
 	bool						m_end_requested;		// 終了通信を出した
 	bool						m_end_responded;
 	SvLevelupData				m_levelup_data;
@@ -382,10 +383,14 @@ public class BtlMain : MonoBehaviour
 		}
 	}
 
-	// PvPの開始ボタン
+	// PvPの開始ボタン（PvPはサーバーが戦闘を開いてから：その戦闘IDを終了通信で送る）
 	public void PushBattleStartButton()
 	{
-		if ( m_mode == BATTLE_MODE.PVP_BATTLE_WAIT || m_mode == BATTLE_MODE.QUEST_BATTLE_WAIT ) {
+		if ( m_mode == BATTLE_MODE.PVP_BATTLE_WAIT && !m_pvp_start_requested ) {
+			m_pvp_start_requested = true;
+			BtlStart.StartPvPBattle( 0, () => ChangeMode( BATTLE_MODE.BATTLE ) );
+		}
+		else if ( m_mode == BATTLE_MODE.QUEST_BATTLE_WAIT ) {
 			ChangeMode( BATTLE_MODE.BATTLE );
 		}
 	}
@@ -520,7 +525,15 @@ public class BtlMain : MonoBehaviour
 		if ( m_no_result_data ) {
 			m_ui_result.m_contents02 = null;	// 報酬はサーバーの答えにしかない
 		}
-		UIResultPvP pvp = obj.GetComponentInChildren<UIResultPvP>();
+		if ( IsPvPBattle() ) {
+			// PvPはレベル・報酬のページを使わず、PvPの部分だけを見せる
+			if ( m_ui_result.m_contents01 != null ) { m_ui_result.m_contents01.gameObject.SetActive( false ); }
+			if ( m_ui_result.m_contents02 != null ) { m_ui_result.m_contents02.gameObject.SetActive( false ); }
+			m_ui_result.m_contents01 = null;
+			m_ui_result.m_contents02 = null;
+		}
+		UIResultPvP[] pvps = obj.GetComponentsInChildren<UIResultPvP>( true );	// PvPの部分は閉じてある
+		UIResultPvP pvp = ( pvps.Length > 0 ) ? pvps[0] : null;
 		if ( IsPvPBattle() && pvp != null ) {
 			pvp.gameObject.SetActive( true );
 			pvp.Open( m_ui_result, m_connector, m_pvp_result_data, m_start_data.pvp_oponent_param );
@@ -561,6 +574,8 @@ public class BtlMain : MonoBehaviour
 		}
 		else {
 			SceneManager.BackScene();
+			// 戻る先がない（起動直後の母港は履歴に積まれない）なら母港へ。戻り中なら無視される
+			SceneManager.ChangeScene( SceneUtil.GetSceneChangeParam( Scene.sim ) );
 		}
 	}
 

@@ -1,6 +1,7 @@
 // Stand-in for the game server: the map, the quests, the sortie and the quest battle (open an area,
 // open a treasure box, ready/start/end a quest or expedition battle, the sortie formation, the
-// expedition reset, a friend request to a helper).
+// expedition reset). The helpers lent to a sortie are the stand-in's other players (GameServer.Social.cs),
+// who also answer a friend request sent after the battle.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -12,14 +13,13 @@ public partial class GameServer
 	{
 		public long QuestBattleId;	// the battle started and not yet ended
 		public int QuestBattleQuest, QuestBattleHelper, QuestBattleContinues;
-		public List<int> FriendRequests = new List<int>();
 	}
 
-	/// <summary>The stand-in's other players, lent as helpers to a sortie.</summary>
-	static readonly SvFriendProfileData[] s_helpers = {
-		new SvFriendProfileData { user_id = 900001, name = "Marlin", level = 12, hero_id = 1, hero_rarity = 1, hero_level = 10, hero_hp = 120, hero_atk = 15, status = 0 },
-		new SvFriendProfileData { user_id = 900002, name = "Gull", level = 7, hero_id = 1, hero_rarity = 1, hero_level = 5, hero_hp = 90, hero_atk = 12, status = 0 },
-	};
+	/// <summary>The helpers offered to a sortie: the other players, those not yet friends or asked first.</summary>
+	SvFriendProfileData[] Helpers()
+	{
+		return user.Others.Select(p => Profile(p, user.Friend(p.Profile.user_id)?.status ?? 0)).OrderBy(h => h.status == 0 ? 0 : 1).ToArray();
+	}
 
 	/// <summary>A new account: the first quest of the first area, the event area and the expedition, new.</summary>
 	partial void NewUserQuest(User u)
@@ -69,14 +69,6 @@ public partial class GameServer
 			foreach (SvQuestAllData q in user.Quests.Where(q => Quests().Any(b => b.GetProperty("id").GetInt32() == q.quest_id && b.GetProperty("type").GetInt32() == 9))) q.is_cleared = 0;
 			return Ok(("user_data", UserData()));
 		};
-		// the social area's friends answer this too; theirs, when present, stays
-		api.TryAdd("game/RequestFriend.do", f =>
-		{
-			int id = FormInt(f, "user_id");
-			if (!s_helpers.Any(h => h.user_id == id)) return Error(1, "no such player");
-			if (!user.FriendRequests.Contains(id)) user.FriendRequests.Add(id);
-			return Ok();
-		});
 	}
 
 	static int FormInt(Dictionary<string, string> f, string key)
@@ -115,7 +107,7 @@ public partial class GameServer
 		SvQuestAllData q = user.Quests.Find(x => x.quest_id == FormInt(f, "quest_id"));
 		if (q == null) return Error(1, "the quest is not open");
 		JsonElement quest = Quest(q.quest_id);
-		var reply = Ok(("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 170f), ("enemy_pos_y", 0f), ("enemy_dir", 0f), ("helper_list", s_helpers));
+		var reply = Ok(("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 170f), ("enemy_pos_y", 0f), ("enemy_dir", 0f), ("helper_list", Helpers()));
 		if (expedition) reply["save_data"] = new SvExpeditionSaveData { my_ships = new SvExpeditionSaveShip[0], my_heroes = new SvExpeditionSaveHero[0],
 			enemy_ships = new SvExpeditionSaveShip[0], enemy_heroes = new SvExpeditionSaveHero[0] };
 		return reply;
@@ -135,7 +127,7 @@ public partial class GameServer
 		user.QuestBattleContinues = 0;
 		user.QuestBattleQuest = q.quest_id;
 		user.QuestBattleHelper = FormInt(f, "friend_id");
-		SvFriendProfileData helper = s_helpers.FirstOrDefault(h => h.user_id == user.QuestBattleHelper);
+		SvFriendProfileData helper = Helpers().FirstOrDefault(h => h.user_id == user.QuestBattleHelper);
 		var friend = helper == null ? new SvSoldierTeamObj { hero = new SvUserHeroData(), crew_list = new SvUserCrewData[0] } : new SvSoldierTeamObj { crew_list = new SvUserCrewData[0],
 			hero = new SvUserHeroData { user_hero_id = -helper.user_id, hero_id = helper.hero_id, level = helper.hero_level, rarity = helper.hero_rarity, hp = helper.hero_hp, atk = helper.hero_atk } };
 		return Ok(("quest_battle_id", user.QuestBattleId), ("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 170f), ("enemy_pos_y", 0f), ("enemy_dir", 0f),
