@@ -36,6 +36,27 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void TheEventButtonListsTheEventSeasAndTheFestivalMapHasItsOwnQuests()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the window plays its first-time tutorial on opening; a drama that plays is skipped
+			string[] o = run.Play(Map, "press MapUIRoot/anc_bottom_right/event_button", "frames 100", "press buttons/skip", "frames 100", "show",
+				"press event_area_regular_cell(Clone)", "frames 100", Hub, "show", "press EventMapMapUIRoot/anc_bottom_right/map_button", "frames 100", "show");
+			Assert.Contains("event_area_regular_cell(Clone)/title = Gull Rock Festival", o[6]);
+			// the expedition waits for its own tutorial, as the game has it
+			Assert.Contains("event_area_regular_cell(Clone)/title = The Long Voyage", o[6]);
+			Assert.Contains("event_area_regular_cell(Clone)/lock = After the voyage briefing", o[6]);
+			Assert.Contains("scene: event_map", o[10]);
+			Assert.Contains("area_title/label = Gull Rock Festival", o[10]);
+			Assert.Contains("quest_cell(Clone)/title = Festival Regatta", o[10]);
+			Assert.Contains("quest_cell(Clone)/kind/text = Event", o[10]);
+			Assert.Contains("scene: map", o[13]);
+			Assert.Contains("area_title/label = Coral Sea", o[13]);
+		}
+	}
+
+	[Fact]
 	public void TheSortieTakesTheFleetAndAHelperAndSpendsTheQuestsStaminaAndARetryCostsGems()
 	{
 		using (var run = new PlayerRun())
