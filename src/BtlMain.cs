@@ -63,6 +63,8 @@ public class BtlMain : MonoBehaviour
 	SvLevelupData				m_levelup_data;
 	SvPvPResultData				m_pvp_result_data;
 	bool						m_next_scene_done;
+	bool						m_first_clear;			// 初めてクリアした（スキップ設定でも終了ドラマを見せる）
+	bool						m_no_result_data;		// 終了通信をしない戦闘（報酬のページがない）
 
 	//=========================================================
 	// Unity
@@ -451,10 +453,12 @@ public class BtlMain : MonoBehaviour
 		m_end_requested = true;
 
 		if ( m_start_data.battle_id == BATTLE_ID.TEST || Title.s_btl_start_data != null || EditMain.s_btl_start_data != null ) {
+			m_no_result_data = true;
 			m_end_responded = true;
 			return;
 		}
 
+		UIResult.s_old_user_param = UserDataManager.Param;	// 終了通信で差し替わる前の値（リザルトのレベルアップ表示）
 		GameParam gp			= m_game_param;
 		GameResultData result	= gp.GetResult();
 		long battle_id			= GameWork.s_map_start_data.m_quest_battle_id;
@@ -504,6 +508,7 @@ public class BtlMain : MonoBehaviour
 			m_pvp_result_data = pvp.result;
 		}
 		if ( success && m_game_param.IsWin() ) {
+			m_first_clear = QuestUtil.GetLastUserQuest() != null && QuestUtil.GetLastUserQuest().is_cleared != 1;
 			QuestUtil.SetLastQuestFinished();
 		}
 		m_end_responded = true;
@@ -517,6 +522,16 @@ public class BtlMain : MonoBehaviour
 			return;
 		}
 		m_ui_result.m_sv_levelup_data = m_levelup_data;
+		if ( m_no_result_data ) {
+			m_ui_result.m_contents02 = null;	// 報酬はサーバーの答えにしかない
+		}
+		if ( IsPvPBattle() ) {
+			// PvPはレベル・報酬のページを使わず、PvPの部分だけを見せる
+			if ( m_ui_result.m_contents01 != null ) { m_ui_result.m_contents01.gameObject.SetActive( false ); }
+			if ( m_ui_result.m_contents02 != null ) { m_ui_result.m_contents02.gameObject.SetActive( false ); }
+			m_ui_result.m_contents01 = null;
+			m_ui_result.m_contents02 = null;
+		}
 		UIResultPvP[] pvps = obj.GetComponentsInChildren<UIResultPvP>( true );	// PvPの部分は閉じてある
 		UIResultPvP pvp = ( pvps.Length > 0 ) ? pvps[0] : null;
 		if ( IsPvPBattle() && pvp != null ) {
@@ -548,8 +563,14 @@ public class BtlMain : MonoBehaviour
 			SceneManager.ChangeScene( "title" );
 		}
 		else if ( m_start_data.battle_id == BATTLE_ID.QUEST && m_start_data.quest_battle_response != null ) {
-			// クエストはシーンを積まずに来ている
-			SceneManager.ChangeScene( "map", SceneManager.Type.Object, true );
+			// クエストはシーンを積まずに来ている。勝てば終了ドラマを見てから
+			SvQuestData quest = QuestUtil.GetLastBaseQuest();
+			if ( m_game_param.IsWin() && quest != null && !string.IsNullOrEmpty( quest.end_drama_name ) && quest.end_drama_name != "NONE" && ( m_first_clear || !GameFunction.IsSkipDrama() ) ) {
+				SingletonBase<DramaDataManager>.Instance.RequestChangeScene( new ChangeSceneParam( "map", SceneManager.Type.Object, true, false, true, true, true, true ), quest.end_drama_name );
+			}
+			else {
+				SceneManager.ChangeScene( "map", SceneManager.Type.Object, true );
+			}
 		}
 		else {
 			SceneManager.BackScene();

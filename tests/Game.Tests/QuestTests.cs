@@ -1,0 +1,123 @@
+using Xunit;
+
+// The map, the sortie and the quest battle, played from the home screen's map button as a player
+// taps through them, each answered by the server stand-in.
+public class QuestTests
+{
+	const string Map = "press sim_main_ui/anc_bottom_right/root_map/button", Hub = "press map_symbol_icon_2d(Clone)/icon",
+		Cell = "press quest_cell(Clone)", Start = "press quest_cell(Clone)/detail/start", Yes = "press window_dialog_/frame/dialog_/position/buttons/noyes_yes";
+	// to the battle: the quest's opening drama plays in the drama scene on the way, skipped
+	static readonly string[] Sortie = { Map, Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
+		"frames 100", "show", "press buttons/skip", "frames 200" };
+
+	static string[] Then(string[] first, params string[] more)
+	{
+		var all = new string[first.Length + more.Length];
+		first.CopyTo(all, 0);
+		more.CopyTo(all, first.Length);
+		return all;
+	}
+
+	[Fact]
+	public void TheMapShowsItsSeasAndTheHubsNewQuestAndGoesBackHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Map, "show", "press MapUIRoot/anc_bottom_right/area_button", "show", "press area_jump_cell(Clone)", Hub, "show",
+				"press MapUIRoot/anc_bottom_right/sim_button", "show");
+			Assert.Contains("scene: map", o[2]);
+			Assert.Contains("area_title/label = Coral Sea", o[2]);
+			Assert.Contains("map_symbol_icon_2d(Clone)/icon/badge/num = 1", o[2]);
+			Assert.Contains("area_jump_cell(Clone)/title = Coral Sea", o[4]);
+			Assert.Contains("quest_cell(Clone)/title = Pirates at the Reef", o[7]);
+			Assert.Contains("quest_cell(Clone)/badge/text = NEW!", o[7]);
+			Assert.Contains("scene: sim", o[9]);
+		}
+	}
+
+	[Fact]
+	public void TheEventButtonListsTheEventSeasAndTheFestivalMapHasItsOwnQuests()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the window plays its first-time tutorial on opening; a drama that plays is skipped
+			string[] o = run.Play(Map, "press MapUIRoot/anc_bottom_right/event_button", "frames 100", "press buttons/skip", "frames 100", "show",
+				"press event_area_regular_cell(Clone)", "frames 100", Hub, "show", "press EventMapMapUIRoot/anc_bottom_right/map_button", "frames 100", "show");
+			Assert.Contains("event_area_regular_cell(Clone)/title = Gull Rock Festival", o[6]);
+			// the expedition waits for its own tutorial, as the game has it
+			Assert.Contains("event_area_regular_cell(Clone)/title = The Long Voyage", o[6]);
+			Assert.Contains("event_area_regular_cell(Clone)/lock = After the voyage briefing", o[6]);
+			Assert.Contains("scene: event_map", o[10]);
+			Assert.Contains("area_title/label = Gull Rock Festival", o[10]);
+			Assert.Contains("quest_cell(Clone)/title = Festival Regatta", o[10]);
+			Assert.Contains("quest_cell(Clone)/kind/text = Event", o[10]);
+			Assert.Contains("scene: map", o[13]);
+			Assert.Contains("area_title/label = Coral Sea", o[13]);
+		}
+	}
+
+	[Fact]
+	public void TheSortieTakesTheFleetAndAHelperAndSpendsTheQuestsStaminaAndARetryCostsGems()
+	{
+		using (var run = new PlayerRun())
+		{
+			// then the battle menu's retry: paid in gems, the battle starts again through the continue scene
+			string[] o = run.Play(Then(Sortie, "show", "press BattleUIRoot/start_btn", "frames 30", "press BattleUIRoot/end_btn", "press battle_menu(Clone)/continue",
+				"show", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 200", "show"));
+			Assert.Contains("GameServer: game/ReadyQuestBattle.do res=0", o[4]);
+			Assert.Contains("scene: drama", o[9]);
+			Assert.Contains("narration/label = Pirates have taken the reef.", o[9]);
+			Assert.Contains("GameServer: game/StartQuestBattle.do res=0", o[11]);
+			Assert.Contains("scene: battle", o[12]);
+			Assert.Contains("friend/label = Helper", o[12]);
+			Assert.Contains("stamina=15/20", o[12]);
+			Assert.Contains("window_dialog_/frame/title/label = Fight on", o[17]);
+			Assert.Contains("GameServer: game/NotifyBattleRecovery.do res=0", o[18]);
+			Assert.Contains("scene: battle", o[20]);
+			Assert.Contains("gem=95 stamina=15/20", o[20]);
+		}
+	}
+
+	[Fact]
+	public void AWonQuestBattleClearsTheQuestOpensTheNextAndATooDearSortieIsRefusedThenTheTreasureOpensTheNextSea()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "show", "press result_window/next", "show",
+				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "show", "press buttons/skip", "frames 200", "show",
+				"press questclear_animation/wall", "frames 100", "show", "press questclear_ship_window(Clone)/root/button", "frames 200", Hub, "show", Cell, Start, "show",
+				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/position_node/common_button/Button01_cancel", "show",
+				// the route the quest opened leads to a treasure box, whose find opens the next sea
+				"press map_treasure_icon_2d(Clone)/treasure/button", "frames 200", "show", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100",
+				"show", "press questclear_landmark_window(Clone)/root/button", "frames 100",
+				"press MapUIRoot/anc_bottom/area_open_button", "frames 100", "show", "press buttons/skip", "frames 300", "show"));
+			int i = Sortie.Length;
+			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 2]);
+			// the result: the level page, then what was got, then the helper
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 3]);
+			Assert.Contains("result_window/contents01/exp = 60", o[i + 3]);
+			Assert.Contains("contents02/items/item_icon_result(Clone)/button/normal/num = ×1", o[i + 5]);
+			Assert.Contains("contents02/crews/crew_icon(Clone)/root/name = Reef Diver", o[i + 5]);
+			Assert.Matches(@"result_friend/name = [A-Za-z ]+ \d+", o[i + 7]);	// one of the stand-in's other players
+			Assert.Contains("GameServer: game/RequestFriend.do res=0", o[i + 8]);
+			Assert.Contains("narration/label = The reef is ours again.", o[i + 11]);
+			Assert.Contains("scene: map", o[i + 14]);
+			Assert.Contains("questclear_animation/items/reward_0 =    200", o[i + 14]);
+			Assert.Contains("gold=3700 food=3100 gem=105 stamina=15/20", o[i + 14]);
+			Assert.Contains("questclear_ship_window(Clone)/root/name = Gull Frigate", o[i + 17]);
+			Assert.Contains("quest_cell(Clone)/clear = CLEAR", o[i + 21]);
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 21]);
+			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 24]);
+			Assert.DoesNotContain("StartQuestBattle", o[i + 24] + o[i + 25]);
+			Assert.Contains("stamina=15/20", o[i + 26]);
+			Assert.Contains("GameServer: game/OpenTreasureBox.do res=0", o[i + 28]);
+			Assert.Contains("gold=4200", o[i + 29]);
+			Assert.Contains("questclear_landmark_window(Clone)/root/name =    Inn", o[i + 32]);
+			Assert.Contains("narration/label = Beyond the reef the storms begin.", o[i + 37]);
+			Assert.Contains("GameServer: game/OpenArea.do res=0", o[i + 39]);
+			Assert.Contains("area_title/label = Storm Reach", o[i + 40]);
+			Assert.Contains("map_symbol_icon_2d(Clone)/icon/label = Storm Gate", o[i + 40]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+}
