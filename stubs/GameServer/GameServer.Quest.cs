@@ -38,7 +38,7 @@ public partial class GameServer
 		api["game/StartExpeditionBattle.do"] = f => StartBattle(f, true);
 		api["game/EndQuestBattle.do"] = f => EndBattle(f);
 		api["game/EndExpeditionBattle.do"] = f => EndBattle(f);
-		api["game/SetUserFormation.do"] = SetFormation;
+		api["game/SetUserFormation.do"] = SetFleet;	// GameServer.Social.cs: the attack and the defence fleet
 		api["game/NotifyBattleRecovery.do"] = f =>
 		{
 			long id;
@@ -204,24 +204,5 @@ public partial class GameServer
 		levelup.level = user.Param.level;
 		levelup.stamina_max = user.Param.stamina_max;
 		levelup.friend_max = user.FriendMax;
-	}
-
-	/// <summary>Puts each named hero on its ship at its sortie place (hero 0: the ship's hero steps down).</summary>
-	Dictionary<string, object> SetFormation(Dictionary<string, string> f)
-	{
-		string[] ships = f.GetValueOrDefault("user_ship_id", "").Split('_', StringSplitOptions.RemoveEmptyEntries);
-		string[] heroes = f.GetValueOrDefault("user_hero_id", "").Split('_', StringSplitOptions.RemoveEmptyEntries);
-		string[] places = f.GetValueOrDefault("sortie_index", "").Split('_', StringSplitOptions.RemoveEmptyEntries);
-		if (ships.Length != heroes.Length || ships.Length != places.Length) return Error(1, "formation lists differ in length");
-		for (int i = 0; i < ships.Length; i++)
-		{
-			SvShipAllData ship = user.Ship(long.Parse(ships[i]));
-			long hero = long.Parse(heroes[i]);
-			if (ship == null || (hero != 0 && user.Hero(hero) == null)) return Error(1, "no such ship or hero");
-			ship.sortie_index = int.Parse(places[i]);
-			foreach (SvUserHeroData h in user.Heroes.Where(h => h.user_ship_id == ship.key)) h.user_ship_id = 0;
-			if (hero != 0) user.Hero(hero).user_ship_id = ship.key;
-		}
-		return Ok(("user_data", UserData()));
 	}
 }

@@ -165,7 +165,7 @@ public partial class GameServer
 		api["game/GetUserPvPRanking.do"] = f =>
 		{
 			List<SvRankingPlayer> all = Ranking();
-			int top = Math.Max(1, IntOf(f, "top_num"));
+			int top = IntOf(f, "top_num") > 0 ? IntOf(f, "top_num") : all.Count;	// 0: the whole list
 			int me = all.FindIndex(r => r.user_id == user.UserId);
 			long week = Now() - (long)(DateTime.Now - DateTime.Today).TotalMilliseconds;
 			return Ok(("ranking_id", 1), ("start_time", week), ("end_time", week + 7 * 86400000L), ("start_reward_time", week + 7 * 86400000L),
@@ -181,7 +181,7 @@ public partial class GameServer
 			return Ok();
 		};
 		api["game/GetDefenseUserShip.do"] = f => Ok(("ships", DefenceShips().ToArray()), ("soldiers", user.Heroes.Select(user.Team).ToArray()));
-		api["game/SetUserFormation.do"] = f => SetFleet(f, IntOf(f, "is_defense") == 1);
+		api["game/SetUserFormation.do"] = SetFleet;
 		api["game/ConsumePvPCost.do"] = f =>
 		{
 			if (user.Param.pvp_cost < 1) return Error(1, "Not enough battle points.");
@@ -319,20 +319,22 @@ public partial class GameServer
 		Switches["enable_chat"] = 1;
 	}
 
-	/// <summary>SetUserFormation: the sortie order and the heroes aboard of the attack fleet or (is_defense) of the defence fleet.</summary>
-	Dictionary<string, object> SetFleet(Dictionary<string, string> f, bool defence)
+	/// <summary>SetUserFormation: the sortie order and the heroes aboard (hero 0: none) of the attack fleet or (is_defense)
+	/// of the defence fleet; nothing changes when a ship or hero is unknown.</summary>
+	Dictionary<string, object> SetFleet(Dictionary<string, string> f)
 	{
+		bool defence = IntOf(f, "is_defense") == 1;
 		long[] ships = LongsOf(f, "user_ship_id"), heroes = LongsOf(f, "user_hero_id"), index = LongsOf(f, "sortie_index");
+		if (ships.Length != heroes.Length || ships.Length != index.Length) return Error(1, "The formation's lists differ in length.");
+		if (ships.Any(k => user.Ship(k) == null) || heroes.Any(h => h != 0 && user.Hero(h) == null)) return Error(1, "No such ship or hero.");
 		if (defence) DefenceShips();
 		for (int i = 0; i < ships.Length; i++)
 		{
-			if (user.Ship(ships[i]) == null) return Error(1, "No such ship.");
-			SvUserHeroData old = user.Heroes.Find(h => (defence ? h.defense_user_ship_id : h.user_ship_id) == ships[i]);
-			if (old != null) { if (defence) old.defense_user_ship_id = 0; else old.user_ship_id = 0; }
-			SvUserHeroData hero = i < heroes.Length ? user.Hero(heroes[i]) : null;
-			if (hero != null) { if (defence) hero.defense_user_ship_id = ships[i]; else hero.user_ship_id = ships[i]; }
-			if (defence) user.DefenceSortie[ships[i]] = i < index.Length ? (int)index[i] : -1;
-			else user.Ship(ships[i]).sortie_index = i < index.Length ? (int)index[i] : -1;
+			foreach (SvUserHeroData old in user.Heroes.Where(h => (defence ? h.defense_user_ship_id : h.user_ship_id) == ships[i]))
+				if (defence) old.defense_user_ship_id = 0; else old.user_ship_id = 0;
+			if (heroes[i] != 0) { if (defence) user.Hero(heroes[i]).defense_user_ship_id = ships[i]; else user.Hero(heroes[i]).user_ship_id = ships[i]; }
+			if (defence) user.DefenceSortie[ships[i]] = (int)index[i];
+			else user.Ship(ships[i]).sortie_index = (int)index[i];
 		}
 		return Ok(("user_data", UserData()));
 	}

@@ -63,4 +63,51 @@ public class SocialTests
 			Assert.Contains("chat_friend_window(Clone)/name = " + other, o[10]);
 		}
 	}
+
+	const string PvP = "press sim_main_ui/anc_bottom_right/root_pvp/pvp_button", Sail = "press sortie_select_window(Clone)/start_button",
+		Yes = "press window_dialog_/frame/dialog_/position/buttons/noyes_yes", Sortie = "sortie_select_window(Clone)/";
+
+	[Fact]
+	public void PvPHub_LogRevengeOpensTheSortie_TheDefenceFleetRefusesAShipWithNoAdmiralThenIsKept_TheRankingListsThePlayer()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, PvP, "press pvp_menu/root_log/button", "press log_cell(Clone)", "show", "press log_cell(Clone)/buttons/revenge", "show",
+				"press pvp_menu/root_defense_setting/button", "press ship_icon(Clone)#2/button", Sail, "show", "press hero_icon(Clone)#3/button", Sail, Yes,
+				PvP, "press pvp_menu/root_defense_setting/button", "show", "press defense_setting_menu/root_ranking/root_button", "show");
+			Assert.Contains("log_cell(Clone)/buttons/revenge/label = Revenge", o[4]);
+			Assert.Contains("GameServer: game/ReadyPvPBattle.do res=0", o[5]);
+			Assert.Contains(Sortie + "start_button/label = Set sail", o[6]);
+			Assert.Contains("instant_message(Clone)/table/grid/text(Clone) = A ship has no admiral aboard.", o[10]);
+			Assert.DoesNotContain("SetUserFormation", o[9] + o[10]);
+			Assert.Contains("GameServer: game/SetUserFormation.do res=0", o[13]);
+			// the defence fleet keeps its two ships; the attack fleet is the flagship alone
+			Assert.Contains(Sortie + "sortie_num = 2/7", o[16]);
+			Assert.Contains(Sortie + "start_button/label = Set the defence", o[16]);
+			Assert.Contains(Sortie + "sortie_num = 1/7", o[6]);
+			Assert.Contains("ranking_tab_list(Clone)/player/ranking_cell(Clone)/name = Captain", o[18]);
+			Assert.Contains("ranking_tab_list(Clone)/player/ranking_cell(Clone)/player/point = 1000pt", o[18]);
+			Assert.Equal(4, o[18].Split("list_0/scroll/grid/ranking_cell(Clone)/rank = ").Length - 1);
+		}
+	}
+
+	[Fact]
+	public void PvPBattle_FoughtToItsResult_MovesThePointsAtStake_AndGoesBackHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, PvP, Sail, Yes, "frames 200", "show", "press BattleUIRoot/start_btn", "frames 3000", "show",
+				"press result_window/next", "frames 200", "show");
+			string Stake(string side) => o[5].Substring(o[5].IndexOf("rank_info/" + side + "_point = ") + side.Length + 19).Split('\n')[0];
+			Assert.Contains("scene: battle", o[5]);
+			Assert.Contains("GameServer: game/StartPvPBattle.do res=0", o[6]);
+			Assert.Contains("GameServer: game/EndPvPBattle.do res=0", o[7]);
+			Assert.Matches(@"result_window/pvp/win = (Victory|Defeat)", o[8]);
+			// the points move by what the battle put at stake, up for a win, down for a defeat
+			int win = int.Parse(Stake("win")), lose = int.Parse(Stake("lose"));
+			Assert.True(o[8].Contains("pvp/rank_point = " + (1000 + win) + "(+" + win + ")") || o[8].Contains("pvp/rank_point = " + (1000 - lose) + "(-" + lose + ")"));
+			Assert.Contains("scene: sim", o[11]);
+			Assert.Contains("root_pvp/pvp_button/cost =    4/5", o[11]);
+		}
+	}
 }
