@@ -6,7 +6,8 @@ using Xunit;
 
 // A battle set up from its start data runs through BtlMain frame by frame to its result; then the
 // rules it rests on: the time limit, damage to ship facilities, the cannons' target search and the
-// attacker's sail to the enemy's front with a hero aboard.
+// attacker's sail to the enemy's front with a hero aboard, a defending hero's fight to its death, a
+// hero's active skill and its crews.
 public class BattleTests : IDisposable
 {
 	const int SHIP = 10010000, DECK_SHIP = 10020000, DECK = 1, HULL = 2;
@@ -279,5 +280,87 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => facility.m_param.hp < 70 || m_errors.Count > 0, 30));
 		Assert.Equal(40, facility.m_param.hp);
 		Assert.Equal(60, main.m_game_param.m_hero_attack_damage[0][0]);
+	}
+
+	[Fact]
+	public void TheDefendingHeroTakesOnTheAttackingHeroAndDiesToItsHitsAndItsSideLoses()
+	{
+		SvShipAllData mine = Ship(1), enemy = Ship(2);
+		mine.ship_id = enemy.ship_id = DECK_SHIP;
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 20 }, crew_list = new SvUserCrewData[0] } };
+		enemy.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 8, user_ship_id = 2, hero_id = 1, level = 3, hp = 20, atk = 1 }, crew_list = new SvUserCrewData[0] } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, enemy);
+		CharaHero hero = main.m_player[0].m_hero[0], foe = main.m_player[1].m_hero[0];
+		PressStart(main);
+
+		// the defender's hero picks the attacking hero as its target
+		Assert.True(EngineLoop.RunUntil(() => foe.m_tgt_object != null || m_errors.Count > 0, 60));
+		Assert.Same(hero, foe.m_tgt_object);
+		Assert.True(EngineLoop.RunUntil(() => !foe.IsLive() || m_errors.Count > 0, 120));
+		Assert.Empty(m_errors);
+		// 30 a hit against its 20: it dies, with the cut-in of a defeated enemy, and counts for the end report
+		Assert.Equal(0, foe.m_param.hp);
+		Assert.Equal(BTL_MOTION.DEATH, foe.m_motion_id);
+		Assert.True(hero.IsLive());
+		Assert.Equal(50, hero.m_param.hp);
+		Assert.Contains(1, main.m_game_param.m_defeat_hero_id);
+		Assert.Contains(3, main.m_game_param.m_defeat_hero_lv);
+		UIDefeatCutIn cut_in = BtlUI.Instance.defeatInfo.transform.Find("cut_in_enemy").GetComponentInChildren<UIDefeatCutIn>();
+		Assert.True(cut_in.gameObject.activeSelf);
+		Assert.True(EngineLoop.RunUntil(() => main.m_mode >= BATTLE_MODE.PRODUCT || m_errors.Count > 0, 300));
+		Assert.True(main.m_game_param.IsWin());
+		Assert.Empty(m_errors);
+	}
+
+	[Fact]
+	public void AHerosReadyActiveSkillFiresAtItsFirstTargetAndWaitsItsIntervalBeforeTheNext()
+	{
+		SvShipAllData mine = Ship(1), enemy = Ship(2);
+		mine.ship_id = enemy.ship_id = DECK_SHIP;
+		// hero 2 has skill 1: active, no first wait, an interval of 1 s, the skill motion and the hero's own attack
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 2, level = 1, hp = 50, atk = 20 }, crew_list = new SvUserCrewData[0] } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, enemy);
+		CharaHero hero = main.m_player[0].m_hero[0];
+		CharaSkillController skill = hero.m_skill_controller;
+		PressStart(main);
+		Assert.True(skill.IsSkillReady());
+		Assert.Null(hero.m_tgt_object);
+
+		// the ready skill waits for a target, then plays at once and the skill timer starts over
+		Assert.True(EngineLoop.RunUntil(() => hero.m_motion_id == BTL_MOTION.SKILL_ATTACK_01 || m_errors.Count > 0, 300));
+		Assert.Empty(m_errors);
+		Assert.Same(main.GetShip(1, 0).GetShipObject()[0], hero.m_tgt_object);
+		Assert.False(skill.IsSkillReady());
+		Assert.Equal(1f, skill.m_skill_timer, 3);
+		EngineLoop.Run(15);
+		Assert.InRange(skill.m_skill_timer, 0.4f, 0.6f);
+		Assert.False(skill.IsSkillReady());
+		// ready again after its interval, it fires again and the enemy facility falls
+		Assert.True(EngineLoop.RunUntil(() => main.m_mode >= BATTLE_MODE.PRODUCT || m_errors.Count > 0, 300));
+		Assert.True(main.m_game_param.IsWin());
+		Assert.Equal(0, main.GetShip(1, 0).GetShipObject()[0].m_param.hp);
+		Assert.Empty(m_errors);
+	}
+
+	[Fact]
+	public void AHerosCrewsAddTheirHpAndAttackToItAndItBoardsForThemAll()
+	{
+		SvShipAllData mine = Ship(1), enemy = Ship(2);
+		mine.ship_id = enemy.ship_id = DECK_SHIP;
+		var crews = new[] {
+			new SvUserCrewData { user_crew_id = 70, user_hero_id = 7, crew_id = 1, level = 1, hp = 10, atk = 5, base_hp = 10, base_atk = 5 },
+			new SvUserCrewData { user_crew_id = 71, user_hero_id = 7, crew_id = 1, level = 1, hp = 4, atk = 2, base_hp = 4, base_atk = 2 } };
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 20 }, crew_list = crews } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, enemy);
+		CharaHero hero = main.m_player[0].m_hero[0];
+		// the crews go into battle inside their hero: no crew of their own on the deck
+		Assert.Equal(64, hero.m_param.hp);
+		Assert.Equal(64, hero.m_param.max_hp);
+		Assert.Equal(27, hero.m_param.atk);
+		Assert.Null(main.m_player[0].m_crew[0]);
+		Assert.Single(main.m_player[0].m_soldier_exist);
+		PressStart(main);
+		Assert.True(EngineLoop.RunUntil(() => hero.m_ship_pl_idx == 1 || m_errors.Count > 0, 300));
+		Assert.Empty(m_errors);
 	}
 }
