@@ -16,16 +16,17 @@ public partial class GameServer
 	partial void AddTutorialApi()
 	{
 		// the phase the intro goes on from (the client sends the one after the phase it finished);
-		// past the home port's part (SIM_1 = 10) the account keeps what the intro's quests won
+		// past the home port's part (SIM_1 = 10) the intro's two quests are cleared, with what they win
 		api["game/NotifyTutorialPhase.do"] = f =>
 		{
 			int phase = int.Parse(f["phase"]);
 			if (user.IntroProgress <= 10 && phase > 10)
-			{
-				foreach (int quest in new[] { 101, 102 })
-					if (!user.Quests.Exists(q => q.quest_id == quest)) user.Quests.Add(new SvQuestAllData { quest_id = quest, is_accepted = 1, is_cleared = 1 });
-				user.Ships.Add(new SvShipAllData { key = user.NewId(), level = 1, ship_id = 1 });
-			}
+				foreach (int id in new[] { 101, 102 })
+				{
+					SvQuestAllData q = user.Quests.Find(x => x.quest_id == id);
+					if (q == null) user.Quests.Add(q = new SvQuestAllData { quest_id = id, is_accepted = 1 });
+					if (q.is_cleared == 0) Clear(q, Quest(id));
+				}
 			user.IntroProgress = phase;
 			return Ok();
 		};
