@@ -61,9 +61,6 @@ namespace Host
 			// the game server only: the chat server is asked in the background all along (ChatManager)
 			ServerWebAccessManager m = ServerWebAccessManager.Instance(SERVER_TYPE.SIM);
 			if (m != null && m.IsConnecting) return true;
-			// a story line still typing, a portrait or the story's screen still fading in or out
-			if (Object.FindObjectsOfType<TalkBox>().Any(x => x.IsTyping) || Object.FindObjectsOfType<TalkerCharacter>().Any(x => x.IsTweening || !x.IsReadyToTalk)
-				|| Object.FindObjectsOfType<DramaFade>().Any(x => !x.IsDone)) return true;
 			return Object.FindObjectsOfType<WindowSystem>().Any(x => x.IsOpening || x.IsClosing) || Object.FindObjectsOfType<UIComponentFader>().Any(f => f.IsFading);	// full windows close through a fade
 		}
 

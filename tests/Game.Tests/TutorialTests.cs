@@ -8,21 +8,27 @@ public class TutorialTests
 	const string NameWindow = "user_name_input_window(Clone)";
 
 	[Fact]
-	public void ANewAccountStartsTheIntro_NoTransfer_TheFirstQuestsEpisode_ThenItsBattle()
+	public void ANewAccountStartsTheIntro_TheFirstQuestsEpisode_ItsBattleWonByTheGuide_ThenTheMap()
 	{
 		using (var run = new PlayerRun())
 		{
 			// the tutorial download asks only for what this phone has not downloaded yet
-			string[] o = run.PlayWith("--intro-progress 0", "show", Buttons + "yesno_no", Buttons + "confirm", "show",
-				"press tap", "show", "press tap", "frames 100", "show");
+			string[] o = run.PlayWith("--intro-progress 0", "show", Buttons + "yesno_no", Buttons + "confirm", "frames 100", "show",
+				"press tap", "frames 100", "show", "press tap", "press tutorial_focus_circle/circle", "frames 300", "show",
+				"press tap", "press tap", "press tutorial_focus_circle/circle", "press result_window/next", "frames 100", "show",
+				"press tap", "frames 100", "show");
 			Assert.Equal(0, run.ExitCode);
 			Assert.Contains("Do you have a saved game to bring over from another phone?", o[1]);
 			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[2]);
-			Assert.Contains("scene: drama", o[4]);
-			Assert.Contains("narration/label = A pirate fleet blocks the harbour mouth.", o[4]);
-			Assert.Contains("All hands! We sail out and break their line.", o[6]);
-			Assert.Contains("scene: battle", o[9]);
-			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap START to begin the battle.", o[9]);
+			Assert.Contains("scene: drama", o[5]);
+			Assert.Contains("narration/label = Pirates have taken the reef.", o[5]);
+			Assert.Contains("scene: battle", o[8]);
+			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap START to begin the battle.", o[8]);
+			Assert.Contains("result_window/contents01/win = Victory", o[12]);
+			Assert.Contains("narration/label = The reef is ours again.", o[18]);
+			Assert.Contains("gold=1500", o[18]);
+			Assert.Contains("scene: map", o[21]);
+			Assert.Contains("text_box/label = [282828]This is the sea chart. Tap the island.", o[21]);
 		}
 	}
 
