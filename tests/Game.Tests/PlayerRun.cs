@@ -15,11 +15,12 @@ public sealed class PlayerRun : IDisposable
 
 	// Starts the host with --player (and args), types the lines, and returns what each printed:
 	// [0] the boot, then one entry a line. A new account starts past the intro tutorial and with
-	// the in-game tutorials done, unless args name its --intro-progress or --ingame-progress.
+	// the in-game tutorials done but the event seas' two (22, 24), unless args name its
+	// --intro-progress or --ingame-progress.
 	public string[] PlayWith(string args, params string[] lines)
 	{
 		if (!args.Contains("--intro-progress")) args += " --intro-progress 15";
-		if (!args.Contains("--ingame-progress")) args += " --ingame-progress " + TutorialManager.INGAME_COMPLETE;
+		if (!args.Contains("--ingame-progress")) args += " --ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << 22 | 1L << 24));
 		var info = new ProcessStartInfo("dotnet", "\"" + typeof(Host.Program).Assembly.Location + "\" --player --port 0 " + args)
 		{
 			RedirectStandardInput = true, RedirectStandardOutput = true, RedirectStandardError = true, UseShellExecute = false,
