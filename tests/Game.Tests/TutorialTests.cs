@@ -46,20 +46,27 @@ public class TutorialTests
 	}
 
 	[Fact]
-	public void TheOpeningCanBeSkipped_AnEmptyNameIsRefused_TheNameTakenIsTheUsers()
+	public void TheOpeningIsSkipped_AnEmptyNameIsRefused_ThenTheSummaryOnTheMap_AndHomeWithTheName()
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.PlayWith("--intro-progress 11", Buttons + "confirm", "show", "press op_skip/button",
+			string[] o = run.PlayWith("--intro-progress 11", "frames 100", "show", "press op_skip/button", "frames 60",
 				"type " + NameWindow + "/input", "press " + NameWindow + "/ok", "show",
-				"type " + NameWindow + "/input Rose", "press " + NameWindow + "/ok", "show", Buttons + "noyes_yes", "show");
+				"type " + NameWindow + "/input Rose", "press " + NameWindow + "/ok", "show", Buttons + "noyes_yes", "frames 300", "show",
+				"press tap", "frames 60", "press tap", "frames 100", "press MapUIRoot/anc_bottom_right/sim_button", "frames 200", "show");
 			Assert.Contains("scene: opening", o[2]);
 			Assert.Contains("op_skip/button/label = Skip", o[2]);
-			Assert.Contains("scene: user_name_input", o[6]);
-			Assert.DoesNotContain("window_dialog_", o[6]);
-			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Call yourself Rose?", o[9]);
-			Assert.Contains("GameServer: game/InputUserName.do res=0", o[10]);
-			Assert.Contains("user: Rose", o[11]);
+			Assert.Contains("scene: user_name_input", o[7]);
+			Assert.DoesNotContain("window_dialog_", o[7]);
+			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Call yourself Rose?", o[10]);
+			Assert.Contains("GameServer: game/InputUserName.do res=0", o[11]);
+			// the download goes on, then the game's summary on the map
+			Assert.Contains("scene: map", o[13]);
+			Assert.Contains("text_box/label = [282828]Well done, captain. The seas are yours to explore.", o[13]);
+			Assert.Contains("user: Rose", o[13]);
+			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[16]);
+			Assert.Contains("scene: sim", o[20]);
+			Assert.Contains("root_prof/name = Rose", o[20]);
 		}
 	}
 
