@@ -35,6 +35,7 @@ namespace Host
 			root.AddComponent<FacebookManager>();
 			root.AddComponent<FingerGestureHandler>();
 			root.AddComponent<BgmManager>();
+			root.AddComponent<ChatManager>();
 			return root;
 		}
 

@@ -394,6 +394,23 @@ public class UIToggle : MonoBehaviour
 	}
 }
 
+/// <summary>Shows the objects of activate (hides those of deactivate) while the toggle beside it is on.</summary>
+public class UIToggledObjects : MonoBehaviour
+{
+	public List<GameObject> activate = new List<GameObject>();
+	public List<GameObject> deactivate = new List<GameObject>();
+
+	void Awake() { EventDelegate.Add(GetComponent<UIToggle>().onChange, Toggle); }
+
+	public void Toggle()
+	{
+		bool val = UIToggle.current.value;
+		if (!enabled) return;
+		foreach (GameObject go in activate) if (go != null) go.SetActive(val);
+		foreach (GameObject go in deactivate) if (go != null) go.SetActive(!val);
+	}
+}
+
 public class UIInput : MonoBehaviour
 {
 	public delegate char OnValidate(string text, int charIndex, char addedChar);

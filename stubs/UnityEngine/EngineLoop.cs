@@ -48,6 +48,7 @@ namespace UnityEngine
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "Update");
 			RunInvokes();
 			RunCoroutines(false);
+			Animation.FireEvents();
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "LateUpdate");
 			GUI.s_pass = GUI.s_pending; GUI.s_pending = null;
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "OnGUI");

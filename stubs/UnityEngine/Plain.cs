@@ -183,6 +183,20 @@ namespace UnityEngine
 		public float length { get; set; }
 		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
+		// prefabs give the events as "events" ({"time":..,"functionName":..,"stringParameter":..})
+		public AnimationEvent[] events { get { return m_events.ToArray(); } set { m_events = new List<AnimationEvent>(value ?? new AnimationEvent[0]); } }
+		internal List<AnimationEvent> m_events = new List<AnimationEvent>();
+		public void AddEvent(AnimationEvent e) { m_events.Add(e); }
+	}
+
+	// an event of a clip: the functionName message goes to the animation's object when the clip's time passes time
+	public class AnimationEvent
+	{
+		public float time { get; set; }
+		public string functionName { get; set; }
+		public string stringParameter { get; set; }
+		public int intParameter { get; set; }
+		public float floatParameter { get; set; }
 	}
 
 	// time runs lazily from Time.time: a state stops once its clip length has passed (a missing clip has length 0)
@@ -192,7 +206,7 @@ namespace UnityEngine
 		internal Animation m_owner;
 		internal string m_name;
 		internal AnimationClip m_clip;
-		internal float m_time, m_stamp, m_speed = 1f, m_weight;
+		internal float m_time, m_stamp, m_speed = 1f, m_weight, m_fired = -1f;
 		internal bool m_playing;
 		internal WrapMode m_wrap;
 		public string name { get { return m_name; } set { m_name = value; } }
@@ -204,9 +218,9 @@ namespace UnityEngine
 		public AnimationBlendMode blendMode { get; set; }
 		public WrapMode wrapMode { get { return m_wrap; } set { m_wrap = value; } }
 		public bool enabled { get { Tick(); return m_playing; } set { Tick(); m_playing = value; } }
-		public float time { get { Tick(); return m_time; } set { m_time = value; m_stamp = Time.time; } }
+		public float time { get { Tick(); return m_time; } set { m_time = value; m_stamp = Time.time; m_fired = value; } }
 		public float normalizedTime { get { return length > 0 ? time / length : 0f; } set { time = value * length; } }
-		internal void Start(float at) { m_time = at; m_stamp = Time.time; m_playing = true; m_weight = 1f; }
+		internal void Start(float at) { m_time = at; m_stamp = Time.time; m_playing = true; m_weight = 1f; m_fired = at > 0 ? at : -1f; }
 		internal void Tick()
 		{
 			float now = Time.time;
@@ -215,7 +229,15 @@ namespace UnityEngine
 			var w = m_wrap != WrapMode.Default ? m_wrap : m_clip != null && m_clip.wrapMode != WrapMode.Default ? m_clip.wrapMode : m_owner != null ? m_owner.wrapMode : WrapMode.Default;
 			if (w == WrapMode.Loop || w == WrapMode.PingPong) return;
 			if (w == WrapMode.ClampForever) { m_time = Mathf.Min(m_time, length); return; }
-			if (m_time >= length || m_time < 0) { m_playing = false; m_time = 0; m_weight = 0; }
+			if (m_time >= length || m_time < 0) { Fire(length); m_playing = false; m_time = 0; m_weight = 0; m_fired = -1f; }
+		}
+		// the events of the clip from the last fired time up to t (the state's time once a frame)
+		internal void Fire(float t)
+		{
+			if (m_clip == null || m_clip.m_events.Count == 0 || m_owner == null || !m_owner.enabled || !m_owner.gameObject.activeInHierarchy || t <= m_fired) return;
+			float from = m_fired;
+			m_fired = t;
+			foreach (var e in m_clip.m_events.ToArray()) if (e.time > from && e.time <= t) m_owner.Send(e);
 		}
 	}
 
@@ -230,7 +252,30 @@ namespace UnityEngine
 		public bool playAutomatically { get; set; } = true;
 		public WrapMode wrapMode { get; set; }
 		public AnimationCullingType cullingType { get; set; }
-		internal override void EngineAwake() { if (playAutomatically && m_clip != null) Play(); }
+		internal override void EngineAwake() { s_all.Add(this); if (playAutomatically && m_clip != null) Play(); }
+		static readonly List<Animation> s_all = new List<Animation>();
+
+		// once a frame after Update: the events that the playing clips have passed
+		internal static void FireEvents()
+		{
+			s_all.RemoveAll(a => a.m_destroyed);
+			foreach (var a in s_all.ToArray())
+				if (a.m_states != null && a.enabled && a.gameObject.activeInHierarchy)
+					foreach (var s in a.m_states.ToArray()) { float t = s.m_playing ? s.time : 0; if (s.m_playing) s.Fire(t); }
+		}
+
+		// an event's message, with the parameter its receiver takes (string, int, float or none)
+		internal void Send(AnimationEvent e)
+		{
+			foreach (var mb in GetComponents<MonoBehaviour>())
+				foreach (var arg in new object[] { e.stringParameter ?? string.Empty, e.intParameter, e.floatParameter })
+				{
+					var m = Messages.Find(mb.GetType(), e.functionName, arg, true);
+					if (m == null) continue;
+					Messages.Invoke(mb, m, m.GetParameters().Length == 0 ? null : new[] { arg });
+					break;
+				}
+		}
 
 		List<AnimationState> States
 		{

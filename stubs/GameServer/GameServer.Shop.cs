@@ -1,0 +1,127 @@
+// Stand-in for the game server: the pub (gacha), the scout shop, the medal (decoration point) shop
+// and training/compose. Draws pick from the lineups served here with the server's System.Random.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Text.Json;
+
+public partial class GameServer
+{
+	const int HeroCategory = 6, CrewCategory = 7, PosterCategory = 18;
+
+	/// <summary>The packs of the pub: a premium single and its ten-pack (gems), and a free pack (gacha points).</summary>
+	List<SvGachaPack> GachaPacks()
+	{
+		int[] heroes = { 21, 22, 23, 24 };
+		SvGachaLineup[] hero_lineup = heroes.Select(h => new SvGachaLineup { uniq_id = h, is_semi_pickup = 1,
+			hero_data = new SvGachaHero { hero_id = h, rarity = Hero(h).GetProperty("init_rarity").GetInt32(), level = 1 } }).ToArray();
+		SvGachaLineup[] item_lineup = new[] { Item(1, 0, 500), Item(2, 0, 500), Item(10, 0, 1), Item(8, 0, 1) }
+			.Select((i, n) => new SvGachaLineup { uniq_id = 100 + n, item_data = i }).ToArray();
+		var banner = new SvGachaBanner { img_top = "gacha_banner_01", img_bg = "gacha_bg_01" };
+		return new List<SvGachaPack>
+		{
+			Pack(1, "Captain Scout", 1, 3, 1, 0, 30, hero_lineup, banner),
+			Pack(2, "Captain Scout x10", 10, 3, 1, 1, 270, hero_lineup, banner),
+			Pack(3, "Friendly Scout", 1, 2, 2, 0, 100, item_lineup, banner),
+		};
+	}
+
+	static SvGachaPack Pack(int id, string name, int num, int type, int tab, int group, int price, SvGachaLineup[] lineup, SvGachaBanner banner)
+	{
+		int point = tab == 2 ? ItemDef.FREE_GACHA_POINT : ItemDef.CP;
+		return new SvGachaPack { id = id, name = name, num = num, gacha_type = type, tab_type = tab, group_gacha_id = group, priority = 1,
+			message = string.Empty, term_message = string.Empty, banner = banner, lineup_list = lineup, has_matome = tab == 2 ? 1 : 0,
+			rate_5 = 3, rate_4 = 17, rate_3 = 80,
+			state_1 = new SvGachaState { point_type = point, ticket_id = point, point = price, discounted_point = price, remain_count = -1 },
+			state_2 = new SvGachaState { point_type = point, ticket_id = point, multi_num = tab == 2 ? 10 : 0 } };
+	}
+
+	static SvItemData Item(int category, int id, int num) { return new SvItemData { category = category, id = id, num = num }; }
+
+	/// <summary>A hero of the master data (basedata.json heroList).</summary>
+	JsonElement Hero(int hero_id)
+	{
+		return baseData.GetProperty("heroList").EnumerateArray().First(h => h.GetProperty("id").GetInt32() == hero_id);
+	}
+
+	/// <summary>A new hero of the user at its master data's first values; not on a ship.</summary>
+	SvUserHeroData AddHero(int hero_id, int rarity = 0)
+	{
+		JsonElement h = Hero(hero_id);
+		rarity = rarity > 0 ? rarity : h.GetProperty("init_rarity").GetInt32();
+		var hero = new SvUserHeroData { user_hero_id = user.NewId(), hero_id = hero_id, personal_id = h.GetProperty("personal_id").GetInt32(),
+			rarity = rarity, level = 1, slot_num = 1, hp = h.GetProperty("init_hp").GetInt32(), atk = h.GetProperty("init_atk").GetInt32(),
+			cannon_skill = h.GetProperty("init_cannon_skill").GetInt32(), cannon_interval = h.GetProperty("init_cannon_interval").GetInt32() };
+		user.Heroes.Add(hero);
+		return hero;
+	}
+
+	/// <summary>Gives an item: resources go to the user's figures, the rest to the item box.</summary>
+	void GiveItem(SvItemData i)
+	{
+		SvUserParam p = user.Param;
+		switch (i.category)
+		{
+			case ItemDef.GOLD: p.gold = Math.Min(p.gold + i.num, p.gold_max); break;
+			case ItemDef.FOOD: p.food = Math.Min(p.food + i.num, p.food_max); break;
+			case ItemDef.CP: user.CpFree += i.num; break;
+			case ItemDef.FREE_GACHA_POINT: p.free_gacha_point += i.num; break;
+			case ItemDef.DECORATION_POINT: p.deco_point += i.num; break;
+			case HeroCategory: AddHero(i.id); break;
+			default: user.Item(i.category, i.id).num += i.num; break;
+		}
+	}
+
+	/// <summary>Spends a resource of ItemDef's kind; false (nothing spent) when there is too little.</summary>
+	bool Spend(int kind, int n)
+	{
+		SvUserParam p = user.Param;
+		switch (kind)
+		{
+			case ItemDef.CP: return user.SpendCp(n);
+			case ItemDef.GOLD: if (p.gold < n) return false; p.gold -= n; return true;
+			case ItemDef.FOOD: if (p.food < n) return false; p.food -= n; return true;
+			case ItemDef.FREE_GACHA_POINT: if (p.free_gacha_point < n) return false; p.free_gacha_point -= n; return true;
+			case ItemDef.DECORATION_POINT: if (p.deco_point < n) return false; p.deco_point -= n; return true;
+			default: return false;
+		}
+	}
+
+	static int Int(Dictionary<string, string> f, string key)
+	{
+		string v;
+		return f.TryGetValue(key, out v) && int.TryParse(v, out int n) ? n : 0;
+	}
+
+	partial void NewUserShop(User u)
+	{
+		u.Param.free_gacha_point = 300;
+		u.Param.deco_point = 300;
+	}
+
+	partial void AddShopApi()
+	{
+		api["game/Gacha.do"] = f => Ok(("packs", GachaPacks()), ("cp_num", user.Cp().cp_total), ("ticket_num", user.Item(ItemDef.GACHA_TICKET, 0).num),
+			("lineup_explanation", "Heroes of every rarity may join."));
+		api["game/GachaExec.do"] = f =>
+		{
+			List<SvGachaPack> packs = GachaPacks();
+			SvGachaPack pack = packs.Find(p => p.id == Int(f, "gacha_id"));
+			if (pack == null) return Error(1, "no gacha " + Int(f, "gacha_id"));
+			bool free = pack.tab_type == 2;
+			int count = free ? Math.Max(Int(f, "c"), 1) : pack.num;
+			if (!Spend(pack.state_1.ticket_id, pack.state_1.discounted_point * (free ? count : 1)))
+				return Error(1, "Not enough to draw");
+			var heroes = new List<SvUserHeroData>();
+			var items = new List<SvItemData>();
+			for (int n = 0; n < count; n++)
+			{
+				SvGachaLineup drawn = pack.lineup_list[random.Next(pack.lineup_list.Length)];
+				if (drawn.hero_data != null) heroes.Add(AddHero(drawn.hero_data.hero_id, drawn.hero_data.rarity));
+				else { items.Add(drawn.item_data); GiveItem(drawn.item_data); }
+			}
+			return Ok(("cp_num", user.Cp().cp_total), ("ticket_num", user.Item(ItemDef.GACHA_TICKET, 0).num), ("items", items), ("heroes", heroes),
+				("packs", packs), ("user_data", UserData()));
+		};
+	}
+}
