@@ -93,10 +93,64 @@ public partial class GameServer
 		return f.TryGetValue(key, out v) && int.TryParse(v, out int n) ? n : 0;
 	}
 
+	public partial class User
+	{
+		public List<SvUserScoutItemData> ScoutItems = new List<SvUserScoutItemData>();
+		public List<SvUserCrewData> ScoutCrews = new List<SvUserCrewData>();
+		public List<SvUserPremiumItemData> PremiumItems = new List<SvUserPremiumItemData>();
+		public List<SvUserDecoPointShopItem> DecoItems = new List<SvUserDecoPointShopItem>();
+		public long ScoutRefresh, DecoRefresh;
+	}
+
+	const int ScoutResetCp = 20, Purchased = -1;
+	static readonly int[] ScoutHeroes = { 21, 22, 23, 24 }, ScoutItemIds = { 8, 10 };
+
+	/// <summary>A scout lineup of the master data (basedata.json scoutLineupList).</summary>
+	JsonElement ScoutLineup(int id)
+	{
+		return baseData.GetProperty("scoutLineupList").EnumerateArray().First(l => l.GetProperty("id").GetInt32() == id);
+	}
+
+	/// <summary>A new scout board: one slot of each lineup of the master data, what it sells drawn at random; refreshed daily.</summary>
+	void NewScoutLineup()
+	{
+		user.ScoutItems.Clear();
+		user.ScoutCrews.Clear();
+		int index = 0;
+		foreach (JsonElement l in baseData.GetProperty("scoutLineupList").EnumerateArray())
+		{
+			var slot = new SvUserScoutItemData { index = ++index, lineup_id = l.GetProperty("id").GetInt32(), num = 1 };
+			switch (l.GetProperty("scout_category_type").GetInt32())
+			{
+				case 1: slot.item_type = HeroCategory; slot.param_id = ScoutHeroes[random.Next(ScoutHeroes.Length)]; break;
+				case 3: slot.item_type = ScoutItemIds[random.Next(ScoutItemIds.Length)]; slot.num = 1 + random.Next(3); break;
+				default: continue;
+			}
+			user.ScoutItems.Add(slot);
+		}
+		user.ScoutRefresh = DateTimeOffset.Now.AddDays(1).ToUnixTimeMilliseconds();
+	}
+
+	/// <summary>Pays a scout slot's price (the lineup's resource) and marks the slot sold; null when it cannot.</summary>
+	SvUserScoutItemData BuyScoutSlot(Dictionary<string, string> f)
+	{
+		SvUserScoutItemData slot = user.ScoutItems.Find(i => i.index == Int(f, "index") && i.lineup_id != Purchased);
+		if (slot == null) return null;
+		JsonElement l = ScoutLineup(slot.lineup_id);
+		if (!Spend(l.GetProperty("resource_type").GetInt32(), l.GetProperty("price").GetInt32())) return null;
+		slot.lineup_id = Purchased;
+		return slot;
+	}
+
 	partial void NewUserShop(User u)
 	{
 		u.Param.free_gacha_point = 300;
 		u.Param.deco_point = 300;
+		u.Item(PosterCategory, 23).num = 3;	// enough wanted posters for the Navigator
+		u.PremiumItems.Add(new SvUserPremiumItemData { lineup_id = 1, item_type = ItemDef.GACHA_TICKET, item_id = 0, item_num = 1, point_type = ItemDef.CP, price = 50, shop_type = 1 });
+		u.DecoItems.Add(new SvUserDecoPointShopItem { index = 1, lineup_id = 1, item_type = ItemDef.STAMINA_RECOVERY_POTION, item_id = 0, item_num = 1, price = 100 });
+		u.DecoItems.Add(new SvUserDecoPointShopItem { index = 2, lineup_id = 2, item_type = ItemDef.GACHA_TICKET, item_id = 0, item_num = 1, price = 250 });
+		u.DecoItems.Add(new SvUserDecoPointShopItem { index = 3, lineup_id = 3, item_type = ItemDef.FOOD, item_id = 0, item_num = 1000, price = 500 });
 	}
 
 	partial void AddShopApi()
@@ -122,6 +176,64 @@ public partial class GameServer
 			}
 			return Ok(("cp_num", user.Cp().cp_total), ("ticket_num", user.Item(ItemDef.GACHA_TICKET, 0).num), ("items", items), ("heroes", heroes),
 				("packs", packs), ("user_data", UserData()));
+		};
+
+		api["game/GetUserScoutLineup.do"] = f =>
+		{
+			bool renewed = user.ScoutItems.Count == 0 || user.ScoutRefresh < Now();
+			if (renewed) NewScoutLineup();
+			return Ok(("refresh_unix_time", user.ScoutRefresh), ("scout_items", user.ScoutItems), ("scout_crew_datas", user.ScoutCrews),
+				("premium_items", user.PremiumItems), ("is_renewed", renewed ? 1 : 0), ("reset_cp", ScoutResetCp));
+		};
+		api["game/ResetUserScoutLineup.do"] = f =>
+		{
+			if (!user.SpendCp(ScoutResetCp)) return Error(1, "Not enough gems");
+			NewScoutLineup();
+			return Ok(("scout_items", user.ScoutItems), ("scout_crew_datas", user.ScoutCrews), ("reset_cp", ScoutResetCp), ("user_data", UserData()));
+		};
+		api["game/ScoutUserHero.do"] = f =>
+		{
+			SvUserScoutItemData slot = BuyScoutSlot(f);
+			if (slot == null) return Error(1, "Cannot buy this hero");
+			return Ok(("hero", AddHero((int)slot.param_id)), ("user_data", UserData()));
+		};
+		api["game/ScoutUserItem.do"] = f =>
+		{
+			SvUserScoutItemData slot = BuyScoutSlot(f);
+			if (slot == null) return Error(1, "Cannot buy this item");
+			GiveItem(Item(slot.item_type, (int)slot.param_id, slot.num));
+			return Ok(("user_data", UserData()));
+		};
+		api["game/ScoutUseWantedPoster.do"] = f =>
+		{
+			int hero_id = Int(f, "item_id");
+			SvItemData poster = user.Item(PosterCategory, hero_id);
+			int need = Hero(hero_id).GetProperty("wanted_poster").GetInt32();
+			if (need <= 0 || poster.num < need) return Error(1, "Not enough wanted posters");
+			poster.num -= need;
+			return Ok(("hero", AddHero(hero_id)), ("used_item", poster), ("user_data", UserData()));
+		};
+		api["game/PurchasePremiumItem.do"] = f =>
+		{
+			SvUserPremiumItemData item = user.PremiumItems.Find(i => i.lineup_id == Int(f, "lineup_id"));
+			if (item == null || item.tm_restock > Now() || !Spend(item.point_type, item.price)) return Error(1, "Cannot buy this item");
+			GiveItem(Item(item.item_type, item.item_id, item.item_num));
+			item.tm_restock = DateTimeOffset.Now.AddDays(1).ToUnixTimeMilliseconds();
+			return Ok(("user_data", UserData()));
+		};
+
+		api["game/GetUserDecorationPointShopLineup.do"] = f =>
+		{
+			if (user.DecoRefresh == 0) user.DecoRefresh = DateTimeOffset.Now.AddDays(7).ToUnixTimeMilliseconds();
+			return Ok(("shop_items", user.DecoItems), ("premium_items", new SvUserPremiumItemData[0]), ("refresh_unix_time", user.DecoRefresh), ("is_renewed", 0));
+		};
+		api["game/PurchaseDecorationPointShopItem.do"] = f =>
+		{
+			SvUserDecoPointShopItem item = user.DecoItems.Find(i => i.index == Int(f, "index") && i.lineup_id != Purchased);
+			if (item == null || !Spend(ItemDef.DECORATION_POINT, item.price)) return Error(1, "Cannot buy this item");
+			GiveItem(Item(item.item_type, item.item_id, item.item_num));
+			item.lineup_id = Purchased;
+			return Ok(("user_data", UserData()));
 		};
 	}
 }
