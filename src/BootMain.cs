@@ -402,7 +402,7 @@ public class BootMain : SingletonBase<BootMain> {
 			if (AssetBundleLoad.Instance.IsLoad == false)
 			{
 				UIManager.Unmanage("boot_ui");
-				SceneManager.ChangeScene("sim", type:SceneManager.Type.Object, fadeout:false);
+				SceneManager.ChangeScene("sim", type:SceneManager.Type.Object, stack:true, fadeout:false);
                 SceneManager.SetLoadedSceneDelegate(m_boot_ui.FadeOut);
 
                 IsDone = true;

@@ -45,14 +45,15 @@ public partial class GameServer
 	}
 
 	/// <summary>A new hero of the user at its master data's first values; not on a ship.</summary>
-	SvUserHeroData AddHero(int hero_id, int rarity = 0)
+	SvUserHeroData AddHero(int hero_id, int rarity = 0, User u = null)
 	{
+		u = u ?? user;
 		JsonElement h = Hero(hero_id);
 		rarity = rarity > 0 ? rarity : h.GetProperty("init_rarity").GetInt32();
-		var hero = new SvUserHeroData { user_hero_id = user.NewId(), hero_id = hero_id, personal_id = h.GetProperty("personal_id").GetInt32(),
+		var hero = new SvUserHeroData { user_hero_id = u.NewId(), hero_id = hero_id, personal_id = h.GetProperty("personal_id").GetInt32(),
 			rarity = rarity, level = 1, slot_num = 1, hp = h.GetProperty("init_hp").GetInt32(), atk = h.GetProperty("init_atk").GetInt32(),
 			cannon_skill = h.GetProperty("init_cannon_skill").GetInt32(), cannon_interval = h.GetProperty("init_cannon_interval").GetInt32() };
-		user.Heroes.Add(hero);
+		u.Heroes.Add(hero);
 		return hero;
 	}
 
@@ -142,11 +143,65 @@ public partial class GameServer
 		return slot;
 	}
 
+	//---- training and evolution: the same figures as the client's ComposeUtil and HeroUtil ----
+
+	JsonElement Rarity(int id)
+	{
+		return baseData.GetProperty("heroRarityList").EnumerateArray().First(r => r.GetProperty("id").GetInt32() == id);
+	}
+
+	float Define(string key)
+	{
+		return baseData.GetProperty("defineList").EnumerateArray().First(d => d.GetProperty("key").GetString() == key).GetProperty("value").GetSingle();
+	}
+
+	static List<long> Ids(Dictionary<string, string> f, string key)
+	{
+		string v;
+		return f.TryGetValue(key, out v) ? v.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList() : new List<long>();
+	}
+
+	int MaterialCost(int level)
+	{
+		return (int)(Math.Ceiling(Define("MATERIAL_BASIC_COST_CONSTANT")) + Define("MATERIAL_COST_COEFFICIENT") * level);
+	}
+
+	/// <summary>HP or attack at a level: the master data's first value grown towards its maximum, then the rarity's and evolution's factors.</summary>
+	int Stat(SvUserHeroData hero, string init, string max, string coefficient)
+	{
+		JsonElement h = Hero(hero.hero_id);
+		int first = h.GetProperty(init).GetInt32();
+		float v = first + (h.GetProperty(max).GetInt32() - first) / ((int)Define("HERO_MAX_LEVEL") - 1) * (hero.level - 1);
+		float r = Rarity(hero.rarity).GetProperty(coefficient).GetSingle();
+		if (r > 0) v *= r;
+		JsonElement evo = baseData.GetProperty("heroEvolutionList").EnumerateArray().First(e => e.GetProperty("id").GetInt32() == hero.evolve_count);
+		float e = evo.GetProperty(coefficient).GetSingle();
+		if (e > 0) v *= e;
+		return (int)v;
+	}
+
+	void SetStats(SvUserHeroData hero)
+	{
+		hero.hp = Stat(hero, "init_hp", "max_hp", "hp_coefficient");
+		hero.atk = Stat(hero, "init_atk", "max_atk", "atk_coefficient");
+	}
+
+	/// <summary>The materials of a compose: heroes of the user other than the base and the leader; null when one is not.</summary>
+	List<SvUserHeroData> Materials(Dictionary<string, string> f, SvUserHeroData hero)
+	{
+		List<SvUserHeroData> mats = Ids(f, "material_user_hero_id").Select(user.Hero).ToList();
+		return hero == null || mats.Any(m => m == null || m == hero || m.is_leader == 1) ? null : mats;
+	}
+
 	partial void NewUserShop(User u)
 	{
 		u.Param.free_gacha_point = 300;
 		u.Param.deco_point = 300;
 		u.Item(PosterCategory, 23).num = 3;	// enough wanted posters for the Navigator
+		u.Item(100, 1).num = 3;	// monkeys to train with
+		AddHero(21, 0, u);	// a hero to train, and two of a kind: one to train to its level cap and evolve, one to give for it
+		AddHero(22, 0, u);
+		AddHero(22, 0, u);
 		u.PremiumItems.Add(new SvUserPremiumItemData { lineup_id = 1, item_type = ItemDef.GACHA_TICKET, item_id = 0, item_num = 1, point_type = ItemDef.CP, price = 50, shop_type = 1 });
 		u.DecoItems.Add(new SvUserDecoPointShopItem { index = 1, lineup_id = 1, item_type = ItemDef.STAMINA_RECOVERY_POTION, item_id = 0, item_num = 1, price = 100 });
 		u.DecoItems.Add(new SvUserDecoPointShopItem { index = 2, lineup_id = 2, item_type = ItemDef.GACHA_TICKET, item_id = 0, item_num = 1, price = 250 });
@@ -176,6 +231,14 @@ public partial class GameServer
 			}
 			return Ok(("cp_num", user.Cp().cp_total), ("ticket_num", user.Item(ItemDef.GACHA_TICKET, 0).num), ("items", items), ("heroes", heroes),
 				("packs", packs), ("user_data", UserData()));
+		};
+
+		// the intro tutorial's draw: one hero of the premium lineup, free
+		api["game/GachaTutorial.do"] = f =>
+		{
+			SvGachaLineup[] lineup = GachaPacks()[0].lineup_list;
+			SvGachaHero drawn = lineup[random.Next(lineup.Length)].hero_data;
+			return Ok(("heroes", new[] { AddHero(drawn.hero_id, drawn.rarity) }), ("user_data", UserData()));
 		};
 
 		api["game/GetUserScoutLineup.do"] = f =>
@@ -220,6 +283,52 @@ public partial class GameServer
 			GiveItem(Item(item.item_type, item.item_id, item.item_num));
 			item.tm_restock = DateTimeOffset.Now.AddDays(1).ToUnixTimeMilliseconds();
 			return Ok(("user_data", UserData()));
+		};
+
+		api["game/Combine.do"] = f =>
+		{
+			SvUserHeroData hero = user.Hero(Ids(f, "base_user_hero_id").FirstOrDefault());
+			List<SvUserHeroData> mats = Materials(f, hero);
+			List<long> items = Ids(f, "material_item_ids"), rare = Ids(f, "material_crew_item_ids");
+			if (mats == null || mats.Count + items.Count + rare.Count == 0) return Error(1, "No materials");
+			if (items.GroupBy(i => i).Any(g => user.Item(100, (int)g.Key).num < g.Count()) || rare.GroupBy(i => i).Any(g => user.Item(300, (int)g.Key).num < g.Count()))
+				return Error(1, "Not enough training items");
+			int material = mats.Sum(m => MaterialCost(m.level)) + (items.Count + rare.Count) * MaterialCost(1);
+			int cost = Int(f, "is_tutorial") == 1 ? 0 : (int)Math.Floor(material * (1 + hero.level * Define("BASIC_COST_COEFFICIENT")) / 10) * 10;
+			if (!Spend(ItemDef.FOOD, cost)) return Error(1, "Not enough food");
+			JsonElement training = baseData.GetProperty("itemTrainingList");
+			int exp = mats.Sum(m => (int)((Define("MATERIAL_BASIC_EXP") + m.exp * Define("MATERIAL_TOTALEXP_COEFFICIENT")) * Rarity(m.rarity).GetProperty("material_coefficient").GetSingle()))
+				+ items.Select(i => (100, i)).Concat(rare.Select(i => (300, i))).Sum(i => training.EnumerateArray()
+					.First(t => t.GetProperty("item_category").GetInt32() == i.Item1 && t.GetProperty("item_id").GetInt32() == i.Item2).GetProperty("effect_val").GetInt32());
+			bool great = random.Next(10) == 0;
+			if (great) exp = (int)(exp * Define("GREAT_SUCCESS_COEFFICIENT"));
+			hero.exp += exp;
+			int cap = Rarity(hero.rarity).GetProperty("levelcap").GetInt32();
+			foreach (JsonElement l in baseData.GetProperty("heroGrowthTypeList").EnumerateArray().First(g => g.GetProperty("growth_type").GetInt32() == Hero(hero.hero_id).GetProperty("growth_type").GetInt32()).GetProperty("level").EnumerateArray())
+				if (l.GetProperty("level_id").GetInt32() <= cap && l.GetProperty("req_exp").GetInt32() <= hero.exp) hero.level = Math.Max(hero.level, l.GetProperty("level_id").GetInt32());
+			int personal = Hero(hero.hero_id).GetProperty("personal_id").GetInt32();
+			int slots = mats.Count(m => Hero(m.hero_id).GetProperty("personal_id").GetInt32() == personal) + rare.Count;
+			hero.slot_num = Math.Min(hero.slot_num + slots, Math.Max(hero.slot_num, Rarity(hero.rarity - hero.evolve_count).GetProperty("max_slot_num").GetInt32()));
+			SetStats(hero);
+			foreach (SvUserHeroData m in mats) user.Heroes.Remove(m);
+			foreach (long i in items) user.Item(100, (int)i).num--;
+			foreach (long i in rare) user.Item(300, (int)i).num--;
+			return Ok(("is_great_success", great ? 1 : 0), ("hero", new[] { hero }), ("user_data", UserData()));
+		};
+		api["game/Evolve.do"] = f =>
+		{
+			SvUserHeroData hero = user.Hero(Ids(f, "base_user_hero_id").FirstOrDefault());
+			List<SvUserHeroData> mats = Materials(f, hero);
+			if (mats == null || Ids(f, "material_item_ids").Count > 0) return Error(1, "Cannot evolve with these materials");
+			JsonElement rarity = Rarity(hero.rarity);
+			if (hero.level < rarity.GetProperty("levelcap").GetInt32() || mats.Count != rarity.GetProperty("evolve_req_num").GetInt32() || mats.Any(m => m.rarity != hero.rarity))
+				return Error(1, "This hero cannot evolve yet");
+			if (!Spend(ItemDef.FOOD, rarity.GetProperty("evolve_req_resource").GetInt32())) return Error(1, "Not enough food");
+			hero.rarity++;
+			hero.evolve_count++;
+			SetStats(hero);
+			foreach (SvUserHeroData m in mats) user.Heroes.Remove(m);
+			return Ok(("hero", hero), ("user_data", UserData()));
 		};
 
 		api["game/GetUserDecorationPointShopLineup.do"] = f =>

@@ -163,6 +163,8 @@ namespace UnityEngine
 				var l = new List<GameObject>();
 				Walk(go.transform, l, false);
 				go.transform.AttachTo(null);
+				// as Unity: every behaviour of the tree is disabled before any is destroyed
+				foreach (var g in l) foreach (var c in g.m_components.ToArray()) if (c is MonoBehaviour mb && mb.m_live && !mb.m_destroyed) { mb.m_live = false; Messages.Call(mb, "OnDisable"); }
 				foreach (var g in l) { foreach (var c in g.m_components.ToArray()) Kill(c); g.m_destroyed = true; }
 			}
 			else if (o is Component c)
