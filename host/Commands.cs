@@ -66,7 +66,7 @@ namespace Host
 		// A tap on the object at PATH: NGUI's OnPress and OnClick; a world object gets the game's tap.
 		public static string Press(string path)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = Find(path);
 			if (go == null) return "nothing active at " + path + "\n";
 			if (!HasMessage(go, "OnClick"))
 			{
@@ -82,6 +82,17 @@ namespace Host
 			return string.Empty;
 		}
 
+		// The object at PATH; "NAME#N/rest" is the rest below the N-th active object named NAME, for lists of
+		// like-named cells (in the order they were made).
+		static GameObject Find(string path)
+		{
+			var m = System.Text.RegularExpressions.Regex.Match(path, @"^([^/#]+)#(\d+)(/.*)?$");
+			if (!m.Success) return GameObject.Find(path);
+			GameObject go = Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).Where(g => g.name == m.Groups[1].Value).ElementAtOrDefault(int.Parse(m.Groups[2].Value) - 1);
+			Transform found = go == null ? null : m.Groups[3].Value == string.Empty ? go.transform : go.transform.Find(m.Groups[3].Value.Substring(1));
+			return found != null && found.gameObject.activeInHierarchy ? found.gameObject : null;
+		}
+
 		// A tap on a world object (building, ship, map node) as the game's own tap handler hears it.
 		static partial void TapWorld(GameObject go, ref bool tapped);
 
@@ -94,7 +105,7 @@ namespace Host
 		// Text typed into the UIInput at PATH, then submitted.
 		public static string Type(string path, string text)
 		{
-			GameObject go = GameObject.Find(path);
+			GameObject go = Find(path);
 			UIInput input = go != null ? go.GetComponentInChildren<UIInput>() : null;
 			if (input == null) return "no input at " + path + "\n";
 			input.value = text;
@@ -129,7 +140,7 @@ namespace Host
 		{
 			if (path != string.Empty)
 			{
-				GameObject go = GameObject.Find(path);
+				GameObject go = Find(path);
 				if (go == null) w.WriteLine("nothing active at " + path);
 				else Tree(w, go.transform, 0);
 				return;
