@@ -22,7 +22,7 @@ public partial class GameServer
 		{
 			Pack(1, "Captain Scout", 1, 3, 1, 0, 30, hero_lineup, banner),
 			Pack(2, "Captain Scout x10", 10, 3, 1, 1, 270, hero_lineup, banner),
-			Pack(3, "Friendly Scout", 1, 2, 2, 0, 100, item_lineup, banner),
+			Pack(3, "Friendly Scout", 1, 2, 2, 0, 200, item_lineup, banner),
 		};
 	}
 

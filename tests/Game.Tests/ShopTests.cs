@@ -1,0 +1,76 @@
+using System.Linq;
+using Xunit;
+
+// The pub (gacha), the scout shop and training, from the home screen's side tab by the player's
+// input; the server stand-in draws from its own lineup, sells its board and trains.
+public class ShopTests
+{
+	// the arrival pop-ups of a first start closed, the side tab open
+	static readonly string[] Home = { "frames 100", "press login_bonus_got_window(Clone)/button",
+		"press window_login_bonus_window(Clone)/frame/close", "frames 30", "press window_info_window(Clone)/frame/close",
+		"press sim_main_ui/anc_left/tab/tab_bg" };
+
+	// what each of the lines printed (after the way home)
+	static string[] Play(PlayerRun run, params string[] lines)
+	{
+		return run.Play(Home.Concat(lines).ToArray()).Skip(1 + Home.Length).ToArray();
+	}
+
+	const string Yes = "press window_dialog_/frame/dialog_/position/buttons/yesno_yes";
+
+	[Fact]
+	public void Pub_FreeDrawGivesItems_TooFewPointsIsRefused_PremiumDrawShowsTheNewHero()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_gacha", "press GachaUIRoot/tab/free",
+				"press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", Yes, "press normal_gacha/root/tap", "frames 30", "show",
+				"press normal_gacha/root/ok", "frames 30", "press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", "show",
+				"press window_dialog_/frame/dialog_/position/buttons/confirm", "press GachaUIRoot/tab/premium",
+				"press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_1", Yes, "press GachaUIRoot/direction/node/skip", "frames 100", "show");
+			Assert.Contains("scene: gacha", o[6]);
+			Assert.Contains("normal_gacha/root/set/box_1/1/item_icon(Clone)", o[6]);
+			Assert.Contains("1.gacha_free(Clone)/points = Held    100", o[6]);
+			Assert.Contains("You do not have enough scout points.", o[10]);
+			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[17]);
+			Assert.Contains("gem=70", o[17]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	[Fact]
+	public void ScoutShop_BuysAHeroForGold_AndAHeroForWantedPosters()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_scout/btn", "show", "press scout_cell(Clone)#1",
+				"press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "show", "frames 60", "press hero_get_direction",
+				"press scout_cell(Clone)#5", "press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "show");
+			Assert.Contains("scene: scout", o[1]);
+			Assert.Contains("scout_cell(Clone)/bg/price =     3/3", o[1]);
+			Assert.Contains("gold=2700", o[4]);
+			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[4]);
+			Assert.Contains("hero_get_direction/root/name = Oskar", o[9]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	[Fact]
+	public void Training_RaisesTheHerosLevelForFood_TheLeaderOnItsShipIsNoMaterial()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_compose/btn", "press compose_main/training", "frames 30",
+				"press dummy_cell#5/hero_icon(Clone)", "press dummy_cell#4/hero_icon(Clone)", "show", "press dummy_cell#1/item_icon(Clone)/button", "show",
+				"press compose_select/upgrade", "frames 60", "show");
+			Assert.Contains("compose_select/base/name = Mira", o[5]);
+			Assert.Contains("root/state = HERO_ICON_ON_SHIP", o[5]);
+			Assert.Contains("compose_select/upgrade/cost =     0", o[5]);
+			Assert.Contains("compose_select/upgrade/cost =     110", o[7]);
+			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/root/level = Lv.2", o[10]);
+			Assert.Contains("compose_select/result/desc_1 = Level +1", o[10]);
+			Assert.Contains("food=2890", o[10]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+}
