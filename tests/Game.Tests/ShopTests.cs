@@ -64,10 +64,10 @@ public class ShopTests
 				"press dummy_cell#5/hero_icon(Clone)", "press dummy_cell#4/hero_icon(Clone)", "show", "press dummy_cell#1/item_icon(Clone)/button", "show",
 				"press compose_select/upgrade", "frames 60", "show");
 			Assert.Contains("compose_select/base/name = Mira", o[5]);
-			Assert.Contains("root/state = HERO_ICON_ON_SHIP", o[5]);
+			Assert.Contains("obj/state = HERO_ICON_ON_SHIP", o[5]);
 			Assert.Contains("compose_select/upgrade/cost =     0", o[5]);
 			Assert.Contains("compose_select/upgrade/cost =     110", o[7]);
-			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/root/level = Lv.2", o[10]);
+			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/obj/level = Lv.2", o[10]);
 			Assert.Contains("compose_select/result/desc_1 = Level +1", o[10]);
 			Assert.Contains("food=2890", o[10]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
