@@ -7,15 +7,15 @@ using System.Text.Json;
 
 public partial class GameServer
 {
-	const int HeroCategory = 6, CrewCategory = 7, PosterCategory = 18;
+	const int HeroCategory = 6, PosterCategory = 18;
 
 	/// <summary>The packs of the pub: a premium single and its ten-pack (gems), and a free pack (gacha points).</summary>
 	List<SvGachaPack> GachaPacks()
 	{
 		int[] heroes = { 21, 22, 23, 24 };
 		SvGachaLineup[] hero_lineup = heroes.Select(h => new SvGachaLineup { uniq_id = h, is_semi_pickup = 1,
-			hero_data = new SvGachaHero { hero_id = h, rarity = Hero(h).GetProperty("init_rarity").GetInt32(), level = 1 } }).ToArray();
-		SvGachaLineup[] item_lineup = new[] { Item(1, 0, 500), Item(2, 0, 500), Item(10, 0, 1), Item(8, 0, 1) }
+			hero_data = new SvGachaHero { hero_id = h, rarity = MasterHero(h).GetProperty("init_rarity").GetInt32(), level = 1 } }).ToArray();
+		SvGachaLineup[] item_lineup = new[] { Goods(1, 0, 500), Goods(2, 0, 500), Goods(10, 0, 1), Goods(8, 0, 1) }
 			.Select((i, n) => new SvGachaLineup { uniq_id = 100 + n, item_data = i }).ToArray();
 		var banner = new SvGachaBanner { img_top = "gacha_banner_01", img_bg = "gacha_bg_01" };
 		return new List<SvGachaPack>
@@ -36,10 +36,10 @@ public partial class GameServer
 			state_2 = new SvGachaState { point_type = point, ticket_id = point, multi_num = tab == 2 ? 10 : 0 } };
 	}
 
-	static SvItemData Item(int category, int id, int num) { return new SvItemData { category = category, id = id, num = num }; }
+	static SvItemData Goods(int category, int id, int num) { return new SvItemData { category = category, id = id, num = num }; }
 
 	/// <summary>A hero of the master data (basedata.json heroList).</summary>
-	JsonElement Hero(int hero_id)
+	JsonElement MasterHero(int hero_id)
 	{
 		return baseData.GetProperty("heroList").EnumerateArray().First(h => h.GetProperty("id").GetInt32() == hero_id);
 	}
@@ -48,7 +48,7 @@ public partial class GameServer
 	SvUserHeroData AddHero(int hero_id, int rarity = 0, User u = null)
 	{
 		u = u ?? user;
-		JsonElement h = Hero(hero_id);
+		JsonElement h = MasterHero(hero_id);
 		rarity = rarity > 0 ? rarity : h.GetProperty("init_rarity").GetInt32();
 		var hero = new SvUserHeroData { user_hero_id = u.NewId(), hero_id = hero_id, personal_id = h.GetProperty("personal_id").GetInt32(),
 			rarity = rarity, level = 1, slot_num = 1, hp = h.GetProperty("init_hp").GetInt32(), atk = h.GetProperty("init_atk").GetInt32(),
@@ -74,7 +74,7 @@ public partial class GameServer
 	}
 
 	/// <summary>Spends a resource of ItemDef's kind; false (nothing spent) when there is too little.</summary>
-	bool Spend(int kind, int n)
+	bool Pay(int kind, int n)
 	{
 		SvUserParam p = user.Param;
 		switch (kind)
@@ -88,7 +88,7 @@ public partial class GameServer
 		}
 	}
 
-	static int Int(Dictionary<string, string> f, string key)
+	static int ShopInt(Dictionary<string, string> f, string key)
 	{
 		string v;
 		return f.TryGetValue(key, out v) && int.TryParse(v, out int n) ? n : 0;
@@ -135,27 +135,27 @@ public partial class GameServer
 	/// <summary>Pays a scout slot's price (the lineup's resource) and marks the slot sold; null when it cannot.</summary>
 	SvUserScoutItemData BuyScoutSlot(Dictionary<string, string> f)
 	{
-		SvUserScoutItemData slot = user.ScoutItems.Find(i => i.index == Int(f, "index") && i.lineup_id != Purchased);
+		SvUserScoutItemData slot = user.ScoutItems.Find(i => i.index == ShopInt(f, "index") && i.lineup_id != Purchased);
 		if (slot == null) return null;
 		JsonElement l = ScoutLineup(slot.lineup_id);
-		if (!Spend(l.GetProperty("resource_type").GetInt32(), l.GetProperty("price").GetInt32())) return null;
+		if (!Pay(l.GetProperty("resource_type").GetInt32(), l.GetProperty("price").GetInt32())) return null;
 		slot.lineup_id = Purchased;
 		return slot;
 	}
 
 	//---- training and evolution: the same figures as the client's ComposeUtil and HeroUtil ----
 
-	JsonElement Rarity(int id)
+	JsonElement MasterRarity(int id)
 	{
 		return baseData.GetProperty("heroRarityList").EnumerateArray().First(r => r.GetProperty("id").GetInt32() == id);
 	}
 
-	float Define(string key)
+	float MasterDefine(string key)
 	{
 		return baseData.GetProperty("defineList").EnumerateArray().First(d => d.GetProperty("key").GetString() == key).GetProperty("value").GetSingle();
 	}
 
-	static List<long> Ids(Dictionary<string, string> f, string key)
+	static List<long> ShopIds(Dictionary<string, string> f, string key)
 	{
 		string v;
 		return f.TryGetValue(key, out v) ? v.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList() : new List<long>();
@@ -163,16 +163,16 @@ public partial class GameServer
 
 	int MaterialCost(int level)
 	{
-		return (int)(Math.Ceiling(Define("MATERIAL_BASIC_COST_CONSTANT")) + Define("MATERIAL_COST_COEFFICIENT") * level);
+		return (int)(Math.Ceiling(MasterDefine("MATERIAL_BASIC_COST_CONSTANT")) + MasterDefine("MATERIAL_COST_COEFFICIENT") * level);
 	}
 
 	/// <summary>HP or attack at a level: the master data's first value grown towards its maximum, then the rarity's and evolution's factors.</summary>
 	int Stat(SvUserHeroData hero, string init, string max, string coefficient)
 	{
-		JsonElement h = Hero(hero.hero_id);
+		JsonElement h = MasterHero(hero.hero_id);
 		int first = h.GetProperty(init).GetInt32();
-		float v = first + (h.GetProperty(max).GetInt32() - first) / ((int)Define("HERO_MAX_LEVEL") - 1) * (hero.level - 1);
-		float r = Rarity(hero.rarity).GetProperty(coefficient).GetSingle();
+		float v = first + (h.GetProperty(max).GetInt32() - first) / ((int)MasterDefine("HERO_MAX_LEVEL") - 1) * (hero.level - 1);
+		float r = MasterRarity(hero.rarity).GetProperty(coefficient).GetSingle();
 		if (r > 0) v *= r;
 		JsonElement evo = baseData.GetProperty("heroEvolutionList").EnumerateArray().First(e => e.GetProperty("id").GetInt32() == hero.evolve_count);
 		float e = evo.GetProperty(coefficient).GetSingle();
@@ -189,7 +189,7 @@ public partial class GameServer
 	/// <summary>The materials of a compose: heroes of the user other than the base and the leader; null when one is not.</summary>
 	List<SvUserHeroData> Materials(Dictionary<string, string> f, SvUserHeroData hero)
 	{
-		List<SvUserHeroData> mats = Ids(f, "material_user_hero_id").Select(user.Hero).ToList();
+		List<SvUserHeroData> mats = ShopIds(f, "material_user_hero_id").Select(user.Hero).ToList();
 		return hero == null || mats.Any(m => m == null || m == hero || m.is_leader == 1) ? null : mats;
 	}
 
@@ -215,11 +215,11 @@ public partial class GameServer
 		api["game/GachaExec.do"] = f =>
 		{
 			List<SvGachaPack> packs = GachaPacks();
-			SvGachaPack pack = packs.Find(p => p.id == Int(f, "gacha_id"));
-			if (pack == null) return Error(1, "no gacha " + Int(f, "gacha_id"));
+			SvGachaPack pack = packs.Find(p => p.id == ShopInt(f, "gacha_id"));
+			if (pack == null) return Error(1, "no gacha " + ShopInt(f, "gacha_id"));
 			bool free = pack.tab_type == 2;
-			int count = free ? Math.Max(Int(f, "c"), 1) : pack.num;
-			if (!Spend(pack.state_1.ticket_id, pack.state_1.discounted_point * (free ? count : 1)))
+			int count = free ? Math.Max(ShopInt(f, "c"), 1) : pack.num;
+			if (!Pay(pack.state_1.ticket_id, pack.state_1.discounted_point * (free ? count : 1)))
 				return Error(1, "Not enough to draw");
 			var heroes = new List<SvUserHeroData>();
 			var items = new List<SvItemData>();
@@ -264,51 +264,51 @@ public partial class GameServer
 		{
 			SvUserScoutItemData slot = BuyScoutSlot(f);
 			if (slot == null) return Error(1, "Cannot buy this item");
-			GiveItem(Item(slot.item_type, (int)slot.param_id, slot.num));
+			GiveItem(Goods(slot.item_type, (int)slot.param_id, slot.num));
 			return Ok(("user_data", UserData()));
 		};
 		api["game/ScoutUseWantedPoster.do"] = f =>
 		{
-			int hero_id = Int(f, "item_id");
+			int hero_id = ShopInt(f, "item_id");
 			SvItemData poster = user.Item(PosterCategory, hero_id);
-			int need = Hero(hero_id).GetProperty("wanted_poster").GetInt32();
+			int need = MasterHero(hero_id).GetProperty("wanted_poster").GetInt32();
 			if (need <= 0 || poster.num < need) return Error(1, "Not enough wanted posters");
 			poster.num -= need;
 			return Ok(("hero", AddHero(hero_id)), ("used_item", poster), ("user_data", UserData()));
 		};
 		api["game/PurchasePremiumItem.do"] = f =>
 		{
-			SvUserPremiumItemData item = user.PremiumItems.Find(i => i.lineup_id == Int(f, "lineup_id"));
-			if (item == null || item.tm_restock > Now() || !Spend(item.point_type, item.price)) return Error(1, "Cannot buy this item");
-			GiveItem(Item(item.item_type, item.item_id, item.item_num));
+			SvUserPremiumItemData item = user.PremiumItems.Find(i => i.lineup_id == ShopInt(f, "lineup_id"));
+			if (item == null || item.tm_restock > Now() || !Pay(item.point_type, item.price)) return Error(1, "Cannot buy this item");
+			GiveItem(Goods(item.item_type, item.item_id, item.item_num));
 			item.tm_restock = DateTimeOffset.Now.AddDays(1).ToUnixTimeMilliseconds();
 			return Ok(("user_data", UserData()));
 		};
 
 		api["game/Combine.do"] = f =>
 		{
-			SvUserHeroData hero = user.Hero(Ids(f, "base_user_hero_id").FirstOrDefault());
+			SvUserHeroData hero = user.Hero(ShopIds(f, "base_user_hero_id").FirstOrDefault());
 			List<SvUserHeroData> mats = Materials(f, hero);
-			List<long> items = Ids(f, "material_item_ids"), rare = Ids(f, "material_crew_item_ids");
+			List<long> items = ShopIds(f, "material_item_ids"), rare = ShopIds(f, "material_crew_item_ids");
 			if (mats == null || mats.Count + items.Count + rare.Count == 0) return Error(1, "No materials");
 			if (items.GroupBy(i => i).Any(g => user.Item(100, (int)g.Key).num < g.Count()) || rare.GroupBy(i => i).Any(g => user.Item(300, (int)g.Key).num < g.Count()))
 				return Error(1, "Not enough training items");
 			int material = mats.Sum(m => MaterialCost(m.level)) + (items.Count + rare.Count) * MaterialCost(1);
-			int cost = Int(f, "is_tutorial") == 1 ? 0 : (int)Math.Floor(material * (1 + hero.level * Define("BASIC_COST_COEFFICIENT")) / 10) * 10;
-			if (!Spend(ItemDef.FOOD, cost)) return Error(1, "Not enough food");
+			int cost = ShopInt(f, "is_tutorial") == 1 ? 0 : (int)Math.Floor(material * (1 + hero.level * MasterDefine("BASIC_COST_COEFFICIENT")) / 10) * 10;
+			if (!Pay(ItemDef.FOOD, cost)) return Error(1, "Not enough food");
 			JsonElement training = baseData.GetProperty("itemTrainingList");
-			int exp = mats.Sum(m => (int)((Define("MATERIAL_BASIC_EXP") + m.exp * Define("MATERIAL_TOTALEXP_COEFFICIENT")) * Rarity(m.rarity).GetProperty("material_coefficient").GetSingle()))
+			int exp = mats.Sum(m => (int)((MasterDefine("MATERIAL_BASIC_EXP") + m.exp * MasterDefine("MATERIAL_TOTALEXP_COEFFICIENT")) * MasterRarity(m.rarity).GetProperty("material_coefficient").GetSingle()))
 				+ items.Select(i => (100, i)).Concat(rare.Select(i => (300, i))).Sum(i => training.EnumerateArray()
 					.First(t => t.GetProperty("item_category").GetInt32() == i.Item1 && t.GetProperty("item_id").GetInt32() == i.Item2).GetProperty("effect_val").GetInt32());
 			bool great = random.Next(10) == 0;
-			if (great) exp = (int)(exp * Define("GREAT_SUCCESS_COEFFICIENT"));
+			if (great) exp = (int)(exp * MasterDefine("GREAT_SUCCESS_COEFFICIENT"));
 			hero.exp += exp;
-			int cap = Rarity(hero.rarity).GetProperty("levelcap").GetInt32();
-			foreach (JsonElement l in baseData.GetProperty("heroGrowthTypeList").EnumerateArray().First(g => g.GetProperty("growth_type").GetInt32() == Hero(hero.hero_id).GetProperty("growth_type").GetInt32()).GetProperty("level").EnumerateArray())
+			int cap = MasterRarity(hero.rarity).GetProperty("levelcap").GetInt32();
+			foreach (JsonElement l in baseData.GetProperty("heroGrowthTypeList").EnumerateArray().First(g => g.GetProperty("growth_type").GetInt32() == MasterHero(hero.hero_id).GetProperty("growth_type").GetInt32()).GetProperty("level").EnumerateArray())
 				if (l.GetProperty("level_id").GetInt32() <= cap && l.GetProperty("req_exp").GetInt32() <= hero.exp) hero.level = Math.Max(hero.level, l.GetProperty("level_id").GetInt32());
-			int personal = Hero(hero.hero_id).GetProperty("personal_id").GetInt32();
-			int slots = mats.Count(m => Hero(m.hero_id).GetProperty("personal_id").GetInt32() == personal) + rare.Count;
-			hero.slot_num = Math.Min(hero.slot_num + slots, Math.Max(hero.slot_num, Rarity(hero.rarity - hero.evolve_count).GetProperty("max_slot_num").GetInt32()));
+			int personal = MasterHero(hero.hero_id).GetProperty("personal_id").GetInt32();
+			int slots = mats.Count(m => MasterHero(m.hero_id).GetProperty("personal_id").GetInt32() == personal) + rare.Count;
+			hero.slot_num = Math.Min(hero.slot_num + slots, Math.Max(hero.slot_num, MasterRarity(hero.rarity - hero.evolve_count).GetProperty("max_slot_num").GetInt32()));
 			SetStats(hero);
 			foreach (SvUserHeroData m in mats) user.Heroes.Remove(m);
 			foreach (long i in items) user.Item(100, (int)i).num--;
@@ -317,13 +317,13 @@ public partial class GameServer
 		};
 		api["game/Evolve.do"] = f =>
 		{
-			SvUserHeroData hero = user.Hero(Ids(f, "base_user_hero_id").FirstOrDefault());
+			SvUserHeroData hero = user.Hero(ShopIds(f, "base_user_hero_id").FirstOrDefault());
 			List<SvUserHeroData> mats = Materials(f, hero);
-			if (mats == null || Ids(f, "material_item_ids").Count > 0) return Error(1, "Cannot evolve with these materials");
-			JsonElement rarity = Rarity(hero.rarity);
+			if (mats == null || ShopIds(f, "material_item_ids").Count > 0) return Error(1, "Cannot evolve with these materials");
+			JsonElement rarity = MasterRarity(hero.rarity);
 			if (hero.level < rarity.GetProperty("levelcap").GetInt32() || mats.Count != rarity.GetProperty("evolve_req_num").GetInt32() || mats.Any(m => m.rarity != hero.rarity))
 				return Error(1, "This hero cannot evolve yet");
-			if (!Spend(ItemDef.FOOD, rarity.GetProperty("evolve_req_resource").GetInt32())) return Error(1, "Not enough food");
+			if (!Pay(ItemDef.FOOD, rarity.GetProperty("evolve_req_resource").GetInt32())) return Error(1, "Not enough food");
 			hero.rarity++;
 			hero.evolve_count++;
 			SetStats(hero);
@@ -338,9 +338,9 @@ public partial class GameServer
 		};
 		api["game/PurchaseDecorationPointShopItem.do"] = f =>
 		{
-			SvUserDecoPointShopItem item = user.DecoItems.Find(i => i.index == Int(f, "index") && i.lineup_id != Purchased);
-			if (item == null || !Spend(ItemDef.DECORATION_POINT, item.price)) return Error(1, "Cannot buy this item");
-			GiveItem(Item(item.item_type, item.item_id, item.item_num));
+			SvUserDecoPointShopItem item = user.DecoItems.Find(i => i.index == ShopInt(f, "index") && i.lineup_id != Purchased);
+			if (item == null || !Pay(ItemDef.DECORATION_POINT, item.price)) return Error(1, "Cannot buy this item");
+			GiveItem(Goods(item.item_type, item.item_id, item.item_num));
 			item.lineup_id = Purchased;
 			return Ok(("user_data", UserData()));
 		};
