@@ -6,7 +6,7 @@ using Xunit;
 public class ShopTests
 {
 	// the arrival pop-ups of a first start closed, the side tab open
-	static readonly string[] Home = { "frames 100", "press login_bonus_got_window(Clone)/button",
+	static readonly string[] Home = { "frames 200", "press login_bonus_got_window(Clone)/button",
 		"press window_login_bonus_window(Clone)/frame/close", "frames 30", "press window_info_window(Clone)/frame/close",
 		"press sim_main_ui/anc_left/tab/tab_bg" };
 
