@@ -105,6 +105,7 @@ public partial class GameServer
 
 	const int ScoutResetCp = 20, Purchased = -1;
 	static readonly int[] ScoutHeroes = { 21, 22, 23, 24 }, ScoutItemIds = { 8, 10 };
+	static readonly string[] ScoutCrewNames = { "Bill", "Kate", "Tom", "Meg" };
 
 	/// <summary>A scout lineup of the master data (basedata.json scoutLineupList).</summary>
 	JsonElement ScoutLineup(int id)
@@ -124,6 +125,17 @@ public partial class GameServer
 			switch (l.GetProperty("scout_category_type").GetInt32())
 			{
 				case 1: slot.item_type = HeroCategory; slot.param_id = ScoutHeroes[random.Next(ScoutHeroes.Length)]; break;
+				case 2:	// a crew of the master data, made for the board (none while the master data has no crews)
+					JsonElement[] crews = baseData.GetProperty("crewList").EnumerateArray().ToArray();
+					if (crews.Length == 0) continue;
+					JsonElement c = crews[random.Next(crews.Length)];
+					int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
+					var crew = new SvUserCrewData { user_crew_id = user.NewId(), crew_id = c.GetProperty("id").GetInt32(), name = ScoutCrewNames[random.Next(ScoutCrewNames.Length)],
+						level = 1, rarity = 1, visual_id = 1, base_hp = hp, hp = hp, base_atk = atk, atk = atk };
+					user.ScoutCrews.Add(crew);
+					slot.item_type = 7;
+					slot.param_id = crew.user_crew_id;
+					break;
 				case 3: slot.item_type = ScoutItemIds[random.Next(ScoutItemIds.Length)]; slot.num = 1 + random.Next(3); break;
 				default: continue;
 			}
@@ -259,6 +271,15 @@ public partial class GameServer
 			SvUserScoutItemData slot = BuyScoutSlot(f);
 			if (slot == null) return Error(1, "Cannot buy this hero");
 			return Ok(("hero", AddHero((int)slot.param_id)), ("user_data", UserData()));
+		};
+		api["game/ScoutUserCrew.do"] = f =>
+		{
+			SvUserScoutItemData slot = BuyScoutSlot(f);
+			if (slot == null) return Error(1, "Cannot buy this crew");
+			SvUserCrewData crew = user.ScoutCrews.Find(c => c.user_crew_id == slot.param_id);
+			user.ScoutCrews.Remove(crew);
+			user.Crews.Add(crew);
+			return Ok(("crew", crew), ("user_data", UserData()));
 		};
 		api["game/ScoutUserItem.do"] = f =>
 		{
