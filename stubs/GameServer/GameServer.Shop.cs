@@ -45,9 +45,9 @@ public partial class GameServer
 	}
 
 	/// <summary>A new hero of the user at its master data's first values; not on a ship.</summary>
-	SvUserHeroData AddHero(int hero_id, int rarity = 0, User u = null)
+	SvUserHeroData AddHero(int hero_id, int rarity = 0)
 	{
-		u = u ?? user;
+		User u = user;
 		JsonElement h = MasterHero(hero_id);
 		rarity = rarity > 0 ? rarity : h.GetProperty("init_rarity").GetInt32();
 		var hero = new SvUserHeroData { user_hero_id = u.NewId(), hero_id = hero_id, personal_id = h.GetProperty("personal_id").GetInt32(),
@@ -211,9 +211,6 @@ public partial class GameServer
 		u.Param.deco_point = 300;
 		u.Item(PosterCategory, 23).num = 3;	// enough wanted posters for the Navigator
 		u.Item(100, 1).num = 3;	// monkeys to train with
-		AddHero(21, 0, u);	// a hero to train, and two of a kind: one to train to its level cap and evolve, one to give for it
-		AddHero(22, 0, u);
-		AddHero(22, 0, u);
 		u.PremiumItems.Add(new SvUserPremiumItemData { lineup_id = 1, item_type = ItemDef.GACHA_TICKET, item_id = 0, item_num = 1, point_type = ItemDef.CP, price = 50, shop_type = 1 });
 		u.DecoItems.Add(new SvUserDecoPointShopItem { index = 1, lineup_id = 1, item_type = ItemDef.STAMINA_RECOVERY_POTION, item_id = 0, item_num = 1, price = 100 });
 		u.DecoItems.Add(new SvUserDecoPointShopItem { index = 2, lineup_id = 2, item_type = ItemDef.GACHA_TICKET, item_id = 0, item_num = 1, price = 250 });
