@@ -74,7 +74,7 @@ public partial class GameServer
 	}
 
 	/// <summary>Spends a resource of ItemDef's kind; false (nothing spent) when there is too little.</summary>
-	bool Pay(int kind, int n)
+	bool ShopPay(int kind, int n)
 	{
 		SvUserParam p = user.Param;
 		switch (kind)
@@ -150,7 +150,7 @@ public partial class GameServer
 		SvUserScoutItemData slot = user.ScoutItems.Find(i => i.index == ShopInt(f, "index") && i.lineup_id != Purchased);
 		if (slot == null) return null;
 		JsonElement l = ScoutLineup(slot.lineup_id);
-		if (!Pay(l.GetProperty("resource_type").GetInt32(), l.GetProperty("price").GetInt32())) return null;
+		if (!ShopPay(l.GetProperty("resource_type").GetInt32(), l.GetProperty("price").GetInt32())) return null;
 		slot.lineup_id = Purchased;
 		return slot;
 	}
@@ -228,7 +228,7 @@ public partial class GameServer
 			if (pack == null) return Error(1, "no gacha " + ShopInt(f, "gacha_id"));
 			bool free = pack.tab_type == 2;
 			int count = free ? Math.Max(ShopInt(f, "c"), 1) : pack.num;
-			if (!Pay(pack.state_1.ticket_id, pack.state_1.discounted_point * (free ? count : 1)))
+			if (!ShopPay(pack.state_1.ticket_id, pack.state_1.discounted_point * (free ? count : 1)))
 				return Error(1, "Not enough to draw");
 			var heroes = new List<SvUserHeroData>();
 			var items = new List<SvItemData>();
@@ -297,7 +297,7 @@ public partial class GameServer
 		api["game/PurchasePremiumItem.do"] = f =>
 		{
 			SvUserPremiumItemData item = user.PremiumItems.Find(i => i.lineup_id == ShopInt(f, "lineup_id"));
-			if (item == null || item.tm_restock > Now() || !Pay(item.point_type, item.price)) return Error(1, "Cannot buy this item");
+			if (item == null || item.tm_restock > Now() || !ShopPay(item.point_type, item.price)) return Error(1, "Cannot buy this item");
 			GiveItem(Goods(item.item_type, item.item_id, item.item_num));
 			item.tm_restock = DateTimeOffset.Now.AddDays(1).ToUnixTimeMilliseconds();
 			return Ok(("user_data", UserData()));
@@ -313,7 +313,7 @@ public partial class GameServer
 				return Error(1, "Not enough training items");
 			int material = mats.Sum(m => MaterialCost(m.level)) + (items.Count + rare.Count) * MaterialCost(1);
 			int cost = ShopInt(f, "is_tutorial") == 1 ? 0 : (int)Math.Floor(material * (1 + hero.level * MasterDefine("BASIC_COST_COEFFICIENT")) / 10) * 10;
-			if (!Pay(ItemDef.FOOD, cost)) return Error(1, "Not enough food");
+			if (!ShopPay(ItemDef.FOOD, cost)) return Error(1, "Not enough food");
 			JsonElement training = baseData.GetProperty("itemTrainingList");
 			int exp = mats.Sum(m => (int)((MasterDefine("MATERIAL_BASIC_EXP") + m.exp * MasterDefine("MATERIAL_TOTALEXP_COEFFICIENT")) * MasterRarity(m.rarity).GetProperty("material_coefficient").GetSingle()))
 				+ items.Select(i => (100, i)).Concat(rare.Select(i => (300, i))).Sum(i => training.EnumerateArray()
@@ -341,7 +341,7 @@ public partial class GameServer
 			JsonElement rarity = MasterRarity(hero.rarity);
 			if (hero.level < rarity.GetProperty("levelcap").GetInt32() || mats.Count != rarity.GetProperty("evolve_req_num").GetInt32() || mats.Any(m => m.rarity != hero.rarity))
 				return Error(1, "This hero cannot evolve yet");
-			if (!Pay(ItemDef.FOOD, rarity.GetProperty("evolve_req_resource").GetInt32())) return Error(1, "Not enough food");
+			if (!ShopPay(ItemDef.FOOD, rarity.GetProperty("evolve_req_resource").GetInt32())) return Error(1, "Not enough food");
 			hero.rarity++;
 			hero.evolve_count++;
 			SetStats(hero);
@@ -357,7 +357,7 @@ public partial class GameServer
 		api["game/PurchaseDecorationPointShopItem.do"] = f =>
 		{
 			SvUserDecoPointShopItem item = user.DecoItems.Find(i => i.index == ShopInt(f, "index") && i.lineup_id != Purchased);
-			if (item == null || !Pay(ItemDef.DECORATION_POINT, item.price)) return Error(1, "Cannot buy this item");
+			if (item == null || !ShopPay(ItemDef.DECORATION_POINT, item.price)) return Error(1, "Cannot buy this item");
 			GiveItem(Goods(item.item_type, item.item_id, item.item_num));
 			item.lineup_id = Purchased;
 			return Ok(("user_data", UserData()));
