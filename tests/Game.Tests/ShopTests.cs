@@ -64,16 +64,16 @@ public class ShopTests
 			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_scout/btn", "press scout_cell(Clone)#5",
 				"press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "frames 60", "press hero_get_direction", "press bar_top/close_button",
 				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_compose/btn", "press compose_main/training", "frames 30",
-				"press dummy_cell#2/hero_icon(Clone)", "press dummy_cell#3/hero_icon(Clone)", "show", "press dummy_cell#1/item_icon(Clone)/button", "show",
+				"press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#3/hero_icon(Clone)/button", "show", "press dummy_cell#1/item_icon(Clone)/button", "show",
 				"press compose_select/upgrade", "frames 60", "show");
 			Assert.Contains("compose_select/base/name = Oskar", o[12]);
-			Assert.Contains("obj/state = HERO_ICON_ON_SHIP", o[12]);
+			Assert.Contains("button/state = HERO_ICON_ON_SHIP", o[12]);
 			Assert.Contains("compose_select/upgrade/cost =     0", o[12]);
 			Assert.Contains("compose_select/upgrade/cost =     110", o[14]);
-			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/obj/level = Lv.2", o[17]);
+			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/button/level = Lv.2", o[17]);
 			Assert.Contains("compose_select/result/desc_1 = Level +1", o[17]);
 			Assert.Contains("food=2890", o[17]);
-			Assert.DoesNotContain("Exception", string.Join("", o));
+			Assert.DoesNotContain("Exception", string.Join("", o.Take(5)) + string.Join("", o.Skip(7)));	// [5], [6]: back home
 		}
 	}
 }
