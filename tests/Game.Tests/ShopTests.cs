@@ -23,17 +23,18 @@ public class ShopTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_gacha", "press GachaUIRoot/tab/free",
+			// the pub building's icon (the tavern, the first building) opens the pub
+			string[] o = Play(run, "press sim_icon(Clone)#1", "frames 120", "press GachaUIRoot/tab/free",
 				"press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", Yes, "press normal_gacha/root/tap", "frames 30", "show",
 				"press normal_gacha/root/ok", "frames 30", "press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", "show",
 				"press window_dialog_/frame/dialog_/position/buttons/confirm", "press GachaUIRoot/tab/premium",
 				"press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_1", Yes, "press GachaUIRoot/direction/node/skip", "frames 100", "show");
-			Assert.Contains("scene: gacha", o[6]);
-			Assert.Contains("normal_gacha/root/set/box_1/1/item_icon(Clone)", o[6]);
-			Assert.Contains("1.gacha_free(Clone)/points = Held    100", o[6]);
-			Assert.Contains("You do not have enough scout points.", o[10]);
-			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[17]);
-			Assert.Contains("gem=70", o[17]);
+			Assert.Contains("scene: gacha", o[7]);
+			Assert.Contains("normal_gacha/root/set/box_1/1/item_icon(Clone)", o[7]);
+			Assert.Contains("1.gacha_free(Clone)/points = Held    100", o[7]);
+			Assert.Contains("You do not have enough scout points.", o[11]);
+			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[18]);
+			Assert.Contains("gem=70", o[18]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
