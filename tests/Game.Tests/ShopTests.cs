@@ -19,7 +19,7 @@ public class ShopTests
 	const string Yes = "press window_dialog_/frame/dialog_/position/buttons/yesno_yes";
 
 	[Fact]
-	public void Pub_FreeDrawGivesItems_TooFewPointsIsRefused_PremiumDrawShowsTheNewHero()
+	public void Pub_FreeDrawGivesItems_TooFewPointsIsRefused_TooFewGemsOffersTheShop_PremiumDrawShowsTheNewHero()
 	{
 		using (var run = new PlayerRun())
 		{
@@ -28,13 +28,16 @@ public class ShopTests
 				"press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", Yes, "press normal_gacha/root/tap", "frames 30", "show",
 				"press normal_gacha/root/ok", "frames 30", "press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", "show",
 				"press window_dialog_/frame/dialog_/position/buttons/confirm", "press GachaUIRoot/tab/premium",
-				"press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_1", Yes, "press GachaUIRoot/direction/node/skip", "frames 100", "show");
+				"press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_10", "show", "press yesno_yes", "show",
+				"press shop_window(Clone)_full_window/close_button", "frames 30", "press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_1", Yes, "press GachaUIRoot/direction/node/skip", "frames 100", "show");
 			Assert.Contains("scene: gacha", o[7]);
 			Assert.Contains("normal_gacha/root/set/box_1/1/item_icon(Clone)", o[7]);
 			Assert.Contains("1.gacha_free(Clone)/points = Held    100", o[7]);
 			Assert.Contains("You do not have enough scout points.", o[11]);
-			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[18]);
-			Assert.Contains("gem=70", o[18]);
+			Assert.Contains("You need 170 more gems. Go to the shop?", o[15]);
+			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/shop_window(Clone)_full_window", o[17]);
+			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[24]);
+			Assert.Contains("gem=70", o[24]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
