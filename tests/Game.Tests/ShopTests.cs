@@ -25,19 +25,19 @@ public class ShopTests
 		{
 			// the pub building's icon (the tavern, the first building) opens the pub
 			string[] o = Play(run, "press sim_icon(Clone)#1", "frames 120", "press GachaUIRoot/tab/free",
-				"press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", Yes, "press normal_gacha/root/tap", "frames 30", "show",
+				"press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", Yes, "frames 40", "press normal_gacha/root/tap", "frames 30", "show",
 				"press normal_gacha/root/ok", "frames 30", "press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", "show",
 				"press window_dialog_/frame/dialog_/position/buttons/confirm", "press GachaUIRoot/tab/premium",
 				"press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_10", "show", "press yesno_yes", "show",
 				"press shop_window(Clone)_full_window/close_button", "frames 30", "press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_1", Yes, "press GachaUIRoot/direction/node/skip", "frames 100", "show");
-			Assert.Contains("scene: gacha", o[7]);
-			Assert.Contains("normal_gacha/root/set/box_1/1/item_icon(Clone)", o[7]);
-			Assert.Contains("1.gacha_free(Clone)/points = Held    100", o[7]);
-			Assert.Contains("You do not have enough scout points.", o[11]);
-			Assert.Contains("You need 170 more gems. Go to the shop?", o[15]);
-			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/shop_window(Clone)_full_window", o[17]);
-			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[24]);
-			Assert.Contains("gem=70", o[24]);
+			Assert.Contains("scene: gacha", o[8]);
+			Assert.Contains("normal_gacha/root/set/box_1/1/item_icon(Clone)", o[8]);
+			Assert.Contains("1.gacha_free(Clone)/points = Held    100", o[8]);
+			Assert.Contains("You do not have enough scout points.", o[12]);
+			Assert.Contains("You need 170 more gems. Go to the shop?", o[16]);
+			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/shop_window(Clone)_full_window", o[18]);
+			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[25]);
+			Assert.Contains("gem=70", o[25]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
