@@ -165,7 +165,20 @@ namespace UnityEngine
 				go.transform.AttachTo(null);
 				// as Unity: every behaviour of the tree is disabled before any is destroyed
 				foreach (var g in l) foreach (var c in g.m_components.ToArray()) if (c is MonoBehaviour mb && mb.m_live && !mb.m_destroyed) { mb.m_live = false; Messages.Call(mb, "OnDisable"); }
-				foreach (var g in l) { foreach (var c in g.m_components.ToArray()) Kill(c); g.m_destroyed = true; }
+				// the transforms go last, so an OnDestroy still finds the hierarchy it knew
+				var dead = new List<GameObject>();
+				foreach (var g in l)
+				{
+					// an object that an OnDestroy moved out of the tree (SimGround.UnmanageObject) survives
+					if (!Under(g.transform, go.transform))
+					{
+						foreach (var c in g.m_components.ToArray()) if (c is MonoBehaviour mb) Refresh(mb);
+						continue;
+					}
+					foreach (var c in g.m_components.ToArray()) if (!(c is Transform)) Kill(c);
+					dead.Add(g);
+				}
+				foreach (var g in dead) { Kill(g.transform); g.m_destroyed = true; }
 			}
 			else if (o is Component c)
 			{
@@ -174,6 +187,13 @@ namespace UnityEngine
 				c.m_go.m_components.Remove(c);
 			}
 			else o.m_destroyed = true;
+		}
+
+		// as IsChildOf, through transforms already marked destroyed
+		static bool Under(Transform t, Transform root)
+		{
+			for (; !ReferenceEquals(t, null); t = t.m_parent) if (ReferenceEquals(t, root)) return true;
+			return false;
 		}
 
 		static void Kill(Component c)
