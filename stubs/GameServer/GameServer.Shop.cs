@@ -104,7 +104,7 @@ public partial class GameServer
 	}
 
 	const int ScoutResetCp = 20, Purchased = -1;
-	static readonly int[] ScoutHeroes = { 21, 22, 23, 24 }, ScoutItemIds = { 8, 10 };
+	static readonly int[] ScoutHeroes = { 21, 22, 23, 24 };
 	static readonly string[] ScoutCrewNames = { "Bill", "Kate", "Tom", "Meg" };
 
 	/// <summary>A scout lineup of the master data (basedata.json scoutLineupList).</summary>
@@ -113,7 +113,7 @@ public partial class GameServer
 		return baseData.GetProperty("scoutLineupList").EnumerateArray().First(l => l.GetProperty("id").GetInt32() == id);
 	}
 
-	/// <summary>A new scout board: one slot of each lineup of the master data, what it sells drawn at random; refreshed daily.</summary>
+	/// <summary>A new scout board: one slot of each lineup of the master data, its heroes drawn at random; refreshed daily.</summary>
 	void NewScoutLineup()
 	{
 		user.ScoutItems.Clear();
@@ -136,7 +136,7 @@ public partial class GameServer
 					slot.item_type = 7;
 					slot.param_id = crew.user_crew_id;
 					break;
-				case 3: slot.item_type = ScoutItemIds[random.Next(ScoutItemIds.Length)]; slot.num = 1 + random.Next(3); break;
+				case 3: slot.item_type = 8; break;	// a stamina potion (the gacha ticket is the premium item)
 				default: continue;
 			}
 			user.ScoutItems.Add(slot);

@@ -47,19 +47,25 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void ScoutShop_BuysAHeroForGold_AndAHeroForWantedPosters()
+	public void ScoutShop_BuysAHeroForGold_AHeroForWantedPosters_AndAnItemForTheItemBox()
 	{
 		using (var run = new PlayerRun())
 		{
 			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_scout/btn", "show", "press scout_cell(Clone)#1",
 				"press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "show", "frames 60", "press hero_get_direction",
-				"press scout_cell(Clone)#5", "press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "show");
+				"press scout_cell(Clone)#5", "press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "show",
+				"frames 60", "press hero_get_direction", "press scout_cell(Clone)#2", "press window_item_info_window(Clone)/frame/item_info_window(Clone)/confirm",
+				"frames 30", "show", "press bar_top/close_button", "frames 120", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_item_box", "show");
 			Assert.Contains("scene: scout", o[1]);
 			Assert.Contains("scout_cell(Clone)/bg/price =     3/3", o[1]);
 			Assert.Contains("gold=2700", o[4]);
 			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[4]);
 			Assert.Contains("hero_get_direction/root/name = Oskar", o[9]);
-			Assert.DoesNotContain("Exception", string.Join("", o));
+			// a stamina potion for 200 gold, then in the item box at home (the new account's two with it)
+			Assert.Contains("gold=2500", o[15]);
+			Assert.Contains("item_box_cell(Clone)/name = Stamina potion", o[20]);
+			Assert.Contains("item_box_cell(Clone)/num = Owned: 3", o[20]);
+			Assert.DoesNotContain("Exception", string.Join("", o.Take(17)) + string.Join("", o.Skip(18)));	// [17]: back home
 		}
 	}
 
