@@ -1,7 +1,7 @@
 using System.Linq;
 using Xunit;
 
-// The pub (gacha), the scout shop and training, from the home screen's side tab by the player's
+// The pub (gacha), the scout shop, the medal shop and training, from the home screen by the player's
 // input; the server stand-in draws from its own lineup, sells its board and trains.
 public class ShopTests
 {
@@ -66,6 +66,28 @@ public class ShopTests
 			Assert.Contains("item_box_cell(Clone)/name = Stamina potion", o[20]);
 			Assert.Contains("item_box_cell(Clone)/num = Owned: 3", o[20]);
 			Assert.DoesNotContain("Exception", string.Join("", o.Take(17)) + string.Join("", o.Skip(18)));	// [17]: back home
+		}
+	}
+
+	[Fact]
+	public void MedalShop_FromThePvPHub_BuysAPotionForMedals_TooFewMedalsIsRefused()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Buy = "press window_item_info_window(Clone)/frame/item_info_window(Clone)/confirm";
+			string[] o = Play(run, "press sim_main_ui/anc_bottom_right/root_pvp/pvp_button", "frames 120", "press pvp_menu/root_item_point/button", "frames 120", "show",
+				"press scout_cell(Clone)#3", Buy, "show", "press scout_cell(Clone)#1", Buy, "frames 30", "show",
+				"press bar_top/close_button", "frames 120", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_item_box", "show");
+			Assert.Contains("scene: scout", o[4]);
+			Assert.Contains("ScoutUIRoot/points/num = 300", o[4]);
+			Assert.Contains("scout_cell(Clone)/bg/price =     [FF4040]500[-]", o[4]);
+			Assert.Contains("= Not enough medals.", o[7]);
+			Assert.Contains("ScoutUIRoot/points/num = 300", o[7]);
+			Assert.Contains("ScoutUIRoot/points/num = 200", o[11]);
+			Assert.Contains("= Bought.", o[11]);
+			Assert.Contains("item_box_cell(Clone)/name = Stamina potion", o[16]);
+			Assert.Contains("item_box_cell(Clone)/num = Owned: 3", o[16]);
+			Assert.DoesNotContain("Exception", string.Join("", o.Take(13)) + string.Join("", o.Skip(14)));	// [13]: back home
 		}
 	}
 
