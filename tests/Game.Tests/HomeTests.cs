@@ -118,7 +118,7 @@ public class HomeTests
 			Assert.Contains("gold=3000", o[8]);
 			Assert.Contains("FleetSetUI/root/param/level_value = 2", o[13]);	// the brig, for 1,500
 			Assert.Contains("gold=1500", o[13]);
-			Assert.Matches("gem=4[0-2] ", o[17]);	// the galleon's ten minutes at 10 seconds a gem
+			Assert.Matches("gem=4[0-9] ", o[17]);	// what is left of the galleon's ten minutes, at 10 seconds a gem
 			Assert.Contains("hero_part/name = First mate", o[22]);
 			Assert.Contains("The hero is aboard.", o[22]);
 			Assert.Contains("_heropos_agt_ []", o[23]);

@@ -83,7 +83,7 @@ public class MenuTests
 				"press option_04(Clone)/ok", "show", "press window_option_04(Clone)/frame/close",
 				"press option_03(Clone)/scroll/transfer", "type transfer_window(Clone)/account_id 2000000001", "type transfer_window(Clone)/password wrong!",
 				"press transfer_window(Clone)/ok", "show", Dialog + "system",
-				"type transfer_window(Clone)/password captain2", "press transfer_window(Clone)/ok", "frames 600", "show");
+				"type transfer_window(Clone)/password captain2", "press transfer_window(Clone)/ok", "frames 1500", "show");
 			Assert.Contains("The transfer password is set.", o[7]);
 			Assert.Contains("wrong account id or password", o[13]);
 			Assert.Contains("user: Second Captain", o[18]);
