@@ -1,0 +1,115 @@
+using System.Linq;
+using Xunit;
+
+// The pub (gacha), the scout shop, the medal shop and training, from the home screen by the player's
+// input; the server stand-in draws from its own lineup, sells its board and trains.
+public class ShopTests
+{
+	// the arrival pop-ups of a first start closed, the side tab open
+	static readonly string[] Home = { "frames 200", "press login_bonus_got_window(Clone)/button",
+		"press window_login_bonus_window(Clone)/frame/close", "frames 30", "press window_info_window(Clone)/frame/close",
+		"press sim_main_ui/anc_left/tab/tab_bg" };
+
+	// what each of the lines printed (after the way home)
+	static string[] Play(PlayerRun run, params string[] lines)
+	{
+		return run.Play(Home.Concat(lines).ToArray()).Skip(1 + Home.Length).ToArray();
+	}
+
+	const string Yes = "press window_dialog_/frame/dialog_/position/buttons/yesno_yes";
+
+	[Fact]
+	public void Pub_FreeDrawGivesItems_TooFewPointsIsRefused_TooFewGemsOffersTheShop_PremiumDrawShowsTheNewHeroInTheRoster()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the pub building's icon (the tavern, the first building) opens the pub
+			string[] o = Play(run, "press sim_icon(Clone)#1", "frames 120", "press GachaUIRoot/tab/free",
+				"press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", Yes, "frames 40", "press normal_gacha/root/tap", "frames 30", "show",
+				"press normal_gacha/root/ok", "frames 30", "press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", "show",
+				"press window_dialog_/frame/dialog_/position/buttons/confirm", "press GachaUIRoot/tab/premium",
+				"press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_10", "show", "press yesno_yes", "frames 10", "show",
+				"press shop_window(Clone)_full_window/close_button", "frames 30", "press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_1", Yes, "press GachaUIRoot/direction/node/skip", "frames 100", "show",
+				"press hero_get_direction", "frames 20", "press HeroInfoWindow_full_window/close_button", "frames 10", "press bar_top/close_button", "frames 120",
+				"press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "frames 30", "show");
+			Assert.Contains("scene: gacha", o[8]);
+			Assert.Contains("normal_gacha/root/set/box_1/1/item_icon(Clone)", o[8]);
+			Assert.Contains("1.gacha_free(Clone)/points = Held    100", o[8]);
+			Assert.Contains("You do not have enough scout points.", o[12]);
+			Assert.Contains("You need 170 more gems. Go to the shop?", o[16]);
+			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/shop_window(Clone)_full_window", o[19]);
+			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[26]);
+			Assert.Contains("gem=70", o[26]);
+			// back home, the inn's roster counts the drawn hero with the new account's two
+			Assert.Contains("hero_list_part(Clone)/list/count = Heroes 3/50", o[36]);
+			Assert.DoesNotContain("Exception", string.Join("", o.Take(32)) + string.Join("", o.Skip(33)));	// [32]: back home
+		}
+	}
+
+	[Fact]
+	public void ScoutShop_BuysAHeroForGold_AHeroForWantedPosters_AndAnItemForTheItemBox()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_scout/btn", "show", "press scout_cell(Clone)#1",
+				"press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "show", "frames 60", "press hero_get_direction",
+				"press scout_cell(Clone)#5", "press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "show",
+				"frames 60", "press hero_get_direction", "press scout_cell(Clone)#2", "press window_item_info_window(Clone)/frame/item_info_window(Clone)/confirm",
+				"frames 30", "show", "press bar_top/close_button", "frames 120", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_item_box", "show");
+			Assert.Contains("scene: scout", o[1]);
+			Assert.Contains("scout_cell(Clone)/bg/price =     3/3", o[1]);
+			Assert.Contains("gold=2700", o[4]);
+			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[4]);
+			Assert.Contains("hero_get_direction/root/name = Oskar", o[9]);
+			// a stamina potion for 200 gold, then in the item box at home (the new account's two with it)
+			Assert.Contains("gold=2500", o[15]);
+			Assert.Contains("item_box_cell(Clone)/name = Stamina potion", o[20]);
+			Assert.Contains("item_box_cell(Clone)/num = Owned: 3", o[20]);
+			Assert.DoesNotContain("Exception", string.Join("", o.Take(17)) + string.Join("", o.Skip(18)));	// [17]: back home
+		}
+	}
+
+	[Fact]
+	public void MedalShop_FromThePvPHub_BuysAPotionForMedals_TooFewMedalsIsRefused()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Buy = "press window_item_info_window(Clone)/frame/item_info_window(Clone)/confirm";
+			string[] o = Play(run, "press sim_main_ui/anc_bottom_right/root_pvp/pvp_button", "frames 120", "press pvp_menu/root_item_point/button", "frames 120", "show",
+				"press scout_cell(Clone)#3", Buy, "show", "press scout_cell(Clone)#1", Buy, "frames 30", "show",
+				"press bar_top/close_button", "frames 120", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_item_box", "show");
+			Assert.Contains("scene: scout", o[4]);
+			Assert.Contains("ScoutUIRoot/points/num = 300", o[4]);
+			Assert.Contains("scout_cell(Clone)/bg/price =     [FF4040]500[-]", o[4]);
+			Assert.Contains("= Not enough medals.", o[7]);
+			Assert.Contains("ScoutUIRoot/points/num = 300", o[7]);
+			Assert.Contains("ScoutUIRoot/points/num = 200", o[11]);
+			Assert.Contains("= Bought.", o[11]);
+			Assert.Contains("item_box_cell(Clone)/name = Stamina potion", o[16]);
+			Assert.Contains("item_box_cell(Clone)/num = Owned: 3", o[16]);
+			Assert.DoesNotContain("Exception", string.Join("", o.Take(13)) + string.Join("", o.Skip(14)));	// [13]: back home
+		}
+	}
+
+	[Fact]
+	public void Training_RaisesTheHerosLevelForFood_TheLeaderOnItsShipIsNoMaterial()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the Navigator joins for the new account's wanted posters, then trains with a monkey
+			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_scout/btn", "press scout_cell(Clone)#5",
+				"press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "frames 60", "press hero_get_direction", "press bar_top/close_button",
+				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_compose/btn", "press compose_main/training", "frames 30",
+				"press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#3/hero_icon(Clone)/button", "show", "press dummy_cell#1/item_icon(Clone)/button", "show",
+				"press compose_select/upgrade", "frames 60", "show");
+			Assert.Contains("compose_select/base/name = Oskar", o[12]);
+			Assert.Contains("button/state = HERO_ICON_ON_SHIP", o[12]);
+			Assert.Contains("compose_select/upgrade/cost =     0", o[12]);
+			Assert.Contains("compose_select/upgrade/cost =     110", o[14]);
+			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/button/level = Lv.2", o[17]);
+			Assert.Contains("compose_select/result/desc_1 = Level +1", o[17]);
+			Assert.Contains("food=2890", o[17]);
+			Assert.DoesNotContain("Exception", string.Join("", o.Take(5)) + string.Join("", o.Skip(7)));	// [5], [6]: back home
+		}
+	}
+}
