@@ -1,8 +1,5 @@
 // Stand-in for the game server: the tutorials' requests (the intro's phase, the in-game tutorials'
 // bits, the player's name, the intro's draw).
-using System.Linq;
-using System.Text.Json;
-
 public partial class GameServer
 {
 	/// <summary>ingame_progress of a new account: bit n set = in-game tutorial n done (0: none done).</summary>
@@ -43,17 +40,14 @@ public partial class GameServer
 			user.Param.name = name;
 			return Ok(("user_data", UserData()));
 		};
-		// the intro's draw at the pub: one hero of the master data, kept by the account (the client
-		// shows it over the intro's own user data, so no user_data)
+		// the intro's draw at the pub, from the pub's premium lineup (GameServer.Shop.cs): the hero is
+		// the account's, but the answer carries no user_data, as the intro shows its own user data
+		// (the client adds the drawn hero to it); registered after the pub's own answer, it replaces it
 		api["game/GachaTutorial.do"] = f =>
 		{
-			var heroes = baseData.GetProperty("heroList").EnumerateArray().Where(h => h.GetProperty("is_mob").GetInt32() == 0).ToArray();
-			JsonElement b = heroes[random.Next(heroes.Length)];
-			var hero = new SvUserHeroData { user_hero_id = user.NewId(), hero_id = b.GetProperty("id").GetInt32(), personal_id = b.GetProperty("personal_id").GetInt32(),
-				rarity = b.GetProperty("init_rarity").GetInt32(), level = 1, slot_num = 1, hp = b.GetProperty("init_hp").GetInt32(), atk = b.GetProperty("init_atk").GetInt32(),
-				cannon_skill = b.GetProperty("init_cannon_skill").GetInt32(), cannon_interval = b.GetProperty("init_cannon_interval").GetInt32() };
-			user.Heroes.Add(hero);
-			return Ok(("heroes", new[] { hero }));
+			SvGachaLineup[] lineup = GachaPacks()[0].lineup_list;
+			SvGachaHero drawn = lineup[random.Next(lineup.Length)].hero_data;
+			return Ok(("heroes", new[] { AddHero(drawn.hero_id, drawn.rarity) }));
 		};
 	}
 }

@@ -46,6 +46,28 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void AtTheHomePortTheGuideBuildsTheWonShip_DrawsAHeroAtThePub_AndComesBack()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the build button, the new ship's tab, its build; the pub's icon (the build's guide stays,
+			// hidden); the pub's draw, its hero, the hero's window closed
+			const string Focus = "press tutorial_focus_circle/circle";
+			string[] o = run.PlayWith("--intro-progress 10", Buttons + "confirm", "frames 100", "show", "press tap", "frames 30", "press tap", "frames 30",
+				Focus, "frames 30", Focus, "frames 30", Focus, "frames 30", "show", "press tap", "frames 30", "press tutorial_focus_circle#2/circle", "frames 100", "show",
+				Focus, "frames 60", "press GachaUIRoot/direction/node/skip", "frames 100", "press hero_get_direction", "frames 30", Focus, "frames 200", "show");
+			Assert.Contains("scene: sim", o[3]);
+			Assert.Contains("text_box/label = [282828]Welcome to your home port.", o[3]);
+			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[14]);
+			Assert.Contains("text_box/label = [282828]Heroes wait at the pub.", o[14]);
+			Assert.Contains("scene: gacha", o[19]);
+			Assert.Contains("GameServer: game/GachaTutorial.do res=0", o[20]);
+			Assert.Contains("scene: sim", o[28]);
+			Assert.Contains("text_box/label = [282828]Upgrade your ship.", o[28]);
+		}
+	}
+
+	[Fact]
 	public void TheOpeningIsSkipped_AnEmptyNameIsRefused_ThenTheSummaryOnTheMap_AndHomeWithTheName()
 	{
 		using (var run = new PlayerRun())
