@@ -111,4 +111,18 @@ public class TutorialTests
 			Assert.Contains("window_login_bonus_window(Clone)", again[2]);
 		}
 	}
+
+	[Fact]
+	public void TheOpeningReplaysFromTheOptions_ItsSkipGoesBackHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play("frames 200", "press login_bonus_got_window(Clone)/button", "press window_login_bonus_window(Clone)/frame/close",
+				"press window_info_window(Clone)/frame/close", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_option",
+				"press common_tab_list(Clone)/tabs3/tab3", "press option_03(Clone)/scroll/opening", "show", "press op_skip/button", "frames 100", "show");
+			Assert.Contains("scene: opening", o[9]);
+			Assert.Contains("op_skip/button/label = Skip", o[9]);
+			Assert.Contains("scene: sim", o[12]);
+		}
+	}
 }
