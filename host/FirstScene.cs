@@ -4,7 +4,10 @@ using UnityEngine;
 namespace Host
 {
 	// Unity's part of the start: the objects that the game's first scene holds, with the values that
-	// scene gives their fields.
+	// scene gives their fields. It is the first scene of a development build: it also holds the
+	// tutorial debug switches (DebugTutorial, all off until the debug menu or an in-game test turns
+	// them on), which the in-game tests set without a check. The debug overlay and its log view,
+	// the tools and the in-game tests come with --add (DebugManager, DebugLogView, ...).
 	public static class FirstScene
 	{
 		// bootScene: the scene SceneManager starts with; webAccess: the server access, which the game
@@ -35,6 +38,7 @@ namespace Host
 			root.AddComponent<FacebookManager>();
 			root.AddComponent<FingerGestureHandler>();
 			root.AddComponent<BgmManager>();
+			root.AddComponent<DebugTutorial>();
 			return root;
 		}
 

@@ -15,6 +15,7 @@ namespace UnityEngine
 		// set once the game calls Application.Quit
 		public static bool QuitRequested { get; internal set; }
 
+		static readonly System.Diagnostics.Stopwatch s_frameClock = System.Diagnostics.Stopwatch.StartNew();
 		static readonly List<GameObject> s_objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
@@ -37,7 +38,9 @@ namespace UnityEngine
 
 		public static void Step()
 		{
-			if (Volatile.Read(ref PendingIO) > 0) Thread.Sleep(2);
+			// while a request is in flight a frame lasts its real time, as Unity's frames do
+			while (Volatile.Read(ref PendingIO) > 0 && s_frameClock.Elapsed.TotalSeconds < FixedDeltaTime) Thread.Sleep(1);
+			s_frameClock.Restart();
 			Time.Advance(FixedDeltaTime);
 			Input.NextFrame();
 			var bs = s_behaviours.ToArray();

@@ -1,0 +1,155 @@
+// Stand-in for the game server: the debug requests (dbg/*.do) that the debug menus, the tutorial
+// dumper and the in-game tests send, the error-code test (game/GetResCode.do) and the formation
+// editor's team list, applied to the one user.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+public partial class GameServer
+{
+	/// <summary>The code GetResCode answers with a maintenance page (its "url" set).</summary>
+	public const int MaintenanceResCode = 503;
+
+	partial void AddDebugApi()
+	{
+		api["dbg/DbgRegistAccount.do"] = f => DebugRegist(f);
+		api["dbg/DbgCustomRegistAccount.do"] = f => DebugRegist(f);
+		noLogin.Add("dbg/DbgRegistAccount.do");
+		noLogin.Add("dbg/DbgCustomRegistAccount.do");
+		// A fresh account under the same id, at the start of the intro tutorial.
+		api["dbg/DbgInitAccount.do"] = f =>
+		{
+			user = NewUser(user.AccountId);
+			user.IntroProgress = 0;
+			user.LoggedIn = true;
+			return Ok();
+		};
+		api["dbg/DbgUserData.do"] = f =>
+		{
+			string col = Field(f, "col"), v = f.ContainsKey("val1") ? f["val1"] : Field(f, "val2");
+			if (!SetParam(col, int.Parse(v))) return Error(1, "unknown column " + col);
+			return Ok(("user_data", UserData()));
+		};
+		api["dbg/DbgConsumeResource.do"] = f =>
+		{
+			int amount = int.Parse(Field(f, "amount"));
+			string res = Field(f, "resType");
+			if (res == "cp") user.SpendCp(Math.Min(amount, user.CpFree + user.CpBuy));
+			else if (!SetParam(res, Math.Max(0, ParamValue(res) - amount))) return Error(1, "unknown resource " + res);
+			return Ok(("param", user.Param));
+		};
+		api["dbg/DbgUserAdditionShortcut.do"] = f =>
+		{
+			int category = int.Parse(Field(f, "category"));
+			foreach (int id in Ids(f, "id"))
+			{
+				if (category == 4) user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = id, level = 1, sortie_index = -1 });
+				else if (category == 6) user.Heroes.Add(new SvUserHeroData { user_hero_id = user.NewId(), hero_id = id, personal_id = id, level = 1, rarity = 1, slot_num = 1, hp = 100, atk = 10 });
+				else if (category == 7) user.Crews.Add(new SvUserCrewData { user_crew_id = user.NewId(), crew_id = id, level = 1, rarity = 1, hp = 10, atk = 1 });
+				else return Error(1, "unknown category " + category);
+			}
+			return Ok(("user_data", UserData()));
+		};
+		api["dbg/DbgUserShip.do"] = f =>
+		{
+			user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = int.Parse(Field(f, "ship_id")), level = Math.Max(1, int.Parse(Field(f, "level"))), sortie_index = -1 });
+			return Ok(("user_data", UserData()));
+		};
+		api["dbg/DbgUserCrew.do"] = f =>
+		{
+			user.Crews.Add(new SvUserCrewData { user_crew_id = user.NewId(), crew_id = int.Parse(Field(f, "crew_id")), level = int.Parse(Field(f, "level")),
+				hp = int.Parse(Field(f, "hp")), atk = int.Parse(Field(f, "atk")), rarity = int.Parse(Field(f, "rarity")), visual_id = int.Parse(Field(f, "visual_id")) });
+			return Ok(("user_data", UserData()));
+		};
+		api["dbg/DbgUserItem.do"] = f =>
+		{
+			user.Item(int.Parse(Field(f, "item_category")), int.Parse(Field(f, "item_id"))).num += int.Parse(Field(f, "num"));
+			return Ok(("user_data", UserData()));
+		};
+		// A friend request received from a made-up captain.
+		api["dbg/DbgDummyFriend.do"] = f =>
+		{
+			int id = random.Next(1000000, 2000000);
+			user.Friends.Add(new SvFriendProfileData { user_id = id, level = 1, name = "Captain" + id, hero_id = 1, hero_rarity = 1, hero_level = 1,
+				status = Field(f, "command") == "received" ? 2 : 3, is_new = 1, last_play_time = Now() });
+			return Ok(("user_data", UserData()));
+		};
+		// clear_all: every quest of the master data cleared.
+		api["dbg/DbgUserQuest.do"] = f =>
+		{
+			foreach (int id in MasterIds("questList", "quest_id"))
+			{
+				SvQuestAllData q = user.Quests.Find(x => x.quest_id == id);
+				if (q == null) user.Quests.Add(q = new SvQuestAllData { quest_id = id });
+				q.is_cleared = 1;
+				q.is_accepted = 1;
+			}
+			return Ok(("user_data", UserData()));
+		};
+		api["dbg/DbgUserIngameTutorial.do"] = f =>
+		{
+			user.IngameProgress = Field(f, "clearall") == "0" ? 0 : long.MaxValue;
+			return Ok();
+		};
+		// The code asked for, as the server would answer it; the maintenance code with its page.
+		api["game/GetResCode.do"] = f =>
+		{
+			int res = int.Parse(Field(f, "res"));
+			Dictionary<string, object> e = Error(res, "error code " + res);
+			if (res == MaintenanceResCode) e["url"] = RootUrl + "web/maintenance";
+			return e;
+		};
+		// The formation editor's teams: the user's heroes on the first area's first placement.
+		api["game/GetFormationTeamList.do"] = f => Ok(("teams", new[] { new SvSoldierFormation { area_id = 1, ship_placement_id = 1,
+			soldiers = user.Heroes.Select(user.Team).ToArray() } }));
+	}
+
+	private Dictionary<string, object> DebugRegist(Dictionary<string, string> f)
+	{
+		string id = Field(f, "dbg_account_id");
+		user = NewUser(id != string.Empty ? id : random.Next(10000000, 99999999).ToString("D10"));
+		return Ok(("account_id", user.AccountId));
+	}
+
+	private static string Field(Dictionary<string, string> f, string name)
+	{
+		string v;
+		return f.TryGetValue(name, out v) ? v : string.Empty;
+	}
+
+	/// <summary>A list field: "1_2_3" as ConnectBase joins it, or one number.</summary>
+	private static IEnumerable<int> Ids(Dictionary<string, string> f, string name)
+	{
+		return Field(f, name).Split(new[] { '_', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse);
+	}
+
+	private IEnumerable<int> MasterIds(string list, string key)
+	{
+		System.Text.Json.JsonElement l;
+		if (!baseData.TryGetProperty(list, out l)) return new int[0];
+		return l.EnumerateArray().Select(e => e.TryGetProperty(key, out var v) || e.TryGetProperty("id", out v) ? v.GetInt32() : 0).ToArray();
+	}
+
+	/// <summary>The user parameter a debug column names (the client's col_type names).</summary>
+	private static readonly Dictionary<string, string> s_columns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+	{
+		["gold"] = "gold", ["goldMax"] = "gold_max", ["food"] = "food", ["foodMax"] = "food_max", ["decorationPoint"] = "deco_point",
+		["stamina"] = "stamina", ["staminaMax"] = "stamina_max", ["pvpCost"] = "pvp_cost", ["pvpCostMax"] = "pvp_cost_max",
+		["heroMax"] = "hero_max", ["crewMax"] = "crew_max", ["level"] = "level",
+	};
+
+	private bool SetParam(string col, int value)
+	{
+		if (string.Equals(col, "cpFree", StringComparison.OrdinalIgnoreCase)) { user.CpFree = value; return true; }
+		string name;
+		if (!s_columns.TryGetValue(col, out name)) return false;
+		typeof(SvUserParam).GetField(name).SetValue(user.Param, value);
+		return true;
+	}
+
+	private int ParamValue(string col)
+	{
+		string name;
+		return s_columns.TryGetValue(col, out name) ? (int)typeof(SvUserParam).GetField(name).GetValue(user.Param) : 0;
+	}
+}
