@@ -119,6 +119,7 @@ namespace Host
 			foreach (UILabel label in Object.FindObjectsOfType<UILabel>())
 				if (label.enabled && !string.IsNullOrEmpty(label.text))
 					w.WriteLine("label: " + PathOf(label.transform) + " = " + label.text.Replace("\n", "\\n"));
+			foreach (string c in EngineLoop.GuiCaptions) w.WriteLine("gui: " + c.Replace("\n", "\\n"));
 			SvUserParam u = UserDataManager.IsReady ? UserDataManager.Param : null;
 			if (u != null)
 				w.WriteLine($"user: {u.name} level={u.level} gold={u.gold} food={u.food} gem={UserDataManager.Cp?.cp_total} stamina={u.stamina}/{u.stamina_max}");

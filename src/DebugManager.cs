@@ -166,6 +166,16 @@ public class DebugManager : SingletonBase<DebugManager>
 		return Vector3.one * m_chara_scale;
 	}
 
+	void OnGUI()
+	{
+		ShowFixedButton();
+		if (current_state != DebugState.Close)
+		{
+			current_menu.OnGUI();
+		}
+		ShowUIButton();
+	}
+
     void Update()
     {
         if (monkeyTest)

@@ -35,6 +35,8 @@ namespace UnityEngine
 		public static void KeyUp(KeyCode key) { Input.s_pending = key; }
 		public static void GuiButton(string caption) { GUI.s_pending = caption; GUI.s_hit = false; }
 		public static bool GuiHit { get { return GUI.s_hit; } }
+		// the captions of the OnGUI buttons and labels drawn on the last pass
+		public static IList<string> GuiCaptions { get { return GUI.s_shown; } }
 
 		public static void Step()
 		{
@@ -52,9 +54,9 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(false);
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "LateUpdate");
-			GUI.s_pass = GUI.s_pending; GUI.s_pending = null;
+			GUI.s_pass = GUI.s_pending; GUI.s_pending = null; GUI.s_drawn = new List<string>();
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "OnGUI");
-			GUI.s_pass = null;
+			GUI.s_pass = null; GUI.s_shown = GUI.s_drawn;
 			RunCoroutines(true);
 			for (int i = 0; i < s_destroy.Count; i++)
 				if (s_destroy[i].Value <= Time.time) { var o = s_destroy[i].Key; s_destroy.RemoveAt(i--); DestroyNow(o); }

@@ -457,13 +457,17 @@ namespace UnityEngine
 	{
 		public static GUISkin skin { get; set; } = new GUISkin();
 		public static Color color { get; set; } = Color.white;
-		public static void Label(Rect r, string text) { }
-		public static void Label(Rect r, string text, GUIStyle style) { }
+		public static void Label(Rect r, string text) { Drawn(text); }
+		public static void Label(Rect r, string text, GUIStyle style) { Drawn(text); }
 		public static void Box(Rect r, string text) { }
 		internal static string s_pending, s_pass;
 		internal static bool s_hit;
+		// the buttons and labels of the OnGUI pass being drawn, and of the last one
+		internal static List<string> s_drawn = new List<string>(), s_shown = new List<string>();
+		internal static void Drawn(string text) { if (!string.IsNullOrEmpty(text)) s_drawn.Add(text); }
 		internal static bool Pressed(string text)
 		{
+			Drawn(text);
 			if (s_pass == null || text == null || !text.TrimStart().StartsWith(s_pass)) return false;
 			s_pass = null;
 			s_hit = true;
@@ -485,15 +489,20 @@ namespace UnityEngine
 		public static GUILayoutOption MinHeight(float h) { return s_opt; }
 		public static GUILayoutOption MaxWidth(float w) { return s_opt; }
 		public static GUILayoutOption MaxHeight(float h) { return s_opt; }
-		public static void Label(string text, params GUILayoutOption[] o) { }
-		public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) { }
+		public static void Label(string text, params GUILayoutOption[] o) { GUI.Drawn(text); }
+		public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) { GUI.Drawn(text); }
 		public static bool Button(string text, params GUILayoutOption[] o) { return GUI.Pressed(text); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return GUI.Pressed(text); }
 		public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return value; }
 		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] o) { return value; }
-		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] o) { return selected; }
-		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o) { return selected; }
-		public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] o) { return selected; }
+		// a toolbar or grid: its items are buttons; the pressed one becomes the selection
+		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] o) { return SelectionGrid(selected, texts, texts.Length); }
+		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o)
+		{
+			for (int i = 0; i < texts.Length; i++) if (GUI.Pressed(texts[i])) selected = i;
+			return selected;
+		}
+		public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] o) { return SelectionGrid(selected, texts, xCount); }
 		public static void FlexibleSpace() { }
 		public static void BeginHorizontal(params GUILayoutOption[] o) { }
 		public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] o) { }
