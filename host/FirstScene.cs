@@ -39,6 +39,9 @@ namespace Host
 			root.AddComponent<FingerGestureHandler>();
 			root.AddComponent<BgmManager>();
 			root.AddComponent<DebugTutorial>();
+			// the SDK hooks: campaign rewards by URL scheme, the install tracker
+			root.AddComponent<AtomManagerJack>();
+			root.AddComponent<PartyTrackInitializer>();
 			return root;
 		}
 

@@ -1,6 +1,6 @@
 // Stand-in for the game server: the debug requests (dbg/*.do) that the debug menus, the tutorial
-// dumper and the in-game tests send, the error-code test (game/GetResCode.do) and the formation
-// editor's team list, applied to the one user.
+// dumper and the in-game tests send, the error-code test (game/GetResCode.do), the formation
+// editor's team list and the Atom campaign reward, applied to the one user.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -10,8 +10,22 @@ public partial class GameServer
 	/// <summary>The code GetResCode answers with a maintenance page (its "url" set).</summary>
 	public const int MaintenanceResCode = 503;
 
+	public partial class User
+	{
+		public List<string> AtomSchemes = new List<string>();	// the reward URLs already redeemed
+	}
+
 	partial void AddDebugApi()
 	{
+		// A campaign URL gives its prize pack (10 free gems) once.
+		api["atom/AtomReward.do"] = f =>
+		{
+			string url = Field(f, "url_scheme");
+			if (user.AtomSchemes.Contains(url)) return Error(107031, "already received");
+			user.AtomSchemes.Add(url);
+			user.CpFree += 10;
+			return Ok(("prizepack_id", 1), ("info_msg", "10 gems"), ("user_data", UserData()));
+		};
 		api["dbg/DbgRegistAccount.do"] = f => DebugRegist(f);
 		api["dbg/DbgCustomRegistAccount.do"] = f => DebugRegist(f);
 		noLogin.Add("dbg/DbgRegistAccount.do");
