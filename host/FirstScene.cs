@@ -45,6 +45,18 @@ namespace Host
 			return root;
 		}
 
+		// A component that --add puts in the first scene, as a tool's scene holds it: the plain prefab
+		// Prefabs/Tools/<name> where that scene gives the component more objects or references to
+		// them (placeholders for its models), else an object of its own.
+		public static GameObject Add(System.Type type)
+		{
+			GameObject prefab = Resources.Load("Prefabs/Tools/" + type.Name) as GameObject;
+			GameObject go = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
+			go.name = type.Name;
+			if (go.GetComponent(type) == null) go.AddComponent(type);
+			return go;
+		}
+
 		// A game component by its name (or full name), for --add.
 		public static System.Type ComponentType(string name)
 		{

@@ -37,7 +37,7 @@ namespace Host
 			{
 				Type t = FirstScene.ComponentType(name);
 				if (t == null) { Console.WriteLine("no game component " + name); return 2; }
-				new GameObject(name).AddComponent(t);
+				FirstScene.Add(t);
 			}
 			bool test = added.Any(n => FirstScene.IsInGameTest(FirstScene.ComponentType(n)));
 			string seen = "";

@@ -368,9 +368,8 @@ public class ModelViewerMain : MonoBehaviour
 			}
 		}
 
-		if( m_select_ocean != OceanType.None )
+		if( m_select_ocean != OceanType.None && m_ocean[(int)m_select_ocean] )
 		{
-			// A Day or Night slot whose prefab failed to load is null here and this line throws.
 			m_ocean[(int)m_select_ocean].SetActive( true );
 		}
 

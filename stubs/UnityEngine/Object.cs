@@ -77,6 +77,7 @@ namespace UnityEngine
 			GameObject root = CloneTree(src, map);
 			root.name = src.name + "(Clone)";
 			foreach (var kv in map) if (kv.Key is Component sc) CopyFields(sc, (Component)kv.Value, map);
+			root.transform.m_parent = null;	// a copy of a child is a root, as in Unity
 			EngineLoop.Enter(root);
 			return original is GameObject ? root : map[original];
 		}

@@ -475,8 +475,9 @@ namespace UnityEngine
 		}
 		public static bool Button(Rect r, string text) { return Pressed(text); }
 		public static bool Button(Rect r, string text, GUIStyle style) { return Pressed(text); }
-		public static bool Toggle(Rect r, bool value, string text) { return value; }
-		public static bool Toggle(Rect r, bool value, string text, GUIStyle style) { return value; }
+		// a toggle is a button that flips its value
+		public static bool Toggle(Rect r, bool value, string text) { return Pressed(text) ? !value : value; }
+		public static bool Toggle(Rect r, bool value, string text, GUIStyle style) { return Toggle(r, value, text); }
 		public static string TextField(Rect r, string text) { return text; }
 		public static string TextField(Rect r, string text, int maxLength) { return text; }
 		public static float HorizontalSlider(Rect r, float value, float left, float right) { return value; }
@@ -493,8 +494,8 @@ namespace UnityEngine
 		public static void Label(string text, GUIStyle style, params GUILayoutOption[] o) { GUI.Drawn(text); }
 		public static bool Button(string text, params GUILayoutOption[] o) { return GUI.Pressed(text); }
 		public static bool Button(string text, GUIStyle style, params GUILayoutOption[] o) { return GUI.Pressed(text); }
-		public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return value; }
-		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] o) { return value; }
+		public static bool Toggle(bool value, string text, params GUILayoutOption[] o) { return GUI.Pressed(text) ? !value : value; }
+		public static bool Toggle(bool value, string text, GUIStyle style, params GUILayoutOption[] o) { return Toggle(value, text); }
 		// a toolbar or grid: its items are buttons; the pressed one becomes the selection
 		public static int Toolbar(int selected, string[] texts, params GUILayoutOption[] o) { return SelectionGrid(selected, texts, texts.Length); }
 		public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] o)
