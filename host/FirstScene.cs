@@ -65,12 +65,16 @@ namespace Host
 			return null;
 		}
 
-		// An in-game test: its code (coroutines included) reports to IntegrationTest.
+		// An in-game test: its code or its base classes' (coroutines included) reports to IntegrationTest.
 		public static bool IsInGameTest(System.Type type)
 		{
 			if (type == null) return false;
-			var types = new System.Collections.Generic.List<System.Type> { type };
-			types.AddRange(type.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public));
+			var types = new System.Collections.Generic.List<System.Type>();
+			for (System.Type b = type; b != null && b != typeof(MonoBehaviour); b = b.BaseType)
+			{
+				types.Add(b);
+				types.AddRange(b.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public));
+			}
 			foreach (System.Type t in types)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{

@@ -111,6 +111,7 @@ public class ServerWebRequestFacade : SingletonBase<ServerWebRequestFacade> {
 			yield break;
 		}
 
+		TutorialJSONInterceptor.Intercept(oServerWebRequest.stURL, oServerWebRequest.stReturn);
 		ServerSimpleJSONAsync serverSimpleJSON = null;
 		try {
 			serverSimpleJSON = new ServerSimpleJSONAsync( oServerWebRequest.stReturn, true );

@@ -40,8 +40,10 @@ public partial class GameServer
 		};
 		api["dbg/DbgUserData.do"] = f =>
 		{
-			string col = Field(f, "col"), v = f.ContainsKey("val1") ? f["val1"] : Field(f, "val2");
-			if (!SetParam(col, int.Parse(v))) return Error(1, "unknown column " + col);
+			// "update" with val1 sets the column; val2 is added to it
+			string col = Field(f, "col");
+			int v = f.ContainsKey("update") ? int.Parse(Field(f, "val1")) : ParamValue(col) + int.Parse(Field(f, "val2"));
+			if (!SetParam(col, v)) return Error(1, "unknown column " + col);
 			return Ok(("user_data", UserData()));
 		};
 		api["dbg/DbgConsumeResource.do"] = f =>
@@ -163,6 +165,7 @@ public partial class GameServer
 
 	private int ParamValue(string col)
 	{
+		if (string.Equals(col, "cpFree", StringComparison.OrdinalIgnoreCase)) return user.CpFree;
 		string name;
 		return s_columns.TryGetValue(col, out name) ? (int)typeof(SvUserParam).GetField(name).GetValue(user.Param) : 0;
 	}
