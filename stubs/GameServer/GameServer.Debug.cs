@@ -52,7 +52,7 @@ public partial class GameServer
 			string res = Field(f, "resType");
 			if (res == "cp") user.SpendCp(Math.Min(amount, user.CpFree + user.CpBuy));
 			else if (!SetParam(res, Math.Max(0, ParamValue(res) - amount))) return Error(1, "unknown resource " + res);
-			return Ok(("param", user.Param));
+			return Ok(("param", user.Param), ("user_data", UserData()));
 		};
 		api["dbg/DbgUserAdditionShortcut.do"] = f =>
 		{

@@ -34,9 +34,11 @@ public static class IntegrationTest
 		Assert(go, condition, null);
 	}
 
+	// as Unity Test Tools: a true condition passes the test, a false one fails it
 	public static void Assert(GameObject go, bool condition, string message)
 	{
-		if (!condition) Fail(go, message);
+		if (condition) Pass(go);
+		else Fail(go, message);
 	}
 
 	static void Record(GameObject go, TestResultState state, string message)
