@@ -38,6 +38,7 @@ namespace Host
 			root.AddComponent<FacebookManager>();
 			root.AddComponent<FingerGestureHandler>();
 			root.AddComponent<BgmManager>();
+			root.AddComponent<ChatManager>();
 			root.AddComponent<DebugTutorial>();
 			// the SDK hooks: campaign rewards by URL scheme, the install tracker
 			root.AddComponent<AtomManagerJack>();
