@@ -1,0 +1,69 @@
+using System.IO;
+using Xunit;
+
+// The developer tools from the program's start by the player's input (README, "Developer
+// tools"): the debug menu of a development build, the battle test launcher, the tool scenes and
+// the SDK hooks.
+public class ToolsTests
+{
+	const string DebugBuild = "--add DebugManager --add DebugLogView";
+
+	[Fact]
+	public void DebugMenu_OpensItsPages_AndTheSimPageAddsAFriendAndAShipOnTheServer()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith(DebugBuild, "gui Debug", "show", "gui SIM", "gui ADD FRIEND", "gui ADD SHIP",
+				"gui Back", "gui SYSTEM", "gui SPEED", "show", "gui Back", "gui LOG", "show");
+			Assert.Contains("gui: TUTORIAL", o[2]);
+			Assert.Contains("GameServer: dbg/DbgDummyFriend.do res=0", o[4]);
+			Assert.Contains("GameServer: dbg/DbgUserShip.do res=0", o[5]);
+			Assert.Contains("gui: SPEED x2", o[9]);
+			Assert.Contains("gui: ------- Log[ Log ] -------", o[12]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	[Fact]
+	public void BattleTestLauncher_FromTheSimDebugPage_ListsThePlayerAndEnemyFormations()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith(DebugBuild, "gui Debug", "gui SIM", "gui BACK", "frames 100", "show");
+			Assert.Contains("scene: title", o[5]);
+			Assert.Contains("gui: player_one_ship", o[5]);
+			Assert.Contains("gui: enemy_one_ship", o[5]);
+		}
+	}
+
+	[Fact]
+	public void ModelViewerAndArtChecks_RunTheirStepsOnPlaceholderModels()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith("--add ModelViewerMain", "gui SHOW_MDL_LIST", "gui Night", "show", "gui Back", "frames 60", "show");
+			Assert.Contains("gui: MDL_LIST", o[3]);
+			Assert.Contains("scene: boot", o[6]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+
+			o = run.PlayWith("--add GachaCheck --add MonsterCheck2", "gui Fire", "frames 40", "gui Buf", "frames 60", "tree");
+			Assert.Contains("chara(Clone)", o[5]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	[Fact]
+	public void CampaignUrlTheAppIsOpenedWith_GivesItsRewardOnceHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			Directory.CreateDirectory(run.DataDir);
+			File.WriteAllText(Path.Combine(run.DataDir, "launch_url.txt"), "sen-no-kaizoku.tw.atom://reward?campaign=1");
+			string[] o = run.Play("frames 100", "press login_bonus_got_window(Clone)/button",
+				"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close", "frames 60", "show");
+			Assert.Contains("GameServer: atom/AtomReward.do res=0", string.Join("", o));
+			Assert.Contains("Your campaign reward has been received.", o[6]);
+			Assert.Contains("gem=110", o[6]);
+		}
+	}
+}
