@@ -49,8 +49,11 @@ namespace Host
 		// A component that --add puts in the first scene, as a tool's scene holds it: the plain prefab
 		// Prefabs/Tools/<name> where that scene gives the component more objects or references to
 		// them (placeholders for its models), else an object of its own.
+		// An in-game test's scene (Unity Test Tools) starts in the plain debug_account scene, not
+		// the boot: the test's own setup gets the URLs, registers its account and then boots.
 		public static GameObject Add(System.Type type)
 		{
+			if (IsInGameTest(type)) Set(SceneManager.Instance, "m_BootScene", new SceneManager.Scene("debug_account", SceneManager.Type.Object, false));
 			GameObject prefab = Resources.Load("Prefabs/Tools/" + type.Name) as GameObject;
 			GameObject go = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
 			go.name = type.Name;

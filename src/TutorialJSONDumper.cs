@@ -356,7 +356,7 @@ public class TutorialJSONDumper : MonoBehaviour
 			// The stored copy is loaded from Resources, while Dump writes to the Assets path.
 			// Newly written copies are therefore used from the next run on.
 			TextAsset asset = (TextAsset)Resources.Load(string.Format("TutorialData/{0}", m_json_file_name));
-			return ParseJSON(asset.text);
+			return asset != null ? ParseJSON(asset.text) : null;
 		}
 
 		private Dictionary<string, object> ParseJSON(string json)

@@ -53,6 +53,24 @@ public class ToolsTests
 	}
 
 	[Fact]
+	public void TutorialJSONDumper_PlaysTheTutorialRequestsOnAFreshAccount_AndWritesTheEndOfTutorialCsv()
+	{
+		// the folders the dumper writes to, as the code names them from the working folder
+		string csv = Path.GetFullPath("../../tools/Convert/Tool/csv");
+		Directory.CreateDirectory(csv);
+		File.Delete(Path.Combine(csv, "tutorial_end_param_data.csv"));
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith("--add TutorialJSONDumper");
+			Assert.Contains("GameServer: dbg/DbgInitAccount.do res=0", o[0]);
+			Assert.Contains("in-game test Success", o[0]);
+			Assert.Equal(0, run.ExitCode);
+			// free gems, gold, food, level, exp, the caps and the friend limit of the fresh account
+			Assert.Equal("100,3000,3000,1,0,10000,10000,50,200,20,", File.ReadAllLines(Path.Combine(csv, "tutorial_end_param_data.csv"))[0]);
+		}
+	}
+
+	[Fact]
 	public void CampaignUrlTheAppIsOpenedWith_GivesItsRewardOnceHome()
 	{
 		using (var run = new PlayerRun())
