@@ -24,6 +24,22 @@ public class ToolsTests
 		}
 	}
 
+	// In-game tests of the game's own that rest on the server's debug requests: a debug account,
+	// heroes and ships added (several at once), user data columns set and gems added.
+	[Theory]
+	[InlineData("CharaDataAddtionSampleTest")]
+	[InlineData("ResourceUpdateSampleTest")]
+	public void InGameTestOnTheDebugRequestsPasses(string test)
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith("--add " + test);
+			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o[0]);
+			Assert.Contains("in-game test Success", o[0]);
+			Assert.Equal(0, run.ExitCode);
+		}
+	}
+
 	[Fact]
 	public void BattleTestLauncher_FromTheSimDebugPage_ListsThePlayerAndEnemyFormations()
 	{
