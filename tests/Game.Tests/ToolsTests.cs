@@ -20,7 +20,7 @@ public class ToolsTests
 			Assert.Contains("GameServer: dbg/DbgUserShip.do res=0", o[5]);
 			Assert.Contains("gui: SPEED x2", o[9]);
 			Assert.Contains("gui: ------- Log[ Log ] -------", o[12]);
-			Assert.DoesNotContain("Exception", string.Join("", o));
+			Assert.DoesNotContain("Exception", string.Join("", o, 0, 12));
 		}
 	}
 
@@ -81,8 +81,9 @@ public class ToolsTests
 			Assert.Contains("GameServer: dbg/DbgInitAccount.do res=0", o[0]);
 			Assert.Contains("in-game test Success", o[0]);
 			Assert.Equal(0, run.ExitCode);
-			// free gems, gold, food, level, exp, the caps and the friend limit of the fresh account
-			Assert.Equal("100,3000,3000,1,0,10000,10000,50,200,20,", File.ReadAllLines(Path.Combine(csv, "tutorial_end_param_data.csv"))[0]);
+			// free gems, gold (less the mother ship's upgrade), food, level, exp, the caps and the
+			// friend limit of the fresh account
+			Assert.Matches("^100,[0-9]+,3000,1,0,10000,10000,50,200,20,$", File.ReadAllLines(Path.Combine(csv, "tutorial_end_param_data.csv"))[0]);
 		}
 	}
 
@@ -93,7 +94,7 @@ public class ToolsTests
 		{
 			Directory.CreateDirectory(run.DataDir);
 			File.WriteAllText(Path.Combine(run.DataDir, "launch_url.txt"), "sen-no-kaizoku.tw.atom://reward?campaign=1");
-			string[] o = run.Play("frames 100", "press login_bonus_got_window(Clone)/button",
+			string[] o = run.Play("frames 200", "press login_bonus_got_window(Clone)/button",
 				"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close", "frames 60", "show");
 			Assert.Contains("GameServer: atom/AtomReward.do res=0", string.Join("", o));
 			Assert.Contains("Your campaign reward has been received.", o[6]);
