@@ -98,6 +98,9 @@ namespace Host
 		{
 			foreach (TestNetWorkAccessor a in Object.FindObjectsOfType<TestNetWorkAccessor>())
 				if (string.IsNullOrEmpty(a.TestTragetServerIPAddress)) a.TestTragetServerIPAddress = authority;
+			// the tutorial tests' own accessor (not a TestNetWorkAccessor) has the same field
+			foreach (TestNetWorkAccessor_Tutorial a in Object.FindObjectsOfType<TestNetWorkAccessor_Tutorial>())
+				if (string.IsNullOrEmpty(a.TestTragetServerIPAddress)) a.TestTragetServerIPAddress = authority;
 		}
 
 		static GameObject Child(GameObject parent, string name, params System.Type[] components)

@@ -113,6 +113,8 @@ public class TestNetWorkAccessor : MonoBehaviour
 		}
 		
 		yield return new WaitForSeconds(1);
+		// RegisterID sends nothing until get_url has answered.
+		while (NetworkContext.commonURL == String.Empty) yield return null;
 		RegisterID();
 
 		while( ! login_finish ){

@@ -53,6 +53,8 @@ public class TestNetWorkAccessor_Tutorial : MonoBehaviour
         
         // IPアドレス設定
         ipAddress = DefaultTestServerIPAddress;
+        // A value set in the Inspector replaces the default server address.
+        if (!String.IsNullOrEmpty(TestTragetServerIPAddress)) ipAddress = TestTragetServerIPAddress;
 
         yield return null;
         StartCoroutine(LoadState());
@@ -130,6 +132,8 @@ public class TestNetWorkAccessor_Tutorial : MonoBehaviour
             yield return null;
         }
         
+        // RegisterID sends nothing until get_url has answered.
+        while (NetworkContext.commonURL == String.Empty) yield return null;
         RegisterID();
 
         while( ! account_connection_finish )
