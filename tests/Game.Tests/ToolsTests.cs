@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 // The developer tools from the program's start by the player's input (README, "Developer
@@ -100,5 +103,67 @@ public class ToolsTests
 			Assert.Contains("Your campaign reward has been received.", o[6]);
 			Assert.Contains("gem=110", o[6]);
 		}
+	}
+}
+
+// The battle test launcher ("title") starts a battle from its debug formations through the game's
+// battle code and gets it back when the battle is over. The battle runs on the battle test's data
+// (tests/Game.Tests/BattleData), the formations' placement on a ship of that data.
+public class ToolsBattleTests : IDisposable
+{
+	static readonly string s_tests = Path.Combine(Application.dataPath, "..", "tests", "Game.Tests");
+	readonly List<string> m_errors = new List<string>();
+	readonly string m_download_dir = ABD.GetFileLoadPath() + TextFiles.ROOT;
+	readonly bool m_made_download_dir;
+
+	public ToolsBattleTests()
+	{
+		EngineLoop.Reset();
+		Application.RegisterLogCallback((msg, trace, type) => { if (type == LogType.Exception || type == LogType.Error) m_errors.Add(msg + trace); });
+		UnityEngine.Random.seed = 1;
+		m_made_download_dir = !Directory.Exists(m_download_dir);
+		Directory.CreateDirectory(m_download_dir);
+		// what the download leaves: the client's tables and models, the battle test's data over them
+		Downloaded.AddBundles(Path.Combine(Application.dataPath, "Download"), "Assets/Download/");
+		Downloaded.AddBundles(Path.Combine(s_tests, "BattleData"), "Assets/Download/");
+		Downloaded.AddBundles(Path.Combine(s_tests, "ToolsData"), "Assets/Download/");
+		var response = new GameGetBaseDataResponse();
+		var parse = response.ParseResponse(new ServerSimpleJSON(File.ReadAllText(Path.Combine(s_tests, "BattleData", "basedata.json")), false).parse());
+		while (parse.MoveNext()) { }
+		BaseDataManager.SetBaseData(response.basedata);
+		UserDataManager.SetUserData(new UserData { param = new SvUserParam() }, false);
+		// the first scene past the boot and the common load; the debug menu's jump to the launcher
+		Host.FirstScene.Create("none", false).GetComponent<AssetBundleData>().IsComplete = true;
+		DataTableManager.Instance.gameObject.AddComponent<BtlTblLoad>();
+		EngineLoop.Step();
+		SceneManager.ChangeScene("title", SceneManager.Type.Object, false, true, true, true, true, true);
+	}
+
+	public void Dispose()
+	{
+		Title.s_btl_start_data = null;
+		EngineLoop.Reset();
+		ABD.Clear();
+		if (m_made_download_dir && Directory.Exists(m_download_dir) && Directory.GetFileSystemEntries(m_download_dir).Length == 0) Directory.Delete(m_download_dir);
+	}
+
+	[Fact]
+	public void BattleStartFromTheLauncher_RunsTheChosenFormationsToTheResult_AndComesBack()
+	{
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.GuiCaptions.Contains("enemy_one_ship"), 300));
+		Assert.Equal("", Host.Commands.Gui("enemy_one_ship"));
+		Assert.Equal("", Host.Commands.Gui("Battle Start"));
+		Assert.True(EngineLoop.RunUntil(() => BtlMain.GetBtlMain() != null && BtlMain.GetBtlMain().m_mode == BATTLE_MODE.QUEST_BATTLE_WAIT, 300));
+		BtlMain main = BtlMain.GetBtlMain();
+		Assert.Equal(BATTLE_ID.TEST, main.m_start_data.battle_id);
+		Assert.Equal(10010000, main.GetShip(1, 0).m_ship_id);
+
+		BtlUI.Instance.m_start_btn.onClick(BtlUI.Instance.m_start_btn.gameObject);
+		Assert.True(EngineLoop.RunUntil(() => main.m_mode >= BATTLE_MODE.RESULT, 3000), "mode " + main.m_mode);
+		Assert.True(main.m_game_param.m_is_end);
+		Assert.True(m_errors.Count == 0, string.Join("\n", m_errors));
+		main.m_ui_result.m_next_button.onClick(main.m_ui_result.gameObject);
+		Assert.True(EngineLoop.RunUntil(() => SceneManager.CurrentScene.name == "title" && SceneManager.IsDone, 300));
+		Assert.True(EngineLoop.RunUntil(() => EngineLoop.GuiCaptions.Contains("Battle Start"), 300));
 	}
 }
