@@ -20,7 +20,7 @@ public partial class GameServer
 		// A campaign URL gives its prize pack (10 free gems) once.
 		api["atom/AtomReward.do"] = f =>
 		{
-			string url = Field(f, "url_scheme");
+			string url = DebugField(f, "url_scheme");
 			if (user.AtomSchemes.Contains(url)) return Error(107031, "already received");
 			user.AtomSchemes.Add(url);
 			user.CpFree += 10;
@@ -41,23 +41,23 @@ public partial class GameServer
 		api["dbg/DbgUserData.do"] = f =>
 		{
 			// "update" with val1 sets the column; val2 is added to it
-			string col = Field(f, "col");
-			int v = f.ContainsKey("update") ? int.Parse(Field(f, "val1")) : ParamValue(col) + int.Parse(Field(f, "val2"));
-			if (!SetParam(col, v)) return Error(1, "unknown column " + col);
+			string col = DebugField(f, "col");
+			int v = f.ContainsKey("update") ? int.Parse(DebugField(f, "val1")) : DebugParamValue(col) + int.Parse(DebugField(f, "val2"));
+			if (!SetDebugParam(col, v)) return Error(1, "unknown column " + col);
 			return Ok(("user_data", UserData()));
 		};
 		api["dbg/DbgConsumeResource.do"] = f =>
 		{
-			int amount = int.Parse(Field(f, "amount"));
-			string res = Field(f, "resType");
+			int amount = int.Parse(DebugField(f, "amount"));
+			string res = DebugField(f, "resType");
 			if (res == "cp") user.SpendCp(Math.Min(amount, user.CpFree + user.CpBuy));
-			else if (!SetParam(res, Math.Max(0, ParamValue(res) - amount))) return Error(1, "unknown resource " + res);
+			else if (!SetDebugParam(res, Math.Max(0, DebugParamValue(res) - amount))) return Error(1, "unknown resource " + res);
 			return Ok(("param", user.Param), ("user_data", UserData()));
 		};
 		api["dbg/DbgUserAdditionShortcut.do"] = f =>
 		{
-			int category = int.Parse(Field(f, "category"));
-			foreach (int id in Ids(f, "id"))
+			int category = int.Parse(DebugField(f, "category"));
+			foreach (int id in Ids(f, "id").ConvertAll(x => (int)x))
 			{
 				if (category == 4) user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = id, level = 1, sortie_index = -1 });
 				else if (category == 6) user.Heroes.Add(new SvUserHeroData { user_hero_id = user.NewId(), hero_id = id, personal_id = id, level = 1, rarity = 1, slot_num = 1, hp = 100, atk = 10 });
@@ -68,18 +68,18 @@ public partial class GameServer
 		};
 		api["dbg/DbgUserShip.do"] = f =>
 		{
-			user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = int.Parse(Field(f, "ship_id")), level = Math.Max(1, int.Parse(Field(f, "level"))), sortie_index = -1 });
+			user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = int.Parse(DebugField(f, "ship_id")), level = Math.Max(1, int.Parse(DebugField(f, "level"))), sortie_index = -1 });
 			return Ok(("user_data", UserData()));
 		};
 		api["dbg/DbgUserCrew.do"] = f =>
 		{
-			user.Crews.Add(new SvUserCrewData { user_crew_id = user.NewId(), crew_id = int.Parse(Field(f, "crew_id")), level = int.Parse(Field(f, "level")),
-				hp = int.Parse(Field(f, "hp")), atk = int.Parse(Field(f, "atk")), rarity = int.Parse(Field(f, "rarity")), visual_id = int.Parse(Field(f, "visual_id")) });
+			user.Crews.Add(new SvUserCrewData { user_crew_id = user.NewId(), crew_id = int.Parse(DebugField(f, "crew_id")), level = int.Parse(DebugField(f, "level")),
+				hp = int.Parse(DebugField(f, "hp")), atk = int.Parse(DebugField(f, "atk")), rarity = int.Parse(DebugField(f, "rarity")), visual_id = int.Parse(DebugField(f, "visual_id")) });
 			return Ok(("user_data", UserData()));
 		};
 		api["dbg/DbgUserItem.do"] = f =>
 		{
-			user.Item(int.Parse(Field(f, "item_category")), int.Parse(Field(f, "item_id"))).num += int.Parse(Field(f, "num"));
+			user.Item(int.Parse(DebugField(f, "item_category")), int.Parse(DebugField(f, "item_id"))).num += int.Parse(DebugField(f, "num"));
 			return Ok(("user_data", UserData()));
 		};
 		// A friend request received from a made-up captain.
@@ -87,13 +87,13 @@ public partial class GameServer
 		{
 			int id = random.Next(1000000, 2000000);
 			user.Friends.Add(new SvFriendProfileData { user_id = id, level = 1, name = "Captain" + id, hero_id = 1, hero_rarity = 1, hero_level = 1,
-				status = Field(f, "command") == "received" ? 2 : 3, is_new = 1, last_play_time = Now() });
+				status = DebugField(f, "command") == "received" ? 2 : 3, is_new = 1, last_play_time = Now() });
 			return Ok(("user_data", UserData()));
 		};
 		// clear_all: every quest of the master data cleared.
 		api["dbg/DbgUserQuest.do"] = f =>
 		{
-			foreach (int id in MasterIds("questList", "quest_id"))
+			foreach (int id in DebugMasterIds("questList", "quest_id"))
 			{
 				SvQuestAllData q = user.Quests.Find(x => x.quest_id == id);
 				if (q == null) user.Quests.Add(q = new SvQuestAllData { quest_id = id });
@@ -104,13 +104,13 @@ public partial class GameServer
 		};
 		api["dbg/DbgUserIngameTutorial.do"] = f =>
 		{
-			user.IngameProgress = Field(f, "clearall") == "0" ? 0 : long.MaxValue;
+			user.IngameProgress = DebugField(f, "clearall") == "0" ? 0 : long.MaxValue;
 			return Ok();
 		};
 		// The code asked for, as the server would answer it; the maintenance code with its page.
 		api["game/GetResCode.do"] = f =>
 		{
-			int res = int.Parse(Field(f, "res"));
+			int res = int.Parse(DebugField(f, "res"));
 			Dictionary<string, object> e = Error(res, "error code " + res);
 			if (res == MaintenanceResCode) e["url"] = RootUrl + "web/maintenance";
 			return e;
@@ -122,24 +122,19 @@ public partial class GameServer
 
 	private Dictionary<string, object> DebugRegist(Dictionary<string, string> f)
 	{
-		string id = Field(f, "dbg_account_id");
+		string id = DebugField(f, "dbg_account_id");
 		user = NewUser(id != string.Empty ? id : random.Next(10000000, 99999999).ToString("D10"));
 		return Ok(("account_id", user.AccountId));
 	}
 
-	private static string Field(Dictionary<string, string> f, string name)
+	private static string DebugField(Dictionary<string, string> f, string name)
 	{
 		string v;
 		return f.TryGetValue(name, out v) ? v : string.Empty;
 	}
 
-	/// <summary>A list field: "1_2_3" as ConnectBase joins it, or one number.</summary>
-	private static IEnumerable<int> Ids(Dictionary<string, string> f, string name)
-	{
-		return Field(f, name).Split(new[] { '_', ',' }, StringSplitOptions.RemoveEmptyEntries).Select(int.Parse);
-	}
 
-	private IEnumerable<int> MasterIds(string list, string key)
+	private IEnumerable<int> DebugMasterIds(string list, string key)
 	{
 		System.Text.Json.JsonElement l;
 		if (!baseData.TryGetProperty(list, out l)) return new int[0];
@@ -147,26 +142,26 @@ public partial class GameServer
 	}
 
 	/// <summary>The user parameter a debug column names (the client's col_type names).</summary>
-	private static readonly Dictionary<string, string> s_columns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
+	private static readonly Dictionary<string, string> s_debugColumns = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase)
 	{
 		["gold"] = "gold", ["goldMax"] = "gold_max", ["food"] = "food", ["foodMax"] = "food_max", ["decorationPoint"] = "deco_point",
 		["stamina"] = "stamina", ["staminaMax"] = "stamina_max", ["pvpCost"] = "pvp_cost", ["pvpCostMax"] = "pvp_cost_max",
 		["heroMax"] = "hero_max", ["crewMax"] = "crew_max", ["level"] = "level",
 	};
 
-	private bool SetParam(string col, int value)
+	private bool SetDebugParam(string col, int value)
 	{
 		if (string.Equals(col, "cpFree", StringComparison.OrdinalIgnoreCase)) { user.CpFree = value; return true; }
 		string name;
-		if (!s_columns.TryGetValue(col, out name)) return false;
+		if (!s_debugColumns.TryGetValue(col, out name)) return false;
 		typeof(SvUserParam).GetField(name).SetValue(user.Param, value);
 		return true;
 	}
 
-	private int ParamValue(string col)
+	private int DebugParamValue(string col)
 	{
 		if (string.Equals(col, "cpFree", StringComparison.OrdinalIgnoreCase)) return user.CpFree;
 		string name;
-		return s_columns.TryGetValue(col, out name) ? (int)typeof(SvUserParam).GetField(name).GetValue(user.Param) : 0;
+		return s_debugColumns.TryGetValue(col, out name) ? (int)typeof(SvUserParam).GetField(name).GetValue(user.Param) : 0;
 	}
 }
