@@ -53,7 +53,11 @@ namespace Host
 		// the boot: the test's own setup gets the URLs, registers its account and then boots.
 		public static GameObject Add(System.Type type)
 		{
-			if (IsInGameTest(type)) Set(SceneManager.Instance, "m_BootScene", new SceneManager.Scene("debug_account", SceneManager.Type.Object, false));
+			if (IsInGameTest(type))
+			{
+				Set(SceneManager.Instance, "m_BootScene", new SceneManager.Scene("debug_account", SceneManager.Type.Object, false));
+				EngineLoop.FixedDeltaTime = 1f / 60f;	// its frames: the test accessors ask for 60 a second (Application.targetFrameRate)
+			}
 			GameObject prefab = Resources.Load("Prefabs/Tools/" + type.Name) as GameObject;
 			GameObject go = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
 			go.name = type.Name;

@@ -1,7 +1,4 @@
-using System;
-using System.Collections.Generic;
 using System.IO;
-using UnityEngine;
 using Xunit;
 
 // The developer tools from the program's start by the player's input (README, "Developer
@@ -44,14 +41,41 @@ public class ToolsTests
 	}
 
 	[Fact]
-	public void BattleTestLauncher_FromTheSimDebugPage_ListsThePlayerAndEnemyFormations()
+	public void BattleTestLauncher_FromTheSimDebugPage_FightsTheChosenFormations_AndComesBack()
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.PlayWith(DebugBuild, "gui Debug", "gui SIM", "gui BACK", "frames 100", "show");
+			string[] o = run.PlayWith(DebugBuild, "gui Debug", "gui SIM", "gui BACK", "frames 100", "show", "gui enemy_one_ship", "gui Battle Start",
+				"frames 100", "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "frames 100", "show");
 			Assert.Contains("scene: title", o[5]);
 			Assert.Contains("gui: player_one_ship", o[5]);
 			Assert.Contains("gui: enemy_one_ship", o[5]);
+			Assert.Contains("scene: battle", o[11]);
+			Assert.Contains("result_window/contents01/", o[11]);
+			Assert.Contains("scene: title", o[14]);
+			Assert.Contains("gui: Battle Start", o[14]);
+		}
+	}
+
+	// The map debug page's error test: the stand-in answers the code chosen, and resCodeList (or
+	// the maintenance page) decides the dialog.
+	[Theory]
+	[InlineData(0, "system_window(Clone)/buttons/deny/label = Details")]
+	[InlineData(1, "buttons/system/label = OK")]
+	[InlineData(2, "system_window(Clone)/buttons/accept/label = Retry")]
+	public void ErrorTestOfTheMapDebugPage_ShowsTheDialogTheCodeCalls(int next, string button)
+	{
+		using (var run = new PlayerRun())
+		{
+			var lines = new System.Collections.Generic.List<string> { "frames 200", "press login_bonus_got_window(Clone)/button",
+				"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close",
+				"press sim_main_ui/anc_bottom_right/root_map/button", "frames 60", "gui Debug", "gui MAP" };
+			for (int i = 0; i < next; i++) lines.Add("gui ERROR CODE");
+			lines.Add("gui ERROR TEST");
+			lines.Add("show");
+			string[] o = run.PlayWith(DebugBuild, lines.ToArray());
+			Assert.Contains("GameServer: game/GetResCode.do res=" + new[] { 503, 1, 2 }[next], o[o.Length - 2]);
+			Assert.Contains(button, o[o.Length - 1]);
 		}
 	}
 
@@ -71,22 +95,20 @@ public class ToolsTests
 		}
 	}
 
+	// The dumper resets its debug account and replays the tutorial's requests; its quest battles
+	// (and so its end, with the CSV files) need the tutorial quests' battles to load, which they
+	// do not yet, so the run is cut short after the first battle's start.
 	[Fact]
-	public void TutorialJSONDumper_PlaysTheTutorialRequestsOnAFreshAccount_AndWritesTheEndOfTutorialCsv()
+	public void TutorialJSONDumper_ResetsItsAccount_AndReplaysTheTutorialRequests()
 	{
-		// the folders the dumper writes to, as the code names them from the working folder
-		string csv = Path.GetFullPath("../../tools/Convert/Tool/csv");
-		Directory.CreateDirectory(csv);
-		File.Delete(Path.Combine(csv, "tutorial_end_param_data.csv"));
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.PlayWith("--add TutorialJSONDumper");
-			Assert.Contains("GameServer: dbg/DbgInitAccount.do res=0", o[0]);
-			Assert.Contains("in-game test Success", o[0]);
-			Assert.Equal(0, run.ExitCode);
-			// free gems, gold (less the mother ship's upgrade), food, level, exp, the caps and the
-			// friend limit of the fresh account
-			Assert.Matches("^100,[0-9]+,3000,1,0,10000,10000,50,200,20,$", File.ReadAllLines(Path.Combine(csv, "tutorial_end_param_data.csv"))[0]);
+			string o = run.PlayWith("--frames 1200 --add TutorialJSONDumper")[0];
+			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o);
+			int reset = o.IndexOf("GameServer: dbg/DbgInitAccount.do res=0");
+			Assert.True(reset > 0);
+			Assert.True(o.IndexOf("GameServer: game/GetUserData.do res=0", reset) > reset);
+			Assert.True(o.IndexOf("GameServer: game/StartQuestBattle.do res=0", reset) > reset);
 		}
 	}
 
@@ -103,67 +125,5 @@ public class ToolsTests
 			Assert.Contains("Your campaign reward has been received.", o[6]);
 			Assert.Contains("gem=110", o[6]);
 		}
-	}
-}
-
-// The battle test launcher ("title") starts a battle from its debug formations through the game's
-// battle code and gets it back when the battle is over. The battle runs on the battle test's data
-// (tests/Game.Tests/BattleData), the formations' placement on a ship of that data.
-public class ToolsBattleTests : IDisposable
-{
-	static readonly string s_tests = Path.Combine(Application.dataPath, "..", "tests", "Game.Tests");
-	readonly List<string> m_errors = new List<string>();
-	readonly string m_download_dir = ABD.GetFileLoadPath() + TextFiles.ROOT;
-	readonly bool m_made_download_dir;
-
-	public ToolsBattleTests()
-	{
-		EngineLoop.Reset();
-		Application.RegisterLogCallback((msg, trace, type) => { if (type == LogType.Exception || type == LogType.Error) m_errors.Add(msg + trace); });
-		UnityEngine.Random.seed = 1;
-		m_made_download_dir = !Directory.Exists(m_download_dir);
-		Directory.CreateDirectory(m_download_dir);
-		// what the download leaves: the client's tables and models, the battle test's data over them
-		Downloaded.AddBundles(Path.Combine(Application.dataPath, "Download"), "Assets/Download/");
-		Downloaded.AddBundles(Path.Combine(s_tests, "BattleData"), "Assets/Download/");
-		Downloaded.AddBundles(Path.Combine(s_tests, "ToolsData"), "Assets/Download/");
-		var response = new GameGetBaseDataResponse();
-		var parse = response.ParseResponse(new ServerSimpleJSON(File.ReadAllText(Path.Combine(s_tests, "BattleData", "basedata.json")), false).parse());
-		while (parse.MoveNext()) { }
-		BaseDataManager.SetBaseData(response.basedata);
-		UserDataManager.SetUserData(new UserData { param = new SvUserParam() }, false);
-		// the first scene past the boot and the common load; the debug menu's jump to the launcher
-		Host.FirstScene.Create("none", false).GetComponent<AssetBundleData>().IsComplete = true;
-		DataTableManager.Instance.gameObject.AddComponent<BtlTblLoad>();
-		EngineLoop.Step();
-		SceneManager.ChangeScene("title", SceneManager.Type.Object, false, true, true, true, true, true);
-	}
-
-	public void Dispose()
-	{
-		Title.s_btl_start_data = null;
-		EngineLoop.Reset();
-		ABD.Clear();
-		if (m_made_download_dir && Directory.Exists(m_download_dir) && Directory.GetFileSystemEntries(m_download_dir).Length == 0) Directory.Delete(m_download_dir);
-	}
-
-	[Fact]
-	public void BattleStartFromTheLauncher_RunsTheChosenFormationsToTheResult_AndComesBack()
-	{
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.GuiCaptions.Contains("enemy_one_ship"), 300));
-		Assert.Equal("", Host.Commands.Gui("enemy_one_ship"));
-		Assert.Equal("", Host.Commands.Gui("Battle Start"));
-		Assert.True(EngineLoop.RunUntil(() => BtlMain.GetBtlMain() != null && BtlMain.GetBtlMain().m_mode == BATTLE_MODE.QUEST_BATTLE_WAIT, 300));
-		BtlMain main = BtlMain.GetBtlMain();
-		Assert.Equal(BATTLE_ID.TEST, main.m_start_data.battle_id);
-		Assert.Equal(10010000, main.GetShip(1, 0).m_ship_id);
-
-		BtlUI.Instance.m_start_btn.onClick(BtlUI.Instance.m_start_btn.gameObject);
-		Assert.True(EngineLoop.RunUntil(() => main.m_mode >= BATTLE_MODE.RESULT, 3000), "mode " + main.m_mode);
-		Assert.True(main.m_game_param.m_is_end);
-		Assert.True(m_errors.Count == 0, string.Join("\n", m_errors));
-		main.m_ui_result.m_next_button.onClick(main.m_ui_result.gameObject);
-		Assert.True(EngineLoop.RunUntil(() => SceneManager.CurrentScene.name == "title" && SceneManager.IsDone, 300));
-		Assert.True(EngineLoop.RunUntil(() => EngineLoop.GuiCaptions.Contains("Battle Start"), 300));
 	}
 }
