@@ -136,6 +136,7 @@ namespace Host
 					w.WriteLine("label: " + PathOf(label.transform) + " = " + label.text.Replace("\n", "\\n"));
 			foreach (UIToggle toggle in Object.FindObjectsOfType<UIToggle>())
 				if (toggle.value) w.WriteLine("toggle: " + PathOf(toggle.transform) + " = on");
+			foreach (string c in EngineLoop.GuiCaptions) w.WriteLine("gui: " + c.Replace("\n", "\\n"));
 			SvUserParam u = UserDataManager.IsReady ? UserDataManager.Param : null;
 			if (u != null)
 				w.WriteLine($"user: {u.name} level={u.level} gold={u.gold} food={u.food} gem={UserDataManager.Cp?.cp_total} stamina={u.stamina}/{u.stamina_max}");

@@ -4,7 +4,10 @@ using UnityEngine;
 namespace Host
 {
 	// Unity's part of the start: the objects that the game's first scene holds, with the values that
-	// scene gives their fields.
+	// scene gives their fields. It is the first scene of a development build: it also holds the
+	// tutorial debug switches (DebugTutorial, all off until the debug menu or an in-game test turns
+	// them on), which the in-game tests set without a check. The debug overlay and its log view,
+	// the tools and the in-game tests come with --add (DebugManager, DebugLogView, ...).
 	public static class FirstScene
 	{
 		// bootScene: the scene SceneManager starts with; webAccess: the server access, which the game
@@ -36,7 +39,30 @@ namespace Host
 			root.AddComponent<FingerGestureHandler>();
 			root.AddComponent<BgmManager>();
 			root.AddComponent<ChatManager>();
+			root.AddComponent<DebugTutorial>();
+			// the SDK hooks: campaign rewards by URL scheme, the install tracker
+			root.AddComponent<AtomManagerJack>();
+			root.AddComponent<PartyTrackInitializer>();
 			return root;
+		}
+
+		// A component that --add puts in the first scene, as a tool's scene holds it: the plain prefab
+		// Prefabs/Tools/<name> where that scene gives the component more objects or references to
+		// them (placeholders for its models), else an object of its own.
+		// An in-game test's scene (Unity Test Tools) starts in the plain debug_account scene, not
+		// the boot: the test's own setup gets the URLs, registers its account and then boots.
+		public static GameObject Add(System.Type type)
+		{
+			if (IsInGameTest(type))
+			{
+				Set(SceneManager.Instance, "m_BootScene", new SceneManager.Scene("debug_account", SceneManager.Type.Object, false));
+				EngineLoop.FixedDeltaTime = 1f / 60f;	// its frames: the test accessors ask for 60 a second (Application.targetFrameRate)
+			}
+			GameObject prefab = Resources.Load("Prefabs/Tools/" + type.Name) as GameObject;
+			GameObject go = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
+			go.name = type.Name;
+			if (go.GetComponent(type) == null) go.AddComponent(type);
+			return go;
 		}
 
 		// A game component by its name (or full name), for --add.
@@ -47,12 +73,16 @@ namespace Host
 			return null;
 		}
 
-		// An in-game test: its code (coroutines included) reports to IntegrationTest.
+		// An in-game test: its code or its base classes' (coroutines included) reports to IntegrationTest.
 		public static bool IsInGameTest(System.Type type)
 		{
 			if (type == null) return false;
-			var types = new System.Collections.Generic.List<System.Type> { type };
-			types.AddRange(type.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public));
+			var types = new System.Collections.Generic.List<System.Type>();
+			for (System.Type b = type; b != null && b != typeof(MonoBehaviour); b = b.BaseType)
+			{
+				types.Add(b);
+				types.AddRange(b.GetNestedTypes(BindingFlags.NonPublic | BindingFlags.Public));
+			}
 			foreach (System.Type t in types)
 				foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
 				{
@@ -71,6 +101,9 @@ namespace Host
 		public static void PointTestsAtServer(string authority)
 		{
 			foreach (TestNetWorkAccessor a in Object.FindObjectsOfType<TestNetWorkAccessor>())
+				if (string.IsNullOrEmpty(a.TestTragetServerIPAddress)) a.TestTragetServerIPAddress = authority;
+			// the tutorial tests' own accessor (not a TestNetWorkAccessor) has the same field
+			foreach (TestNetWorkAccessor_Tutorial a in Object.FindObjectsOfType<TestNetWorkAccessor_Tutorial>())
 				if (string.IsNullOrEmpty(a.TestTragetServerIPAddress)) a.TestTragetServerIPAddress = authority;
 		}
 

@@ -15,6 +15,7 @@ namespace UnityEngine
 		// set once the game calls Application.Quit
 		public static bool QuitRequested { get; internal set; }
 
+		static readonly System.Diagnostics.Stopwatch s_frameClock = System.Diagnostics.Stopwatch.StartNew();
 		static readonly List<GameObject> s_objects = new List<GameObject>();
 		static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
 		static readonly List<Coroutine> s_coroutines = new List<Coroutine>();
@@ -34,10 +35,14 @@ namespace UnityEngine
 		public static void KeyUp(KeyCode key) { Input.s_pending = key; }
 		public static void GuiButton(string caption) { GUI.s_pending = caption; GUI.s_hit = false; }
 		public static bool GuiHit { get { return GUI.s_hit; } }
+		// the captions of the OnGUI buttons and labels drawn on the last pass
+		public static IList<string> GuiCaptions { get { return GUI.s_shown; } }
 
 		public static void Step()
 		{
-			if (Volatile.Read(ref PendingIO) > 0) Thread.Sleep(2);
+			// while a request is in flight a frame lasts its real time, as Unity's frames do
+			while (Volatile.Read(ref PendingIO) > 0 && s_frameClock.Elapsed.TotalSeconds < FixedDeltaTime) Thread.Sleep(1);
+			s_frameClock.Restart();
 			Time.Advance(FixedDeltaTime);
 			Input.NextFrame();
 			var bs = s_behaviours.ToArray();
@@ -50,9 +55,9 @@ namespace UnityEngine
 			RunCoroutines(false);
 			Animation.FireEvents();
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "LateUpdate");
-			GUI.s_pass = GUI.s_pending; GUI.s_pending = null;
+			GUI.s_pass = GUI.s_pending; GUI.s_pending = null; GUI.s_drawn = new List<string>();
 			foreach (var b in bs) if (b.m_live && b.m_started && !b.m_destroyed) Messages.Call(b, "OnGUI");
-			GUI.s_pass = null;
+			GUI.s_pass = null; GUI.s_shown = GUI.s_drawn;
 			RunCoroutines(true);
 			for (int i = 0; i < s_destroy.Count; i++)
 				if (s_destroy[i].Value <= Time.time) { var o = s_destroy[i].Key; s_destroy.RemoveAt(i--); DestroyNow(o); }

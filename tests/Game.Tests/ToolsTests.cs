@@ -1,0 +1,129 @@
+using System.IO;
+using Xunit;
+
+// The developer tools from the program's start by the player's input (README, "Developer
+// tools"): the debug menu of a development build, the battle test launcher, the tool scenes and
+// the SDK hooks.
+public class ToolsTests
+{
+	const string DebugBuild = "--add DebugManager --add DebugLogView";
+
+	[Fact]
+	public void DebugMenu_OpensItsPages_AndTheSimPageAddsAFriendAndAShipOnTheServer()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith(DebugBuild, "gui Debug", "show", "gui SIM", "gui ADD FRIEND", "gui ADD SHIP",
+				"gui Back", "gui SYSTEM", "gui SPEED", "show", "gui Back", "gui LOG", "show");
+			Assert.Contains("gui: TUTORIAL", o[2]);
+			Assert.Contains("GameServer: dbg/DbgDummyFriend.do res=0", o[4]);
+			Assert.Contains("GameServer: dbg/DbgUserShip.do res=0", o[5]);
+			Assert.Contains("gui: SPEED x2", o[9]);
+			Assert.Contains("gui: ------- Log[ Log ] -------", o[12]);
+			Assert.DoesNotContain("Exception", string.Join("", o, 0, 12));
+		}
+	}
+
+	// In-game tests of the game's own that rest on the server's debug requests: a debug account,
+	// heroes and ships added (several at once), user data columns set and gems added.
+	[Theory]
+	[InlineData("CharaDataAddtionSampleTest")]
+	[InlineData("ResourceUpdateSampleTest")]
+	public void InGameTestOnTheDebugRequestsPasses(string test)
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith("--add " + test);
+			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o[0]);
+			Assert.Contains("in-game test Success", o[0]);
+			Assert.Equal(0, run.ExitCode);
+		}
+	}
+
+	[Fact]
+	public void BattleTestLauncher_FromTheSimDebugPage_FightsTheChosenFormations_AndComesBack()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith(DebugBuild, "gui Debug", "gui SIM", "gui BACK", "frames 100", "show", "gui enemy_one_ship", "gui Battle Start",
+				"frames 100", "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "frames 100", "show");
+			Assert.Contains("scene: title", o[5]);
+			Assert.Contains("gui: player_one_ship", o[5]);
+			Assert.Contains("gui: enemy_one_ship", o[5]);
+			Assert.Contains("scene: battle", o[11]);
+			Assert.Contains("result_window/contents01/", o[11]);
+			Assert.Contains("scene: title", o[14]);
+			Assert.Contains("gui: Battle Start", o[14]);
+		}
+	}
+
+	// The map debug page's error test: the stand-in answers the code chosen, and resCodeList (or
+	// the maintenance page) decides the dialog.
+	[Theory]
+	[InlineData(0, "system_window(Clone)/buttons/deny/label = Details")]
+	[InlineData(1, "buttons/system/label = OK")]
+	[InlineData(2, "system_window(Clone)/buttons/accept/label = Retry")]
+	public void ErrorTestOfTheMapDebugPage_ShowsTheDialogTheCodeCalls(int next, string button)
+	{
+		using (var run = new PlayerRun())
+		{
+			var lines = new System.Collections.Generic.List<string> { "frames 200", "press login_bonus_got_window(Clone)/button",
+				"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close",
+				"press sim_main_ui/anc_bottom_right/root_map/button", "frames 60", "gui Debug", "gui MAP" };
+			for (int i = 0; i < next; i++) lines.Add("gui ERROR CODE");
+			lines.Add("gui ERROR TEST");
+			lines.Add("show");
+			string[] o = run.PlayWith(DebugBuild, lines.ToArray());
+			Assert.Contains("GameServer: game/GetResCode.do res=" + new[] { 503, 1, 2 }[next], o[o.Length - 2]);
+			Assert.Contains(button, o[o.Length - 1]);
+		}
+	}
+
+	[Fact]
+	public void ModelViewerAndArtChecks_RunTheirStepsOnPlaceholderModels()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith("--add ModelViewerMain", "gui SHOW_MDL_LIST", "gui Night", "show", "gui Back", "frames 60", "show");
+			Assert.Contains("gui: MDL_LIST", o[3]);
+			Assert.Contains("scene: boot", o[6]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+
+			o = run.PlayWith("--add GachaCheck --add MonsterCheck2", "gui Fire", "frames 40", "gui Buf", "frames 60", "tree");
+			Assert.Contains("chara(Clone)", o[5]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	// The dumper resets its debug account and replays the tutorial's requests; its quest battles
+	// (and so its end, with the CSV files) need the tutorial quests' battles to load, which they
+	// do not yet, so the run is cut short after the first battle's start.
+	[Fact]
+	public void TutorialJSONDumper_ResetsItsAccount_AndReplaysTheTutorialRequests()
+	{
+		using (var run = new PlayerRun())
+		{
+			string o = run.PlayWith("--frames 1200 --add TutorialJSONDumper")[0];
+			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o);
+			int reset = o.IndexOf("GameServer: dbg/DbgInitAccount.do res=0");
+			Assert.True(reset > 0);
+			Assert.True(o.IndexOf("GameServer: game/GetUserData.do res=0", reset) > reset);
+			Assert.True(o.IndexOf("GameServer: game/StartQuestBattle.do res=0", reset) > reset);
+		}
+	}
+
+	[Fact]
+	public void CampaignUrlTheAppIsOpenedWith_GivesItsRewardOnceHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			Directory.CreateDirectory(run.DataDir);
+			File.WriteAllText(Path.Combine(run.DataDir, "launch_url.txt"), "sen-no-kaizoku.tw.atom://reward?campaign=1");
+			string[] o = run.Play("frames 200", "press login_bonus_got_window(Clone)/button",
+				"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close", "frames 60", "show");
+			Assert.Contains("GameServer: atom/AtomReward.do res=0", string.Join("", o));
+			Assert.Contains("Your campaign reward has been received.", o[6]);
+			Assert.Contains("gem=110", o[6]);
+		}
+	}
+}
