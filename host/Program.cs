@@ -47,7 +47,7 @@ namespace Host
 			{
 				EngineLoop.Step();
 				if (test) FirstScene.PointTestsAtServer(new Uri(Environment.GetEnvironmentVariable("GAME_ROOT_URL")).Authority);
-				string pressed = player ? Player.PressDialog() : null;
+				string pressed = player && !test ? Player.PressDialog() : null;	// an in-game test answers the dialogs itself
 				if (pressed != null) Console.WriteLine($"[frame {Time.frameCount}] pressed {pressed}");
 				string now = $"scene={SceneManager.CurrentScene?.name} commonURL={NetworkContext.commonURL} assetURL={NetworkContext.assetURL} account_id={PlayerPrefs.GetString("account_id", "")} user_id={UserDataManager.UserID} base_data={BaseDataManager.IsValidBaseData()}";
 				if (now != seen) Console.WriteLine($"[frame {Time.frameCount}] {seen = now}");

@@ -103,7 +103,7 @@ public class ToolsTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string o = run.PlayWith("--frames 1200 --add TutorialJSONDumper")[0];
+			string o = run.PlayWith("--frames 2000 --add TutorialJSONDumper")[0];
 			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o);
 			int reset = o.IndexOf("GameServer: dbg/DbgInitAccount.do res=0");
 			Assert.True(reset > 0);
@@ -118,7 +118,9 @@ public class ToolsTests
 		using (var run = new PlayerRun())
 		{
 			Directory.CreateDirectory(run.DataDir);
-			File.WriteAllText(Path.Combine(run.DataDir, "launch_url.txt"), "sen-no-kaizoku.tw.atom://reward?campaign=1");
+			// the game's own campaign URL scheme
+			string scheme = ((AtomManager)System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(typeof(AtomManagerJack))).CustomScheme;
+			File.WriteAllText(Path.Combine(run.DataDir, "launch_url.txt"), scheme + "://reward?campaign=1");
 			string[] o = run.Play("frames 200", "press login_bonus_got_window(Clone)/button",
 				"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close", "frames 60", "show");
 			Assert.Contains("GameServer: atom/AtomReward.do res=0", string.Join("", o));
