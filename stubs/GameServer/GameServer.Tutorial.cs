@@ -1,0 +1,53 @@
+// Stand-in for the game server: the tutorials' requests (the intro's phase, the in-game tutorials'
+// bits, the player's name, the intro's draw).
+public partial class GameServer
+{
+	/// <summary>ingame_progress of a new account: bit n set = in-game tutorial n done (0: none done).</summary>
+	public long NewUserIngameProgress = 0;
+
+	partial void NewUserTutorial(User u)
+	{
+		u.IngameProgress = NewUserIngameProgress;
+	}
+
+	partial void AddTutorialApi()
+	{
+		// the phase the intro goes on from (the client sends the one after the phase it finished);
+		// past the home port's part (SIM_1 = 10) the intro's two quests are cleared, with what they win
+		api["game/NotifyTutorialPhase.do"] = f =>
+		{
+			int phase = int.Parse(f["phase"]);
+			if (user.IntroProgress <= 10 && phase > 10)
+				foreach (int id in new[] { 101, 102 })
+				{
+					SvQuestAllData q = user.Quests.Find(x => x.quest_id == id);
+					if (q == null) user.Quests.Add(q = new SvQuestAllData { quest_id = id, is_accepted = 1 });
+					if (q.is_cleared == 0) Clear(q, Quest(id));
+				}
+			user.IntroProgress = phase;
+			return Ok();
+		};
+		// bit n of ingame_progress: in-game tutorial n is done
+		api["game/NotifyIngameTutorial.do"] = f =>
+		{
+			user.IngameProgress |= 1L << int.Parse(f["ingame_id"]);
+			return Ok();
+		};
+		api["game/InputUserName.do"] = f =>
+		{
+			string name = f.TryGetValue("name", out name) ? name.Trim() : string.Empty;
+			if (name.Length == 0) return Error(1, "the name is empty");
+			user.Param.name = name;
+			return Ok(("user_data", UserData()));
+		};
+		// the intro's draw at the pub, from the pub's premium lineup (GameServer.Shop.cs): the hero is
+		// the account's, but the answer carries no user_data, as the intro shows its own user data
+		// (the client adds the drawn hero to it); registered after the pub's own answer, it replaces it
+		api["game/GachaTutorial.do"] = f =>
+		{
+			SvGachaLineup[] lineup = GachaPacks()[0].lineup_list;
+			SvGachaHero drawn = lineup[random.Next(lineup.Length)].hero_data;
+			return Ok(("heroes", new[] { AddHero(drawn.hero_id, drawn.rarity) }));
+		};
+	}
+}
