@@ -33,7 +33,7 @@ namespace Host
 			GameServer server = null;
 			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_ROOT_URL")))
 			{
-				server = new GameServer(port, null, Application.persistentDataPath) { NewUserIntroProgress = intro, NewUserIngameProgress = ingame };
+				server = new GameServer(port, Application.dataPath, Application.persistentDataPath) { NewUserIntroProgress = intro, NewUserIngameProgress = ingame };
 				long start = GameServer.Now();	// the server in this process keeps the game's clock, which runs with the frames
 				GameServer.Clock = () => start + (long)(Time.realtimeSinceStartup * 1000);
 				server.Start();

@@ -12,6 +12,9 @@ public sealed class PlayerRun : IDisposable
 	public readonly string DataDir = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid().ToString("N"));
 	public int ExitCode { get; private set; }
 	public readonly List<string> Errors = new List<string>();
+	// The folder the host starts in, when a run writes files relative to it (the game's data
+	// stays the project's).
+	public string WorkingDir;
 
 	// Starts the host with --player (and args), types the lines, and returns what each printed:
 	// [0] the boot, then one entry a line. A new account starts past the intro tutorial and with
@@ -28,6 +31,11 @@ public sealed class PlayerRun : IDisposable
 		};
 		info.Environment["UNITY_PERSISTENT_DATA_PATH"] = DataDir;
 		info.Environment.Remove("GAME_ROOT_URL");
+		if (WorkingDir != null)
+		{
+			info.WorkingDirectory = WorkingDir;
+			info.Environment["UNITY_DATA_PATH"] = UnityEngine.Application.dataPath;
+		}
 		using (var p = Process.Start(info))
 		{
 			p.ErrorDataReceived += (s, e) => { lock (Errors) Errors.Add(e.Data); };

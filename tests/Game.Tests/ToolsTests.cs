@@ -97,12 +97,15 @@ public class ToolsTests
 
 	// The dumper resets its debug account and replays the tutorial's requests; its quest battles
 	// (and so its end, with the CSV files) need the tutorial quests' battles to load, which they
-	// do not yet, so the run is cut short after the first battle's start.
+	// do not yet, so the run is cut short after the first battle's start. It writes the responses
+	// that differ from the stored copies beside its working folder, here the run's own.
 	[Fact]
 	public void TutorialJSONDumper_ResetsItsAccount_AndReplaysTheTutorialRequests()
 	{
 		using (var run = new PlayerRun())
 		{
+			run.WorkingDir = Path.Combine(run.DataDir, "work");
+			Directory.CreateDirectory(Path.Combine(run.WorkingDir, "Assets/Resources/TutorialData"));
 			string o = run.PlayWith("--frames 2000 --add TutorialJSONDumper")[0];
 			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o);
 			int reset = o.IndexOf("GameServer: dbg/DbgInitAccount.do res=0");
