@@ -137,10 +137,12 @@ public partial class GameServer
 		api["game/OpenDramaEncount.do"] = f => HeroUnlock(f, "0", null);
 		api["game/OpenAwakeningQuest.do"] = f =>
 		{
-			JsonElement personal = baseData.GetProperty("heroPersonalList").EnumerateArray().FirstOrDefault(p => p.GetProperty("id").GetInt32() == Int(f, "hero_id"));
+			JsonElement hero = baseData.GetProperty("heroList").EnumerateArray().FirstOrDefault(h => h.GetProperty("id").GetInt32() == Int(f, "hero_id"));
+			JsonElement personal = hero.ValueKind != JsonValueKind.Object ? hero
+				: baseData.GetProperty("heroPersonalList").EnumerateArray().FirstOrDefault(p => p.GetProperty("id").GetInt32() == hero.GetProperty("personal_id").GetInt32());
 			int quest = personal.ValueKind == JsonValueKind.Object ? personal.GetProperty("awaken_start_quest_id").GetInt32() : 0;
 			if (quest == 0) return Error(1, "the hero has no awakening quest");
-			if (user.Quests.All(q => q.quest_id != quest)) user.Quests.Add(new SvQuestAllData { quest_id = quest });
+			if (user.Quests.All(q => q.quest_id != quest)) user.Quests.Add(new SvQuestAllData { quest_id = quest, is_new = 1 });
 			return HeroUnlock(f, "1", ("quest_id", quest));
 		};
 		api["game/OpenUnitCommunication.do"] = f =>
