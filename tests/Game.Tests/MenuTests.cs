@@ -162,8 +162,10 @@ public class MenuTests
 		}
 	}
 
+	// The captain's talks, each played once: the meeting drama, then (at the next start) his awakening drama, which opens
+	// his awakening quest; the later sailing goes from his awakening window to the quest's sortie and battle.
 	[Fact]
-	public void HeroTalk_TheIconOnTheIslandPlaysTheMeetingDrama_OnceOnly()
+	public void HeroTalk_TheMeetingDrama_ThenTheAwakeningOpensItsQuest_WhichSailsToBattle()
 	{
 		using (var run = new PlayerRun())
 		{
@@ -172,8 +174,20 @@ public class MenuTests
 			Assert.Contains("GameServer: game/OpenDramaEncount.do res=0", o[5]);
 			Assert.DoesNotContain("balloon", o[7]);
 
-			o = Play(run, "press sim_unit_icon(Clone)");
-			Assert.Contains("nothing active at sim_unit_icon(Clone)", o[0]);
+			o = Play(run, "press sim_unit_icon(Clone)", "frames 60", "show", "press tap", "frames 60", "press tap", "frames 60", "show", Dialog + "noyes_no",
+				"press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "press hero_skill_cell(Clone)/quest", "show",
+				"press sim_hero_quest_cell(Clone)#2/opened", Dialog + "noyes_yes", "frames 100", "show", "press quest_cell(Clone)#2", "press quest_cell(Clone)#2",
+				"press quest_cell(Clone)#2/detail/start", "press sortie_select_window(Clone)/start_button", Dialog + "noyes_yes", "press sortie_helper_button_cell(Clone)", "frames 100", "show");
+			Assert.Contains("balloon/label = [282828]A ship flying no colours was seen off the reef.[-]", o[2]);
+			Assert.Contains("GameServer: game/OpenAwakeningQuest.do res=0", o[5]);
+			Assert.Contains("The awakening quest has appeared in Coral Sea. Set sail now?", o[7]);
+			Assert.Contains("frame/title/label = Captain's awakening", o[12]);
+			Assert.Contains("sim_hero_quest_cell(Clone)/opened/label = Go", o[12]);
+			Assert.Contains("scene: map", o[16]);
+			Assert.Contains("quest_cell(Clone)/title = The Captain's Trial", o[16]);
+			Assert.Contains("GameServer: game/StartQuestBattle.do res=0", o[22]);
+			Assert.Contains("scene: battle", o[24]);
+			Assert.Contains("stamina=15/20", o[24]);
 		}
 	}
 
@@ -182,12 +196,14 @@ public class MenuTests
 	{
 		using (var run = new PlayerRun())
 		{
-			// The meeting is played first (it comes before any other talk); Mary goes aboard, the two others are dismissed
+			// The meeting is played first (it and the awakening come before any other talk); Mary goes aboard, the two others are dismissed
 			// (a crew on no hero would start the crew tutorial at the next start).
 			Play(run, new[] { "press sim_unit_icon(Clone)", "frames 60", "press tap", "frames 60", "press tap", "frames 60" }.Concat(Recruits).Concat(new[] {
 				"press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "press hero_info_part(Clone)/attach/crew_slot", "press crew_icon(Clone)#2",
 				"press crew/info/set", "press crew_setting(Clone)/dialog/window/ok", "press crew/sell/multi", "press crew_icon(Clone)#2", "press crew_icon(Clone)#3",
 				"press crew/sell/sell", Dialog + "confirm", Dialog + "confirm" }).ToArray());
+			// At the next start the captain's awakening comes before his crew's talk; its quest is left for later.
+			Play(run, "press sim_unit_icon(Clone)", "frames 60", "press tap", "frames 60", "press tap", "frames 60", Dialog + "noyes_no");
 
 			string[] o = Play(run, "press sim_unit_icon(Clone)", "frames 200", "show", "press sim_serif_balloon(Clone)", "frames 60", "show", Dialog + "confirm", "show");
 			Assert.Contains("sim_serif_balloon(Clone)/label = Captain, the crew is ready. Here is a little something from the hold.", o[2]);
