@@ -85,7 +85,8 @@ public class QuestTests
 		{
 			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "show", "press result_window/next", "show",
 				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "show", "press buttons/skip", "frames 200", "show",
-				"press questclear_animation/wall", "frames 100", "show", "press questclear_ship_window(Clone)/root/button", "frames 200", Hub, "show", Cell, Start, "show",
+				"press questclear_animation/wall", "frames 100", "show", "press questclear_ship_window(Clone)/root/button", "frames 200", Hub, "show",
+				"back", "press map_symbol_icon_2d(Clone)#2/icon", "show", Cell, Start, "show",
 				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/position_node/common_button/Button01_cancel", "show",
 				// the route the quest opened leads to a treasure box, whose find opens the next sea
 				"press map_treasure_icon_2d(Clone)/treasure/button", "frames 200", "show", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100",
@@ -106,17 +107,18 @@ public class QuestTests
 			Assert.Contains("gold=3700 food=3100 gem=105 stamina=15/20", o[i + 14]);
 			Assert.Contains("questclear_ship_window(Clone)/root/name = Gull Frigate", o[i + 17]);
 			Assert.Contains("quest_cell(Clone)/clear = CLEAR", o[i + 21]);
-			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 21]);
-			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 24]);
-			Assert.DoesNotContain("StartQuestBattle", o[i + 24] + o[i + 25]);
-			Assert.Contains("stamina=15/20", o[i + 26]);
-			Assert.Contains("GameServer: game/OpenTreasureBox.do res=0", o[i + 28]);
-			Assert.Contains("gold=4200", o[i + 29]);
-			Assert.Contains("questclear_landmark_window(Clone)/root/name =    Inn", o[i + 32]);
-			Assert.Contains("narration/label = Beyond the reef the storms begin.", o[i + 37]);
-			Assert.Contains("GameServer: game/OpenArea.do res=0", o[i + 39]);
-			Assert.Contains("area_title/label = Storm Reach", o[i + 40]);
-			Assert.Contains("map_symbol_icon_2d(Clone)/icon/label = Storm Gate", o[i + 40]);
+			// the next quest waits at the island the route opened
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[i + 24]);
+			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[i + 27]);
+			Assert.DoesNotContain("StartQuestBattle", o[i + 27] + o[i + 28]);
+			Assert.Contains("stamina=15/20", o[i + 29]);
+			Assert.Contains("GameServer: game/OpenTreasureBox.do res=0", o[i + 31]);
+			Assert.Contains("gold=4200", o[i + 32]);
+			Assert.Contains("questclear_landmark_window(Clone)/root/name =    Inn", o[i + 35]);
+			Assert.Contains("narration/label = Beyond the reef the storms begin.", o[i + 40]);
+			Assert.Contains("GameServer: game/OpenArea.do res=0", o[i + 42]);
+			Assert.Contains("area_title/label = Storm Reach", o[i + 43]);
+			Assert.Contains("map_symbol_icon_2d(Clone)/icon/label = Storm Gate", o[i + 43]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
