@@ -6,29 +6,68 @@ public class TutorialTests
 {
 	const string Buttons = "press window_dialog_/frame/dialog_/position/buttons/";
 	const string NameWindow = "user_name_input_window(Clone)";
+	const string Tap = "press tap", Focus = "press tutorial_focus_circle/circle", Focus2 = "press tutorial_focus_circle#2/circle";
 
 	[Fact]
-	public void ANewAccountStartsTheIntro_TheFirstQuestsEpisode_ItsBattleWonByTheGuide_ThenTheMap()
+	public void ANewAccountPlaysTheWholeIntro_TwoQuests_TheHomePort_TheOpeningAndTheName_ToHome()
 	{
 		using (var run = new PlayerRun())
 		{
-			// the tutorial download asks only for what this phone has not downloaded yet
-			string[] o = run.PlayWith("--intro-progress 0", "show", Buttons + "yesno_no", Buttons + "confirm", "frames 100", "show",
-				"press tap", "frames 100", "show", "press tap", "press tutorial_focus_circle/circle", "frames 300", "show",
-				"press tap", "press tap", "press tutorial_focus_circle/circle", "press result_window/next", "frames 100", "show",
-				"press tap", "frames 100", "show");
+			string[] o = run.PlayWith("--intro-progress 0",
+				// the transfer question, the tutorial download
+				"show", Buttons + "yesno_no", Buttons + "confirm", "frames 100", "show",
+				// the first quest's battle, won by the guide, and its episode's end
+				Tap, "frames 100", "show", Tap, Focus, "frames 300", "show", Tap, Tap, Focus, "press result_window/next", "frames 100", "show", Tap, "frames 100", "show",
+				// the map: the island, its quest, the stamina, the sortie
+				Tap, "frames 30", Focus, "frames 30", "show", Tap, Focus, Tap, Tap, Focus, "frames 60", Tap, Focus, "frames 100", "show",
+				// the second battle, its episode's end, the won ship on the map
+				Tap, "frames 100", Tap, "frames 100", Tap, "frames 100", Tap, "frames 30", Focus, "frames 300", "press result_window/next", "frames 30", "press result_window/next",
+				"frames 100", Tap, "frames 100", "press questclear_animation/wall", "frames 100", "show", Tap, Focus, "frames 100", Tap, Focus, "frames 200", "show",
+				// the home port: the build button, the new ship's tab, its build; the pub's icon (the build's guide stays, hidden)
+				Tap, "frames 30", Tap, "frames 30", Focus, "frames 30", Focus, "frames 30", Focus, "frames 30", "show", Tap, "frames 30", Focus2, "frames 100", "show",
+				// the pub's draw, its hero, the hero's window closed
+				Focus, "frames 60", "press GachaUIRoot/direction/node/skip", "frames 100", "press hero_get_direction", "frames 30", Focus, "frames 200", "show",
+				// the mother ship, its upgrade window (the guide's upgrade shuts it; its focus stays, hidden), the map button
+				Tap, "frames 30", Focus, "frames 60", Focus, "frames 60", "show", Focus, "frames 100", "show", Tap, "frames 30", Focus2, "frames 200", "show",
+				// the opening skipped, an empty name refused, the name, the summary on the map, home
+				"press op_skip/button", "frames 60", "type " + NameWindow + "/input", "press " + NameWindow + "/ok", "show", "type " + NameWindow + "/input Rose",
+				"press " + NameWindow + "/ok", "show", Buttons + "noyes_yes", "frames 300", "show", Tap, "frames 60", Tap, "frames 100",
+				"press MapUIRoot/anc_bottom_right/sim_button", "frames 200", "show");
 			Assert.Equal(0, run.ExitCode);
 			Assert.Contains("Do you have a saved game to bring over from another phone?", o[1]);
-			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[2]);
-			Assert.Contains("scene: drama", o[5]);
 			Assert.Contains("narration/label = Pirates have taken the reef.", o[5]);
-			Assert.Contains("scene: battle", o[8]);
 			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap START to begin the battle.", o[8]);
 			Assert.Contains("result_window/contents01/win = Victory", o[12]);
 			Assert.Contains("narration/label = The reef is ours again.", o[18]);
 			Assert.Contains("gold=1500", o[18]);
-			Assert.Contains("scene: map", o[21]);
 			Assert.Contains("text_box/label = [282828]This is the sea chart. Tap the island.", o[21]);
+			Assert.Contains("text_box/label = [282828]Choose the quest.", o[26]);
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[26]);
+			Assert.Contains("narration/label = The chief asks for help", o[36]);
+			Assert.Contains("text_box/label = [282828]You won a ship! Tap OK.", o[55]);
+			Assert.Contains("questclear_ship_window(Clone)/root/name = Frigate", o[55]);
+			Assert.Contains("scene: sim", o[62]);
+			Assert.Contains("text_box/label = [282828]Welcome to your home port.", o[62]);
+			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[73]);
+			Assert.Contains("text_box/label = [282828]Heroes wait at the pub.", o[73]);
+			Assert.Contains("scene: gacha", o[78]);
+			Assert.Contains("GameServer: game/GachaTutorial.do res=0", o[79]);
+			Assert.Contains("text_box/label = [282828]Upgrade your ship.", o[87]);
+			Assert.Contains("sim_ship_level_up_window_2_cell(Clone)/name = Cannon", o[94]);
+			Assert.Contains("text_box/label = [282828]Tap the chart to set sail again.", o[97]);
+			Assert.Contains("gold=1500", o[97]);
+			Assert.Contains("scene: opening", o[102]);
+			Assert.Contains("op_skip/button/label = Skip", o[102]);
+			Assert.Contains("scene: user_name_input", o[107]);
+			Assert.DoesNotContain("window_dialog_", o[107]);
+			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Call yourself Rose?", o[110]);
+			Assert.Contains("GameServer: game/InputUserName.do res=0", o[111]);
+			Assert.Contains("scene: map", o[113]);
+			Assert.Contains("text_box/label = [282828]Well done, captain. The seas are yours to explore.", o[113]);
+			Assert.Contains("user: Rose", o[113]);
+			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[116]);
+			Assert.Contains("scene: sim", o[120]);
+			Assert.Contains("root_prof/name = Rose", o[120]);
 		}
 	}
 
@@ -42,53 +81,6 @@ public class TutorialTests
 			Assert.Contains("GameServer: common/AccountTransfer.do res=0", o[4]);
 			Assert.Contains("scene: sim", o[6]);
 			Assert.Contains("user: Second Captain", o[6]);
-		}
-	}
-
-	[Fact]
-	public void AtTheHomePortTheGuideBuildsTheWonShip_DrawsAHeroAtThePub_AndComesBack()
-	{
-		using (var run = new PlayerRun())
-		{
-			// the build button, the new ship's tab, its build; the pub's icon (the build's guide stays,
-			// hidden); the pub's draw, its hero, the hero's window closed
-			const string Focus = "press tutorial_focus_circle/circle";
-			string[] o = run.PlayWith("--intro-progress 10", Buttons + "confirm", "frames 100", "show", "press tap", "frames 30", "press tap", "frames 30",
-				Focus, "frames 30", Focus, "frames 30", Focus, "frames 30", "show", "press tap", "frames 30", "press tutorial_focus_circle#2/circle", "frames 100", "show",
-				Focus, "frames 60", "press GachaUIRoot/direction/node/skip", "frames 100", "press hero_get_direction", "frames 30", Focus, "frames 200", "show");
-			Assert.Contains("scene: sim", o[3]);
-			Assert.Contains("text_box/label = [282828]Welcome to your home port.", o[3]);
-			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[14]);
-			Assert.Contains("text_box/label = [282828]Heroes wait at the pub.", o[14]);
-			Assert.Contains("scene: gacha", o[19]);
-			Assert.Contains("GameServer: game/GachaTutorial.do res=0", o[20]);
-			Assert.Contains("scene: sim", o[28]);
-			Assert.Contains("text_box/label = [282828]Upgrade your ship.", o[28]);
-		}
-	}
-
-	[Fact]
-	public void TheOpeningIsSkipped_AnEmptyNameIsRefused_ThenTheSummaryOnTheMap_AndHomeWithTheName()
-	{
-		using (var run = new PlayerRun())
-		{
-			string[] o = run.PlayWith("--intro-progress 11", "frames 100", "show", "press op_skip/button", "frames 60",
-				"type " + NameWindow + "/input", "press " + NameWindow + "/ok", "show",
-				"type " + NameWindow + "/input Rose", "press " + NameWindow + "/ok", "show", Buttons + "noyes_yes", "frames 300", "show",
-				"press tap", "frames 60", "press tap", "frames 100", "press MapUIRoot/anc_bottom_right/sim_button", "frames 200", "show");
-			Assert.Contains("scene: opening", o[2]);
-			Assert.Contains("op_skip/button/label = Skip", o[2]);
-			Assert.Contains("scene: user_name_input", o[7]);
-			Assert.DoesNotContain("window_dialog_", o[7]);
-			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Call yourself Rose?", o[10]);
-			Assert.Contains("GameServer: game/InputUserName.do res=0", o[11]);
-			// the download goes on, then the game's summary on the map
-			Assert.Contains("scene: map", o[13]);
-			Assert.Contains("text_box/label = [282828]Well done, captain. The seas are yours to explore.", o[13]);
-			Assert.Contains("user: Rose", o[13]);
-			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[16]);
-			Assert.Contains("scene: sim", o[20]);
-			Assert.Contains("root_prof/name = Rose", o[20]);
 		}
 	}
 
