@@ -39,6 +39,7 @@ namespace Host
 			root.AddComponent<FingerGestureHandler>();
 			root.AddComponent<BgmManager>();
 			root.AddComponent<ChatManager>();
+			root.AddComponent<StaminaManager>();
 			root.AddComponent<DebugTutorial>();
 			// the SDK hooks: campaign rewards by URL scheme, the install tracker
 			root.AddComponent<AtomManagerJack>();

@@ -9,6 +9,42 @@ public partial class GameServer
 	/// <summary>The server's clock (ms since 1970): the wall clock, or the game's own clock when the host sets one.</summary>
 	public static Func<long> Clock = () => DateTimeOffset.Now.ToUnixTimeMilliseconds();
 
+	public partial class User
+	{
+		public long StaminaTime, PvpTime;	// when the point under way began to recover (server ms)
+
+		/// <summary>
+		/// The parameters as of the server clock: stamina and PvP cost come back a point every recovery_sec up
+		/// to their max (above it, as a potion leaves them, they wait); their max_time is when they are full.
+		/// </summary>
+		SvUserParam Settle(SvUserParam p)
+		{
+			long now = Now();
+			p.stamina_max_time = Regain(ref p.stamina, p.stamina_max, p.stamina_recovery_sec, ref StaminaTime, now);
+			p.pvp_cost_max_time = Regain(ref p.pvp_cost, p.pvp_cost_max, p.pvp_cost_recovery_sec, ref PvpTime, now);
+			return p;
+		}
+
+		static long Regain(ref int value, int max, int sec, ref long since, long now)
+		{
+			long step = sec * 1000L;
+			if (value >= max || step <= 0) return since = now;
+			long n = Math.Min((now - since) / step, max - value);
+			value += (int)n;
+			since = value >= max ? now : since + n * step;
+			return since + (max - value) * step;
+		}
+	}
+
+	/// <summary>The home's "new" badges (GameDef.BADGE_*): the mail while a present is unread, the missions while a reward waits.</summary>
+	int BadgeFlags()
+	{
+		int flags = user.Presents.Any(p => p.is_new == 1 && p.is_received == 0) ? GameDef.BADGE_MAIL_BOX : 0;
+		if (Missions().Any(m => m.is_completed == 1 && m.is_received == 0)) flags |= GameDef.BADGE_DAILY_MISSION;
+		if (Achievements().Any(a => a.is_receivable == 1)) flags |= GameDef.BADGE_ACHIEVEMENT;
+		return flags;
+	}
+
 	/// <summary>A new account's buildings: the tavern, the gold and food ships (full), the inn and the dojo, each at level 1.</summary>
 	partial void NewUserHome(User u)
 	{

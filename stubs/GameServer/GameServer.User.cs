@@ -15,7 +15,7 @@ public partial class GameServer
 		public DateTime LastBonus = DateTime.MinValue;
 		public long LastId = 100;	// the last key given to a hero, crew, ship, landmark, ...
 		public int CpFree = 100, CpBuy;
-		public SvUserParam Param = new SvUserParam { name = "Captain", level = 1, gold = 3000, food = 3000, stamina = 20, stamina_max = 20,
+		public SvUserParam Param { get { return Settle(param); } set { param = value; } } SvUserParam param = new SvUserParam { name = "Captain", level = 1, gold = 3000, food = 3000, stamina = 20, stamina_max = 20,
 			stamina_recovery_sec = 300, pvp_cost = 5, pvp_cost_max = 5, pvp_cost_recovery_sec = 1800, food_max = 10000, gold_max = 10000,
 			hero_max = 50, crew_max = 200 };
 		public List<SvUserHeroData> Heroes = new List<SvUserHeroData>();
@@ -110,7 +110,7 @@ public partial class GameServer
 			items = u.Items.Where(i => i.num > 0).ToArray(),
 			friends = u.Friends.ToArray(),
 			friend = new SvFriendSummaryData { friend_num = u.Friends.Count, friend_num_max = u.FriendMax },
-			new_badge_flags = u.NewBadgeFlags,
+			new_badge_flags = u.NewBadgeFlags | BadgeFlags(),
 			cp = u.Cp(),
 			expedition = new SvExpedition { available_reset_num = u.ExpeditionResets },
 			campaign = u.Campaign.ToArray(),
