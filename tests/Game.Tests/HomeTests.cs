@@ -127,4 +127,43 @@ public class HomeTests
 			Assert.Contains("gold=1200", o[26]);
 		}
 	}
+
+	[Fact]
+	public void MailBadgeShowsWhilePresentsAreUnread_TheEmptiedBoxClearsIt()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Dialog = "press window_dialog_/frame/dialog_/position/buttons/";
+			// the home's own mail button (beside the tab's) opens the box; all is received, the notice deleted
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3], "show", "press sim_main_ui/anc_top_right/root_mail/button",
+				"press present_box_list(Clone)/all_receive", Dialog + "noyes_yes", "press present_cell(Clone)/open", Dialog + "noyes_no",
+				"press present_box_list(Clone)_full_window/close_button", "show");
+			Assert.Contains("sim_main_ui/anc_top_right/root_mail/badge/label = NEW", o[5]);
+			Assert.Contains("sim_main_ui/anc_left/tab/grid/root_mailbox/badge/label = NEW", o[5]);
+			Assert.DoesNotContain("root_mail/badge", o[12]);
+			Assert.DoesNotContain("root_mailbox/badge", o[12]);
+			Assert.Contains("sim_main_ui/anc_bottom_right/root_mission/badge/label = NEW", o[12]);	// the daily login's reward still waits
+		}
+	}
+
+	[Fact]
+	public void SortieStaminaComesBackWithTime_ThePlayerBarShowsTheTimeToFull()
+	{
+		using (var run = new PlayerRun())
+		{
+			// a won sortie of 5 stamina (QuestTests), back on the map, five minutes there, then home
+			string[] o = run.Play("press sim_main_ui/anc_bottom_right/root_map/button", "press map_symbol_icon_2d(Clone)/icon", "press quest_cell(Clone)",
+				"press quest_cell(Clone)/detail/start", "press sortie_select_window(Clone)/start_button", "press window_dialog_/frame/dialog_/position/buttons/noyes_yes",
+				"press sortie_helper_button_cell(Clone)", "frames 100", "press buttons/skip", "frames 200", "press BattleUIRoot/start_btn", "frames 1800",
+				"press result_window/next", "press result_window/next", "press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm",
+				"frames 100", "press buttons/skip", "frames 200", "press questclear_animation/wall", "frames 100", "press questclear_ship_window(Clone)/root/button",
+				"frames 200", "show", "frames 9000", "press MapUIRoot/anc_bottom_right/sim_button", "show");
+			Assert.Contains("root_resource_stamina/txt = 15", o[24]);
+			Assert.Matches("root_resource_stamina/sub/remain = 2[34]:[0-5][0-9]", o[24]);	// 5 points at 5 minutes, begun a minute or two ago
+			Assert.Contains("scene: sim", o[27]);
+			Assert.Contains("root_resource_stamina/txt = 16", o[27]);
+			Assert.Matches("root_resource_stamina/sub/remain = 1[89]:[0-5][0-9]", o[27]);
+			Assert.Contains("stamina=16/20", o[27]);
+		}
+	}
 }
