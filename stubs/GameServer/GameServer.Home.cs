@@ -28,7 +28,8 @@ public partial class GameServer
 		static long Regain(ref int value, int max, int sec, ref long since, long now)
 		{
 			long step = sec * 1000L;
-			if (value >= max || step <= 0) return since = now;
+			if (value >= max || step <= 0 || since > now) since = now;	// full, or a clock behind the last start's (a new run)
+			if (value >= max || step <= 0) return now;
 			long n = Math.Min((now - since) / step, max - value);
 			value += (int)n;
 			since = value >= max ? now : since + n * step;
