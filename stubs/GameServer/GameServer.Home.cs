@@ -37,12 +37,14 @@ public partial class GameServer
 		}
 	}
 
-	/// <summary>The home's "new" badges (GameDef.BADGE_*): the mail while a present is unread, the missions while a reward waits.</summary>
+	/// <summary>The home's "new" badges (GameDef.BADGE_*): the mail while a present is unread, the missions while a reward waits,
+	/// the PvP log while a defence is unread.</summary>
 	int BadgeFlags()
 	{
 		int flags = user.Presents.Any(p => p.is_new == 1 && p.is_received == 0) ? GameDef.BADGE_MAIL_BOX : 0;
 		if (Missions().Any(m => m.is_completed == 1 && m.is_received == 0)) flags |= GameDef.BADGE_DAILY_MISSION;
 		if (Achievements().Any(a => a.is_receivable == 1)) flags |= GameDef.BADGE_ACHIEVEMENT;
+		if (user.DefenceLogs.Any(l => l.is_new == 1)) flags |= GameDef.BADGE_PVP_LOG;
 		return flags;
 	}
 
