@@ -22,6 +22,7 @@ public class ConsumeAndServerTests : IDisposable
 	{
 		InAppPurchaseControl.s_test_products = null;
 		InAppPurchaseControl.s_test_purchase_succeeds = false;
+		UserDataManager.Clear();	// its user (no stamina recovery) stays in statics otherwise
 		EngineLoop.Reset();
 	}
 
