@@ -220,6 +220,12 @@ public class BtlMain : MonoBehaviour
 			SetGameEnd();
 			break;
 		case BATTLE_MODE.RESULT:
+			if ( !m_end_responded ) {	// 戦闘メニューからの終了：演出を待たず、終了通信の後でリザルト
+				SetGameEnd();
+				m_game_param.m_is_battle_wait_end = true;
+				m_mode = BATTLE_MODE.PRODUCT;
+				break;
+			}
 			OpenResult();
 			break;
 		case BATTLE_MODE.FRIEND_REQUEST:

@@ -79,6 +79,23 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void ABattleGivenUpFromItsMenuIsReportedLost_ThenTheResultAndBackToTheMapUncleared()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "back", "press battle_menu(Clone)/end", "show", "press result_window/next",
+				"press result_window/next", "press result_friend/cancel", "frames 200", Hub, "show"));
+			int i = Sortie.Length;
+			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 3]);
+			Assert.Contains("result_window/contents01/lose = Defeat", o[i + 4]);
+			Assert.Contains("scene: map", o[i + 10]);
+			Assert.Contains("quest_cell(Clone)/title = Pirates at the Reef", o[i + 10]);
+			Assert.DoesNotContain("quest_cell(Clone)/clear", o[i + 10]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	[Fact]
 	public void AWonQuestBattleClearsTheQuestOpensTheNextAndATooDearSortieIsRefusedThenTheTreasureOpensTheNextSea()
 	{
 		using (var run = new PlayerRun())
