@@ -154,9 +154,9 @@ public class HomeTests
 			// a won sortie of 5 stamina (QuestTests), back on the map, five minutes there, then home
 			string[] o = run.Play("press sim_main_ui/anc_bottom_right/root_map/button", "press map_symbol_icon_2d(Clone)/icon", "press quest_cell(Clone)",
 				"press quest_cell(Clone)/detail/start", "press sortie_select_window(Clone)/start_button", "press window_dialog_/frame/dialog_/position/buttons/noyes_yes",
-				"press sortie_helper_button_cell(Clone)", "frames 100", "press buttons/skip", "frames 200", "press BattleUIRoot/start_btn", "frames 1800",
+				"press sortie_helper_button_cell(Clone)", "frames 100", "press buttons/skip/button", "frames 200", "press BattleUIRoot/start_btn", "frames 1800",
 				"press result_window/next", "press result_window/next", "press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm",
-				"frames 100", "press buttons/skip", "frames 200", "press questclear_animation/wall", "frames 100", "press questclear_ship_window(Clone)/root/button",
+				"frames 100", "press buttons/skip/button", "frames 200", "press questclear_animation/wall", "frames 100", "press questclear_ship_window(Clone)/root/button",
 				"frames 200", "show", "frames 9000", "press MapUIRoot/anc_bottom_right/sim_button", "show");
 			Assert.Contains("root_resource_stamina/txt = 15", o[24]);
 			Assert.Matches("root_resource_stamina/sub/remain = 2[34]:[0-5][0-9]", o[24]);	// 5 points at 5 minutes, begun a minute or two ago

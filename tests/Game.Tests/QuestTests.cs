@@ -8,7 +8,7 @@ public class QuestTests
 		Cell = "press quest_cell(Clone)", Start = "press quest_cell(Clone)/detail/start", Yes = "press window_dialog_/frame/dialog_/position/buttons/noyes_yes";
 	// to the battle: the quest's opening drama plays in the drama scene on the way, skipped
 	static readonly string[] Sortie = { Map, Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
-		"frames 100", "show", "press buttons/skip", "frames 200" };
+		"frames 100", "show", "press buttons/skip/button", "frames 200" };
 
 	static string[] Then(string[] first, params string[] more)
 	{
@@ -41,7 +41,7 @@ public class QuestTests
 		using (var run = new PlayerRun())
 		{
 			// the window plays its first-time tutorial on opening; a drama that plays is skipped
-			string[] o = run.Play(Map, "press MapUIRoot/anc_bottom_right/event_button", "frames 100", "press buttons/skip", "frames 100", "show",
+			string[] o = run.Play(Map, "press MapUIRoot/anc_bottom_right/event_button", "frames 100", "press buttons/skip/button", "frames 100", "show",
 				"press event_area_regular_cell(Clone)", "frames 100", Hub, "show", "press EventMapMapUIRoot/anc_bottom_right/map_button", "frames 100", "show");
 			Assert.Contains("event_area_regular_cell(Clone)/title = Gull Rock Festival", o[6]);
 			// the expedition waits for its own tutorial, as the game has it
@@ -101,14 +101,14 @@ public class QuestTests
 		using (var run = new PlayerRun())
 		{
 			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "show", "press result_window/next", "show",
-				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "show", "press buttons/skip", "frames 200", "show",
+				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "show", "press buttons/skip/button", "frames 200", "show",
 				"press questclear_animation/wall", "frames 100", "show", "press questclear_ship_window(Clone)/root/button", "frames 200", Hub, "show",
 				"back", "press map_symbol_icon_2d(Clone)#2/icon", "show", Cell, Start, "show",
 				"press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/position_node/common_button/Button01_cancel", "show",
 				// the route the quest opened leads to a treasure box, whose find opens the next sea
 				"press map_treasure_icon_2d(Clone)/treasure/button", "frames 200", "show", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100",
 				"show", "press questclear_landmark_window(Clone)/root/button", "frames 100",
-				"press MapUIRoot/anc_bottom/area_open_button", "frames 100", "show", "press buttons/skip", "frames 300", "show"));
+				"press MapUIRoot/anc_bottom/area_open_button", "frames 100", "show", "press buttons/skip/button", "frames 300", "show"));
 			int i = Sortie.Length;
 			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 2]);
 			// the result: the level page, then what was got, then the helper
