@@ -80,7 +80,7 @@ public class Fort : Ship
 		base.rigidbody.constraints = RigidbodyConstraints.FreezeAll;
 	}
 
-	protected override void AddTapCollider()
+	protected override void AddShipTapCollider()
 	{
 		CModelBase cmodelBase = new CModelBase();
 		// The tap shape comes from a separate collision model loaded under this object.

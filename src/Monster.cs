@@ -184,7 +184,7 @@ public class Monster : Ship
     }
 
     // ShipObject共通の当たり判定を追加
-    protected override void AddTapCollider()
+    protected override void AddShipTapCollider()
     {
         var tap_object = new GameObject("monster_tap_col");
         tap_object.transform.parent = m_model_ship.m_mdl.transform;

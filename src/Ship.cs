@@ -177,7 +177,7 @@ public class Ship : ShipBase
 
         AddRigidbody();
         AddShipMoveController();
-        AddTapCollider();
+        AddShipTapCollider();
         AddShipHitCollider();
     }
 
@@ -1466,7 +1466,7 @@ public class Ship : ShipBase
                                 RigidbodyConstraints.FreezeRotationZ;
     }
 
-    protected virtual void AddTapCollider()
+    protected virtual void AddShipTapCollider()
     {
         Vector3 center_pos_2d = GetCenterPos();
         GameObject tap_collider_base_obj = new GameObject("ship_col");
