@@ -57,7 +57,7 @@ public partial class GameServer
 		api["dbg/DbgUserAdditionShortcut.do"] = f =>
 		{
 			int category = int.Parse(DebugField(f, "category"));
-			foreach (int id in Ids(f, "id").ConvertAll(x => (int)x))
+			foreach (int id in FormIds(f, "id").ConvertAll(x => (int)x))
 			{
 				if (category == 4) user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = id, level = 1, sortie_index = -1 });
 				else if (category == 6) user.Heroes.Add(new SvUserHeroData { user_hero_id = user.NewId(), hero_id = id, personal_id = id, level = 1, rarity = 1, slot_num = 1, hp = 100, atk = 10 });

@@ -74,13 +74,13 @@ public partial class GameServer
 		// Heroes: favourite lock, sale (gold for the hero, free gacha points for its crews), leader.
 		api["game/LockFavoriteHero.do"] = f =>
 		{
-			List<long> ids = Ids(f, "user_hero_ids"), locks = Ids(f, "locks");
+			List<long> ids = FormIds(f, "user_hero_ids"), locks = FormIds(f, "locks");
 			for (int i = 0; i < ids.Count && i < locks.Count; i++) if (user.Hero(ids[i]) != null) user.Hero(ids[i]).is_locked = (int)locks[i];
 			return Ok();
 		};
 		api["game/SellUserHeroes.do"] = f =>
 		{
-			List<SvUserHeroData> heroes = Ids(f, "user_hero_id").Select(user.Hero).ToList();
+			List<SvUserHeroData> heroes = FormIds(f, "user_hero_id").Select(user.Hero).ToList();
 			if (heroes.Any(h => h == null || h.is_leader == 1 || h.is_locked == 1)) return Error(1, "a leader, a locked hero or no hero");
 			int heroPrice = heroes.Sum(h => SellPrice(h.rarity, "hero_price"));
 			List<SvUserCrewData> crews = user.Crews.Where(c => heroes.Any(h => h.user_hero_id == c.user_hero_id)).ToList();
@@ -93,7 +93,7 @@ public partial class GameServer
 		};
 		api["game/SetLeader.do"] = f =>
 		{
-			SvUserHeroData leader = user.Hero(Ids(f, "user_hero_id").FirstOrDefault());
+			SvUserHeroData leader = user.Hero(FormIds(f, "user_hero_id").FirstOrDefault());
 			if (leader == null) return Error(1, "no such hero");
 			foreach (SvUserHeroData h in user.Heroes) h.is_leader = h == leader ? 1 : 0;
 			return Ok(("user_data", UserData()));
@@ -102,8 +102,8 @@ public partial class GameServer
 		// Crews: put on a hero (a crew left out of the hero's list goes), release (food), upgrade (food), fire, sell (free gacha points).
 		api["game/PutUserCrews.do"] = f =>
 		{
-			SvUserHeroData hero = user.Hero(Ids(f, "user_hero_id").FirstOrDefault());
-			List<long> ids = Ids(f, "user_crew_id");
+			SvUserHeroData hero = user.Hero(FormIds(f, "user_hero_id").FirstOrDefault());
+			List<long> ids = FormIds(f, "user_crew_id");
 			if (hero == null || ids.Count > hero.slot_num || ids.Any(id => user.Crews.All(c => c.user_crew_id != id))) return Error(1, "no such hero or crew, or no free slot");
 			user.Crews.RemoveAll(c => c.user_hero_id == hero.user_hero_id && !ids.Contains(c.user_crew_id));
 			foreach (SvUserCrewData c in user.Crews) if (ids.Contains(c.user_crew_id)) c.user_hero_id = hero.user_hero_id;
@@ -118,13 +118,13 @@ public partial class GameServer
 		});
 		api["game/FireUserCrews.do"] = f =>
 		{
-			List<long> ids = Ids(f, "user_crew_id");
+			List<long> ids = FormIds(f, "user_crew_id");
 			user.Crews.RemoveAll(c => ids.Contains(c.user_crew_id));
 			return Ok();
 		};
 		api["game/SellUserCrews.do"] = f =>
 		{
-			List<long> ids = Ids(f, "user_crew_id");
+			List<long> ids = FormIds(f, "user_crew_id");
 			List<SvUserCrewData> crews = user.Crews.Where(c => ids.Contains(c.user_crew_id)).ToList();
 			if (crews.Count == 0) return Error(1, "no such crew");
 			int price = crews.Sum(c => SellPrice(c.rarity, "crew_price"));
@@ -137,7 +137,7 @@ public partial class GameServer
 		api["game/OpenDramaEncount.do"] = f => HeroUnlock(f, "0", null);
 		api["game/OpenAwakeningQuest.do"] = f =>
 		{
-			JsonElement hero = baseData.GetProperty("heroList").EnumerateArray().FirstOrDefault(h => h.GetProperty("id").GetInt32() == Int(f, "hero_id"));
+			JsonElement hero = baseData.GetProperty("heroList").EnumerateArray().FirstOrDefault(h => h.GetProperty("id").GetInt32() == FormInt(f, "hero_id"));
 			JsonElement personal = hero.ValueKind != JsonValueKind.Object ? hero
 				: baseData.GetProperty("heroPersonalList").EnumerateArray().FirstOrDefault(p => p.GetProperty("id").GetInt32() == hero.GetProperty("personal_id").GetInt32());
 			int quest = personal.ValueKind == JsonValueKind.Object ? personal.GetProperty("awaken_start_quest_id").GetInt32() : 0;
@@ -147,10 +147,10 @@ public partial class GameServer
 		};
 		api["game/OpenUnitCommunication.do"] = f =>
 		{
-			SvUserHeroData hero = user.Hero(Ids(f, "user_hero_id").FirstOrDefault());
+			SvUserHeroData hero = user.Hero(FormIds(f, "user_hero_id").FirstOrDefault());
 			if (hero == null) return Error(1, "no such hero");
 			// The talk's step is reached for its kind (hero level, HP, attack, crews' levels), and its reward is given.
-			JsonElement talk = baseData.GetProperty("unitCommuList").EnumerateArray().FirstOrDefault(t => t.GetProperty("id").GetInt32() == Int(f, "unit_commu_id"));
+			JsonElement talk = baseData.GetProperty("unitCommuList").EnumerateArray().FirstOrDefault(t => t.GetProperty("id").GetInt32() == FormInt(f, "unit_commu_id"));
 			if (talk.ValueKind != JsonValueKind.Object) return Error(1, "no such talk");
 			int step = talk.GetProperty("progress").GetInt32();
 			switch (talk.GetProperty("commu_type").GetInt32())
@@ -174,23 +174,23 @@ public partial class GameServer
 		};
 		api["game/OpenPresent.do"] = f =>
 		{
-			foreach (long id in Ids(f, "user_present_id")) { var p = user.Presents.Find(x => x.user_present_id == id); if (p != null) p.is_new = 0; }
+			foreach (long id in FormIds(f, "user_present_id")) { var p = user.Presents.Find(x => x.user_present_id == id); if (p != null) p.is_new = 0; }
 			return Ok();
 		};
 		api["game/ReceivePresent.do"] = f =>
 		{
-			long id = Ids(f, "user_present_id").FirstOrDefault();
+			long id = FormIds(f, "user_present_id").FirstOrDefault();
 			foreach (SvPresent p in user.Presents.Where(x => x.is_received == 0 && (id == 0 ? x.reward_list.Length > 0 : x.user_present_id == id)).ToList())
 			{
 				foreach (SvItemData r in p.reward_list) Give(r);
 				p.is_received = 1;
 				user.PresentsReceived++;
 			}
-			return Ok(("presents", Presents()), ("is_delete", Int(f, "is_delete")), ("user_data", UserData()));
+			return Ok(("presents", Presents()), ("is_delete", FormInt(f, "is_delete")), ("user_data", UserData()));
 		};
 		api["game/DeletePresent.do"] = f =>
 		{
-			var ids = Ids(f, "user_present_id");
+			var ids = FormIds(f, "user_present_id");
 			user.Presents.RemoveAll(p => ids.Contains(p.user_present_id) || (ids.Contains(0) && p.reward_list.Length == 0));
 			return Ok();
 		};
@@ -199,7 +199,7 @@ public partial class GameServer
 		api["game/GetUserDailyMission.do"] = f => Ok(("missions", Missions()));
 		api["game/ReceiveUserDailyMissionItem.do"] = f =>
 		{
-			SvDailyMission m = Missions().FirstOrDefault(x => x.mission_id == Int(f, "mission_id"));
+			SvDailyMission m = Missions().FirstOrDefault(x => x.mission_id == FormInt(f, "mission_id"));
 			if (m == null || m.is_completed == 0 || m.is_received == 1) return Error(1, "the mission is not done or already received");
 			foreach (SvItemData r in m.reward_list) Give(r);
 			user.MissionsReceived.Add(m.mission_id);
@@ -208,7 +208,7 @@ public partial class GameServer
 		api["game/GetUserAchievement.do"] = f => Ok(("achievements", Achievements()));
 		api["game/ReceiveUserAchievementItem.do"] = f =>
 		{
-			SvAchievement a = Achievements().FirstOrDefault(x => x.achievement_id == Int(f, "achievement_id"));
+			SvAchievement a = Achievements().FirstOrDefault(x => x.achievement_id == FormInt(f, "achievement_id"));
 			if (a == null || a.is_receivable == 0) return Error(1, "the achievement is not reached or already received");
 			foreach (SvItemData r in a.reward_list) Give(r);
 			user.AchievementsReceived.Add(a.achievement_id);
@@ -268,11 +268,7 @@ public partial class GameServer
 			case 2: user.Param.food = Math.Min(user.Param.food + r.num, user.Param.food_max); break;
 			case 3: user.CpFree += r.num; break;
 			case 6:
-				JsonElement h = baseData.GetProperty("heroList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == r.id);
-				for (int i = 0; i < r.num; i++)
-					user.Heroes.Add(new SvUserHeroData { user_hero_id = user.NewId(), hero_id = r.id, personal_id = h.GetProperty("personal_id").GetInt32(), level = 1, slot_num = 1,
-						rarity = h.GetProperty("init_rarity").GetInt32(), hp = h.GetProperty("init_hp").GetInt32(), atk = h.GetProperty("init_atk").GetInt32(),
-						cannon_skill = h.GetProperty("init_cannon_skill").GetInt32(), cannon_interval = h.GetProperty("init_cannon_interval").GetInt32() });
+				for (int i = 0; i < r.num; i++) AddHero(r.id);
 				break;
 			case 7:
 				JsonElement c = baseData.GetProperty("crewList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == r.id);
@@ -292,8 +288,8 @@ public partial class GameServer
 	/// <summary>Sets the state of the hero's unlock record (-1 not met, 0 met, 1 awakening opened).</summary>
 	private Dictionary<string, object> HeroUnlock(Dictionary<string, string> f, string state, (string, object)? field)
 	{
-		SvUnlockData unlock = user.Unlocks.Find(u => u.item_category == 6 && u.item_id == Int(f, "hero_id"));
-		if (unlock == null) user.Unlocks.Add(unlock = new SvUnlockData { item_category = 6, item_id = Int(f, "hero_id") });
+		SvUnlockData unlock = user.Unlocks.Find(u => u.item_category == 6 && u.item_id == FormInt(f, "hero_id"));
+		if (unlock == null) user.Unlocks.Add(unlock = new SvUnlockData { item_category = 6, item_id = FormInt(f, "hero_id") });
 		unlock.param_0 = state;
 		return field == null ? Ok(("user_data", UserData())) : Ok(field.Value, ("user_data", UserData()));
 	}
@@ -301,7 +297,7 @@ public partial class GameServer
 	/// <summary>Pays a crew's cost in food and applies the change; the reply carries the crew and the user.</summary>
 	private Dictionary<string, object> CrewChange(Dictionary<string, string> f, Func<SvUserCrewData, int> cost, Action<SvUserCrewData> change)
 	{
-		SvUserCrewData crew = user.Crews.Find(c => c.user_crew_id == Ids(f, "user_crew_id").FirstOrDefault());
+		SvUserCrewData crew = user.Crews.Find(c => c.user_crew_id == FormIds(f, "user_crew_id").FirstOrDefault());
 		if (crew == null || cost(crew) < 0) return Error(1, "no such crew, or at its last level");
 		if (user.Param.food < cost(crew)) return Error(1, "not enough food");
 		user.Param.food -= cost(crew);
@@ -331,26 +327,5 @@ public partial class GameServer
 	private SvPresent[] Presents()
 	{
 		return user.Presents.Where(p => p.is_received == 0).ToArray();
-	}
-
-	private static int Int(Dictionary<string, string> f, string key)
-	{
-		string v;
-		int n;
-		return f.TryGetValue(key, out v) && int.TryParse(v, out n) ? n : 0;
-	}
-
-	/// <summary>A list field: the client joins ids with "_" (ConnectBase.GetUnderScoreString) or ",".</summary>
-	private static List<long> Ids(Dictionary<string, string> f, string key)
-	{
-		string v;
-		var ids = new List<long>();
-		if (f.TryGetValue(key, out v))
-			foreach (string s in v.Split('_', ','))
-			{
-				long n;
-				if (long.TryParse(s, out n)) ids.Add(n);
-			}
-		return ids;
 	}
 }

@@ -71,12 +71,6 @@ public partial class GameServer
 		};
 	}
 
-	static int FormInt(Dictionary<string, string> f, string key)
-	{
-		string v;
-		return f.TryGetValue(key, out v) && int.TryParse(v, out int i) ? i : 0;
-	}
-
 	IEnumerable<JsonElement> Quests() { return baseData.GetProperty("questList").EnumerateArray(); }
 	JsonElement Quest(int id) { return Quests().First(q => q.GetProperty("id").GetInt32() == id); }
 	List<int> MapList() { return baseData.GetProperty("mapList").EnumerateArray().Select(m => m.GetProperty("area_id").GetInt32()).ToList(); }

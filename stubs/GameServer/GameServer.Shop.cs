@@ -88,12 +88,6 @@ public partial class GameServer
 		}
 	}
 
-	static int ShopInt(Dictionary<string, string> f, string key)
-	{
-		string v;
-		return f.TryGetValue(key, out v) && int.TryParse(v, out int n) ? n : 0;
-	}
-
 	public partial class User
 	{
 		public List<SvUserScoutItemData> ScoutItems = new List<SvUserScoutItemData>();
@@ -147,7 +141,7 @@ public partial class GameServer
 	/// <summary>Pays a scout slot's price (the lineup's resource) and marks the slot sold; null when it cannot.</summary>
 	SvUserScoutItemData BuyScoutSlot(Dictionary<string, string> f)
 	{
-		SvUserScoutItemData slot = user.ScoutItems.Find(i => i.index == ShopInt(f, "index") && i.lineup_id != Purchased);
+		SvUserScoutItemData slot = user.ScoutItems.Find(i => i.index == FormInt(f, "index") && i.lineup_id != Purchased);
 		if (slot == null) return null;
 		JsonElement l = ScoutLineup(slot.lineup_id);
 		if (!ShopPay(l.GetProperty("resource_type").GetInt32(), l.GetProperty("price").GetInt32())) return null;
@@ -165,12 +159,6 @@ public partial class GameServer
 	float MasterDefine(string key)
 	{
 		return baseData.GetProperty("defineList").EnumerateArray().First(d => d.GetProperty("key").GetString() == key).GetProperty("value").GetSingle();
-	}
-
-	static List<long> ShopIds(Dictionary<string, string> f, string key)
-	{
-		string v;
-		return f.TryGetValue(key, out v) ? v.Split(',', StringSplitOptions.RemoveEmptyEntries).Select(long.Parse).ToList() : new List<long>();
 	}
 
 	int MaterialCost(int level)
@@ -201,7 +189,7 @@ public partial class GameServer
 	/// <summary>The materials of a compose: heroes of the user other than the base and the leader; null when one is not.</summary>
 	List<SvUserHeroData> Materials(Dictionary<string, string> f, SvUserHeroData hero)
 	{
-		List<SvUserHeroData> mats = ShopIds(f, "material_user_hero_id").Select(user.Hero).ToList();
+		List<SvUserHeroData> mats = FormIds(f, "material_user_hero_id").Select(user.Hero).ToList();
 		return hero == null || mats.Any(m => m == null || m == hero || m.is_leader == 1) ? null : mats;
 	}
 
@@ -224,10 +212,10 @@ public partial class GameServer
 		api["game/GachaExec.do"] = f =>
 		{
 			List<SvGachaPack> packs = GachaPacks();
-			SvGachaPack pack = packs.Find(p => p.id == ShopInt(f, "gacha_id"));
-			if (pack == null) return Error(1, "no gacha " + ShopInt(f, "gacha_id"));
+			SvGachaPack pack = packs.Find(p => p.id == FormInt(f, "gacha_id"));
+			if (pack == null) return Error(1, "no gacha " + FormInt(f, "gacha_id"));
 			bool free = pack.tab_type == 2;
-			int count = free ? Math.Max(ShopInt(f, "c"), 1) : pack.num;
+			int count = free ? Math.Max(FormInt(f, "c"), 1) : pack.num;
 			if (!ShopPay(pack.state_1.ticket_id, pack.state_1.discounted_point * (free ? count : 1)))
 				return Error(1, "Not enough to draw");
 			var heroes = new List<SvUserHeroData>();
@@ -287,7 +275,7 @@ public partial class GameServer
 		};
 		api["game/ScoutUseWantedPoster.do"] = f =>
 		{
-			int hero_id = ShopInt(f, "item_id");
+			int hero_id = FormInt(f, "item_id");
 			SvItemData poster = user.Item(PosterCategory, hero_id);
 			int need = MasterHero(hero_id).GetProperty("wanted_poster").GetInt32();
 			if (need <= 0 || poster.num < need) return Error(1, "Not enough wanted posters");
@@ -296,7 +284,7 @@ public partial class GameServer
 		};
 		api["game/PurchasePremiumItem.do"] = f =>
 		{
-			SvUserPremiumItemData item = user.PremiumItems.Find(i => i.lineup_id == ShopInt(f, "lineup_id"));
+			SvUserPremiumItemData item = user.PremiumItems.Find(i => i.lineup_id == FormInt(f, "lineup_id"));
 			if (item == null || item.tm_restock > Now() || !ShopPay(item.point_type, item.price)) return Error(1, "Cannot buy this item");
 			GiveItem(Goods(item.item_type, item.item_id, item.item_num));
 			item.tm_restock = DateTimeOffset.Now.AddDays(1).ToUnixTimeMilliseconds();
@@ -305,14 +293,14 @@ public partial class GameServer
 
 		api["game/Combine.do"] = f =>
 		{
-			SvUserHeroData hero = user.Hero(ShopIds(f, "base_user_hero_id").FirstOrDefault());
+			SvUserHeroData hero = user.Hero(FormIds(f, "base_user_hero_id").FirstOrDefault());
 			List<SvUserHeroData> mats = Materials(f, hero);
-			List<long> items = ShopIds(f, "material_item_ids"), rare = ShopIds(f, "material_crew_item_ids");
+			List<long> items = FormIds(f, "material_item_ids"), rare = FormIds(f, "material_crew_item_ids");
 			if (mats == null || mats.Count + items.Count + rare.Count == 0) return Error(1, "No materials");
 			if (items.GroupBy(i => i).Any(g => user.Item(100, (int)g.Key).num < g.Count()) || rare.GroupBy(i => i).Any(g => user.Item(300, (int)g.Key).num < g.Count()))
 				return Error(1, "Not enough training items");
 			int material = mats.Sum(m => MaterialCost(m.level)) + (items.Count + rare.Count) * MaterialCost(1);
-			int cost = ShopInt(f, "is_tutorial") == 1 ? 0 : (int)Math.Floor(material * (1 + hero.level * MasterDefine("BASIC_COST_COEFFICIENT")) / 10) * 10;
+			int cost = FormInt(f, "is_tutorial") == 1 ? 0 : (int)Math.Floor(material * (1 + hero.level * MasterDefine("BASIC_COST_COEFFICIENT")) / 10) * 10;
 			if (!ShopPay(ItemDef.FOOD, cost)) return Error(1, "Not enough food");
 			JsonElement training = baseData.GetProperty("itemTrainingList");
 			int exp = mats.Sum(m => (int)((MasterDefine("MATERIAL_BASIC_EXP") + m.exp * MasterDefine("MATERIAL_TOTALEXP_COEFFICIENT")) * MasterRarity(m.rarity).GetProperty("material_coefficient").GetSingle()))
@@ -335,9 +323,9 @@ public partial class GameServer
 		};
 		api["game/Evolve.do"] = f =>
 		{
-			SvUserHeroData hero = user.Hero(ShopIds(f, "base_user_hero_id").FirstOrDefault());
+			SvUserHeroData hero = user.Hero(FormIds(f, "base_user_hero_id").FirstOrDefault());
 			List<SvUserHeroData> mats = Materials(f, hero);
-			if (mats == null || ShopIds(f, "material_item_ids").Count > 0) return Error(1, "Cannot evolve with these materials");
+			if (mats == null || FormIds(f, "material_item_ids").Count > 0) return Error(1, "Cannot evolve with these materials");
 			JsonElement rarity = MasterRarity(hero.rarity);
 			if (hero.level < rarity.GetProperty("levelcap").GetInt32() || mats.Count != rarity.GetProperty("evolve_req_num").GetInt32() || mats.Any(m => m.rarity != hero.rarity))
 				return Error(1, "This hero cannot evolve yet");
@@ -356,7 +344,7 @@ public partial class GameServer
 		};
 		api["game/PurchaseDecorationPointShopItem.do"] = f =>
 		{
-			SvUserDecoPointShopItem item = user.DecoItems.Find(i => i.index == ShopInt(f, "index") && i.lineup_id != Purchased);
+			SvUserDecoPointShopItem item = user.DecoItems.Find(i => i.index == FormInt(f, "index") && i.lineup_id != Purchased);
 			if (item == null || !ShopPay(ItemDef.DECORATION_POINT, item.price)) return Error(1, "Cannot buy this item");
 			GiveItem(Goods(item.item_type, item.item_id, item.item_num));
 			item.lineup_id = Purchased;

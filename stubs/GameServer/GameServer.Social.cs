@@ -92,32 +92,19 @@ public partial class GameServer
 		return f;
 	}
 
-	static int IntOf(Dictionary<string, string> f, string key)
-	{
-		string v;
-		int n;
-		return f.TryGetValue(key, out v) && int.TryParse(v, out n) ? n : 0;
-	}
-
-	static long[] LongsOf(Dictionary<string, string> f, string key)
-	{
-		string v;
-		return f.TryGetValue(key, out v) && v != string.Empty ? v.Split('_').Select(long.Parse).ToArray() : new long[0];
-	}
-
 	partial void AddSocialApi()
 	{
 		//==================== friends ====================
 		api["game/SearchFriend.do"] = f =>
 		{
-			Player p = user.Others.Find(o => o.FriendCode == IntOf(f, "friend_code"));
+			Player p = user.Others.Find(o => o.FriendCode == FormInt(f, "friend_code"));
 			if (p == null) return Ok(("friend", new SvFriendProfileData()));	// the client shows "not found"
 			SvFriendProfileData known = user.Friend(p.Profile.user_id);
 			return Ok(("friend", Profile(p, known != null ? known.status : 0)));
 		};
 		api["game/RequestFriend.do"] = f =>
 		{
-			Player p = user.Other(IntOf(f, "user_id"));
+			Player p = user.Other(FormInt(f, "user_id"));
 			if (p == null) return Error(1, "No such player.");
 			if (user.Friend(p.Profile.user_id) != null) return Error(1, p.Profile.name + " is already on your friend list.");
 			user.Friends.Add(Profile(p, FriendRequested));
@@ -125,25 +112,25 @@ public partial class GameServer
 		};
 		api["game/AcceptFriendRequest.do"] = f =>
 		{
-			SvFriendProfileData r = user.Friend(IntOf(f, "user_id"));
+			SvFriendProfileData r = user.Friend(FormInt(f, "user_id"));
 			if (r == null || r.status != FriendReceived) return Error(1, "There is no such friend request.");
 			if (user.Friends.Count(x => x.status == FriendAccepted) >= user.FriendMax) return Error(1, "Your friend list is full.");
 			r.status = FriendAccepted;
 			r.is_new = 1;
 			return Ok();
 		};
-		api["game/DenyFriendRequest.do"] = f => RemoveFriend(IntOf(f, "user_id"), FriendReceived, "There is no such friend request.");
-		api["game/ReleaseFriend.do"] = f => RemoveFriend(IntOf(f, "user_id"), FriendAccepted, "This player is not your friend.");
+		api["game/DenyFriendRequest.do"] = f => RemoveFriend(FormInt(f, "user_id"), FriendReceived, "There is no such friend request.");
+		api["game/ReleaseFriend.do"] = f => RemoveFriend(FormInt(f, "user_id"), FriendAccepted, "This player is not your friend.");
 		api["game/ReadFriend.do"] = f =>
 		{
-			int target = IntOf(f, "target");	// 1 friends, 2 requests, 3 both
+			int target = FormInt(f, "target");	// 1 friends, 2 requests, 3 both
 			foreach (SvFriendProfileData x in user.Friends)
 				if ((x.status == FriendAccepted && (target & 1) != 0) || (x.status == FriendReceived && (target & 2) != 0)) x.is_new = 0;
 			return Ok();
 		};
 		api["game/GetProfile.do"] = f =>
 		{
-			Player p = user.Other(IntOf(f, "user_id"));
+			Player p = user.Other(FormInt(f, "user_id"));
 			if (p == null) return Error(1, "No such player.");
 			SvFriendProfileData profile = Profile(p, user.Friend(p.Profile.user_id)?.status ?? 0);
 			profile.rank = Rank(p.Profile.user_id);
@@ -152,7 +139,7 @@ public partial class GameServer
 		// The other's base as user_data; the client puts the name and level in from the friend list.
 		api["game/GetUserDataOthers.do"] = f =>
 		{
-			Player p = user.Other(IntOf(f, "user_id"));
+			Player p = user.Other(FormInt(f, "user_id"));
 			if (p == null) return Error(1, "No such player.");
 			var data = new UserData { ships = p.Ships.ToArray(), soldiers = p.Ships.SelectMany(s => s.soldiers).ToArray(), shipObjs = new SvShipObjectOne[0],
 				param = new SvUserParam { name = p.Profile.name, level = p.Profile.level }, areas = new int[0], products = new SvProductAllData[0],
@@ -165,7 +152,7 @@ public partial class GameServer
 		api["game/GetUserPvPRanking.do"] = f =>
 		{
 			List<SvRankingPlayer> all = Ranking();
-			int top = IntOf(f, "top_num") > 0 ? IntOf(f, "top_num") : all.Count;	// 0: the whole list
+			int top = FormInt(f, "top_num") > 0 ? FormInt(f, "top_num") : all.Count;	// 0: the whole list
 			int me = all.FindIndex(r => r.user_id == user.UserId);
 			long week = Now() - (long)(DateTime.Now - DateTime.Today).TotalMilliseconds;
 			return Ok(("ranking_id", 1), ("start_time", week), ("end_time", week + 7 * 86400000L), ("start_reward_time", week + 7 * 86400000L),
@@ -191,8 +178,8 @@ public partial class GameServer
 		// An opponent from the other players (the attacker of a log for a revenge); searching again costs gold.
 		api["game/ReadyPvPBattle.do"] = f =>
 		{
-			int count = IntOf(f, "ready_count");
-			long revenge = LongsOf(f, "revenge_log_id").FirstOrDefault();
+			int count = FormInt(f, "ready_count");
+			long revenge = FormIds(f, "revenge_log_id").FirstOrDefault();
 			Player p;
 			if (revenge != 0)
 			{
@@ -222,7 +209,7 @@ public partial class GameServer
 		{
 			Player p = user.Other(user.PvPOpponent);
 			if (p == null) return Error(1, "No opponent has been found.");
-			if (LongsOf(f, "user_ship_id").Any(k => user.Ship(k) == null)) return Error(1, "No such ship.");
+			if (FormIds(f, "user_ship_id").Any(k => user.Ship(k) == null)) return Error(1, "No such ship.");
 			user.PvPBattleId = user.NewId();
 			return Ok(("pvp_battle_id", user.PvPBattleId), ("opponent_data", Opponent(p)));
 		};
@@ -230,9 +217,9 @@ public partial class GameServer
 		api["game/EndPvPBattle.do"] = f =>
 		{
 			Player p = user.Other(user.PvPOpponent);
-			if (p == null || LongsOf(f, "pvp_battle_id").FirstOrDefault() != user.PvPBattleId || user.PvPBattleId == 0) return Error(1, "This battle is over.");
-			bool win = IntOf(f, "is_success") == 1;
-			int gold = win ? Math.Min(IntOf(f, "gold"), p.Gold) : 0, food = win ? Math.Min(IntOf(f, "food"), p.Food) : 0;
+			if (p == null || FormIds(f, "pvp_battle_id").FirstOrDefault() != user.PvPBattleId || user.PvPBattleId == 0) return Error(1, "This battle is over.");
+			bool win = FormInt(f, "is_success") == 1;
+			int gold = win ? Math.Min(FormInt(f, "gold"), p.Gold) : 0, food = win ? Math.Min(FormInt(f, "food"), p.Food) : 0;
 			int change = win ? WinPoints(p) : -LosePoints(p);
 			var result = new SvPvPResultData { my_rank_before = Rank(user.UserId), my_rank_point_before = user.RankPoint, my_deco_point_before = user.Param.deco_point,
 				opponent_rank_point_before = p.RankPoint };
@@ -251,7 +238,7 @@ public partial class GameServer
 			SvPvPBattleDefenceLog revenged = user.DefenceLogs.Find(l => l.defence_log_id == user.PvPRevengeLog);
 			if (revenged != null) revenged.revenge_type = 1;
 			user.AttackLogs.Add(new SvPvPBattleAttackLog { attack_log_id = user.NewId(), name = p.Profile.name, user_id = p.Profile.user_id, level = p.Profile.level,
-				rank_point = p.RankPoint, is_succeed = win ? 1 : 0, gold = gold, food = food, star = Math.Min(3, IntOf(f, "point")), rank_point_changed = change,
+				rank_point = p.RankPoint, is_succeed = win ? 1 : 0, gold = gold, food = food, star = Math.Min(3, FormInt(f, "point")), rank_point_changed = change,
 				battle_date = Now(), party = p.Ships.ToArray() });
 			user.PvPBattleId = 0;
 			user.PvPRevengeLog = 0;
@@ -282,7 +269,7 @@ public partial class GameServer
 		api["chat/ChatGroupRoomList.do"] = f => Ok(("group_room_array", ChatRooms()));
 		api["chat/ChatGroupRoomCreate.do"] = f =>
 		{
-			int chan = IntOf(f, "channel");
+			int chan = FormInt(f, "channel");
 			if (chan < 0 || chan >= ChatChannels) return Error(1, "No such channel.");
 			if (chatRooms.ContainsKey(chan)) return Error(ChatRoomExists, "The room exists already.");
 			string title;
@@ -292,7 +279,7 @@ public partial class GameServer
 		};
 		api["chat/ChatGroupRoomJoin.do"] = f =>
 		{
-			int chan = IntOf(f, "channel");
+			int chan = FormInt(f, "channel");
 			if (!chatRooms.ContainsKey(chan)) return Error(1, "No such room.");
 			chatChannel = chan;
 			return Ok();
@@ -306,7 +293,7 @@ public partial class GameServer
 			if (f.TryGetValue("message", out msg) && msg != string.Empty)
 			{
 				if (cat != ChatCategoryName.CHANNEL && cat != ChatCategoryName.ALL) return Error(1, "You cannot speak in this room.");
-				if (cat == ChatCategoryName.CHANNEL && IntOf(f, "channel") != chatChannel) return Error(1, "You are not in this room.");
+				if (cat == ChatCategoryName.CHANNEL && FormInt(f, "channel") != chatChannel) return Error(1, "You are not in this room.");
 				chatMessages.Add((cat == ChatCategoryName.CHANNEL ? chatChannel : -1,
 					new SSvChatMessage { uid = chatMessages.Count + 1, cat = cat, user_id = user.UserId, user = user.Param.name, msg = msg }));
 			}
@@ -323,12 +310,12 @@ public partial class GameServer
 	/// of the defence fleet; nothing changes when a ship or hero is unknown.</summary>
 	Dictionary<string, object> SetFleet(Dictionary<string, string> f)
 	{
-		bool defence = IntOf(f, "is_defense") == 1;
-		long[] ships = LongsOf(f, "user_ship_id"), heroes = LongsOf(f, "user_hero_id"), index = LongsOf(f, "sortie_index");
-		if (ships.Length != heroes.Length || ships.Length != index.Length) return Error(1, "The formation's lists differ in length.");
+		bool defence = FormInt(f, "is_defense") == 1;
+		List<long> ships = FormIds(f, "user_ship_id"), heroes = FormIds(f, "user_hero_id"), index = FormIds(f, "sortie_index");
+		if (ships.Count != heroes.Count || ships.Count != index.Count) return Error(1, "The formation's lists differ in length.");
 		if (ships.Any(k => user.Ship(k) == null) || heroes.Any(h => h != 0 && user.Hero(h) == null)) return Error(1, "No such ship or hero.");
 		if (defence) DefenceShips();
-		for (int i = 0; i < ships.Length; i++)
+		for (int i = 0; i < ships.Count; i++)
 		{
 			foreach (SvUserHeroData old in user.Heroes.Where(h => (defence ? h.defense_user_ship_id : h.user_ship_id) == ships[i]))
 				if (defence) old.defense_user_ship_id = 0; else old.user_ship_id = 0;
