@@ -44,7 +44,8 @@ namespace UnityEngine
 				return p;
 			}
 		}
-		public static string temporaryCachePath { get { var p = Path.GetFullPath(Path.Combine(dataPath, "..", "Temp", "cache")); Directory.CreateDirectory(p); return p; } }
+		// the device's own cache, where Android keeps the downloads: one for each phone, like the persistent data
+		public static string temporaryCachePath { get { var p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }

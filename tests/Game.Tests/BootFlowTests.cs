@@ -19,7 +19,6 @@ public class BootFlowTests : IDisposable
 		m_server.Start();
 		Environment.SetEnvironmentVariable("GAME_ROOT_URL", m_server.RootUrl);
 		EngineLoop.Reset();
-		Directory.Delete(Application.temporaryCachePath, true);	// the download cache: a fresh install has none
 	}
 
 	public void Dispose()

@@ -25,7 +25,8 @@ public class ToolsTests
 	}
 
 	// In-game tests of the game's own that rest on the server's debug requests: a debug account,
-	// heroes and ships added (several at once), user data columns set and gems added.
+	// heroes and ships added (several at once), user data columns set and gems added. They run on a
+	// phone that holds the game's data: a start before them downloads it.
 	[Theory]
 	[InlineData("CharaDataAddtionSampleTest")]
 	[InlineData("ResourceUpdateSampleTest")]
@@ -33,6 +34,7 @@ public class ToolsTests
 	{
 		using (var run = new PlayerRun())
 		{
+			run.Play();
 			string[] o = run.PlayWith("--add " + test);
 			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o[0]);
 			Assert.Contains("in-game test Success", o[0]);
@@ -98,12 +100,14 @@ public class ToolsTests
 	// The dumper resets its debug account and replays the tutorial's requests; its quest battles
 	// (and so its end, with the CSV files) need the tutorial quests' battles to load, which they
 	// do not yet, so the run is cut short after the first battle's start. It writes the responses
-	// that differ from the stored copies beside its working folder, here the run's own.
+	// that differ from the stored copies beside its working folder, here the run's own. The phone
+	// holds the game's data, as for the other in-game tests.
 	[Fact]
 	public void TutorialJSONDumper_ResetsItsAccount_AndReplaysTheTutorialRequests()
 	{
 		using (var run = new PlayerRun())
 		{
+			run.Play();
 			run.WorkingDir = Path.Combine(run.DataDir, "work");
 			Directory.CreateDirectory(Path.Combine(run.WorkingDir, "Assets/Resources/TutorialData"));
 			string o = run.PlayWith("--frames 2000 --add TutorialJSONDumper")[0];

@@ -77,10 +77,11 @@ public class TutorialTests
 		using (var run = new PlayerRun())
 		{
 			string[] o = run.PlayWith("--intro-progress 0", Buttons + "yesno_yes", "type transfer_window(Clone)/account_id 2000000001",
-				"type transfer_window(Clone)/password captain2", "press transfer_window(Clone)/ok", "frames 1500", "show");
+				"type transfer_window(Clone)/password captain2", "press transfer_window(Clone)/ok", "frames 1500", "show", Buttons + "confirm", "frames 1500", "show");
 			Assert.Contains("GameServer: common/AccountTransfer.do res=0", o[4]);
-			Assert.Contains("scene: sim", o[6]);
-			Assert.Contains("user: Second Captain", o[6]);
+			Assert.Contains("The game needs", o[6]);	// a new phone: the data is downloaded first
+			Assert.Contains("scene: sim", o[9]);
+			Assert.Contains("user: Second Captain", o[9]);
 		}
 	}
 
