@@ -113,7 +113,7 @@ public class HomeTests
 				"press ship_04_mdl(Clone)", "press FleetSetUI/root/set_02/root_button03", "press position/buttons/confirm", "show",
 				"press ship_02_mdl(Clone)", "press FleetSetUI/root/set_01/root_button01", "press hero_part/icon/hero_icon(Clone)/button",
 				"press sim_ship_info_new(Clone)_tab_menu/scroll/list/select_tab_item_part(Clone)/button", "show", "tree ship_02_mdl(Clone)",
-				"press obj_icon(Clone)/button", "press sim_obj_info_window(Clone)/upgrade_button", "show");
+				"press shipobj/panel/grid/obj_icon(Clone)/button", "press sim_obj_info_window(Clone)/upgrade_button", "show");
 			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[8]);	// the frigate, for 500 gold
 			Assert.Contains("gold=3000", o[8]);
 			Assert.Contains("FleetSetUI/root/param/level_value = 2", o[13]);	// the brig, for 1,500
