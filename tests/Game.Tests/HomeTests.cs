@@ -1,3 +1,4 @@
+using static PlayerRun;
 using Xunit;
 
 // The home base ("sim") from the program's start by the player's input (README, "The player's
@@ -5,8 +6,6 @@ using Xunit;
 public class HomeTests
 {
 	// the taps that close the arrival pop-ups of a first start (login bonus, today's notice)
-	static readonly string[] Arrival = { "frames 200", "press login_bonus_got_window(Clone)/button",
-		"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close" };
 
 	[Fact]
 	public void HomeScreenLoads_WithItsMenuTheFleetAndThePlayerBar()

@@ -10,11 +10,9 @@ public class MenuTests
 	// Closes the arrival pop-ups (login bonus, today's notice), then types the lines; [i] is what line i printed.
 	static string[] Play(PlayerRun run, params string[] lines)
 	{
-		string[] arrival = { "frames 200", "press login_bonus_got_window(Clone)/button", "press window_login_bonus_window(Clone)/frame/close",
-			"press window_info_window(Clone)/frame/close" };
-		string[] o = run.Play(arrival.Concat(lines).ToArray());
+		string[] o = run.Play(PlayerRun.Arrival.Concat(lines).ToArray());
 		Assert.DoesNotContain("Exception", string.Join("", o));
-		return o.Skip(arrival.Length + 1).ToArray();
+		return o.Skip(PlayerRun.Arrival.Length + 1).ToArray();
 	}
 
 	[Fact]

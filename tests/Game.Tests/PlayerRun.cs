@@ -15,6 +15,9 @@ public sealed class PlayerRun : IDisposable
 	// The folder the host starts in, when a run writes files relative to it (the game's data
 	// stays the project's).
 	public string WorkingDir;
+	// The home scene's arrival: the day's login bonus and notices closed.
+	public static readonly string[] Arrival = { "frames 200", "press login_bonus_got_window(Clone)/button",
+		"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close" };
 
 	// Starts the host with --player (and args), types the lines, and returns what each printed:
 	// [0] the boot, then one entry a line. A new account starts past the intro tutorial and with

@@ -62,12 +62,11 @@ public class QuestTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.Play(Then(new[] { "frames 200", "press login_bonus_got_window(Clone)/button", "press window_login_bonus_window(Clone)/frame/close",
-				"press window_info_window(Clone)/frame/close", "press ship_04_mdl(Clone)", "press FleetSetUI/root/set_02/root_button03", "press position/buttons/confirm",
+			string[] o = run.Play(Then(PlayerRun.Arrival, "press ship_04_mdl(Clone)", "press FleetSetUI/root/set_02/root_button03", "press position/buttons/confirm",
 				"press ship_04_mdl(Clone)", "press FleetSetUI/root/set_01/root_button01", "press hero_part/icon/hero_icon(Clone)/button",
 				"press sim_ship_info_new(Clone)_tab_menu/scroll/list/select_tab_item_part(Clone)/button", "back", Map, Hub, Cell, Start, "press ship_icon(Clone)#3/button", "show",
 				"press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)", "frames 100", "press buttons/skip/button", "frames 200",
-				"press BattleUIRoot/start_btn", "frames 100", "show" }));
+				"press BattleUIRoot/start_btn", "frames 100", "show"));
 			Assert.Contains("sortie_num = 2/3", o[18]);
 			Assert.Contains("scene: battle", o[27]);
 			Assert.Contains("btl_hero_ship_button(Clone)/name = First mate", o[27]);

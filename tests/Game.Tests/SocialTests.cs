@@ -1,3 +1,4 @@
+using static PlayerRun;
 using Xunit;
 
 // Friends, a friend's base, chat and PvP from the program's start by the player's input (README,
@@ -5,8 +6,6 @@ using Xunit;
 public class SocialTests
 {
 	// the taps that close the arrival pop-ups of a first start (login bonus, today's notice)
-	static readonly string[] Arrival = { "frames 200", "press login_bonus_got_window(Clone)/button",
-		"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close" };
 	const string Friends = "press sim_main_ui/anc_left/tab/grid/root_friend", Tab = "press common_tab_list(Clone)/tabs3/tab",
 		Cell = "common_tab_list(Clone)/scroll/grid/friend_list_cell(Clone)/";
 
