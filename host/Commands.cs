@@ -45,7 +45,7 @@ namespace Host
 		public static void Settle()
 		{
 			int quiet = 0;
-			for (int i = 0; i < SettleFrames && quiet < 5; i++)
+			for (int i = 0; i < SettleFrames && quiet < 5 && !EngineLoop.QuitRequested; i++)
 			{
 				EngineLoop.Step();
 				quiet = Busy() ? 0 : quiet + 1;

@@ -13,7 +13,7 @@ namespace Host
 	// a new account starts the intro tutorial (15: past it; default 0, its start); --ingame-progress:
 	// the in-game tutorials a new account has done (bit n: tutorial n; default 0, none); --add puts
 	// a game component in the first scene (a tool, a debug menu, an in-game test: then the run ends
-	// with the test's result).
+	// with the test's result). The game's Application.Quit ends the run, with exit code 0.
 	public static class Program
 	{
 		public static int Main(string[] args)
@@ -49,7 +49,7 @@ namespace Host
 			}
 			bool test = added.Any(n => FirstScene.IsInGameTest(FirstScene.ComponentType(n)));
 			string seen = "";
-			for (int i = 0; i < frames && (test ? IntegrationTest.Results.Count == 0 : SceneManager.CurrentScene?.name != "sim" && TutorialManager.IsIntroDone); i++)
+			for (int i = 0; i < frames && !EngineLoop.QuitRequested && (test ? IntegrationTest.Results.Count == 0 : SceneManager.CurrentScene?.name != "sim" && TutorialManager.IsIntroDone); i++)
 			{
 				EngineLoop.Step();
 				if (test) FirstScene.PointTestsAtServer(new Uri(Environment.GetEnvironmentVariable("GAME_ROOT_URL")).Authority);
@@ -67,10 +67,10 @@ namespace Host
 			}
 			else
 			{
-				code = SceneManager.CurrentScene?.name == "sim" || !TutorialManager.IsIntroDone ? 0 : 1;
+				code = SceneManager.CurrentScene?.name == "sim" || !TutorialManager.IsIntroDone || EngineLoop.QuitRequested ? 0 : 1;
 				Commands.Settle();
 				string line;
-				while ((line = Console.ReadLine()) != null)
+				while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
 				{
 					Console.WriteLine("> " + line);
 					Console.Write(Commands.Run(line));

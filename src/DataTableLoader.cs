@@ -59,7 +59,7 @@ public abstract class DataLoaderBase : MonoBehaviour
 	void OnApplicationQuit()
 	{
 		m_exit_flag = true;
-		m_thread.Abort();
+		if (m_thread.IsAlive) m_thread.Abort();	// never started (see above): .NET, unlike Unity's Mono, throws on aborting it
 	}
 }
 

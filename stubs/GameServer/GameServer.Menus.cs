@@ -219,7 +219,7 @@ public partial class GameServer
 	/// <summary>Today's daily missions (the day starts at 05:00).</summary>
 	private SvDailyMission[] Missions()
 	{
-		DateTime day = DateTime.Now.AddHours(-5).Date;
+		DateTime day = LocalNow().AddHours(-5).Date;
 		if (user.MissionDay != day) { user.MissionDay = day; user.MailOpenedToday = false; user.MissionsReceived.Clear(); }
 		return new[] { Mission(1, "Daily login", "Log in today.", 1, new SvItemData { category = 1, num = 500 }),
 			Mission(2, "Read the mail", "Open the present box.", user.MailOpenedToday ? 1 : 0, new SvItemData { category = 8, num = 1 }) };

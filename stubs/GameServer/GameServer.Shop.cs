@@ -135,7 +135,7 @@ public partial class GameServer
 			}
 			user.ScoutItems.Add(slot);
 		}
-		user.ScoutRefresh = DateTimeOffset.Now.AddDays(1).ToUnixTimeMilliseconds();
+		user.ScoutRefresh = Now() + 86400000L;
 	}
 
 	/// <summary>Pays a scout slot's price (the lineup's resource) and marks the slot sold; null when it cannot.</summary>
@@ -287,7 +287,7 @@ public partial class GameServer
 			SvUserPremiumItemData item = user.PremiumItems.Find(i => i.lineup_id == FormInt(f, "lineup_id"));
 			if (item == null || item.tm_restock > Now() || !ShopPay(item.point_type, item.price)) return Error(1, "Cannot buy this item");
 			GiveItem(Goods(item.item_type, item.item_id, item.item_num));
-			item.tm_restock = DateTimeOffset.Now.AddDays(1).ToUnixTimeMilliseconds();
+			item.tm_restock = Now() + 86400000L;
 			return Ok(("user_data", UserData()));
 		};
 
@@ -339,7 +339,7 @@ public partial class GameServer
 
 		api["game/GetUserDecorationPointShopLineup.do"] = f =>
 		{
-			if (user.DecoRefresh == 0) user.DecoRefresh = DateTimeOffset.Now.AddDays(7).ToUnixTimeMilliseconds();
+			if (user.DecoRefresh == 0) user.DecoRefresh = Now() + 7 * 86400000L;
 			return Ok(("shop_items", user.DecoItems), ("premium_items", new SvUserPremiumItemData[0]), ("refresh_unix_time", user.DecoRefresh), ("is_renewed", 0));
 		};
 		api["game/PurchaseDecorationPointShopItem.do"] = f =>

@@ -154,7 +154,7 @@ public partial class GameServer
 			List<SvRankingPlayer> all = Ranking();
 			int top = FormInt(f, "top_num") > 0 ? FormInt(f, "top_num") : all.Count;	// 0: the whole list
 			int me = all.FindIndex(r => r.user_id == user.UserId);
-			long week = Now() - (long)(DateTime.Now - DateTime.Today).TotalMilliseconds;
+			long week = Now() - (long)LocalNow().TimeOfDay.TotalMilliseconds;
 			return Ok(("ranking_id", 1), ("start_time", week), ("end_time", week + 7 * 86400000L), ("start_reward_time", week + 7 * 86400000L),
 				("end_reward_time", week + 8 * 86400000L), ("top_players", all.Take(top).ToArray()),
 				("near_players", all.Skip(Math.Max(0, me - 2)).Take(5).ToArray()),

@@ -12,8 +12,10 @@ namespace UnityEngine
 		public static float FixedDeltaTime { get; set; } = 1f / 30f;
 		// requests in flight (WWW and the like): a frame waits a little for them so a fast loop still sees answers
 		public static int PendingIO;
-		// set once the game calls Application.Quit
+		// set once the game calls Application.Quit: that frame ends, each live behaviour hears
+		// OnApplicationQuit, and no frame runs after it
 		public static bool QuitRequested { get; internal set; }
+		static bool s_quitSent;
 
 		static readonly System.Diagnostics.Stopwatch s_frameClock = System.Diagnostics.Stopwatch.StartNew();
 		static readonly List<GameObject> s_objects = new List<GameObject>();
@@ -23,10 +25,10 @@ namespace UnityEngine
 		static readonly List<KeyValuePair<Object, float>> s_destroy = new List<KeyValuePair<Object, float>>();
 		class Invocation { public MonoBehaviour target; public string method; public float time, repeat; }
 
-		public static void Run(int frames) { for (int i = 0; i < frames; i++) Step(); }
+		public static void Run(int frames) { for (int i = 0; i < frames && !QuitRequested; i++) Step(); }
 		public static bool RunUntil(Func<bool> done, int maxFrames)
 		{
-			for (int i = 0; i < maxFrames; i++) { if (done()) return true; Step(); }
+			for (int i = 0; i < maxFrames && !QuitRequested; i++) { if (done()) return true; Step(); }
 			return done();
 		}
 
@@ -64,6 +66,11 @@ namespace UnityEngine
 			s_objects.RemoveAll(g => g.m_destroyed);
 			s_behaviours.RemoveAll(b => b.m_destroyed);
 			s_coroutines.RemoveAll(c => c.m_done);
+			if (QuitRequested && !s_quitSent)
+			{
+				s_quitSent = true;
+				foreach (var b in s_behaviours.ToArray()) if (b.m_live && !b.m_destroyed) Messages.Call(b, "OnApplicationQuit");
+			}
 			PlayerPrefs.Flush();
 		}
 
@@ -72,7 +79,7 @@ namespace UnityEngine
 			foreach (var go in s_objects.ToArray()) if (!go.m_destroyed && go.m_transform.m_parent == null) DestroyNow(go);
 			s_objects.Clear(); s_behaviours.Clear(); s_coroutines.Clear(); s_invokes.Clear(); s_destroy.Clear();
 			Time.Reset();
-			QuitRequested = false;
+			QuitRequested = s_quitSent = false;
 			Resources.Clear();
 			Application.Reset();
 			PlayerPrefs.Reload();

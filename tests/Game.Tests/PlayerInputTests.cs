@@ -1,7 +1,7 @@
 using Xunit;
 
 // The player's input after the boot: the back key reaches the game's StaticManager, which asks
-// before quitting; a second start logs in as the same user, with no terms asked again.
+// before quitting (Yes ends the run); a second start logs in as the same user, with no terms asked again.
 public class PlayerInputTests
 {
 	[Fact]
@@ -20,6 +20,17 @@ public class PlayerInputTests
 			string[] second = run.Play();
 			Assert.DoesNotContain("PolicyDialog", second[0]);
 			Assert.Equal(user, UserIdOf(second[0]));
+		}
+	}
+
+	[Fact]
+	public void TheQuitAnswerEndsTheRun()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] r = run.Play("back", "press window_dialog_/frame/dialog_/position/buttons/noyes_yes", "show");
+			Assert.Equal(0, run.ExitCode);
+			Assert.Equal(3, r.Length);	// the boot, back, the answer: "show" never ran
 		}
 	}
 
