@@ -51,6 +51,7 @@ public partial class GameServer
 			int amount = int.Parse(DebugField(f, "amount"));
 			string res = DebugField(f, "resType");
 			if (res == "cp") user.SpendCp(Math.Min(amount, user.CpFree + user.CpBuy));
+			else if (res == "gold" || res == "food") { if (!Pay(res == "gold" ? amount : 0, res == "food" ? amount : 0)) return Error(1, "too few gems"); }	// what is short in gems, as the game prices it
 			else if (!SetDebugParam(res, Math.Max(0, DebugParamValue(res) - amount))) return Error(1, "unknown resource " + res);
 			return Ok(("param", user.Param), ("user_data", UserData()));
 		};

@@ -73,15 +73,15 @@ public partial class GameServer
 		}
 	}
 
-	/// <summary>Spends a resource of ItemDef's kind; false (nothing spent) when there is too little.</summary>
+	/// <summary>Spends a resource of ItemDef's kind, gold and food as the home pays them (what is short in gems); false (nothing spent) when there is too little.</summary>
 	bool ShopPay(int kind, int n)
 	{
 		SvUserParam p = user.Param;
 		switch (kind)
 		{
 			case ItemDef.CP: return user.SpendCp(n);
-			case ItemDef.GOLD: if (p.gold < n) return false; p.gold -= n; return true;
-			case ItemDef.FOOD: if (p.food < n) return false; p.food -= n; return true;
+			case ItemDef.GOLD: return Pay(n, 0);
+			case ItemDef.FOOD: return Pay(0, n);
 			case ItemDef.FREE_GACHA_POINT: if (p.free_gacha_point < n) return false; p.free_gacha_point -= n; return true;
 			case ItemDef.DECORATION_POINT: if (p.deco_point < n) return false; p.deco_point -= n; return true;
 			default: return false;
