@@ -36,6 +36,19 @@ public partial class GameServer
 			state_2 = new SvGachaState { point_type = point, ticket_id = point, multi_num = tab == 2 ? 10 : 0 } };
 	}
 
+	/// <summary>One of a pack's lineup: a hero rarity by the pack's rates (rate_1..rate_5, among the rarities its heroes have), then one of its heroes of that rarity; a lineup of items evenly.</summary>
+	SvGachaLineup Draw(SvGachaPack pack)
+	{
+		float[] rates = { 0, pack.rate_1, pack.rate_2, pack.rate_3, pack.rate_4, pack.rate_5 };
+		SvGachaLineup[] heroes = pack.lineup_list.Where(l => l.hero_data != null && rates[l.hero_data.rarity] > 0).ToArray();
+		if (heroes.Length == 0) return pack.lineup_list[random.Next(pack.lineup_list.Length)];
+		int[] rarities = heroes.Select(l => l.hero_data.rarity).Distinct().ToArray();
+		double pick = random.NextDouble() * rarities.Sum(r => rates[r]);
+		int rarity = rarities.First(r => (pick -= rates[r]) < 0 || r == rarities.Last());
+		SvGachaLineup[] of = heroes.Where(l => l.hero_data.rarity == rarity).ToArray();
+		return of[random.Next(of.Length)];
+	}
+
 	static SvItemData Goods(int category, int id, int num) { return new SvItemData { category = category, id = id, num = num }; }
 
 	/// <summary>A hero of the master data (basedata.json heroList).</summary>
@@ -222,7 +235,7 @@ public partial class GameServer
 			var items = new List<SvItemData>();
 			for (int n = 0; n < count; n++)
 			{
-				SvGachaLineup drawn = pack.lineup_list[random.Next(pack.lineup_list.Length)];
+				SvGachaLineup drawn = Draw(pack);
 				if (drawn.hero_data != null) heroes.Add(AddHero(drawn.hero_data.hero_id, drawn.hero_data.rarity));
 				else { items.Add(drawn.item_data); GiveItem(drawn.item_data); }
 			}
