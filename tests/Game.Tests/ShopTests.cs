@@ -103,7 +103,7 @@ public class ShopTests
 				"press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#3/hero_icon(Clone)/button", "show", "press dummy_cell#1/item_icon(Clone)/button", "show",
 				"press compose_select/upgrade", "frames 60", "show");
 			Assert.Contains("compose_select/base/name = Oskar", o[12]);
-			Assert.Contains("button/state = HERO_ICON_ON_SHIP", o[12]);
+			Assert.Contains("button/state = On a ship", o[12]);
 			Assert.Contains("compose_select/upgrade/cost =     0", o[12]);
 			Assert.Contains("compose_select/upgrade/cost =     110", o[14]);
 			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/button/level = Lv.2", o[17]);
