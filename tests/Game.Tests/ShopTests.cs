@@ -70,6 +70,24 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void ScoutShop_AHeroForMoreGoldThanHeld_TheRestPaidInGems()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the tavern (1000 gold) and the dojo (2000) upgraded leave 500 gold for the 800 of the board's first hero
+			string[] o = Play(run, "press _sim_tavern_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button02", "press sim_landmark_upgrade_info_window(Clone)/upgrade_button",
+				"press _sim_dojo_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button02", "press sim_landmark_upgrade_info_window(Clone)/upgrade_button",
+				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_scout/btn", "press scout_cell(Clone)#1",
+				"press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "show", "press position/buttons/confirm", "frames 60", "show");
+			Assert.Contains("You need 300 more gold. Pay the rest in gems?", o[10]);
+			Assert.Contains("buttons/confirm/label =     4", o[10]);	// 80 gold a gem
+			Assert.Contains("GameServer: game/ScoutUserHero.do res=0", o[11]);
+			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[13]);
+			Assert.Contains("gold=0 food=3000 gem=96", o[13]);
+		}
+	}
+
+	[Fact]
 	public void MedalShop_FromThePvPHub_BuysAPotionForMedals_TooFewMedalsIsRefused()
 	{
 		using (var run = new PlayerRun())
@@ -101,15 +119,42 @@ public class ShopTests
 				"press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "frames 60", "press hero_get_direction", "press bar_top/close_button",
 				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_compose/btn", "press compose_main/training", "frames 30",
 				"press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#3/hero_icon(Clone)/button", "show", "press dummy_cell#1/item_icon(Clone)/button", "show",
-				"press compose_select/upgrade", "frames 60", "show");
+				"press compose_select/upgrade", "frames 300", "show");
 			Assert.Contains("compose_select/base/name = Oskar", o[12]);
 			Assert.Contains("button/state = On a ship", o[12]);
 			Assert.Contains("compose_select/upgrade/cost =     0", o[12]);
 			Assert.Contains("compose_select/upgrade/cost =     110", o[14]);
-			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/button/level = Lv.2", o[17]);
-			Assert.Contains("compose_select/result/desc_1 = Level +1", o[17]);
+			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/button/level = Lv.11", o[17]);
+			Assert.Contains("compose_select/result/desc_1 = Level +10", o[17]);
 			Assert.Contains("food=2890", o[17]);
 			Assert.DoesNotContain("Exception", string.Join("", o.Take(5)) + string.Join("", o.Skip(7)));	// [5], [6]: back home
+		}
+	}
+
+	[Fact]
+	public void Evolution_AHeroTrainedToItsCapEvolves_OneBelowItsCapCannotBeChosen()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the present's two recruits join; the first mate (rarity 1, cap 20) trains with two monkeys, then evolves with a recruit
+			const string Evolve = "press compose_main/evolve";
+			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_mailbox", "press present_box_list(Clone)/all_receive", Yes.Replace("yesno", "noyes"),
+				"press present_box_list(Clone)_full_window/close_button", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_compose/btn",
+				Evolve, "frames 30", "press dummy_cell#3/hero_icon(Clone)/button", "show", "back", "press compose_main/training", "frames 30", "press dummy_cell#3/hero_icon(Clone)/button",
+				"press dummy_cell#1/item_icon(Clone)/button", "press dummy_cell#1/item_icon(Clone)/button", "press compose_select/upgrade", "frames 200",
+				"press compose_select/result/ok", "back", Evolve, "frames 30", "press dummy_cell#1/hero_icon(Clone)/button", "press dummy_cell#3/hero_icon(Clone)/button", "show",
+				"press compose_select/upgrade", Yes, "frames 200", "show");
+			Assert.Contains("button/state = 19 levels to go", o[9]);
+			Assert.DoesNotContain("compose_select/base/name", o[9]);
+			Assert.Contains("compose_select/base/name = First mate", o[24]);
+			Assert.Contains("compose_select/base/evolve/next = Lv.30", o[24]);
+			Assert.Contains("compose_select/upgrade/cost =     300", o[24]);
+			Assert.DoesNotContain("GameServer: game/Evolve.do", string.Join("", o.Take(26)));
+			Assert.Contains("GameServer: game/Evolve.do res=0", o[26]);
+			Assert.Contains("compose_select/result/desc_2 = Rarity +1", o[28]);
+			Assert.Contains("compose_select/base/evolve/now = Lv.30", o[28]);
+			Assert.Contains("food=2470", o[28]);	// 230 for the training, 300 for the evolution
+			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
 }
