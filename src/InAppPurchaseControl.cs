@@ -1,4 +1,3 @@
-// Stands in for the store connection: it never gets prepared, so there are no products and a purchase fails (a test may set a lineup and the answer).
 using System;
 using System.Collections.Generic;
 
@@ -34,28 +33,42 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 	// 購入前の確認。null なら確認せずに進む
 	public Action<ProductInfo, Action<bool>> ConfirmPurchaseDelegate;
 
-	/// <summary>
-	/// Set only by a test: the lineup the store then offers, and whether a purchase goes through.
-	/// </summary>
-	public static List<ProductInfo> s_test_products = null;
-	public static bool s_test_purchase_succeeds = false;
-
 	private List<ProductInfo> m_products = null;
-	private bool m_age_entered = false;
+	private ConnectBase m_connect = new ConnectBase();
 
-	// The store connection lasts as long as the app: once loaded it leaves the boot's additive
-	// scene, which the boot removes when it ends.
+	// The store connection lasts as long as the app: once loaded (after the login) it leaves the
+	// boot's additive scene, which the boot removes when it ends, and gets the store ready.
 	private void Start()
 	{
 		transform.parent = null;
+		StartInitialize();
 	}
 
 	/// <summary>
-	/// ストアの準備(商品一覧の取得)
+	/// ストアの準備(商品一覧の取得)。サーバの商品一覧に、ストアの価格を付ける
 	/// </summary>
 	public void StartInitialize()
 	{
-		m_products = s_test_products;
+		m_connect.Request(IapCpProductListRequest.Create(GameDef.PLATFORM_ANDROID, GameDef.STORE_GOOGLE_PLAY), (success, res) =>
+		{
+			var list = success ? ((IapCpProductListResponse)res).product_list : null;
+			if (list == null)
+			{
+				return;
+			}
+			InAppPurchase.QueryPrices(Array.ConvertAll(list, p => p.product_id), prices =>
+			{
+				var products = new List<ProductInfo>();
+				foreach (SvProductID p in list)
+				{
+					string price;
+					prices.TryGetValue(p.product_id, out price);
+					products.Add(new ProductInfo { productID = p.product_id, name = p.item_name, price = price, cpBuy = p.cp_buy, cpFree = p.cp_free,
+						isItemset = p.is_itemset, limitedItem = p.limited_item, prizes = p.prizes, priority = p.priority, img_name = p.img_name });
+				}
+				m_products = products;
+			});
+		});
 	}
 
 	public bool IsPrepared()
@@ -79,7 +92,7 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 		ProductInfo product = m_products == null ? null : m_products.Find(p => p.productID == product_id);
 		if (product == null)
 		{
-			Fail("store not prepared");
+			Fail(null, "store not prepared");
 			return;
 		}
 		if (ConfirmPurchaseDelegate != null)
@@ -92,41 +105,59 @@ public class InAppPurchaseControl : SingletonBase<InAppPurchaseControl>
 
 	private void Purchase(ProductInfo product)
 	{
-		// The age that sets the purchase limits is asked, and sent, before the first purchase.
-		if (!m_age_entered && PurchaseRedistAgeDelegate != null)
+		int lang = (int)SaveContext.language;
+		m_connect.Request(GoogleStartIapPurchaseGoogleRequest.Create(lang, GameDef.PLATFORM_ANDROID, GameDef.STORE_GOOGLE_PLAY, product.productID), (success, res) =>
 		{
-			PurchaseRedistAgeDelegate((year, month, finished) =>
+			if (!success)
 			{
-				new ConnectBase().Request(IapUserAgeChangeExecRequest.Create(year, month), (success, res) =>
+				Fail(null, "purchase not started");
+				return;
+			}
+			var start = (GoogleStartIapPurchaseGoogleResponse)res;
+			// The age that sets the purchase limits is asked, and sent, where the server asks for it.
+			if (start.need_parental_confirm != 0 && PurchaseRedistAgeDelegate != null)
+			{
+				PurchaseRedistAgeDelegate((year, month, finished) =>
 				{
-					m_age_entered = success;
-					finished(success, res);
+					m_connect.Request(IapUserAgeChangeExecRequest.Create(year, month), finished);
+				}, () => { });
+				return;
+			}
+			InAppPurchase.Purchase(product.productID, start.uniq_id, (tinfo, error_code) =>
+			{
+				if (tinfo == null)
+				{
+					Fail(null, "purchase cancelled", error_code);
+					return;
+				}
+				InAppPurchase.TransactionInfo t = tinfo.Value;
+				m_connect.Request(GoogleCompleteIapPurchaseGoogleRequest.Create(lang, GameDef.PLATFORM_ANDROID, GameDef.STORE_GOOGLE_PLAY,
+					BundleInfo.GetBundleIdentifier(), t.transactionID, t.receipt, 0), (done, complete) =>
+				{
+					if (!done)
+					{
+						Fail(tinfo, "purchase not completed");
+						return;
+					}
+					var c = (GoogleCompleteIapPurchaseGoogleResponse)complete;
+					OnPurchased(t, c.cp, c.cp_destination);
 				});
-			}, () => { });
-			return;
-		}
-		if (!s_test_purchase_succeeds)
-		{
-			Fail("purchase failed");
-			return;
-		}
-		var tinfo = new InAppPurchase.TransactionInfo();
-		tinfo.productID = product.productID;
-		OnPurchased(tinfo, product.cpBuy + product.cpFree);
+			});
+		});
 	}
 
 	/// <summary>
-	/// 購入成功(cp は付与されるジェム数)
+	/// 購入成功(cp は付与されるジェム数、destination は付与先)
 	/// </summary>
-	protected virtual void OnPurchased(InAppPurchase.TransactionInfo tinfo, int cp)
+	protected virtual void OnPurchased(InAppPurchase.TransactionInfo tinfo, int cp, int destination)
 	{
 	}
 
-	private void Fail(string message)
+	private void Fail(InAppPurchase.TransactionInfo? tinfo, string message, int error_code = 0)
 	{
 		if (PurchaseFailureDelegate != null)
 		{
-			PurchaseFailureDelegate(null, 0, new InvalidOperationException(message));
+			PurchaseFailureDelegate(tinfo, error_code, new InvalidOperationException(message));
 		}
 	}
 }

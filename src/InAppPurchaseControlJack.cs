@@ -1,4 +1,3 @@
-// Stands in for this title's store connection, which reports a purchase through purchaseSuccessDelegate.
 /// <summary>
 /// 課金ストアの窓口(購入成功の通知つき)
 /// </summary>
@@ -7,11 +6,11 @@ public class InAppPurchaseControlJack : InAppPurchaseControl
 	// 購入成功(取引情報、付与ジェム数、付与先)
 	public System.Action<InAppPurchase.TransactionInfo?, int, int> purchaseSuccessDelegate;
 
-	protected override void OnPurchased(InAppPurchase.TransactionInfo tinfo, int cp)
+	protected override void OnPurchased(InAppPurchase.TransactionInfo tinfo, int cp, int destination)
 	{
 		if (purchaseSuccessDelegate != null)
 		{
-			purchaseSuccessDelegate(tinfo, cp, 0);
+			purchaseSuccessDelegate(tinfo, cp, destination);
 		}
 	}
 }

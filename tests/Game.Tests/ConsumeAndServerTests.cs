@@ -20,8 +20,7 @@ public class ConsumeAndServerTests : IDisposable
 
 	public void Dispose()
 	{
-		InAppPurchaseControl.s_test_products = null;
-		InAppPurchaseControl.s_test_purchase_succeeds = false;
+		InAppPurchase.SetPaidAnswerForTest(null);
 		UserDataManager.Clear();	// its user (no stamina recovery) stays in statics otherwise
 		EngineLoop.Reset();
 	}
@@ -164,39 +163,70 @@ public class ConsumeAndServerTests : IDisposable
 	}
 
 	[Fact]
-	public void StoreIsNotPreparedAndAPurchaseFails()
+	public void TheGemShopListsTheServersLineupUnpriced_APurchaseAsksTheAgeAndIsNotCompleted()
 	{
-		var store = new GameObject("in_app_purchase").AddComponent<InAppPurchaseControlJack>();
-		InAppPurchaseControl.Instance.StartInitialize();
-		Assert.False(InAppPurchaseControl.Instance.IsPrepared());
-		var products = new List<InAppPurchaseControl.ProductInfo>();
-		InAppPurchaseControl.Instance.GetProductInfo(ref products);
-		Assert.Empty(products);
-
-		Exception failure = null;
-		bool paid = false;
-		store.PurchaseFailureDelegate = (tinfo, code, ex) => failure = ex;
-		store.purchaseSuccessDelegate = (tinfo, cp, destination) => paid = true;
-		store.SelectProduct("gem_100");
-		Assert.NotNull(failure);
-		Assert.False(paid);
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(PlayerRun.Arrival[0], PlayerRun.Arrival[1], PlayerRun.Arrival[2], PlayerRun.Arrival[3],
+				"press common_pl_parameter(Clone)/anc_top_left/root_resource_gem/button", "show", "press shop_item_cell(Clone)#2/button",
+				"press window_dialog_/frame/dialog_/position/buttons/yesno_yes", "show", "press redist_age_window(Clone)/button", "show");
+			Assert.Contains("breakdown = (550+0 free)", o[6]);
+			Assert.Equal(3, o[6].Split("price = ￥0\\n(ストア非接続)").Length - 1);	// the store plug-in knows no price
+			Assert.Contains("window_redist_age_window(Clone)", o[9]);
+			Assert.Contains("The purchase was not completed.", o[11]);
+			Assert.Contains("gem=100 ", o[11]);
+		}
 	}
 
+	// Only a test's own call makes the store plug-in answer paid: then the server completes the
+	// purchase and grants the product's gems, which the store layer reports.
 	[Fact]
-	public void EvenATestLineupAsksTheAgeBeforeAPurchase()
+	public void APurchaseTheStorePaysIsCompletedOnTheServer_ItsGemsAreGranted()
 	{
-		InAppPurchaseControl.s_test_products = new List<InAppPurchaseControl.ProductInfo> {
-			new InAppPurchaseControl.ProductInfo { productID = "gem_100", cpBuy = 100 } };
-		InAppPurchaseControl.s_test_purchase_succeeds = true;
-		var store = new GameObject("in_app_purchase").AddComponent<InAppPurchaseControlJack>();
-		store.StartInitialize();
-		Assert.True(store.IsPrepared());
+		var server = new GameServer(0);
+		server.Start();
+		try
+		{
+			NetworkContext.commonURL = server.RootUrl;
+			ForgetServerAccess();
+			Host.FirstScene.Create("none");
+			var connect = new ConnectBase();
+			string account = null;
+			bool logged_in = false;
+			connect.Request(GameRegistAccountRequest.Create("uuid", "JA", "Android", 1, "phone", ""), (ok, res) => account = ((GameRegistAccountResponse)res).account_id);
+			Assert.True(EngineLoop.RunUntil(() => account != null, 300));
+			connect.Request(GameLoginRequest.Create(account, "", "", "uuid", "", "JA", "Android", "phone", "", 1, ""), (ok, res) => logged_in = ok);
+			Assert.True(EngineLoop.RunUntil(() => logged_in, 300));
 
-		bool asked = false, paid = false;
-		store.PurchaseRedistAgeDelegate = (accept, deny) => { asked = true; deny(); };
-		store.purchaseSuccessDelegate = (tinfo, cp, destination) => paid = true;
-		store.SelectProduct("gem_100");
-		Assert.True(asked);
-		Assert.False(paid);
+			InAppPurchase.SetPaidAnswerForTest(new Dictionary<string, string> { ["gem_550"] = "$4.99" });
+			var store = new GameObject("in_app_purchase").AddComponent<InAppPurchaseControlJack>();
+			Assert.True(EngineLoop.RunUntil(store.IsPrepared, 300));
+			var products = new List<InAppPurchaseControl.ProductInfo>();
+			store.GetProductInfo(ref products);
+			Assert.Equal(new string[] { null, "$4.99", null }, products.ConvertAll(p => p.price));
+
+			int granted = 0;
+			store.PurchaseRedistAgeDelegate = (accept, deny) => accept(2000, 1, (ok, res) => store.SelectProduct("gem_550"));
+			store.purchaseSuccessDelegate = (tinfo, cp, destination) => granted = cp;
+			store.SelectProduct("gem_550");
+			Assert.True(EngineLoop.RunUntil(() => granted != 0, 600));
+			Assert.Equal(550, granted);
+			Assert.Equal(550, server.CurrentUser.CpBuy);
+			Assert.Equal(100 + 550, UserDataManager.Cp.cp_total);
+		}
+		finally
+		{
+			server.Stop();
+			EngineLoop.Reset();
+			ForgetServerAccess();
+		}
+	}
+
+	// The game registers its server access once a process (ServerWebAccessManager and
+	// ServerWebAccessControl.Init); the boot flow test registers its own too.
+	static void ForgetServerAccess()
+	{
+		foreach (Type t in new[] { typeof(ServerWebAccessManager), typeof(ServerWebAccessControl) })
+			((System.Collections.IDictionary)t.GetField("instanceDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 	}
 }

@@ -87,7 +87,7 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void GemShopOpensFromTheBarAndTheSideTab_TheStoreStandInOffersNothing()
+	public void GemShopOpensFromTheBarAndTheSideTab_WithTheServersLineup()
 	{
 		using (var run = new PlayerRun())
 		{
@@ -95,7 +95,7 @@ public class HomeTests
 				"press shop_window(Clone)_full_window/close_button", "frames 30", "show",
 				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_shop", "show");
 			Assert.Contains("grid [UIGrid]", o[6]);
-			Assert.DoesNotContain("shop_item_cell", o[6]);
+			Assert.Contains("shop_item_cell", o[6]);
 			Assert.DoesNotContain("window:", o[9]);
 			Assert.Contains("shop_window(Clone)_full_window/bg_root/shop_window(Clone)", o[12]);
 		}
