@@ -219,6 +219,7 @@ public class ConsumeAndServerTests : IDisposable
 			server.Stop();
 			EngineLoop.Reset();
 			ForgetServerAccess();
+			NetworkContext.commonURL = string.Empty;
 		}
 	}
 
