@@ -106,6 +106,28 @@ public class TutorialTests
 	}
 
 	[Fact]
+	public void ALostQuestBattleShowsTheDefeatTutorialOnce_NotOnTheNextDefeat()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] lose = { "press map_symbol_icon_2d(Clone)/icon", "press quest_cell(Clone)", "press quest_cell(Clone)/detail/start", "press sortie_select_window(Clone)/start_button",
+				Buttons + "noyes_yes", "press sortie_helper_button_cell(Clone)", "frames 100", "press buttons/skip/button", "frames 200",
+				"press BattleUIRoot/start_btn", "back", "press battle_menu(Clone)/end", "show" };
+			var lines = new System.Collections.Generic.List<string>(PlayerRun.Arrival) { "press sim_main_ui/anc_bottom_right/root_map/button" };
+			lines.AddRange(lose);
+			lines.AddRange(new[] { Tap, "press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200" });
+			lines.AddRange(lose);
+			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << (int)TutorialIngameDef.RTS_Lose)), lines.ToArray());
+			int first = PlayerRun.Arrival.Length + 1 + lose.Length, second = first + 5 + lose.Length;
+			Assert.Contains("text_box/label = [282828]Defeated! Strengthen your fleet and try again.", o[first]);
+			Assert.Contains("result_window/contents01/lose = Defeat", o[first]);
+			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[first + 1]);
+			Assert.Contains("result_window/contents01/lose = Defeat", o[second]);
+			Assert.DoesNotContain("Defeated!", o[second]);
+		}
+	}
+
+	[Fact]
 	public void TheOpeningReplaysFromTheOptions_ItsSkipGoesBackHome()
 	{
 		using (var run = new PlayerRun())
