@@ -136,6 +136,7 @@ public class TutorialTests
 				"press window_info_window(Clone)/frame/close", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_option",
 				"press common_tab_list(Clone)/tabs3/tab3", "press option_03(Clone)/scroll/opening", "show", "press op_skip/button", "frames 100", "show");
 			Assert.Contains("scene: opening", o[9]);
+			Assert.Contains("op_text/text = Long ago, the seas belonged to those who sailed them.", o[9]);
 			Assert.Contains("op_skip/button/label = Skip", o[9]);
 			Assert.Contains("scene: sim", o[12]);
 		}
