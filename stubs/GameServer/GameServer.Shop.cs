@@ -230,12 +230,13 @@ public partial class GameServer
 				("packs", packs), ("user_data", UserData()));
 		};
 
-		// the intro tutorial's draw: one hero of the premium lineup, free
+		// the intro tutorial's draw: one hero of the premium lineup, free; no user_data, as the intro
+		// shows its own user data (the client adds the drawn hero to it)
 		api["game/GachaTutorial.do"] = f =>
 		{
 			SvGachaLineup[] lineup = GachaPacks()[0].lineup_list;
 			SvGachaHero drawn = lineup[random.Next(lineup.Length)].hero_data;
-			return Ok(("heroes", new[] { AddHero(drawn.hero_id, drawn.rarity) }), ("user_data", UserData()));
+			return Ok(("heroes", new[] { AddHero(drawn.hero_id, drawn.rarity) }));
 		};
 
 		api["game/GetUserScoutLineup.do"] = f =>

@@ -1,5 +1,5 @@
 // Stand-in for the game server: the tutorials' requests (the intro's phase, the in-game tutorials'
-// bits, the player's name, the intro's draw).
+// bits; the player's name is the menus' rename, the intro's draw the shop's).
 public partial class GameServer
 {
 	/// <summary>ingame_progress of a new account: bit n set = in-game tutorial n done (0: none done).</summary>
@@ -32,22 +32,6 @@ public partial class GameServer
 		{
 			user.IngameProgress |= 1L << int.Parse(f["ingame_id"]);
 			return Ok();
-		};
-		api["game/InputUserName.do"] = f =>
-		{
-			string name = f.TryGetValue("name", out name) ? name.Trim() : string.Empty;
-			if (name.Length == 0) return Error(1, "the name is empty");
-			user.Param.name = name;
-			return Ok(("user_data", UserData()));
-		};
-		// the intro's draw at the pub, from the pub's premium lineup (GameServer.Shop.cs): the hero is
-		// the account's, but the answer carries no user_data, as the intro shows its own user data
-		// (the client adds the drawn hero to it); registered after the pub's own answer, it replaces it
-		api["game/GachaTutorial.do"] = f =>
-		{
-			SvGachaLineup[] lineup = GachaPacks()[0].lineup_list;
-			SvGachaHero drawn = lineup[random.Next(lineup.Length)].hero_data;
-			return Ok(("heroes", new[] { AddHero(drawn.hero_id, drawn.rarity) }));
 		};
 	}
 }
