@@ -204,7 +204,9 @@ public class BtlMain : MonoBehaviour
 		switch ( mode ) {
 		case BATTLE_MODE.QUEST_BATTLE_WAIT:
 			BtlUI.Instance.SetWaitBtlButton();
-			TutorialManager.RequestIngameTutorial_RTS();	// 砦・モンスター・宝船・ボスの海域・色の初回説明
+			if ( m_start_data == GameWork.s_btl_start_data ) {	// マップからの戦闘（テスト・編集画面の戦闘でなく）
+				TutorialManager.RequestIngameTutorial_RTS();	// 砦・モンスター・宝船・ボスの海域・色の初回説明
+			}
 			break;
 		case BATTLE_MODE.BATTLE:
 			foreach ( BtlPlayer player in m_player ) {
@@ -447,7 +449,7 @@ public class BtlMain : MonoBehaviour
 		if ( win && !m_game_param.m_give_up_enemy ) {
 			BtlUI.Instance.SetWinComplete();
 		}
-		if ( !win ) {
+		if ( !win && m_start_data == GameWork.s_btl_start_data ) {
 			TutorialManager.RequestTutorial_Ingame( TutorialIngameDef.RTS_Lose );	// 初めて負けた
 		}
 	}
