@@ -66,6 +66,16 @@ namespace Host
 			return go;
 		}
 
+		// The scene (Prefabs/Scenes/<name>) whose root holds a scene's main component, else null:
+		// in the editor build such a tool is opened from the running game (Program).
+		public static string SceneOf(System.Type type)
+		{
+			if (!typeof(SceneObject).IsAssignableFrom(type)) return null;
+			foreach (GameObject scene in Resources.LoadAll<GameObject>("Prefabs/Scenes"))
+				if (scene.GetComponent(type) != null) return scene.name;
+			return null;
+		}
+
 		// A game component by its name (or full name), for --add.
 		public static System.Type ComponentType(string name)
 		{

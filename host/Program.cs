@@ -14,6 +14,9 @@ namespace Host
 	// the in-game tutorials a new account has done (bit n: tutorial n; default 0, none); --add puts
 	// a game component in the first scene (a tool, a debug menu, an in-game test: then the run ends
 	// with the test's result). The game's Application.Quit ends the run, with exit code 0.
+	// The editor build (-c Editor) is the game as the Unity editor runs it: there a tool that is a
+	// scene of its own (--add EditMain: scene "edit") is opened from the running game once it is
+	// home, and the end of the input is the editor's stop (OnApplicationQuit).
 	public static class Program
 	{
 		public static int Main(string[] args)
@@ -41,10 +44,15 @@ namespace Host
 				Console.WriteLine($"game-server stand-in at {server.RootUrl}");
 			}
 			FirstScene.Create();
+			var scenes = new List<string>();
 			foreach (string name in added)
 			{
 				Type t = FirstScene.ComponentType(name);
 				if (t == null) { Console.WriteLine("no game component " + name); return 2; }
+#if UNITY_EDITOR
+				string scene = FirstScene.SceneOf(t);
+				if (scene != null) { scenes.Add(scene); continue; }
+#endif
 				FirstScene.Add(t);
 			}
 			bool test = added.Any(n => FirstScene.IsInGameTest(FirstScene.ComponentType(n)));
@@ -69,12 +77,22 @@ namespace Host
 			{
 				code = SceneManager.CurrentScene?.name == "sim" || !TutorialManager.IsIntroDone || EngineLoop.QuitRequested ? 0 : 1;
 				Commands.Settle();
+				foreach (string scene in scenes)
+				{
+					SceneManager.ChangeScene(scene, SceneManager.Type.Object, false, false, true, true, true, true);
+					EngineLoop.RunUntil(() => SceneManager.CurrentScene?.name == scene && SceneManager.IsDone, Commands.SettleFrames);
+					Commands.Settle();
+				}
 				string line;
 				while (!EngineLoop.QuitRequested && (line = Console.ReadLine()) != null)
 				{
 					Console.WriteLine("> " + line);
 					Console.Write(Commands.Run(line));
 				}
+#if UNITY_EDITOR
+				// the end of the input is the editor's stop: the live behaviours hear OnApplicationQuit
+				if (!EngineLoop.QuitRequested) { Application.Quit(); EngineLoop.Step(); }
+#endif
 			}
 			server?.Stop();
 			return code;

@@ -47,8 +47,13 @@ public class ResourceLoader{
 		{
 			// Resouces以下じゃない場合はAsset Bundle をチェック
 			if (!NeedDownloadData) {
+#if UNITY_EDITOR
+				// エディタではプロジェクトのファイルを直接読む.
+				return Resources.LoadAssetAtPath( file, typeof(UnityEngine.Object) );
+#else
 				// この経路は無し.
 				return null;
+#endif
 			} else {
 				UnityEngine.Object obj = AssetBundleData.Load( file );
 				return obj;

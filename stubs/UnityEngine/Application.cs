@@ -47,7 +47,11 @@ namespace UnityEngine
 		// the device's own cache, where Android keeps the downloads: one for each phone, like the persistent data
 		public static string temporaryCachePath { get { var p = Path.Combine(persistentDataPath, "cache"); Directory.CreateDirectory(p); return p; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
+#if UNITY_EDITOR
+		public static bool isEditor { get { return true; } }	// the editor build (-c Editor): the game runs in the Unity editor
+#else
 		public static bool isEditor { get { return false; } }
+#endif
 		public static bool isPlaying { get { return true; } }
 		public static int targetFrameRate { get; set; } = -1;
 
@@ -162,3 +166,4 @@ namespace UnityEngine
 		}
 	}
 }
+
