@@ -562,8 +562,8 @@ public class BtlMain : MonoBehaviour
 		}
 		m_next_scene_done = true;
 
-		if ( EditMain.s_btl_start_data != null && EditMain.Instance != null ) {
-			EditMain.Instance.EndBattle();
+		if ( EditMain.s_btl_start_data != null ) {
+			EditMain.Instance.EndBattle();	// 編成ツールのシーンは消えていても、戻り先はそのシーン
 		}
 		else if ( Title.s_btl_start_data != null ) {
 			SceneManager.ChangeScene( "title" );
