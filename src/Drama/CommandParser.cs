@@ -77,7 +77,7 @@ namespace Drama
 				// file's line numbers.
 				ICommand cmd = CreateCommand( datas, row_num );
 
-				if( cmd != null )
+				if( cmd != null && cmd.CmdType != COMMAND.END )
 				{
 					m_commands.Add( cmd );
 					m_requeset.Add( cmd );
@@ -93,7 +93,8 @@ namespace Drama
 			if( DramaDataManager.IsJoinInValid ) {
 				m_commands.Add( new JoinInCommand() );
 			}
-			// A closing EndCommand is always added, even when the file has one.
+			// The file's own END lines are left out: the one closing EndCommand comes after the
+			// forced events.
 			m_commands.Add( new EndCommand() );
 		}
 
