@@ -569,13 +569,18 @@ public class BtlMain : MonoBehaviour
 			SceneManager.ChangeScene( "title" );
 		}
 		else if ( m_start_data.battle_id == BATTLE_ID.QUEST && m_start_data.quest_battle_response != null ) {
-			// クエストはシーンを積まずに来ている。勝てば終了ドラマを見てから
+			// クエストはシーンを積まずに来ている。勝てば終了ドラマを見てから、クエストのマップへ
+			// (旅の海は旅のマップ、ほかは QuestUtil.JumpArea と同じくクエスト種別で選ぶ)
 			SvQuestData quest = QuestUtil.GetLastBaseQuest();
+			string map = "map";
+			if ( quest != null && QuestUtil.IsTravelEventArea( quest.area_id ) ) map = "travel_map";
+			else if ( quest != null && ( quest.type == (int)QUEST_KIND.TRAVEL_EVENT || quest.type == (int)QUEST_KIND.FRIEND_SHARE ) ) map = "event_map";
+			else if ( quest != null && quest.type == (int)QUEST_KIND.EXPEDITION ) map = "expedition_map";
 			if ( m_game_param.IsWin() && quest != null && !string.IsNullOrEmpty( quest.end_drama_name ) && quest.end_drama_name != "NONE" && ( m_first_clear || !GameFunction.IsSkipDrama() ) ) {
-				SingletonBase<DramaDataManager>.Instance.RequestChangeScene( new ChangeSceneParam( "map", SceneManager.Type.Object, true, false, true, true, true, true ), quest.end_drama_name );
+				SingletonBase<DramaDataManager>.Instance.RequestChangeScene( new ChangeSceneParam( map, SceneManager.Type.Object, true, false, true, true, true, true ), quest.end_drama_name );
 			}
 			else {
-				SceneManager.ChangeScene( "map", SceneManager.Type.Object, true );
+				SceneManager.ChangeScene( map, SceneManager.Type.Object, true );
 			}
 		}
 		else {

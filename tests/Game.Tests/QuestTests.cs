@@ -19,6 +19,18 @@ public class QuestTests
 	}
 
 	[Fact]
+	public void TheOpeningStoryReadToItsEndStartsTheBattleOnce()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Then(Sortie[..8], "press tap", "frames 200", "show"));
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "StartQuestBattle.do res=0"));
+			Assert.Contains("scene: battle", o[11]);
+			Assert.Contains("stamina=15/20", o[11]);
+		}
+	}
+
+	[Fact]
 	public void TheMapShowsItsSeasAndTheHubsNewQuestAndGoesBackHome()
 	{
 		using (var run = new PlayerRun())
@@ -53,6 +65,23 @@ public class QuestTests
 			Assert.Contains("quest_cell(Clone)/kind/text = Event", o[10]);
 			Assert.Contains("scene: map", o[13]);
 			Assert.Contains("area_title/label = Coral Sea", o[13]);
+		}
+	}
+
+	[Fact]
+	public void TheFestivalsQuestWonComesBackToTheFestivalMap()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith("--ingame-progress " + TutorialManager.INGAME_COMPLETE, Map, "press MapUIRoot/anc_bottom_right/event_button", "frames 100",
+				"press event_area_regular_cell(Clone)", "frames 100", Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
+				"frames 100", "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200",
+				"press questclear_animation/wall", "frames 100", "show");
+			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[14]);
+			Assert.Contains("scene: event_map", o[21]);
+			Assert.Contains("area_title/label = Gull Rock Festival", o[21]);
+			Assert.DoesNotContain("questclear_animation", o[21]);
+			Assert.DoesNotContain(run.Errors, e => e != null && e.Contains("Exception"));
 		}
 	}
 
