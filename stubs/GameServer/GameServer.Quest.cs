@@ -21,13 +21,15 @@ public partial class GameServer
 		return user.Others.Select(p => Profile(p, user.Friend(p.Profile.user_id)?.status ?? 0)).OrderBy(h => h.status == 0 ? 0 : 1).ToArray();
 	}
 
-	/// <summary>A new account: the first quest of the first area, the event area and the expedition, new.</summary>
+	/// <summary>A new account: the first quest of the first area, the event area, the expedition and the travel sea, new;
+	/// the travel sea's campaign (AREA_TRAVEL_OPEN, its map series in param1) runs to the quests' end.</summary>
 	partial void NewUserQuest(User u)
 	{
-		u.Areas.AddRange(new[] { 100, 200 });
+		u.Areas.AddRange(new[] { 100, 200, 300 });
+		u.Campaign.Add(new SvCampaignData { campaign_id = 1, type = (int)CampaignTypeDef.AREA_TRAVEL_OPEN, param1 = GameDef.MAP_SERIES_TRAVEL, start = 0, end = 4102444800000 });
 		// the formation: the flagship alone; the other ships wait in the pool
 		foreach (SvShipAllData ship in u.Ships.Skip(1)) ship.sortie_index = -1;
-		foreach (int id in new[] { 101, 1001, 2001 }) u.Quests.Add(new SvQuestAllData { quest_id = id, is_new = 1 });
+		foreach (int id in new[] { 101, 1001, 2001, 3001 }) u.Quests.Add(new SvQuestAllData { quest_id = id, is_new = 1 });
 	}
 
 	partial void AddQuestApi()

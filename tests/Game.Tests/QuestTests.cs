@@ -85,6 +85,22 @@ public class QuestTests
 		}
 	}
 
+	[Fact]
+	public void TheEventsWindowListsTheTravelSea_WhoseQuestSailsToItsBattleAndBackToTheTravelMap()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith("--ingame-progress " + TutorialManager.INGAME_COMPLETE, Map, "press MapUIRoot/anc_bottom_right/event_button", "frames 100", "show",
+				"press event_area_special_cell(Clone)", "frames 100", Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
+				"frames 100", "show", "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200", "show");
+			Assert.Contains("event_area_special_cell(Clone)/title = The Trade Winds", o[4]);
+			Assert.Contains("scene: battle", o[14]);
+			Assert.Contains("scene: travel_map", o[21]);
+			Assert.Contains("area_title/label = The Trade Winds", o[21]);
+			Assert.DoesNotContain(run.Errors, e => e != null && e.Contains("Exception"));
+		}
+	}
+
 	// a ship whose hull is its only part (the galleon) sails with the fleet and is afloat in the battle
 	[Fact]
 	public void AGalleonFinishedAtHomeSailsWithItsHeroBesideTheFlagship()
