@@ -177,6 +177,7 @@ public class QuestTests
 			// the result: the level page, then what was got, then the helper
 			Assert.Contains("result_window/contents01/win = Victory", o[i + 3]);
 			Assert.Contains("result_window/contents01/exp = 60", o[i + 3]);
+			Assert.Matches(@"result_window/contents01/clear_time = Cleared in \d:\d\d\n", o[i + 3]);
 			Assert.Contains("contents02/items/item_icon_result(Clone)/button/normal/num = ×1", o[i + 5]);
 			Assert.Contains("contents02/crews/crew_icon(Clone)/root/name = Reef Diver", o[i + 5]);
 			Assert.Matches(@"result_friend/name = [A-Za-z ]+ \d+", o[i + 7]);	// one of the stand-in's other players
