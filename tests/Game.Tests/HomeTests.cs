@@ -81,6 +81,7 @@ public class HomeTests
 			const string bar = "press common_pl_parameter(Clone)/anc_top_left/root_resource_stamina/button", buttons = "press dialog_stamina_recovery/position_node/common_button/";
 			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3], bar, "show", buttons + "Button03_potion", "show", bar, buttons + "Button02_cp", "show");
 			Assert.Contains("Button03_potion/label = Use a potion", o[6]);
+			Assert.Contains("Button02_cp/label = Use gems\\n    10", o[6]);
 			Assert.Contains("gem=100 stamina=40/20", o[8]);	// the potion fills the gauge once more
 			Assert.Contains("gem=90 stamina=60/20", o[11]);	// so do 10 gems
 		}
