@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 namespace Host
 {
 	// Unity's part of the player's input, one command a line (README, "The player's input"):
-	// press PATH, type PATH TEXT, gui CAPTION, back, frames N, show, tree [PATH]. After each command
+	// press PATH, drag PATH X Z, type PATH TEXT, gui CAPTION, back, frames N, show, tree [PATH]. After each command
 	// but frames and the views, frames run until no request is waiting and no window is opening or
 	// closing. Tests call the same commands.
 	public static partial class Commands
@@ -29,6 +29,11 @@ namespace Host
 				case "type":
 					int sp = arg.IndexOf(' ');
 					w.Write(sp < 0 ? Type(arg, string.Empty) : Type(arg.Substring(0, sp), arg.Substring(sp + 1)));
+					Settle();
+					break;
+				case "drag":
+					string[] d = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
+					w.Write(d.Length == 3 ? Drag(d[0], float.Parse(d[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(d[2], System.Globalization.CultureInfo.InvariantCulture)) : "drag PATH X Z\n");
 					Settle();
 					break;
 				case "gui": w.Write(Gui(arg)); Settle(); break;

@@ -73,6 +73,24 @@ public class HomeTests
 		}
 	}
 
+	// A ship is tapped, then dragged on the water; leaving home sends its place, which the next start keeps, and a drop off
+	// the fleet's water is refused.
+	[Fact]
+	public void AMovedShip_KeepsItsPlaceAtTheNextStart_ADropOffTheWaterLeavesItThere()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3], "press SimShipScript(Clone)#1", "drag SimShipScript(Clone)#1 30 20",
+				"press sim_main_ui/anc_bottom_right/root_map/button");
+			Assert.Contains("SimShipScript(Clone)#1: from 0 0 to 30 20", o[6]);
+			Assert.Contains("GameServer: game/MoveUserShip.do res=0", o[7]);
+
+			o = run.Play(Arrival[0], "press SimShipScript(Clone)#1", "drag SimShipScript(Clone)#1 0 400", "show");
+			Assert.Contains("SimShipScript(Clone)#1: from 30 20 to 30 20", o[3]);
+			Assert.Contains("The ship cannot be placed here.", o[4]);
+		}
+	}
+
 	[Fact]
 	public void StaminaRecovers_ByAPotion_ThenByGems()
 	{

@@ -147,16 +147,17 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void CrewTraining_SpendsFood_AndRaisesTheLevel()
+	public void CrewTraining_ShowsItsCost_SpendsFood_AndRaisesTheLevel()
 	{
 		using (var run = new PlayerRun())
 		{
 			string[] o = Play(run, Recruits.Concat(new[] { "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "press hero_info_part(Clone)/attach/crew_slot",
-				"press crew_icon(Clone)#2", "press crew/info/reinforce", "press crew_setting(Clone)/dialog/window/ok", "frames 30", "show" }).ToArray()).Skip(Recruits.Length).ToArray();
-			Assert.Contains("GameServer: game/UpgradeUserCrew.do res=0", o[5]);
-			Assert.Contains("Mary has trained.", o[7]);
-			Assert.Contains("crew_icon(Clone)/root/level = Lv.2", o[7]);
-			Assert.Contains("food=2800", o[7]);
+				"press crew_icon(Clone)#2", "press crew/info/reinforce", "show", "press crew_setting(Clone)/dialog/window/ok", "frames 30", "show" }).ToArray()).Skip(Recruits.Length).ToArray();
+			Assert.Contains("crew_setting(Clone)/dialog/window/ok/label = OK (200 food)", o[5]);
+			Assert.Contains("GameServer: game/UpgradeUserCrew.do res=0", o[6]);
+			Assert.Contains("Mary has trained.", o[8]);
+			Assert.Contains("crew_icon(Clone)/root/level = Lv.2", o[8]);
+			Assert.Contains("food=2800", o[8]);
 		}
 	}
 
