@@ -85,9 +85,9 @@ public class HomeTests
 			Assert.Contains("SimShipScript(Clone)#1: from 0 0 to 30 20", o[6]);
 			Assert.Contains("GameServer: game/MoveUserShip.do res=0", o[7]);
 
-			o = run.Play(Arrival[0], "press SimShipScript(Clone)#1", "drag SimShipScript(Clone)#1 0 400", "show");
-			Assert.Contains("SimShipScript(Clone)#1: from 30 20 to 30 20", o[3]);
-			Assert.Contains("The ship cannot be placed here.", o[4]);
+			o = run.Play(Arrival[0], Arrival[3], "press SimShipScript(Clone)#1", "drag SimShipScript(Clone)#1 0 400", "show");
+			Assert.Contains("SimShipScript(Clone)#1: from 30 20 to 30 20", o[4]);
+			Assert.Contains("The ship cannot be placed here.", o[5]);
 		}
 	}
 
