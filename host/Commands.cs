@@ -34,7 +34,6 @@ namespace Host
 				case "drag":
 					string[] d = arg.Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 					w.Write(d.Length == 3 ? Drag(d[0], float.Parse(d[1], System.Globalization.CultureInfo.InvariantCulture), float.Parse(d[2], System.Globalization.CultureInfo.InvariantCulture)) : "drag PATH X Z\n");
-					Settle();
 					break;
 				case "gui": w.Write(Gui(arg)); Settle(); break;
 				case "back": EngineLoop.KeyUp(KeyCode.Escape); Settle(); break;
