@@ -58,7 +58,7 @@ namespace Host
 
 		static bool Busy()
 		{
-			if (EngineLoop.PendingIO > 0 || !SceneManager.IsDone || DataTableManager.IsLoading() || DramaDataManager.IsLoading) return true;
+			if (EngineLoop.PendingIO > 0 || !SceneManager.IsDone || SceneManager.NextScene != null || DataTableManager.IsLoading() || DramaDataManager.IsLoading) return true;
 			if (AssetBundleDownload.Instance != null && AssetBundleDownload.Instance.IsDownload || AssetBundleLoad.Instance != null && AssetBundleLoad.Instance.IsLoad) return true;
 			// a download scene still finding out what to fetch, before it asks the player
 			if (Object.FindObjectsOfType<DownloadMain>().Any(x => !x.isDone) && Object.FindObjectsOfType<WindowSystem>().Length == 0) return true;

@@ -253,7 +253,8 @@ namespace UnityEngine
 			object y = c.m_routine.Current;
 			c.m_waitFrame = Time.frameCount;
 			if (y is WaitForSeconds ws) c.m_waitUntil = Time.time + ws.m_Seconds;
-			else if (y is IEnumerator ie) y = c.m_child = StartCoroutine(c.m_owner, ie, null);
+			// a yielded IEnumerator is no nested coroutine, as in the Unity of the game's time (4.x): it
+			// waits a frame like any other value; StartCoroutine's Coroutine is waited for
 			if (y is Coroutine co) co.m_waiter = c;
 			c.m_wait = y;
 		}
