@@ -4,11 +4,13 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.Json;
 
 public partial class GameServer
 {
 	const int FriendRequested = 1, FriendReceived = 2, FriendAccepted = 3;
 	const int ChatChannels = 5, ChatRoomExists = 1803, ChatKeep = 60;
+	const int GoldStore = 2, FoodStore = 3;	// shipObjectList
 
 	/// <summary>Another player: what others see of them, their friend code, their fleet and PvP points.</summary>
 	public class Player
@@ -39,35 +41,74 @@ public partial class GameServer
 	static readonly string[] Greetings = { "Fair winds, captains!", "Anyone up for a raid?", "Looking for friends, send me a request." };
 	static readonly string[] PlayerNames = { "Anne", "Barbarossa", "Calico Jack", "Drake", "Edward", "Grace", "Henry", "Ivy" };
 
-	/// <summary>Three other players to find, fight and visit; one of them has asked to be a friend, one has raided the base.</summary>
+	/// <summary>Three other players to find, fight and visit; one of them has asked to be a friend, one has raided the base: the raid
+	/// took what the stores of the user's ships held and cost the user points.</summary>
 	partial void NewUserSocial(User u)
 	{
 		for (int i = 0; i < 3; i++) NewPlayer(u);
 		AddDummyFriend(u, "received", u.Others[0]);
 		Player raider = u.Others[1];
-		bool won = random.Next(2) == 0;
-		u.DefenceLogs.Add(new SvPvPBattleDefenceLog { defence_log_id = u.NewId(), name = raider.Profile.name, user_id = raider.Profile.user_id,
-			level = raider.Profile.level, rank_point = raider.RankPoint, is_succeed = won ? 0 : 1, gold = won ? random.Next(50, 200) : 0,
-			food = won ? random.Next(50, 200) : 0, star = won ? random.Next(1, 4) : 0, rank_point_changed = won ? -10 : 10, is_new = 1,
-			battle_date = Now() - random.Next(60, 3600) * 1000L, party = raider.Ships.ToArray() });
+		List<SvShipAllData> fleet = u.Ships.Select(u.ShipToSend).ToList();
+		Stores(fleet, u.Param.gold, u.Param.food);
+		var log = new SvPvPBattleDefenceLog { defence_log_id = u.NewId(), name = raider.Profile.name, user_id = raider.Profile.user_id,
+			level = raider.Profile.level, rank_point = raider.RankPoint, is_succeed = 0, gold = fleet.Sum(s => s.plunder_gold), food = fleet.Sum(s => s.plunder_food),
+			star = random.Next(1, 4), rank_point_changed = -10, is_new = 1, battle_date = Now() - random.Next(60, 3600) * 1000L, party = raider.Ships.ToArray() };
+		u.DefenceLogs.Add(log);
+		u.Param.gold -= log.gold;
+		u.Param.food -= log.food;
+		u.RankPoint += log.rank_point_changed;
 	}
 
-	/// <summary>Another player; their friend codes are 100000001, 100000002, ... in turn, to be found by the search.</summary>
+	/// <summary>Another player; their friend codes are 100000001, 100000002, ... in turn, to be found by the search. Their fleet is the
+	/// master data's by their level: the flagship, and a ship and a store level more every 8 levels, each ship with a gold and a food
+	/// store and a hero of a rarity their level reaches (a rarity more every 5 levels), at their level.</summary>
 	Player NewPlayer(User u)
 	{
 		string name = PlayerNames[random.Next(PlayerNames.Length)] + " " + random.Next(10, 99);
-		var hero = new SvUserHeroData { user_hero_id = u.NewId(), rarity = 1, level = random.Next(1, 10), slot_num = 1, hero_id = 1, personal_id = 1,
-			hp = 30, atk = 3, cannon_skill = 10, cannon_interval = 10, is_leader = 1 };
-		var ship = new SvShipAllData { key = u.NewId(), sortie_index = 100, level = 1, ship_id = 1, objdata = new SvShipObjectOne[0],
-			soldiers = new[] { new SvSoldierTeamObj { hero = hero, crew_list = new SvUserCrewData[0] } } };
-		hero.user_ship_id = ship.key;
-		var p = new Player { FriendCode = 100000001 + u.Others.Count, RankPoint = random.Next(900, 1100), Gold = random.Next(500, 3000), Food = random.Next(500, 3000),
-			Profile = new SvFriendProfileData { user_id = random.Next(1000000, 2000000), name = name, level = random.Next(1, 20), hero_id = hero.hero_id,
-				hero_rarity = hero.rarity, hero_level = hero.level, hero_hp = hero.hp, hero_atk = hero.atk, hero_cannon_skill = hero.cannon_skill,
-				hero_cannon_interval = hero.cannon_interval, last_play_time = Now() - random.Next(60, 86400) * 1000L } };
-		p.Ships.Add(ship);
+		int level = random.Next(1, 20);
+		List<JsonElement> heroes = baseData.GetProperty("heroList").EnumerateArray()
+			.Where(h => h.GetProperty("is_mob").GetInt32() == 0 && h.GetProperty("init_rarity").GetInt32() <= 1 + level / 5).ToList();
+		var p = new Player { FriendCode = 100000001 + u.Others.Count, RankPoint = random.Next(900, 1100), Gold = random.Next(500, 3000), Food = random.Next(500, 3000) };
+		for (int i = 0; i < 1 + level / 8; i++)
+		{
+			var ship = new SvShipAllData { key = u.NewId(), sortie_index = 100 + i, level = 1, ship_id = i + 1 };
+			int store_level = Math.Min(1 + level / 8, ShipObjLevels(GoldStore));
+			ship.objdata = new[] { GoldStore, FoodStore }.Select((store, index) => new SvShipObjectOne { user_ship_id = ship.key, user_ship_obj_id = u.NewId(),
+				index = index, level = store_level, obj_id = store, hp = ShipObjLevel(store, store_level).GetProperty("hp").GetInt32() }).ToArray();
+			JsonElement h = heroes[random.Next(heroes.Count)];
+			var hero = new SvUserHeroData { user_hero_id = u.NewId(), user_ship_id = ship.key, hero_id = h.GetProperty("id").GetInt32(), personal_id = h.GetProperty("personal_id").GetInt32(),
+				rarity = h.GetProperty("init_rarity").GetInt32(), slot_num = 1, cannon_skill = h.GetProperty("init_cannon_skill").GetInt32(),
+				cannon_interval = h.GetProperty("init_cannon_interval").GetInt32(), is_leader = i == 0 ? 1 : 0 };
+			hero.level = Math.Min(level, MasterRarity(hero.rarity).GetProperty("levelcap").GetInt32());
+			SetStats(hero);
+			ship.soldiers = new[] { new SvSoldierTeamObj { hero = hero, crew_list = new SvUserCrewData[0] } };
+			p.Ships.Add(ship);
+		}
+		SvUserHeroData leader = p.Ships[0].soldiers[0].hero;
+		p.Profile = new SvFriendProfileData { user_id = random.Next(1000000, 2000000), name = name, level = level, hero_id = leader.hero_id,
+			hero_rarity = leader.rarity, hero_level = leader.level, hero_hp = leader.hp, hero_atk = leader.atk, hero_cannon_skill = leader.cannon_skill,
+			hero_cannon_interval = leader.cannon_interval, last_play_time = Now() - random.Next(60, 86400) * 1000L };
 		u.Others.Add(p);
 		return p;
+	}
+
+	int ShipObjLevels(int obj_id)
+	{
+		return baseData.GetProperty("shipObjectList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == obj_id).GetProperty("level").GetArrayLength();
+	}
+
+	/// <summary>Gold and food as the ships' stores hold them (a store takes its ship level's gold_max or food_max, as the game
+	/// shows a store's capacity), the ships in turn: what a win may take from each ship.</summary>
+	void Stores(List<SvShipAllData> ships, int gold, int food)
+	{
+		foreach (SvShipAllData s in ships)
+		{
+			JsonElement lv = ShipLevel(s, s.level);
+			s.plunder_gold = s.objdata.Any(o => o.obj_id == GoldStore) ? Math.Min(gold, lv.GetProperty("gold_max").GetInt32()) : 0;
+			s.plunder_food = s.objdata.Any(o => o.obj_id == FoodStore) ? Math.Min(food, lv.GetProperty("food_max").GetInt32()) : 0;
+			gold -= s.plunder_gold;
+			food -= s.plunder_food;
+		}
 	}
 
 	/// <summary>The debug friend request (dbg/DbgDummyFriend.do, command "received" or "friend"): a new
@@ -365,6 +406,7 @@ public partial class GameServer
 
 	SvPvPBattleData Opponent(Player p)
 	{
+		Stores(p.Ships, p.Gold, p.Food);
 		return new SvPvPBattleData { param = new SvOpponentParam { user_id = p.Profile.user_id, user_name = p.Profile.name, level = p.Profile.level, gold = p.Gold, food = p.Food },
 			ships = p.Ships.ToArray() };
 	}
