@@ -82,13 +82,12 @@ public partial class GameServer
 			user.Item(int.Parse(DebugField(f, "item_category")), int.Parse(DebugField(f, "item_id"))).num += int.Parse(DebugField(f, "num"));
 			return Ok(("user_data", UserData()));
 		};
-		// A friend request received from a made-up captain.
+		// A friend request received from (or a friend in) a new one of the other players.
 		api["dbg/DbgDummyFriend.do"] = f =>
 		{
-			int id = random.Next(1000000, 2000000);
-			user.Friends.Add(new SvFriendProfileData { user_id = id, level = 1, name = "Captain" + id, hero_id = 1, hero_rarity = 1, hero_level = 1,
-				status = DebugField(f, "command") == "received" ? 2 : 3, is_new = 1, last_play_time = Now() });
-			return Ok(("user_data", UserData()));
+			Dictionary<string, object> r = AddDummyFriend(DebugField(f, "command"));
+			if ((int)r["res"] == 0) r["user_data"] = UserData();
+			return r;
 		};
 		// clear_all: every quest of the master data cleared.
 		api["dbg/DbgUserQuest.do"] = f =>
