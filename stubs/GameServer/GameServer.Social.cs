@@ -147,7 +147,9 @@ public partial class GameServer
 		{
 			Player p = user.Other(FormInt(f, "user_id"));
 			if (p == null) return Error(1, "No such player.");
-			if (user.Friend(p.Profile.user_id) != null) return Error(1, p.Profile.name + " is already on your friend list.");
+			SvFriendProfileData known = user.Friend(p.Profile.user_id);
+			if (known != null && known.status != FriendAccepted) return Error(ResCode.FRIEND_ALREADY_REGISTED, "A friend request between you and " + p.Profile.name + " is pending.");
+			if (known != null) return Error(1, p.Profile.name + " is already on your friend list.");
 			user.Friends.Add(Profile(p, FriendRequested));
 			return Ok();
 		};
