@@ -85,7 +85,7 @@ public class SocialTests
 			Assert.Contains(Sortie + "start_button/label = Set the defence", o[16]);
 			Assert.Contains(Sortie + "sortie_num = 1/7", o[6]);
 			Assert.Contains("ranking_tab_list(Clone)/player/ranking_cell(Clone)/name = Captain", o[18]);
-			Assert.Contains("ranking_tab_list(Clone)/player/ranking_cell(Clone)/player/point = 1000pt", o[18]);
+			Assert.Contains("ranking_tab_list(Clone)/player/ranking_cell(Clone)/player/point = 990pt", o[18]);	// the starting raid cost 10
 			Assert.Equal(4, o[18].Split("list_0/scroll/grid/ranking_cell(Clone)/rank = ").Length - 1);
 		}
 	}
@@ -101,12 +101,31 @@ public class SocialTests
 			Assert.Contains("scene: battle", o[5]);
 			Assert.Contains("GameServer: game/StartPvPBattle.do res=0", o[6]);
 			Assert.Contains("GameServer: game/EndPvPBattle.do res=0", o[7]);
-			Assert.Matches(@"result_window/pvp/win = (Victory|Defeat)", o[8]);
+			Assert.Matches(@"result_window/pvp/(win = Victory|lose = Defeat)", o[8]);
 			// the points move by what the battle put at stake, up for a win, down for a defeat
 			int win = int.Parse(Stake("win")), lose = int.Parse(Stake("lose"));
-			Assert.True(o[8].Contains("pvp/rank_point = " + (1000 + win) + "(+" + win + ")") || o[8].Contains("pvp/rank_point = " + (1000 - lose) + "(-" + lose + ")"));
+			Assert.True(o[8].Contains("pvp/rank_point = " + (990 + win) + "(+" + win + ")") || o[8].Contains("pvp/rank_point = " + (990 - lose) + "(-" + lose + ")"));
 			Assert.Contains("scene: sim", o[11]);
 			Assert.Contains("root_pvp/pvp_button/cost =    4/5", o[11]);
+		}
+	}
+
+	// The opponent's ships carry their gold and food (the battle screen counts them); a win sinks the stores and takes what they held
+	// (the brig sails with the mate, which a strong opponent still beats); a defeat takes nothing.
+	[Fact]
+	public void PvPWin_TakesTheOpponentsStores()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, PvP, "press ship_icon(Clone)#2/button", "press hero_icon(Clone)#3/button", Sail, Yes, "frames 200", "show",
+				"press BattleUIRoot/start_btn", "frames 3000", "show");
+			int Figure(string s, string key) => int.Parse(s.Substring(s.IndexOf(key) + key.Length).Split('\n', ' ')[0], System.Globalization.NumberStyles.AllowThousands);
+			int gold = Figure(o[7], "gold="), food = Figure(o[7], "food="), stored = Figure(o[7], "resource_gold/num = "), stored_food = Figure(o[7], "resource_food/num = ");
+			Assert.True(stored > 0 && stored_food > 0);
+			bool won = o[10].Contains("result_window/pvp/win = Victory");
+			Assert.Equal(won ? gold + stored : gold, Figure(o[10], "gold="));
+			Assert.Equal(won ? food + stored_food : food, Figure(o[10], "food="));
+			if (won) Assert.Contains("resource_gold/num = 0", o[10]);
 		}
 	}
 }
