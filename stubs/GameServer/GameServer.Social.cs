@@ -60,8 +60,8 @@ public partial class GameServer
 	}
 
 	/// <summary>Another player; their friend codes are 100000001, 100000002, ... in turn, to be found by the search. Their fleet is the
-	/// master data's by their level: the flagship, and a ship and a store level more every 8 levels, each ship with a gold and a food
-	/// store and a hero of a rarity their level reaches (a rarity more every 5 levels), at their level.</summary>
+	/// master data's by their level: the flagship and a ship more every 8 levels, each ship with a gold and a food store and a hero
+	/// of a rarity their level reaches (a rarity more every 5 levels), at their level.</summary>
 	Player NewPlayer(User u)
 	{
 		string name = PlayerNames[random.Next(PlayerNames.Length)] + " " + random.Next(10, 99);
@@ -72,9 +72,8 @@ public partial class GameServer
 		for (int i = 0; i < 1 + level / 8; i++)
 		{
 			var ship = new SvShipAllData { key = u.NewId(), sortie_index = 100 + i, level = 1, ship_id = i + 1 };
-			int store_level = Math.Min(1 + level / 8, ShipObjLevels(GoldStore));
 			ship.objdata = new[] { GoldStore, FoodStore }.Select((store, index) => new SvShipObjectOne { user_ship_id = ship.key, user_ship_obj_id = u.NewId(),
-				index = index, level = store_level, obj_id = store, hp = ShipObjLevel(store, store_level).GetProperty("hp").GetInt32() }).ToArray();
+				index = index, level = 1, obj_id = store, hp = ShipObjLevel(store, 1).GetProperty("hp").GetInt32() }).ToArray();
 			JsonElement h = heroes[random.Next(heroes.Count)];
 			var hero = new SvUserHeroData { user_hero_id = u.NewId(), user_ship_id = ship.key, hero_id = h.GetProperty("id").GetInt32(), personal_id = h.GetProperty("personal_id").GetInt32(),
 				rarity = h.GetProperty("init_rarity").GetInt32(), slot_num = 1, cannon_skill = h.GetProperty("init_cannon_skill").GetInt32(),
@@ -90,11 +89,6 @@ public partial class GameServer
 			hero_cannon_interval = leader.cannon_interval, last_play_time = Now() - random.Next(60, 86400) * 1000L };
 		u.Others.Add(p);
 		return p;
-	}
-
-	int ShipObjLevels(int obj_id)
-	{
-		return baseData.GetProperty("shipObjectList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == obj_id).GetProperty("level").GetArrayLength();
 	}
 
 	/// <summary>Gold and food as the ships' stores hold them (a store takes its ship level's gold_max or food_max, as the game
