@@ -24,6 +24,19 @@ public class ToolsTests
 		}
 	}
 
+	// The ship ADD SHIP stores is one of the master data's: the next start goes home with it.
+	[Fact]
+	public void DebugMenu_AddShip_ThenTheNextStartGoesHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			run.PlayWith(DebugBuild, "gui Debug", "gui SIM", "gui ADD SHIP");
+			string[] o = run.Play("show");
+			Assert.Contains("scene: sim", o[1]);
+			Assert.DoesNotContain("Exception", o[0]);
+		}
+	}
+
 	// In-game tests of the game's own that rest on the server's debug requests: a debug account,
 	// heroes and ships added (several at once), user data columns set and gems added. They run on a
 	// phone that holds the game's data: a start before them downloads it.
