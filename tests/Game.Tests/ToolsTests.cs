@@ -72,6 +72,19 @@ public class ToolsTests
 		}
 	}
 
+	[Fact]
+	public void BattleTestLauncher_FightsAProductFormation()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith(DebugBuild, "gui Debug", "gui SIM", "gui BACK", "frames 100", "gui Product", "gui player_flagship_and_brig",
+				"gui enemy_flagship", "gui Battle Start", "frames 100", "press BattleUIRoot/start_btn", "frames 1800", "show");
+			Assert.Contains("scene: battle", o[12]);
+			Assert.Contains("result_window/contents01/", o[12]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
 	// The map debug page's error test: the stand-in answers the code chosen, and resCodeList (or
 	// the maintenance page) decides the dialog.
 	[Theory]
