@@ -30,11 +30,15 @@ public partial class GameServer
 		api["dbg/DbgCustomRegistAccount.do"] = f => DebugRegist(f);
 		noLogin.Add("dbg/DbgRegistAccount.do");
 		noLogin.Add("dbg/DbgCustomRegistAccount.do");
-		// A fresh account under the same id, at the start of the intro tutorial.
+		// A fresh account under the same id, as a new player starts the intro tutorial with it (the
+		// intro's own user data, Resources/TutorialData/UserData_RTS1.json): 1000 gold and food, no
+		// gems, the intro's first quest open.
 		api["dbg/DbgInitAccount.do"] = f =>
 		{
-			user = NewUser(user.AccountId);
-			user.IntroProgress = 0;
+			user = IntroUser(user.AccountId);
+			user.Param.gold = user.Param.food = 1000;
+			user.CpFree = 0;
+			user.Quests.Add(new SvQuestAllData { quest_id = 101, is_new = 1 });
 			user.LoggedIn = true;
 			return Ok();
 		};

@@ -71,16 +71,24 @@ public partial class GameServer
 	/// <summary>A new account: one hero, the leader, on one ship.</summary>
 	private User NewUser(string accountId)
 	{
-		var u = new User { AccountId = accountId, UserId = random.Next(1, 1000000), FriendCode = random.Next(100000000, 999999999), IntroProgress = NewUserIntroProgress };
-		u.Ships.Add(new SvShipAllData { key = u.NewId(), sortie_index = 1, level = 1, ship_id = 1 });
-		u.Heroes.Add(new SvUserHeroData { user_hero_id = u.NewId(), user_ship_id = u.Ships[0].key, rarity = 1, level = 1, slot_num = 1, hero_id = 1,
-			personal_id = 1, hp = 100, atk = 10, cannon_skill = 10, cannon_interval = 10, is_leader = 1 });
+		var u = IntroUser(accountId);
+		u.IntroProgress = NewUserIntroProgress;
 		NewUserHome(u);
 		NewUserMenus(u);
 		NewUserSocial(u);
 		NewUserQuest(u);
 		NewUserShop(u);
 		NewUserTutorial(u);
+		return u;
+	}
+
+	/// <summary>The leader on the flagship, at the intro's start (what the areas give comes with the intro).</summary>
+	private User IntroUser(string accountId)
+	{
+		var u = new User { AccountId = accountId, UserId = random.Next(1, 1000000), FriendCode = random.Next(100000000, 999999999) };
+		u.Ships.Add(new SvShipAllData { key = u.NewId(), sortie_index = 1, level = 1, ship_id = 1 });
+		u.Heroes.Add(new SvUserHeroData { user_hero_id = u.NewId(), user_ship_id = u.Ships[0].key, rarity = 1, level = 1, slot_num = 1, hero_id = 1,
+			personal_id = 1, hp = 100, atk = 10, cannon_skill = 10, cannon_interval = 10, is_leader = 1 });
 		return u;
 	}
 
