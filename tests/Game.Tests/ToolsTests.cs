@@ -24,6 +24,19 @@ public class ToolsTests
 		}
 	}
 
+	// The ship ADD SHIP stores is one of the master data's: the next start goes home with it.
+	[Fact]
+	public void DebugMenu_AddShip_ThenTheNextStartGoesHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			run.PlayWith(DebugBuild, "gui Debug", "gui SIM", "gui ADD SHIP");
+			string[] o = run.Play("show");
+			Assert.Contains("scene: sim", o[1]);
+			Assert.DoesNotContain("Exception", o[0]);
+		}
+	}
+
 	// In-game tests of the game's own that rest on the server's debug requests: a debug account,
 	// heroes and ships added (several at once), user data columns set and gems added. They run on a
 	// phone that holds the game's data: a start before them downloads it.
@@ -56,6 +69,19 @@ public class ToolsTests
 			Assert.Contains("result_window/contents01/", o[11]);
 			Assert.Contains("scene: title", o[14]);
 			Assert.Contains("gui: Battle Start", o[14]);
+		}
+	}
+
+	[Fact]
+	public void BattleTestLauncher_FightsAProductFormation()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith(DebugBuild, "gui Debug", "gui SIM", "gui BACK", "frames 100", "gui Product", "gui player_flagship_and_brig",
+				"gui enemy_flagship", "gui Battle Start", "frames 100", "press BattleUIRoot/start_btn", "frames 1800", "show");
+			Assert.Contains("scene: battle", o[12]);
+			Assert.Contains("result_window/contents01/", o[12]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
 
