@@ -511,9 +511,13 @@ public class BtlMain : MonoBehaviour
 	{
 		GameEndQuestBattleResponse quest = response as GameEndQuestBattleResponse;
 		GameEndPvPBattleResponse pvp = response as GameEndPvPBattleResponse;
+		GameEndExpeditionBattleResponse expedition = response as GameEndExpeditionBattleResponse;
 		if ( quest != null ) {
 			m_levelup_data = quest.levelup;
 			GameWork.s_btl_result_data.result_data = quest.result;
+		}
+		if ( expedition != null ) {
+			GameWork.s_btl_result_data.result_data = expedition.result;	// 遠征の答えはレベルアップを持たない
 		}
 		if ( pvp != null ) {
 			m_levelup_data = pvp.levelup;
