@@ -109,13 +109,14 @@ public partial class GameServer
 		return reply;
 	}
 
-	/// <summary>Spends the quest's stamina and gives the battle its id, the enemies and the helper's hero.</summary>
+	/// <summary>Spends the quest's stamina (none before the intro's home port part: the intro's quests are free,
+	/// as its stored user data, Resources/TutorialData, has them) and gives the battle its id, the enemies and the helper's hero.</summary>
 	Dictionary<string, object> StartBattle(Dictionary<string, string> f, bool expedition)
 	{
 		SvQuestAllData q = user.Quests.Find(x => x.quest_id == FormInt(f, "quest_id"));
 		if (q == null) return Error(1, "the quest is not open");
 		JsonElement quest = Quest(q.quest_id);
-		int cost = quest.GetProperty("stamina_cost").GetInt32();
+		int cost = user.IntroProgress <= 10 ? 0 : quest.GetProperty("stamina_cost").GetInt32();
 		if (user.Param.stamina < cost) return Error(1, "not enough stamina");
 		user.Param.stamina -= cost;
 		q.is_new = 0;
