@@ -123,25 +123,24 @@ public class ToolsTests
 		}
 	}
 
-	// The dumper resets its debug account and replays the tutorial's requests; its quest battles
-	// (and so its end, with the CSV files) need the tutorial quests' battles to load, which they
-	// do not yet, so the run is cut short after the first battle's start. It writes the responses
-	// that differ from the stored copies beside its working folder, here the run's own. The phone
-	// holds the game's data, as for the other in-game tests.
+	// The dumper resets its debug account to the intro's start and replays the intro's requests and
+	// its two quest battles (free in the intro); at its end it writes the CSV files two folders
+	// above its working folder, and the responses that differ from the stored copies beside it,
+	// here in the run's own folders. The phone holds the game's data, as for the other in-game tests.
 	[Fact]
-	public void TutorialJSONDumper_ResetsItsAccount_AndReplaysTheTutorialRequests()
+	public void TutorialJSONDumper_ResetsItsAccount_ReplaysTheIntrosTwoBattles_AndWritesItsCsvFiles()
 	{
 		using (var run = new PlayerRun())
 		{
 			run.Play();
-			run.WorkingDir = Path.Combine(run.DataDir, "work");
+			run.WorkingDir = Path.Combine(run.DataDir, "project", "work");
 			Directory.CreateDirectory(Path.Combine(run.WorkingDir, "Assets/Resources/TutorialData"));
-			string o = run.PlayWith("--frames 2000 --add TutorialJSONDumper")[0];
-			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o);
+			Directory.CreateDirectory(Path.Combine(run.DataDir, "tools/Convert/Tool/csv"));
+			string o = run.PlayWith("--frames 6000 --add TutorialJSONDumper")[0];
 			int reset = o.IndexOf("GameServer: dbg/DbgInitAccount.do res=0");
 			Assert.True(reset > 0);
-			Assert.True(o.IndexOf("GameServer: game/GetUserData.do res=0", reset) > reset);
-			Assert.True(o.IndexOf("GameServer: game/StartQuestBattle.do res=0", reset) > reset);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(o[reset..], "GameServer: game/StartQuestBattle.do res=0").Count);
+			Assert.True(File.Exists(Path.Combine(run.DataDir, "tools/Convert/Tool/csv/tutorial_end_param_data.csv")));
 		}
 	}
 
