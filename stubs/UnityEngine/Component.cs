@@ -97,7 +97,7 @@ namespace UnityEngine
 		internal int m_waitFrame;
 		internal float m_waitUntil;
 		internal bool m_done;
-		internal Coroutine m_child, m_waiter;
+		internal Coroutine m_waiter;
 	}
 
 	public sealed class WaitForSeconds : YieldInstruction

@@ -238,7 +238,7 @@ namespace UnityEngine
 
 		static void Resume(Coroutine c)
 		{
-			c.m_wait = null; c.m_child = null;
+			c.m_wait = null;
 			bool more;
 			try { more = c.m_routine.MoveNext(); }
 			catch (Exception e) { Debug.LogException(e); more = false; }
@@ -285,7 +285,7 @@ namespace UnityEngine
 		{
 			foreach (var c in s_coroutines.ToArray())
 				if (c.m_owner == (object)owner && !c.m_done && match(c))
-					for (var x = c; x != null; x = x.m_child) x.m_done = true;
+					c.m_done = true;
 		}
 
 		// ---- Invoke ----
