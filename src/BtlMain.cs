@@ -580,12 +580,9 @@ public class BtlMain : MonoBehaviour
 		}
 		else if ( m_start_data.battle_id == BATTLE_ID.QUEST && m_start_data.quest_battle_response != null ) {
 			// クエストはシーンを積まずに来ている。勝てば終了ドラマを見てから、クエストのマップへ
-			// (旅の海は旅のマップ、ほかは QuestUtil.JumpArea と同じくクエスト種別で選ぶ)
+			// (旅の海は旅のマップ、ほかはクエスト種別のマップ)
 			SvQuestData quest = QuestUtil.GetLastBaseQuest();
-			string map = "map";
-			if ( quest != null && QuestUtil.IsTravelEventArea( quest.area_id ) ) map = "travel_map";
-			else if ( quest != null && ( quest.type == (int)QUEST_KIND.TRAVEL_EVENT || quest.type == (int)QUEST_KIND.FRIEND_SHARE ) ) map = "event_map";
-			else if ( quest != null && quest.type == (int)QUEST_KIND.EXPEDITION ) map = "expedition_map";
+			string map = quest == null ? "map" : QuestUtil.IsTravelEventArea( quest.area_id ) ? "travel_map" : QuestUtil.MapSceneOf( quest ).ToString();
 			if ( m_game_param.IsWin() && quest != null && !string.IsNullOrEmpty( quest.end_drama_name ) && quest.end_drama_name != "NONE" && ( m_first_clear || !GameFunction.IsSkipDrama() ) ) {
 				SingletonBase<DramaDataManager>.Instance.RequestChangeScene( new ChangeSceneParam( map, SceneManager.Type.Object, true, false, true, true, true, true ), quest.end_drama_name );
 			}

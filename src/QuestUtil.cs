@@ -494,20 +494,24 @@ public class QuestUtil
 		GameWork.s_map_start_data.m_open_quest_area = quest_base.area_id;
 		GameWork.s_map_start_data.m_open_quest_hub = 0;
 		GameWork.s_map_start_data.m_open_quest_id = 0;
-		// The destination scene depends on quest kind: travel-event and friend-share quests go to
-		// event_map, expedition quests to expedition_map, and everything else to map.
+		SceneManager.ChangeScene(SceneUtil.GetSceneChangeParam(MapSceneOf(quest_base)));
+	}
+
+	/// <summary>
+	/// The map scene of a quest's kind: travel-event and friend-share quests are on event_map,
+	/// expedition quests on expedition_map, and everything else on map.
+	/// </summary>
+	static public Scene MapSceneOf(SvQuestData quest_base)
+	{
 		switch(quest_base.type)
 		{
 		case (int)QUEST_KIND.TRAVEL_EVENT:
 		case (int)QUEST_KIND.FRIEND_SHARE:
-			SceneManager.ChangeScene(SceneUtil.GetSceneChangeParam(Scene.event_map));
-			break;
+			return Scene.event_map;
 		case (int)QUEST_KIND.EXPEDITION:
-			SceneManager.ChangeScene(SceneUtil.GetSceneChangeParam(Scene.expedition_map));
-			break;
+			return Scene.expedition_map;
 		default:
-			SceneManager.ChangeScene(SceneUtil.GetSceneChangeParam(Scene.map));
-			break;
+			return Scene.map;
 		}
 	}
 
