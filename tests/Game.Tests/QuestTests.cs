@@ -10,6 +10,14 @@ public class QuestTests
 	static readonly string[] Sortie = { Map, Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
 		"frames 100", "show", "press buttons/skip/button", "frames 200" };
 
+	// to a sea (the lines given), then its hub's quest sailed as Sortie sails (the battle's scene shown),
+	// won, and the result closed back to the sea's map
+	static string[] SailAndWin(params string[] toTheSea)
+	{
+		return Then(Then(toTheSea, Sortie[1..9]), "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next",
+			"press result_friend/cancel", "frames 200");
+	}
+
 	static string[] Then(string[] first, params string[] more)
 	{
 		var all = new string[first.Length + more.Length];
@@ -73,14 +81,12 @@ public class QuestTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.PlayWith("--ingame-progress " + TutorialManager.INGAME_COMPLETE, Map, "press MapUIRoot/anc_bottom_right/event_button", "frames 100",
-				"press event_area_regular_cell(Clone)", "frames 100", Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
-				"frames 100", "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200",
-				"press questclear_animation/wall", "frames 100", "show");
-			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[14]);
-			Assert.Contains("scene: event_map", o[21]);
-			Assert.Contains("area_title/label = Gull Rock Festival", o[21]);
-			Assert.DoesNotContain("questclear_animation", o[21]);
+			string[] o = run.PlayWith("--ingame-progress " + TutorialManager.INGAME_COMPLETE, Then(SailAndWin(Map, "press MapUIRoot/anc_bottom_right/event_button",
+				"frames 100", "press event_area_regular_cell(Clone)", "frames 100"), "press questclear_animation/wall", "frames 100", "show"));
+			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[15]);
+			Assert.Contains("scene: event_map", o[22]);
+			Assert.Contains("area_title/label = Gull Rock Festival", o[22]);
+			Assert.DoesNotContain("questclear_animation", o[22]);
 			Assert.DoesNotContain(run.Errors, e => e != null && e.Contains("Exception"));
 		}
 	}
@@ -90,9 +96,8 @@ public class QuestTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.PlayWith("--ingame-progress " + TutorialManager.INGAME_COMPLETE, Map, "press MapUIRoot/anc_bottom_right/event_button", "frames 100", "show",
-				"press event_area_special_cell(Clone)", "frames 100", Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
-				"frames 100", "show", "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200", "show");
+			string[] o = run.PlayWith("--ingame-progress " + TutorialManager.INGAME_COMPLETE, Then(SailAndWin(Map, "press MapUIRoot/anc_bottom_right/event_button",
+				"frames 100", "show", "press event_area_special_cell(Clone)", "frames 100"), "show"));
 			Assert.Contains("event_area_special_cell(Clone)/title = The Trade Winds", o[4]);
 			Assert.Contains("scene: battle", o[14]);
 			Assert.Contains("scene: travel_map", o[21]);
