@@ -16,8 +16,8 @@ public class TutorialTests
 			string[] o = run.PlayWith("--intro-progress 0",
 				// the transfer question, the tutorial download
 				"show", Buttons + "yesno_no", Buttons + "confirm", "frames 100", "show",
-				// the first quest's battle, won by the guide, and its episode's end
-				Tap, "frames 100", "show", Tap, Focus, "frames 300", "show", Tap, Tap, Focus, "press result_window/next", "frames 100", "show", Tap, "frames 100", "show",
+				// the first quest's battle (its picture guide closed), won by the guide, and its episode's end
+				Tap, "frames 100", "show", "press tutorial_explanation/close_button", "show", Tap, Focus, "frames 300", "show", Tap, Tap, Focus, "press result_window/next", "frames 100", "show", Tap, "frames 100", "show",
 				// the map: the island, its quest, the stamina, the sortie
 				Tap, "frames 30", Focus, "frames 30", "show", Tap, Focus, Tap, Tap, Focus, "frames 60", Tap, Focus, "frames 100", "show",
 				// the second battle, its episode's end, the won ship on the map
@@ -36,38 +36,39 @@ public class TutorialTests
 			Assert.Equal(0, run.ExitCode);
 			Assert.Contains("Do you have a saved game to bring over from another phone?", o[1]);
 			Assert.Contains("narration/label = Pirates have taken the reef.", o[5]);
-			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap START to begin the battle.", o[8]);
-			Assert.Contains("result_window/contents01/win = Victory", o[12]);
-			Assert.Contains("narration/label = The reef is ours again.", o[18]);
-			Assert.Contains("gold=1500", o[18]);
-			Assert.Contains("text_box/label = [282828]This is the sea chart. Tap the island.", o[21]);
-			Assert.Contains("text_box/label = [282828]Choose the quest.", o[26]);
-			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[26]);
-			Assert.Contains("narration/label = The chief asks for help", o[36]);
-			Assert.Contains("text_box/label = [282828]You won a ship! Tap OK.", o[55]);
-			Assert.Contains("questclear_ship_window(Clone)/root/name = Frigate", o[55]);
-			Assert.Contains("scene: sim", o[62]);
-			Assert.Contains("text_box/label = [282828]Welcome to your home port.", o[62]);
-			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[73]);
-			Assert.Contains("text_box/label = [282828]Heroes wait at the pub.", o[73]);
-			Assert.Contains("scene: gacha", o[78]);
-			Assert.Contains("GameServer: game/GachaTutorial.do res=0", o[79]);
-			Assert.Contains("text_box/label = [282828]Upgrade your ship.", o[87]);
-			Assert.Contains("sim_ship_level_up_window_2_cell(Clone)/name = Cannon", o[94]);
-			Assert.Contains("text_box/label = [282828]Tap the chart to set sail again.", o[97]);
-			Assert.Contains("gold=1500", o[97]);
-			Assert.Contains("scene: opening", o[102]);
-			Assert.Contains("op_skip/button/label = Skip", o[102]);
-			Assert.Contains("scene: user_name_input", o[107]);
-			Assert.DoesNotContain("window_dialog_", o[107]);
-			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Call yourself Rose?", o[110]);
-			Assert.Contains("GameServer: game/InputUserName.do res=0", o[111]);
-			Assert.Contains("scene: map", o[113]);
-			Assert.Contains("text_box/label = [282828]Well done, captain. The seas are yours to explore.", o[113]);
-			Assert.Contains("user: Rose", o[113]);
-			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[116]);
-			Assert.Contains("scene: sim", o[120]);
-			Assert.Contains("root_prof/name = Rose", o[120]);
+			Assert.Contains("tutorial_explanation/close_button/label = OK", o[8]);
+			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap START to begin the battle.", o[10]);
+			Assert.Contains("result_window/contents01/win = Victory", o[14]);
+			Assert.Contains("narration/label = The reef is ours again.", o[20]);
+			Assert.Contains("gold=1500", o[20]);
+			Assert.Contains("text_box/label = [282828]This is the sea chart. Tap the island.", o[23]);
+			Assert.Contains("text_box/label = [282828]Choose the quest.", o[28]);
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[28]);
+			Assert.Contains("narration/label = The chief asks for help", o[38]);
+			Assert.Contains("text_box/label = [282828]You won a ship! Tap OK.", o[57]);
+			Assert.Contains("questclear_ship_window(Clone)/root/name = Frigate", o[57]);
+			Assert.Contains("scene: sim", o[64]);
+			Assert.Contains("text_box/label = [282828]Welcome to your home port.", o[64]);
+			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[75]);
+			Assert.Contains("text_box/label = [282828]Heroes wait at the pub.", o[75]);
+			Assert.Contains("scene: gacha", o[80]);
+			Assert.Contains("GameServer: game/GachaTutorial.do res=0", o[81]);
+			Assert.Contains("text_box/label = [282828]Upgrade your ship.", o[89]);
+			Assert.Contains("sim_ship_level_up_window_2_cell(Clone)/name = Cannon", o[96]);
+			Assert.Contains("text_box/label = [282828]Tap the chart to set sail again.", o[99]);
+			Assert.Contains("gold=1500", o[99]);
+			Assert.Contains("scene: opening", o[104]);
+			Assert.Contains("op_skip/button/label = Skip", o[104]);
+			Assert.Contains("scene: user_name_input", o[109]);
+			Assert.DoesNotContain("window_dialog_", o[109]);
+			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Call yourself Rose?", o[112]);
+			Assert.Contains("GameServer: game/InputUserName.do res=0", o[113]);
+			Assert.Contains("scene: map", o[115]);
+			Assert.Contains("text_box/label = [282828]Well done, captain. The seas are yours to explore.", o[115]);
+			Assert.Contains("user: Rose", o[115]);
+			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[118]);
+			Assert.Contains("scene: sim", o[122]);
+			Assert.Contains("root_prof/name = Rose", o[122]);
 		}
 	}
 
