@@ -32,13 +32,21 @@ public partial class GameServer
 		noLogin.Add("dbg/DbgCustomRegistAccount.do");
 		// A fresh account under the same id, as a new player starts the intro tutorial with it (the
 		// intro's own user data, Resources/TutorialData/UserData_RTS1.json): 1000 gold and food, no
-		// gems, the intro's first quest open.
+		// gems, the intro's first quest open; the home port's buildings and its two stores, empty
+		// (UserData_Sim1.json), as a new account's (NewUserHome).
 		api["dbg/DbgInitAccount.do"] = f =>
 		{
 			user = IntroUser(user.AccountId);
 			user.Param.gold = user.Param.food = 1000;
 			user.CpFree = 0;
 			user.Quests.Add(new SvQuestAllData { quest_id = 101, is_new = 1 });
+			foreach (int id in new[] { 1, 2, 3, 4, 5 })
+				user.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = user.NewId(), landmark_id = id, level = 1, type = LandmarkInt(id, "type") });
+			foreach (int type in new[] { 1, 2 })
+			{
+				user.Products.Add(new SvProductAllData { user_product_id = user.NewId(), type = type });
+				Produce(user, user.Products.Last(), Now(), false);
+			}
 			user.LoggedIn = true;
 			return Ok();
 		};

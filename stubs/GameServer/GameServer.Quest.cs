@@ -131,7 +131,8 @@ public partial class GameServer
 			("friend_hero", friend), ("victory_conditions", new[] { new SvVictoryCondition { cond_tgt = -1 } }), ("sp_ship_num", 0), ("user_data", UserData()));
 	}
 
-	/// <summary>A won battle clears the quest: its rewards, the heroes' experience, the next quests open.</summary>
+	/// <summary>A won battle clears the quest: its rewards, the heroes' experience (none in the intro, whose stored data has the
+	/// leader and the user at level 1 without experience), the next quests open.</summary>
 	Dictionary<string, object> EndBattle(Dictionary<string, string> f)
 	{
 		long id;
@@ -145,34 +146,40 @@ public partial class GameServer
 		{
 			q.best_point = Math.Max(q.best_point, FormInt(f, "point"));
 			result = Clear(q, Quest(q.quest_id));
-			foreach (SvUserHeroData h in user.Heroes.Where(h => h.user_ship_id != 0)) h.exp += 50;
-			LevelUp(levelup);
+			if (user.IntroProgress > 10)
+			{
+				foreach (SvUserHeroData h in user.Heroes.Where(h => h.user_ship_id != 0)) h.exp += 50;
+				LevelUp(levelup);
+			}
 		}
 		return Ok(("result", result), ("levelup", levelup), ("user_data", UserData()));
 	}
 
-	/// <summary>The quest cleared: its gold, food, gems, ships and items, and the quests it opens.</summary>
+	/// <summary>The quest cleared: its gold, food, gems, ships and items, and the quests it opens. In the intro (to its home port's
+	/// part) its two quests win what its stored data (Resources/TutorialData: RTS1_END, RTS2_END) has: 500 gold and 500 food
+	/// each, and the second the frigate still to build (ship 3 at level 0), which the home port's part builds.</summary>
 	SvQuestResultData Clear(SvQuestAllData q, JsonElement quest)
 	{
-		bool first = q.is_cleared == 0;
+		bool first = q.is_cleared == 0, intro = user.IntroProgress <= 10;
 		q.is_cleared = 1;
 		q.is_new = 0;
 		var p = user.Param;
-		var result = new SvQuestResultData { win_gold = quest.GetProperty("win_gold").GetInt32(), win_food = quest.GetProperty("win_food").GetInt32(),
+		var result = intro ? new SvQuestResultData { win_gold = 500, win_food = 500, win_ship_list = new int[0], reward_list = new SvItemData[0], crew_list = new long[0] }
+			: new SvQuestResultData { win_gold = quest.GetProperty("win_gold").GetInt32(), win_food = quest.GetProperty("win_food").GetInt32(),
 			win_cp = first ? quest.GetProperty("win_gem").GetInt32() : 0, win_landmark = first ? quest.GetProperty("win_landmark").GetInt32() : 0,
 			win_ship_list = new int[0], reward_list = JsonSerializer.Deserialize<SvItemData[]>(quest.GetProperty("reward_list").GetRawText(), json), crew_list = new long[0] };
 		p.gold = Math.Min(p.gold + result.win_gold, p.gold_max);
 		p.food = Math.Min(p.food + result.win_food, p.food_max);
 		user.CpFree += result.win_cp;
 		foreach (SvItemData item in result.reward_list) user.Item(item.category, item.id).num += item.num;
-		if (first && quest.GetProperty("win_ship").GetInt32() != 0)
+		int ship = intro ? (q.quest_id == 102 ? 3 : 0) : quest.GetProperty("win_ship").GetInt32();
+		if (first && ship != 0)
 		{
-			int ship = quest.GetProperty("win_ship").GetInt32();
 			result.win_ship_list = new[] { ship };
-			user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = ship, level = 1, sortie_index = -1 });
+			user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = ship, level = intro ? 0 : 1, sortie_index = -1 });
 		}
 		JsonElement crew_id;
-		if (first && quest.TryGetProperty("crew_drop", out crew_id))	// a crew who joins at the first clear (crewList)
+		if (first && !intro && quest.TryGetProperty("crew_drop", out crew_id))	// a crew who joins at the first clear (crewList)
 		{
 			JsonElement c = baseData.GetProperty("crewList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == crew_id.GetInt32());
 			int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
