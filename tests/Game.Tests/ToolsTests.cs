@@ -124,11 +124,12 @@ public class ToolsTests
 	}
 
 	// The dumper resets its debug account to the intro's start and replays the intro's requests and
-	// its two quest battles (free in the intro); at its end it writes the CSV files two folders
-	// above its working folder, and the responses that differ from the stored copies beside it,
-	// here in the run's own folders. The phone holds the game's data, as for the other in-game tests.
+	// its two quest battles (free in the intro); at its end it builds the won frigate, upgrades the
+	// flagship and writes the CSV files two folders above its working folder, and the responses that
+	// differ from the stored copies beside it, here in the run's own folders; the checker then finds
+	// the stored copies as the server answers. The phone holds the game's data, as for the other in-game tests.
 	[Fact]
-	public void TutorialJSONDumper_ResetsItsAccount_ReplaysTheIntrosTwoBattles_AndWritesItsCsvFiles()
+	public void TutorialJSONDumper_ReplaysTheIntro_UpgradesTheFlagshipIntoItsCsvFiles_AndTheCheckerFindsNoDifference()
 	{
 		using (var run = new PlayerRun())
 		{
@@ -140,7 +141,12 @@ public class ToolsTests
 			int reset = o.IndexOf("GameServer: dbg/DbgInitAccount.do res=0");
 			Assert.True(reset > 0);
 			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(o[reset..], "GameServer: game/StartQuestBattle.do res=0").Count);
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(o[reset..], "GameServer: game/UpgradeUserShip.do res=0").Count);
 			Assert.True(File.Exists(Path.Combine(run.DataDir, "tools/Convert/Tool/csv/tutorial_end_param_data.csv")));
+			Assert.StartsWith("1,2,", File.ReadAllText(Path.Combine(run.DataDir, "tools/Convert/Tool/csv/tutorial_end_formation_data.csv")));
+			o = run.PlayWith("--frames 6000 --add TutorialJSONChecker")[0];
+			Assert.Contains("チュートリアルJSONに差分はありません", o);
+			Assert.Contains("IntegrationTest Success: TutorialJSONChecker", o);
 		}
 	}
 
