@@ -37,7 +37,7 @@ public class TutorialTests
 			Assert.Contains("Do you have a saved game to bring over from another phone?", o[1]);
 			Assert.Contains("narration/label = Pirates have taken the reef.", o[5]);
 			Assert.Contains("tutorial_explanation/close_button/label = OK", o[8]);
-			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap START to begin the battle.", o[10]);
+			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap ALL ATTACK to begin the battle.", o[10]);
 			Assert.Contains("result_window/contents01/win = Victory", o[14]);
 			Assert.Contains("narration/label = The reef is ours again.", o[20]);
 			Assert.Contains("gold=1500", o[20]);
