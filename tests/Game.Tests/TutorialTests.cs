@@ -142,4 +142,19 @@ public class TutorialTests
 			Assert.Contains("scene: sim", o[12]);
 		}
 	}
+
+	// The intro's first battle's in-game test (TutorialRTS1Test), its account at that battle: it finds the
+	// battle's picture guide; the tester's taps, typed after its frames, close it and leave the result.
+	[Fact]
+	public void TutorialRTS1Test_FindsTheBattlesPictureGuide_AndPassesWithTheTestersTaps()
+	{
+		using (var run = new PlayerRun())
+		{
+			run.Play();
+			string[] o = run.PlayWith("--intro-progress 3 --frames 900 --add TutorialRTS1Test",
+				"press tutorial_explanation/close_button", "frames 900", "press result_window/next");
+			Assert.Contains("in-game test Success", o[3]);
+			Assert.Equal(0, run.ExitCode);
+		}
+	}
 }
