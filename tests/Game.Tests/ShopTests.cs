@@ -124,8 +124,10 @@ public class ShopTests
 			Assert.Contains("button/state = On a ship", o[12]);
 			Assert.Contains("compose_select/upgrade/cost =     0", o[12]);
 			Assert.Contains("compose_select/upgrade/cost =     110", o[14]);
-			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/button/level = Lv.11", o[17]);
-			Assert.Contains("compose_select/result/desc_1 = Level +10", o[17]);
+			// one training in ten is a great one: its experience x1.5
+			bool great = o[17].Contains("compose_select/result/text = Great training");
+			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/button/level = Lv." + (great ? 16 : 11), o[17]);
+			Assert.Contains("compose_select/result/desc_1 = Level +" + (great ? 15 : 10), o[17]);
 			Assert.Contains("food=2890", o[17]);
 			Assert.DoesNotContain("Exception", string.Join("", o.Take(5)) + string.Join("", o.Skip(7)));	// [5], [6]: back home
 		}
