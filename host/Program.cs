@@ -13,7 +13,8 @@ namespace Host
 	// a new account starts the intro tutorial (15: past it; default 0, its start); --ingame-progress:
 	// the in-game tutorials a new account has done (bit n: tutorial n; default 0, none); --add puts
 	// a game component in the first scene (a tool, a debug menu, an in-game test: then the run ends
-	// with the test's result; one still without a result after its frames runs the input first). The game's Application.Quit ends the run, with exit code 0.
+	// with the test's result; one still without a result after its frames runs the input first).
+	// The game's Application.Quit ends the run, with exit code 0.
 	// The editor build (-c Editor) is the game as the Unity editor runs it: there a tool that is a
 	// scene of its own (--add EditMain: scene "edit") is opened from the running game once it is
 	// home, and the end of the input is the editor's stop (OnApplicationQuit).

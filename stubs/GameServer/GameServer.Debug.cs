@@ -40,13 +40,7 @@ public partial class GameServer
 			user.Param.gold = user.Param.food = 1000;
 			user.CpFree = 0;
 			user.Quests.Add(new SvQuestAllData { quest_id = 101, is_new = 1 });
-			foreach (int id in new[] { 1, 2, 3, 4, 5 })
-				user.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = user.NewId(), landmark_id = id, level = 1, type = LandmarkInt(id, "type") });
-			foreach (int type in new[] { 1, 2 })
-			{
-				user.Products.Add(new SvProductAllData { user_product_id = user.NewId(), type = type });
-				Produce(user, user.Products.Last(), Now(), false);
-			}
+			AddHomePort(user, false);
 			user.LoggedIn = true;
 			return Ok();
 		};

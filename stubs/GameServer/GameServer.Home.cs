@@ -48,18 +48,27 @@ public partial class GameServer
 		return flags;
 	}
 
-	/// <summary>A new account's buildings: the tavern, the gold and food ships (full), the inn and the dojo, each at level 1.</summary>
-	partial void NewUserHome(User u)
+	/// <summary>The home port's buildings: the tavern, the gold and food ships (their stores full or empty), the inn and the dojo, each at level 1.</summary>
+	void AddHomePort(User u, bool full)
 	{
 		foreach (int id in new[] { 1, 2, 3, 4, 5 })
 			u.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = u.NewId(), landmark_id = id, level = 1, type = LandmarkInt(id, "type") });
 		foreach (int type in new[] { 1, 2 })
-			u.Products.Add(new SvProductAllData { user_product_id = u.NewId(), type = type });
+		{
+			var p = new SvProductAllData { user_product_id = u.NewId(), type = type };
+			u.Products.Add(p);
+			Produce(u, p, Now(), full);
+		}
+	}
+
+	/// <summary>A new account's buildings, the ships' stores full.</summary>
+	partial void NewUserHome(User u)
+	{
+		AddHomePort(u, true);
 		// the ships come once the tavern's quest is cleared, and with it its lessons on collecting (MAP_ and SIM_EarnResource)
 		u.Quests.Add(new SvQuestAllData { quest_id = 202, is_accepted = 1, is_cleared = 1 });
 		u.IngameProgress |= (1L << 17) | (1L << 33);
 		long now = Now();
-		foreach (SvProductAllData p in u.Products) Produce(u, p, now, true);
 		// a brig to upgrade, a frigate still to build (level 0), a galleon half way to level 2
 		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 2, level = 1, pos_x = 0, pos_y = -60 });
 		u.ShipObjs.Add(new SvShipObjectOne { user_ship_id = u.LastId, user_ship_obj_id = u.NewId(), index = 0, level = 1, obj_id = 1, hp = 100, atk = 10 });	// the brig's cannon
