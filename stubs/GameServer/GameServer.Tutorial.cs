@@ -13,7 +13,9 @@ public partial class GameServer
 	partial void AddTutorialApi()
 	{
 		// the phase the intro goes on from (the client sends the one after the phase it finished);
-		// past the home port's part (SIM_1 = 10) the intro's two quests are cleared, with what they win
+		// past the home port's part (SIM_1 = 10) the intro's two quests are cleared, with what they win;
+		// at its end (End = 15) what the home port's part did on the phone is kept, as the tutorial JSON
+		// dumper writes it (tutorial_end_formation_data.csv): the flagship at level 2, the won frigate built at 60, -60
 		api["game/NotifyTutorialPhase.do"] = f =>
 		{
 			int phase = int.Parse(f["phase"]);
@@ -24,6 +26,14 @@ public partial class GameServer
 					if (q == null) user.Quests.Add(q = new SvQuestAllData { quest_id = id, is_accepted = 1 });
 					if (q.is_cleared == 0) Clear(q, Quest(id));
 				}
+			if (user.IntroProgress < 15 && phase >= 15)
+			{
+				user.Ships.Find(s => s.ship_id == 1).level = 2;
+				SvShipAllData frigate = user.Ships.Find(s => s.ship_id == 3 && s.level == 0);
+				frigate.level = 1;
+				frigate.pos_x = 60;
+				frigate.pos_y = -60;
+			}
 			user.IntroProgress = phase;
 			return Ok();
 		};

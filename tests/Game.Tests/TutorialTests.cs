@@ -32,7 +32,9 @@ public class TutorialTests
 				// the opening skipped, an empty name refused, the name, the summary on the map, home
 				"press op_skip/button", "frames 60", "type " + NameWindow + "/input", "press " + NameWindow + "/ok", "show", "type " + NameWindow + "/input Rose",
 				"press " + NameWindow + "/ok", "show", Buttons + "noyes_yes", "frames 300", "show", Tap, "frames 60", Tap, "frames 100",
-				"press MapUIRoot/anc_bottom_right/sim_button", "frames 200", "show");
+				"press MapUIRoot/anc_bottom_right/sim_button", "frames 200", "show",
+				// home keeps what the intro's home port did: the flagship upgraded, the frigate built, none left to build
+				"press ship_01_mdl(Clone)", "show", "press ship_03_mdl(Clone)", "show", "press sim_main_ui/anc_bottom_right/root_build/button");
 			Assert.Equal(0, run.ExitCode);
 			Assert.Contains("Do you have a saved game to bring over from another phone?", o[1]);
 			Assert.Contains("narration/label = Pirates have taken the reef.", o[5]);
@@ -69,6 +71,10 @@ public class TutorialTests
 			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[118]);
 			Assert.Contains("scene: sim", o[122]);
 			Assert.Contains("root_prof/name = Rose", o[122]);
+			Assert.Contains("FleetSetUI/root/param/level_value = 2", o[124]);
+			Assert.Contains("FleetSetUI/root/param/name = Frigate", o[126]);
+			Assert.Contains("FleetSetUI/root/param/level_value = 1", o[126]);
+			Assert.Contains("nothing active at sim_main_ui/anc_bottom_right/root_build/button", o[127]);
 		}
 	}
 
