@@ -385,9 +385,38 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public PhysicMaterial material { get; set; }
+		public bool isTrigger { get; set; }
 		internal virtual Vector3 Size { get { return Vector3.zero; } }
 		internal virtual Vector3 Center { get { return Vector3.zero; } }
 		public Bounds bounds { get { return new Bounds(transform.TransformPoint(Center), Vector3.Scale(Size, transform.lossyScale)); } }
+		// the physics step's trigger messages: where one of two live colliders is a trigger and one of the two
+		// has a Rigidbody (on it or a parent), both objects hear OnTriggerEnter(the other) when their boxes start
+		// overlapping and OnTriggerExit when they stop; a collider disabled or destroyed inside leaves unheard, as in Unity
+		static readonly List<Collider> s_all = new List<Collider>();
+		static HashSet<(Collider, Collider)> s_inside = new HashSet<(Collider, Collider)>();
+		internal override void EngineAwake() { s_all.Add(this); }
+		bool Live { get { return enabled && !m_destroyed && m_go != null && !m_go.m_destroyed && m_go.m_inScene && m_go.activeInHierarchy; } }
+		internal static void Triggers()
+		{
+			s_all.RemoveAll(c => c.m_destroyed || c.m_go == null || c.m_go.m_destroyed || !c.m_go.m_inScene);
+			var now = new HashSet<(Collider, Collider)>();
+			foreach (var t in s_all)
+			{
+				if (!t.isTrigger || !t.Live) continue;
+				bool body = t.GetComponentInParent<Rigidbody>() != null;
+				foreach (var c in s_all)
+					if (c != t && c.Live && !now.Contains((c, t)) && t.bounds.Intersects(c.bounds) && (body || c.GetComponentInParent<Rigidbody>() != null))
+						now.Add((t, c));
+			}
+			var was = s_inside; s_inside = now;
+			foreach (var p in now) if (!was.Contains(p)) Send(p, "OnTriggerEnter");
+			foreach (var p in was) if (!now.Contains(p) && p.Item1.Live && p.Item2.Live) Send(p, "OnTriggerExit");
+		}
+		static void Send((Collider, Collider) p, string message)
+		{
+			EngineLoop.Send(p.Item1.m_go, message, p.Item2);
+			if (p.Item2.Live) EngineLoop.Send(p.Item2.m_go, message, p.Item1);
+		}
 	}
 	public class BoxCollider : Collider
 	{
@@ -423,9 +452,11 @@ namespace UnityEngine
 		public Vector3 angularVelocity { get; set; }
 		public RigidbodyConstraints constraints { get; set; }
 		public RigidbodyInterpolation interpolation { get; set; }
+		public bool isKinematic { get; set; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) { if (mode == ForceMode.VelocityChange) velocity += force; else if (mode == ForceMode.Impulse) velocity += force / mass; else velocity += (mode == ForceMode.Acceleration ? force : force / mass) * EngineLoop.FixedDeltaTime; }
-		// the physics step: each awake body in the scene moves by its velocity on the axes not frozen
+		// the physics step: each awake body in the scene but a kinematic one moves by its velocity on the axes
+		// not frozen; then the trigger messages
 		static readonly List<Rigidbody> s_bodies = new List<Rigidbody>();
 		internal override void EngineAwake() { s_bodies.Add(this); }
 		internal static void Simulate(float dt)
@@ -433,13 +464,14 @@ namespace UnityEngine
 			s_bodies.RemoveAll(b => b.m_destroyed || b.m_go == null || b.m_go.m_destroyed || !b.m_go.m_inScene);
 			foreach (var b in s_bodies)
 			{
-				if (!b.m_go.activeInHierarchy) continue;
+				if (!b.m_go.activeInHierarchy || b.isKinematic) continue;
 				Vector3 v = b.velocity; var c = b.constraints;
 				if ((c & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0f;
 				if ((c & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0f;
 				if ((c & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0f;
 				b.transform.position += v * dt;
 			}
+			Collider.Triggers();
 		}
 	}
 	public class Collision

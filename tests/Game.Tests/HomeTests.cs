@@ -73,20 +73,22 @@ public class HomeTests
 		}
 	}
 
-	// A ship is tapped, then dragged on the water; leaving home sends its place, which the next start keeps, and a drop off
-	// the fleet's water is refused.
+	// A ship is tapped, then dragged on the water; leaving home sends its place, which the next start keeps, and a drop on
+	// the island or off the fleet's water is refused.
 	[Fact]
-	public void AMovedShip_KeepsItsPlaceAtTheNextStart_ADropOffTheWaterLeavesItThere()
+	public void AMovedShip_KeepsItsPlaceAtTheNextStart_ADropOnTheIslandOrOffTheWaterLeavesItThere()
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3], "press SimShipScript(Clone)#1", "drag SimShipScript(Clone)#1 30 20",
-				"press sim_main_ui/anc_bottom_right/root_map/button");
-			Assert.Contains("SimShipScript(Clone)#1: from 0 0 to 30 20", o[6]);
-			Assert.Contains("GameServer: game/MoveUserShip.do res=0", o[7]);
+			string[] o = run.Play(Arrival[0], Arrival[1], Arrival[2], Arrival[3], "press SimShipScript(Clone)#1", "drag SimShipScript(Clone)#1 0 40", "show",
+				"drag SimShipScript(Clone)#1 -30 -20", "press sim_main_ui/anc_bottom_right/root_map/button");
+			Assert.Contains("SimShipScript(Clone)#1: from 0 0 to 0 0", o[6]);
+			Assert.Contains("The ship cannot be placed here.", o[7]);
+			Assert.Contains("SimShipScript(Clone)#1: from 0 0 to -30 -20", o[8]);
+			Assert.Contains("GameServer: game/MoveUserShip.do res=0", o[9]);
 
 			o = run.Play(Arrival[0], Arrival[3], "press SimShipScript(Clone)#1", "drag SimShipScript(Clone)#1 0 400", "show");
-			Assert.Contains("SimShipScript(Clone)#1: from 30 20 to 30 20", o[4]);
+			Assert.Contains("SimShipScript(Clone)#1: from -30 -20 to -30 -20", o[4]);
 			Assert.Contains("The ship cannot be placed here.", o[5]);
 		}
 	}
