@@ -14,10 +14,9 @@ public class CheckBoxDialog : DialogBase
 	/// </summary>
 	public static CheckBoxDialog Open(UIDialogData dialog_data, Action opened, Action<WindowResponse.Reply> closed, Action<bool> checkbox_changed, string checkbox_label, bool localize = true, UIAnchor.Side side = UIAnchor.Side.Center, PANEL_TYPE panel = PANEL_TYPE.UI_DIALOG, bool open_default = true)
 	{
-		// The deny-button text stays empty unless localize is false and btn_txt_deny is set. In
-		// that case only the deny text is passed through Localization.Get, while the other fields
-		// are used as given.
-		string text = string.Empty;
+		// With localize, every text is passed through Localization.Get; without it, all are used
+		// as given.
+		string text = dialog_data.btn_txt_deny;
 		string context = dialog_data.context;
 		string title = dialog_data.title;
 		string text2 = dialog_data.btn_txt_accept;
@@ -26,10 +25,7 @@ public class CheckBoxDialog : DialogBase
 			context = Localization.Get(context);
 			title = Localization.Get(title);
 			text2 = Localization.Get(text2);
-		}
-		else if (!string.IsNullOrEmpty(dialog_data.btn_txt_deny))
-		{
-			text = Localization.Get(dialog_data.btn_txt_deny);
+			text = Localization.Get(text);
 		}
 		return CheckBoxDialog.Open(dialog_data.dialog_type, context, title, text2, text, opened, closed, checkbox_changed, checkbox_label, dialog_data.alignment, side, panel, open_default);
 	}

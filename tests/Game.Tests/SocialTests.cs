@@ -91,6 +91,17 @@ public class SocialTests
 	}
 
 	[Fact]
+	public void DefenceFleetAutoSelect_AsksInWords()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = Play(run, PvP, "press pvp_menu/root_defense_setting/button", "press " + Sortie + "auto_select", "show");
+			Assert.Contains("window_dialog_/frame/title/label = Auto select", o[4]);
+			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Choose the ships and their admirals automatically?[-]", o[4]);
+		}
+	}
+
+	[Fact]
 	public void PvPBattle_FoughtToItsResult_MovesThePointsAtStake_AndGoesBackHome()
 	{
 		using (var run = new PlayerRun())
