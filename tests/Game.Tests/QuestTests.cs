@@ -208,4 +208,34 @@ public class QuestTests
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
+
+	// quest 212 (Storm Reach's second, after 201) cleared: the next visit to the map briefs the long voyage, once and
+	// reported, and the Events window's voyage cell then opens the expedition map
+	[Fact]
+	public void Quest212ClearedBriefsTheLongVoyageOnceAndItsCellOpensTheExpeditionMap()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Wall = "press questclear_animation/wall", Home = "press MapUIRoot/anc_bottom_right/sim_button";
+			// quest 101 won, the reef's treasure opens Storm Reach, whose hub plays its story (skipped) and whose window is closed
+			string[] toStormReach = Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next",
+				"press result_friend/cancel", "frames 100", "press buttons/skip/button", "frames 200", Wall, "frames 100", "press questclear_ship_window(Clone)/root/button",
+				"frames 200", "press map_treasure_icon_2d(Clone)/treasure/button", "frames 200", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100",
+				"press questclear_landmark_window(Clone)/root/button", "frames 100", "press MapUIRoot/anc_bottom/area_open_button", "frames 100", "press buttons/skip/button",
+				"frames 300", Hub, "press buttons/skip/button", "frames 100", "back");
+			// quests 201 and 212 sailed and won, then home and back to the map twice, and the Events window's voyage
+			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << 24)), Then(SailAndWin(Then(SailAndWin(toStormReach), Wall,
+				"frames 100")), Wall, "frames 100", Home, Map, "show", "press tap", Home, Map, "press MapUIRoot/anc_bottom_right/event_button", "show",
+				"press event_area_regular_cell(Clone)#2", "show"));
+			int n = o.Length;
+			Assert.Contains("text_box/label = [282828]Expeditions go on through several battles.[-]", o[n - 8]);
+			Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0"));
+			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[n - 7]);
+			Assert.Contains("event_area_regular_cell(Clone)/title = The Long Voyage", o[n - 3]);
+			Assert.DoesNotContain("lock = After the voyage briefing", o[n - 3]);
+			Assert.DoesNotContain("drama", o[n - 3]);
+			Assert.Contains("scene: expedition_map", o[n - 1]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
 }
