@@ -61,6 +61,12 @@ public class MapQuestList : MonoBehaviour
 					Close(rep);
 					if (b)
 					{
+						// QUEST SKIP (debug): a start and an end request clear the quest without a battle.
+						if (m_map_main.m_quest_skip)
+						{
+							m_map_main.m_map_communication.StartQuestBattleSkip(QuestUtil.GetLastQuestId());
+							return;
+						}
 						GameWork.s_map_start_data.m_is_pvp_battle = false;
 
 						TutorialManager.RequestTutorial_Ingame(new TutorialIngameDef[] {

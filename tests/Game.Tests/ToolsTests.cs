@@ -107,6 +107,28 @@ public class ToolsTests
 		}
 	}
 
+	// QUEST SKIP of the map debug page: a quest's start clears it by a start and an end request,
+	// with no sortie and no battle; its rewards are taken and the next hub's quest opens.
+	[Fact]
+	public void QuestSkipOfTheMapDebugPage_ClearsTheQuestWithoutABattle()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith(DebugBuild, "frames 200", "press login_bonus_got_window(Clone)/button",
+				"press window_login_bonus_window(Clone)/frame/close", "press window_info_window(Clone)/frame/close",
+				"press sim_main_ui/anc_bottom_right/root_map/button", "frames 60", "gui Debug", "gui MAP", "gui QUEST SKIP",
+				"press map_symbol_icon_2d(Clone)/icon", "press quest_cell(Clone)", "press quest_cell(Clone)/detail/start", "frames 100", "show",
+				"press map_symbol_icon_2d(Clone)#2/icon", "show");
+			Assert.Contains("GameServer: game/StartQuestBattle.do res=0", o[12]);
+			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[12]);
+			Assert.Contains("scene: map", o[14]);
+			Assert.DoesNotContain("sortie_select_window", o[14]);
+			Assert.Contains("user: Captain level=1 gold=3700 food=3100 gem=105 stamina=15/20", o[14]);
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[16]);
+			Assert.DoesNotContain("Exception", string.Join("", o, 1, o.Length - 1));
+		}
+	}
+
 	[Fact]
 	public void ModelViewerAndArtChecks_RunTheirStepsOnPlaceholderModels()
 	{
