@@ -21,8 +21,9 @@ public partial class GameServer
 
 	partial void NewUserMenus(User u)
 	{
-		// the leader not yet met (a talk on the island); presents: items, and heroes and crews to recruit
+		// the leader not yet met (a talk on the island), the first mate met; presents: items, and heroes and crews to recruit
 		u.Unlocks.Add(new SvUnlockData { item_category = 6, item_id = 1, param_0 = "-1" });
+		u.Unlocks.Add(new SvUnlockData { item_category = 6, item_id = 2, param_0 = "0" });
 		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 },
 			new SvItemData { category = 18, id = 24, num = 1 }));
 		u.Presents.Add(Present(u, "New recruits", "Two heroes and three crews join you.", new SvItemData { category = 6, id = 1, num = 2 }, new SvItemData { category = 7, id = 1, num = 3 }));

@@ -9,10 +9,10 @@ public partial class GameServer
 {
 	const int HeroCategory = 6, PosterCategory = 18;
 
-	/// <summary>The packs of the pub: a premium single and its ten-pack (gems), and a free pack (gacha points).</summary>
+	/// <summary>The packs of the pub: a premium single and its ten-pack (gems), heroes of the rarities the lineup window shows rates of (3 to 5), and a free pack (gacha points).</summary>
 	List<SvGachaPack> GachaPacks()
 	{
-		int[] heroes = { 21, 22, 23, 24 };
+		int[] heroes = { 22, 23, 24 };
 		SvGachaLineup[] hero_lineup = heroes.Select(h => new SvGachaLineup { uniq_id = h, is_semi_pickup = 1,
 			hero_data = new SvGachaHero { hero_id = h, rarity = MasterHero(h).GetProperty("init_rarity").GetInt32(), level = 1 } }).ToArray();
 		SvGachaLineup[] item_lineup = new[] { Goods(1, 0, 500), Goods(2, 0, 500), Goods(10, 0, 1), Goods(8, 0, 1) }
@@ -221,7 +221,7 @@ public partial class GameServer
 	partial void AddShopApi()
 	{
 		api["game/Gacha.do"] = f => Ok(("packs", GachaPacks()), ("cp_num", user.Cp().cp_total), ("ticket_num", user.Item(ItemDef.GACHA_TICKET, 0).num),
-			("lineup_explanation", "Heroes of every rarity may join."));
+			("lineup_explanation", "Heroes of 3 to 5 stars may join."));
 		api["game/GachaExec.do"] = f =>
 		{
 			List<SvGachaPack> packs = GachaPacks();
@@ -243,12 +243,11 @@ public partial class GameServer
 				("packs", packs), ("user_data", UserData()));
 		};
 
-		// the intro tutorial's draw: one hero of the premium lineup, free; no user_data, as the intro
+		// the intro tutorial's draw: one hero of the premium lineup by its rates, free; no user_data, as the intro
 		// shows its own user data (the client adds the drawn hero to it)
 		api["game/GachaTutorial.do"] = f =>
 		{
-			SvGachaLineup[] lineup = GachaPacks()[0].lineup_list;
-			SvGachaHero drawn = lineup[random.Next(lineup.Length)].hero_data;
+			SvGachaHero drawn = Draw(GachaPacks()[0]).hero_data;
 			return Ok(("heroes", new[] { AddHero(drawn.hero_id, drawn.rarity) }));
 		};
 

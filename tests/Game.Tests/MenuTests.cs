@@ -190,6 +190,30 @@ public class MenuTests
 		}
 	}
 
+	// The first mate, once aboard the brig, has his awakening talk at the next start; his awakening window (the roster's
+	// second hero) then holds his quest, which sails from the map.
+	[Fact]
+	public void FirstMatesAwakening_HisTalkOpensTheQuestOfHisWindow_WhichSailsFromTheMap()
+	{
+		using (var run = new PlayerRun())
+		{
+			Play(run, "press ship_02_mdl(Clone)", "press FleetSetUI/root/set_01/root_button01", "press hero_part/icon/hero_icon(Clone)/button",
+				"press sim_ship_info_new(Clone)_tab_menu/scroll/list/select_tab_item_part(Clone)/button");
+			string[] o = Play(run, "press sim_unit_icon(Clone)#2", Dialog + "noyes_no", "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03",
+				"press arrows/right", "press hero_skill_cell(Clone)/quest", "show", "press sim_hero_quest_cell(Clone)#2/opened", Dialog + "noyes_yes", "frames 100", "show",
+				"press quest_cell(Clone)#2", "press quest_cell(Clone)#2", "press quest_cell(Clone)#2/detail/start", "press sortie_select_window(Clone)/start_button",
+				Dialog + "noyes_yes", "press sortie_helper_button_cell(Clone)", "frames 100", "show");
+			Assert.Contains("GameServer: game/OpenAwakeningQuest.do res=0", o[0]);
+			Assert.Contains("frame/title/label = First mate's awakening", o[6]);
+			Assert.Contains("sim_hero_quest_window(Clone)/need_level = Needs level 1", o[6]);
+			Assert.Contains("sim_hero_quest_cell(Clone)/title = The First Mate's Trial", o[6]);
+			Assert.Contains("sim_hero_quest_cell(Clone)/opened/label = Go", o[6]);
+			Assert.Contains("quest_cell(Clone)/title = The First Mate's Trial", o[10]);
+			Assert.Contains("GameServer: game/StartQuestBattle.do res=0", o[16]);
+			Assert.Contains("scene: battle", o[18]);
+		}
+	}
+
 	[Fact]
 	public void CrewTalk_ACrewOnTheCaptainSpeaksOverHisHead_AndItsGoldIsGiven()
 	{

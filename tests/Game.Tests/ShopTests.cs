@@ -19,7 +19,7 @@ public class ShopTests
 	const string Yes = "press window_dialog_/frame/dialog_/position/buttons/yesno_yes";
 
 	[Fact]
-	public void Pub_FreeDrawGivesItems_TooFewPointsIsRefused_TooFewGemsOffersTheShop_PremiumDrawShowsTheNewHeroInTheRoster()
+	public void Pub_FreeDrawGivesItems_TooFewPointsIsRefused_TheLineupHoldsEachRatedRarity_TooFewGemsOffersTheShop_PremiumDrawShowsTheNewHeroInTheRoster()
 	{
 		using (var run = new PlayerRun())
 		{
@@ -27,8 +27,8 @@ public class ShopTests
 			string[] o = Play(run, "press sim_icon(Clone)#1", "frames 120", "press GachaUIRoot/tab/free",
 				"press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", Yes, "frames 40", "press normal_gacha/root/tap", "frames 30", "show",
 				"press normal_gacha/root/ok", "frames 30", "press GachaUIRoot/pages/free/table/1.gacha_free(Clone)/btn_1", "show",
-				"press window_dialog_/frame/dialog_/position/buttons/confirm", "press GachaUIRoot/tab/premium",
-				"press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_10", "show", "press yesno_yes", "frames 10", "show",
+				"press window_dialog_/frame/dialog_/position/buttons/confirm", "press GachaUIRoot/tab/premium", "press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/lineup",
+				"show", "press window_gacha_hero_preview_window(Clone)/frame/close", "press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_10", "show", "press yesno_yes", "frames 10", "show",
 				"press shop_window(Clone)_full_window/close_button", "frames 30", "press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/btn_1", Yes, "press GachaUIRoot/direction/node/skip", "frames 100", "show",
 				"press hero_get_direction", "frames 20", "press HeroInfoWindow_full_window/close_button", "frames 10", "press bar_top/close_button", "frames 120",
 				"press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "frames 30", "show");
@@ -36,13 +36,20 @@ public class ShopTests
 			Assert.Contains("normal_gacha/root/set/box_1/1/item_icon(Clone)", o[8]);
 			Assert.Contains("1.gacha_free(Clone)/points = Held    100", o[8]);
 			Assert.Contains("You do not have enough scout points.", o[12]);
-			Assert.Contains("You need 170 more gems. Go to the shop?", o[16]);
-			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/shop_window(Clone)_full_window", o[19]);
-			Assert.Matches("hero_get_direction/root/name = (Mira|Bran|Oskar|Vela)", o[26]);
-			Assert.Contains("gem=70", o[26]);
-			// back home, the inn's roster counts the drawn hero with the new account's two
-			Assert.Contains("hero_list_part(Clone)/list/count = Heroes 3/50", o[36]);
-			Assert.DoesNotContain("Exception", string.Join("", o.Take(32)) + string.Join("", o.Skip(33)));	// [32]: back home
+			// the premium lineup: a hero of each rarity the window gives a rate
+			Assert.Contains("rate/star_5 = 3.00%", o[16]);
+			Assert.Contains("rate/star_4 = 17.00%", o[16]);
+			Assert.Contains("rate/star_3 = 80.00%", o[16]);
+			Assert.Equal(3, o[16].Split("icons/grid/hero_icon(Clone)/button/level").Length - 1);
+			Assert.Contains("You need 170 more gems. Go to the shop?", o[19]);
+			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/shop_window(Clone)_full_window", o[22]);
+			Assert.Matches("hero_get_direction/root/name = (Bran|Oskar|Vela)", o[29]);
+			Assert.Contains("gem=70", o[29]);
+			// back home, the inn's roster counts the drawn hero with the new account's two, and heads its list by rarity:
+			// its level cap is that of a rarity with a rate (3 stars: 40, 4: 50, 5: 60)
+			Assert.Contains("hero_list_part(Clone)/list/count = Heroes 3/50", o[39]);
+			Assert.Matches("hero_info_part\\(Clone\\)/level = Lv.1/(40|50|60)", o[39]);
+			Assert.DoesNotContain("Exception", string.Join("", o.Take(35)) + string.Join("", o.Skip(36)));	// [35]: back home
 		}
 	}
 
