@@ -73,7 +73,7 @@ public partial class GameServer
 		// the second wins, as the intro's stored data), a galleon half way to level 2
 		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 2, level = 1, pos_x = 0, pos_y = -60 });
 		u.ShipObjs.Add(new SvShipObjectOne { user_ship_id = u.LastId, user_ship_obj_id = u.NewId(), index = 0, level = 1, obj_id = 1, hp = 100, atk = 10 });	// the brig's cannon
-		if (u.IntroProgress > 10) u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 3, level = 0 });
+		if (!u.InIntroQuests) u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 3, level = 0 });
 		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 4, level = 1, pos_x = -60, pos_y = -60, is_building = 1,
 			last_build_start_time = now, last_build_end_time = now + 600000 });
 		u.Item(8, 0).num = 2;	// stamina potions

@@ -116,7 +116,7 @@ public partial class GameServer
 		SvQuestAllData q = user.Quests.Find(x => x.quest_id == FormInt(f, "quest_id"));
 		if (q == null) return Error(1, "the quest is not open");
 		JsonElement quest = Quest(q.quest_id);
-		int cost = user.IntroProgress <= 10 ? 0 : quest.GetProperty("stamina_cost").GetInt32();
+		int cost = user.InIntroQuests ? 0 : quest.GetProperty("stamina_cost").GetInt32();
 		if (user.Param.stamina < cost) return Error(1, "not enough stamina");
 		user.Param.stamina -= cost;
 		q.is_new = 0;
@@ -146,7 +146,7 @@ public partial class GameServer
 		{
 			q.best_point = Math.Max(q.best_point, FormInt(f, "point"));
 			result = Clear(q, Quest(q.quest_id));
-			if (user.IntroProgress > 10)
+			if (!user.InIntroQuests)
 			{
 				foreach (SvUserHeroData h in user.Heroes.Where(h => h.user_ship_id != 0)) h.exp += 50;
 				LevelUp(levelup);
@@ -160,7 +160,7 @@ public partial class GameServer
 	/// each, and the second the frigate still to build (ship 3 at level 0), which the home port's part builds.</summary>
 	SvQuestResultData Clear(SvQuestAllData q, JsonElement quest)
 	{
-		bool first = q.is_cleared == 0, intro = user.IntroProgress <= 10;
+		bool first = q.is_cleared == 0, intro = user.InIntroQuests;
 		q.is_cleared = 1;
 		q.is_new = 0;
 		var p = user.Param;

@@ -19,7 +19,7 @@ public partial class GameServer
 		api["game/NotifyTutorialPhase.do"] = f =>
 		{
 			int phase = int.Parse(f["phase"]);
-			if (user.IntroProgress <= 10 && phase > 10)
+			if (user.InIntroQuests && phase > 10)
 				foreach (int id in new[] { 101, 102 })
 				{
 					SvQuestAllData q = user.Quests.Find(x => x.quest_id == id);
