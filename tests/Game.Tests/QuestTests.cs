@@ -55,6 +55,21 @@ public class QuestTests
 		}
 	}
 
+	// quest 101's item button lists its reward items in their window, which its close button closes
+	[Fact]
+	public void TheQuestsItemButtonListsItsRewardsAndCloses()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play(Map, Hub, Cell, "press quest_cell(Clone)/detail/item_info", "show", "press window_quest_item_window(Clone)/frame/close", "show");
+			Assert.Contains("window_quest_item_window(Clone)/frame/title/label = Rewards", o[5]);
+			Assert.Contains("quest_item_cell(Clone)/name = Stamina potion", o[5]);
+			Assert.Contains("quest_item_cell(Clone)/icon/item_icon(Clone)", o[5]);
+			Assert.DoesNotContain("quest_item_window", o[7]);
+			Assert.Contains("quest_cell(Clone)/title = Pirates at the Reef", o[7]);
+		}
+	}
+
 	[Fact]
 	public void TheEventButtonListsTheEventSeasAndTheFestivalMapHasItsOwnQuests()
 	{
