@@ -54,6 +54,25 @@ public class ShopTests
 	}
 
 	[Fact]
+	public void Pub_TheLineupsHeroOpensTheHeroWindow_WhichCloses()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Hero = "window_chat_hero_window(Clone)/frame/";
+			string[] o = Play(run, "press sim_icon(Clone)#1", "frames 120", "press GachaUIRoot/tab/premium", "press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/lineup",
+				"press window_gacha_hero_preview_window(Clone)/frame/gacha_hero_preview_window(Clone)/table/icons/grid/hero_icon(Clone)/button", "show",
+				"press " + Hero + "close", "show");
+			// the lineup's first hero: Bran, 5 stars
+			Assert.Contains(Hero + "title/label = Fighter Bran", o[5]);
+			Assert.Contains(Hero + "chat_hero_window(Clone)/status/name = Bran", o[5]);
+			Assert.Contains(Hero + "chat_hero_window(Clone)/status/hp = HP 140", o[5]);
+			Assert.DoesNotContain("window_chat_hero_window", o[7]);
+			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/window_gacha_hero_preview_window(Clone)", o[7]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	[Fact]
 	public void ScoutShop_BuysAHeroForGold_AHeroForWantedPosters_AndAnItemForTheItemBox()
 	{
 		using (var run = new PlayerRun())
