@@ -191,7 +191,9 @@ public partial class GameServer
 		foreach (JsonElement next in Quests().Where(n => n.GetProperty("activate_condition").GetInt32() == 1 && n.GetProperty("activate_parameter").GetInt32() == q.quest_id))
 			OpenQuest(next.GetProperty("id").GetInt32());
 		JsonElement awaken;
-		if (first && quest.TryGetProperty("awaken_hero_personal_id", out awaken) && awaken.GetInt32() != 0)	// an awakening quest awakens its hero
+		if (first && quest.TryGetProperty("awaken_hero_personal_id", out awaken) && awaken.GetInt32() != 0)	// an awakening quest awakens its hero, whom the result names
+		{
+			result.awakening_personal_id = awaken.GetInt32();
 			foreach (JsonElement hero in baseData.GetProperty("heroList").EnumerateArray().Where(h => h.GetProperty("personal_id").GetInt32() == awaken.GetInt32()))
 			{
 				int id = hero.GetProperty("id").GetInt32();
@@ -199,6 +201,7 @@ public partial class GameServer
 				SvUnlockData unlock = user.Unlocks.Find(u => u.item_category == 6 && u.item_id == id);
 				if (unlock != null) unlock.param_0 = ((int)HeroAwakeningTypeDef.Awakening).ToString();
 			}
+		}
 		return result;
 	}
 
