@@ -19,14 +19,7 @@ public static class HeroAwakeningScene
 	public static void Create(System.Action finished)
 	{
 		SvQuestResultData result = GameWork.s_btl_result_data.result_data;
-		Object prefab = ResourceLoader.Load(CUIPrefabName.HERO_AWAKENING);
-		if (prefab == null)
-		{
-			Finish(result, finished);
-			return;
-		}
-
-		GameObject obj = UIManager.Create(prefab, PANEL_TYPE.UI_DRAMA);
+		GameObject obj = UIManager.Create(CUIPrefabName.HERO_AWAKENING, PANEL_TYPE.UI_DRAMA);
 		UILabel label = obj.GetComponentInChildren<UILabel>();
 		if (label != null)
 		{
