@@ -190,6 +190,27 @@ public class MenuTests
 		}
 	}
 
+	// The captain's awakening quest won the first time: the result names him, so its end story closes on the awakening
+	// scene with his name, which a tap closes for the map.
+	[Fact]
+	public void AwakeningQuestWon_ItsEndStoryShowsTheAwakeningScene_ATapGoesOnToTheMap()
+	{
+		using (var run = new PlayerRun())
+		{
+			Play(run, "press sim_unit_icon(Clone)", "frames 60", "press tap", "frames 60", "press tap", "frames 60");
+			string[] o = Play(run, "press sim_unit_icon(Clone)", "frames 60", "press tap", "frames 60", "press tap", "frames 60", Dialog + "noyes_yes", "frames 100",
+				"press quest_cell(Clone)#2", "press quest_cell(Clone)#2", "press quest_cell(Clone)#2/detail/start", "press sortie_select_window(Clone)/start_button",
+				Dialog + "noyes_yes", "press sortie_helper_button_cell(Clone)", "frames 100", "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next",
+				"press result_window/next", "press result_friend/cancel", "frames 200", "show", "press tap", "frames 60", "press tap", "frames 100", "show",
+				"press hero_awakening", "frames 200", "show");
+			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[16]);
+			Assert.Contains("balloon/label = [282828]The raiders have fled the reef.[-]", o[21]);
+			Assert.Contains("hero_awakening/name = Captain", o[26]);
+			Assert.DoesNotContain("hero_awakening", o[29]);
+			Assert.Contains("scene: map", o[29]);
+		}
+	}
+
 	// The first mate, once aboard the brig, has his awakening talk at the next start; his awakening window (the roster's
 	// second hero) then holds his quest, which sails from the map.
 	[Fact]
