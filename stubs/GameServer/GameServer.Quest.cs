@@ -157,7 +157,8 @@ public partial class GameServer
 
 	/// <summary>The quest cleared: its gold, food, gems, ships and items, and the quests it opens. In the intro (to its home port's
 	/// part) its two quests win what its stored data (Resources/TutorialData: RTS1_END, RTS2_END) has: 500 gold and 500 food
-	/// each, and the second the frigate still to build (ship 3 at level 0), which the home port's part builds.</summary>
+	/// each, and the second the frigate still to build (ship 3 at level 0), which the home port's part builds; a ship won after the intro
+	/// also arrives still to build (level 0), for the player to build at home.</summary>
 	SvQuestResultData Clear(SvQuestAllData q, JsonElement quest)
 	{
 		bool first = q.is_cleared == 0, intro = user.InIntroQuests;
@@ -176,7 +177,7 @@ public partial class GameServer
 		if (first && ship != 0)
 		{
 			result.win_ship_list = new[] { ship };
-			user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = ship, level = intro ? 0 : 1, sortie_index = -1 });
+			user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = ship, level = 0, sortie_index = -1 });
 		}
 		JsonElement crew_id;
 		if (first && !intro && quest.TryGetProperty("crew_drop", out crew_id))	// a crew who joins at the first clear (crewList)
