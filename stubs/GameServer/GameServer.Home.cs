@@ -210,14 +210,18 @@ public partial class GameServer
 			hero.user_ship_id = ship.key;
 			return Ok(("user_data", UserData()));
 		};
-		// Stamina: the potion (item 8, PvP cost 9) and the gem product (category 19) refill the gauge, over its top if need be.
+		// Stamina: the potion (item 8, PvP cost 9) and the gem product (category 19) refill the gauge, over its top if need be;
+		// a gold or food ticket (item 1000, 2000) adds its id's worth up to the cap.
 		api["game/UseItem.do"] = f =>
 		{
 			int category = int.Parse(f["category"]), id = int.Parse(f["id"]);
 			SvItemData item = user.Item(category, id);
-			if ((category != 8 && category != 9) || item.num <= 0) return Error(1, "the item cannot be used");
+			if ((category != 8 && category != 9 && category != ItemDef.GOLD_RESOURCE_TICKET && category != ItemDef.FOOD_RESOURCE_TICKET) || item.num <= 0)
+				return Error(1, "the item cannot be used");
 			item.num--;
-			Recover(category == 9);
+			if (category == ItemDef.GOLD_RESOURCE_TICKET) user.Param.gold = Math.Min(user.Param.gold + id, user.Param.gold_max);
+			else if (category == ItemDef.FOOD_RESOURCE_TICKET) user.Param.food = Math.Min(user.Param.food + id, user.Param.food_max);
+			else Recover(category == 9);
 			return Ok(("user_data", UserData()));
 		};
 		api["game/PurchaseProduct.do"] = f =>

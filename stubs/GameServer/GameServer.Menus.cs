@@ -21,11 +21,13 @@ public partial class GameServer
 
 	partial void NewUserMenus(User u)
 	{
-		// the leader not yet met (a talk on the island), the first mate met; presents: items, and heroes and crews to recruit
+		// the leader not yet met (a talk on the island), the first mate met; presents: items (potions, the gold and food tickets, the Parrot
+		// and the Monkey Lady), and heroes and crews to recruit
 		u.Unlocks.Add(new SvUnlockData { item_category = 6, item_id = 1, param_0 = "-1" });
 		u.Unlocks.Add(new SvUnlockData { item_category = 6, item_id = 2, param_0 = "0" });
 		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 },
-			new SvItemData { category = 18, id = 24, num = 1 }));
+			new SvItemData { category = 18, id = 24, num = 1 }, new SvItemData { category = 9, id = 0, num = 2 }, new SvItemData { category = 1000, id = 5000, num = 3 },
+			new SvItemData { category = 2000, id = 5000, num = 1 }, new SvItemData { category = 200, id = 1, num = 1 }, new SvItemData { category = 300, id = 1, num = 1 }));
 		u.Presents.Add(Present(u, "New recruits", "Two heroes and three crews join you.", new SvItemData { category = 6, id = 1, num = 2 }, new SvItemData { category = 7, id = 1, num = 3 }));
 		u.Presents.Add(Present(u, "Notice", "The harbour opens at dawn.", null));
 	}

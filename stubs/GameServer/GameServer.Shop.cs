@@ -169,6 +169,11 @@ public partial class GameServer
 		return baseData.GetProperty("heroRarityList").EnumerateArray().First(r => r.GetProperty("id").GetInt32() == id);
 	}
 
+	JsonElement TrainingItem(int category, int id)
+	{
+		return baseData.GetProperty("itemTrainingList").EnumerateArray().First(t => t.GetProperty("item_category").GetInt32() == category && t.GetProperty("item_id").GetInt32() == id);
+	}
+
 	float MasterDefine(string key)
 	{
 		return baseData.GetProperty("defineList").EnumerateArray().First(d => d.GetProperty("key").GetString() == key).GetProperty("value").GetSingle();
@@ -315,10 +320,8 @@ public partial class GameServer
 			int material = mats.Sum(m => MaterialCost(m.level)) + (items.Count + rare.Count) * MaterialCost(1);
 			int cost = FormInt(f, "is_tutorial") == 1 ? 0 : (int)Math.Floor(material * (1 + hero.level * MasterDefine("BASIC_COST_COEFFICIENT")) / 10) * 10;
 			if (!ShopPay(ItemDef.FOOD, cost)) return Error(1, "Not enough food");
-			JsonElement training = baseData.GetProperty("itemTrainingList");
 			int exp = mats.Sum(m => (int)((MasterDefine("MATERIAL_BASIC_EXP") + m.exp * MasterDefine("MATERIAL_TOTALEXP_COEFFICIENT")) * MasterRarity(m.rarity).GetProperty("material_coefficient").GetSingle()))
-				+ items.Select(i => (100, i)).Concat(rare.Select(i => (300, i))).Sum(i => training.EnumerateArray()
-					.First(t => t.GetProperty("item_category").GetInt32() == i.Item1 && t.GetProperty("item_id").GetInt32() == i.Item2).GetProperty("effect_val").GetInt32());
+				+ items.Select(i => (100, i)).Concat(rare.Select(i => (300, i))).Sum(i => TrainingItem(i.Item1, (int)i.Item2).GetProperty("effect_val").GetInt32());
 			bool great = random.Next(10) == 0;
 			if (great) exp = (int)(exp * MasterDefine("GREAT_SUCCESS_COEFFICIENT"));
 			hero.exp += exp;
@@ -338,15 +341,19 @@ public partial class GameServer
 		{
 			SvUserHeroData hero = user.Hero(FormIds(f, "base_user_hero_id").FirstOrDefault());
 			List<SvUserHeroData> mats = Materials(f, hero);
-			if (mats == null || FormIds(f, "material_item_ids").Count > 0) return Error(1, "Cannot evolve with these materials");
+			// parrots (item 200) of the hero's rarity count as heroes, as the evolution screen counts them
+			List<long> parrots = FormIds(f, "material_item_ids");
+			if (mats == null || parrots.GroupBy(i => i).Any(g => user.Item(ItemDef.PARROT, (int)g.Key).num < g.Count() || TrainingItem(ItemDef.PARROT, (int)g.Key).GetProperty("rarity").GetInt32() != hero.rarity))
+				return Error(1, "Cannot evolve with these materials");
 			JsonElement rarity = MasterRarity(hero.rarity);
-			if (hero.level < rarity.GetProperty("levelcap").GetInt32() || mats.Count != rarity.GetProperty("evolve_req_num").GetInt32() || mats.Any(m => m.rarity != hero.rarity))
+			if (hero.level < rarity.GetProperty("levelcap").GetInt32() || mats.Count + parrots.Count != rarity.GetProperty("evolve_req_num").GetInt32() || mats.Any(m => m.rarity != hero.rarity))
 				return Error(1, "This hero cannot evolve yet");
 			if (!ShopPay(ItemDef.FOOD, rarity.GetProperty("evolve_req_resource").GetInt32())) return Error(1, "Not enough food");
 			hero.rarity++;
 			hero.evolve_count++;
 			SetStats(hero);
 			foreach (SvUserHeroData m in mats) user.Heroes.Remove(m);
+			foreach (long i in parrots) user.Item(ItemDef.PARROT, (int)i).num--;
 			return Ok(("hero", hero), ("user_data", UserData()));
 		};
 

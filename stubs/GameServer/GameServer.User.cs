@@ -117,7 +117,7 @@ public partial class GameServer
 			products = u.Products.ToArray(),
 			unlocks = u.Unlocks.ToArray(),
 			landmarks = u.Landmarks.ToArray(),
-			items = u.Items.Where(i => i.num > 0).ToArray(),
+			items = u.Items.ToArray(),	// used up ones too (num 0), so that the client drops them from its lists
 			friends = u.Friends.ToArray(),
 			friend = new SvFriendSummaryData { friend_num = u.Friends.Count, friend_num_max = u.FriendMax },
 			new_badge_flags = u.NewBadgeFlags | BadgeFlags(),
