@@ -217,6 +217,7 @@ public class BtlMain : MonoBehaviour
 				player.AllAttack();
 			}
 			m_player[0].BattleStartMode();
+			BtlUI.Instance.shipSelector.OnClickAllAttack();	// 全軍突撃の後：ヒーローのボタンはスキル発動に
 			BtlUI.Instance.timeKeeper.SetBattleMode();
 			break;
 		case BATTLE_MODE.PRODUCT:

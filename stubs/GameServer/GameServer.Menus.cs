@@ -279,7 +279,7 @@ public partial class GameServer
 				{
 					int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
 					user.Crews.Add(new SvUserCrewData { user_crew_id = user.NewId(), crew_id = r.id, name = CrewNames[user.Crews.Count % CrewNames.Length], level = 1, rarity = 1,
-						visual_id = 1, base_hp = hp, hp = hp, base_atk = atk, atk = atk });
+						visual_id = 1, base_hp = hp, hp = hp, base_atk = atk, atk = atk, skill1_id = c.GetProperty("skill1_id").GetInt32() });
 				}
 				break;
 			default: user.Item(r.category, r.id).num += r.num; break;

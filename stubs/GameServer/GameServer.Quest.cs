@@ -87,7 +87,8 @@ public partial class GameServer
 	{
 		var ships = new List<SvShipAllData>();
 		int i = 0, drops = quest.GetProperty("reward_list").GetArrayLength();
-		foreach (JsonElement e in quest.GetProperty("enemy_ships").EnumerateArray())
+		// the intro's first battle has the fleet of its stored data (Resources/TutorialData/RTS1_START): a second ship, the cannon's target
+		foreach (JsonElement e in quest.GetProperty(user.InIntroQuests && quest.TryGetProperty("intro_enemy_ships", out _) ? "intro_enemy_ships" : "enemy_ships").EnumerateArray())
 		{
 			var ship = new SvShipAllData { key = 1000 + i, ship_id = e.GetProperty("ship_id").GetInt32(), level = 1, sortie_index = 100 + i++, objdata = new SvShipObjectOne[0], is_drop = drops-- > 0 ? 1 : 0 };
 			int hero = e.GetProperty("hero_id").GetInt32();
@@ -127,6 +128,9 @@ public partial class GameServer
 		SvFriendProfileData helper = Helpers().FirstOrDefault(h => h.user_id == user.QuestBattleHelper);
 		var friend = helper == null ? new SvSoldierTeamObj { hero = new SvUserHeroData(), crew_list = new SvUserCrewData[0] } : new SvSoldierTeamObj { crew_list = new SvUserCrewData[0],
 			hero = new SvUserHeroData { user_hero_id = -helper.user_id, hero_id = helper.hero_id, level = helper.hero_level, rarity = helper.hero_rarity, hp = helper.hero_hp, atk = helper.hero_atk } };
+		JsonElement guest;	// the intro's first battle: a guest hero at the player's side, whose skill its lesson fires (RTS1_START)
+		if (helper == null && user.InIntroQuests && quest.TryGetProperty("intro_guest_hero_id", out guest))
+			friend.hero = new SvUserHeroData { hero_id = guest.GetInt32(), level = 1, rarity = 1, hp = MasterHero(guest.GetInt32()).GetProperty("init_hp").GetInt32(), atk = MasterHero(guest.GetInt32()).GetProperty("init_atk").GetInt32() };
 		return Ok(("quest_battle_id", user.QuestBattleId), ("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 170f), ("enemy_pos_y", 0f), ("enemy_dir", 0f),
 			("friend_hero", friend), ("victory_conditions", new[] { new SvVictoryCondition { cond_tgt = -1 } }), ("sp_ship_num", 0), ("user_data", UserData()));
 	}
@@ -185,7 +189,7 @@ public partial class GameServer
 			JsonElement c = baseData.GetProperty("crewList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == crew_id.GetInt32());
 			int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
 			var crew = new SvUserCrewData { user_crew_id = user.NewId(), crew_id = crew_id.GetInt32(), name = "Reef Diver", level = 1, rarity = 1, visual_id = 1,
-				base_hp = hp, hp = hp, base_atk = atk, atk = atk };
+				base_hp = hp, hp = hp, base_atk = atk, atk = atk, skill1_id = c.GetProperty("skill1_id").GetInt32() };
 			user.Crews.Add(crew);
 			result.crew_list = new[] { crew.user_crew_id };
 		}

@@ -13,7 +13,8 @@ public partial class GameServer
 	List<SvGachaPack> GachaPacks()
 	{
 		int[] heroes = { 22, 23, 24 };
-		SvGachaLineup[] hero_lineup = heroes.Select(h => new SvGachaLineup { uniq_id = h, is_semi_pickup = 1,
+		// the ★5 hero is the lineup's featured (pickup) hero
+		SvGachaLineup[] hero_lineup = heroes.Select(h => new SvGachaLineup { uniq_id = h, is_semi_pickup = 1, is_pickup = MasterHero(h).GetProperty("init_rarity").GetInt32() == 5 ? 1 : 0,
 			hero_data = new SvGachaHero { hero_id = h, rarity = MasterHero(h).GetProperty("init_rarity").GetInt32(), level = 1 } }).ToArray();
 		SvGachaLineup[] item_lineup = new[] { Goods(1, 0, 500), Goods(2, 0, 500), Goods(10, 0, 1), Goods(8, 0, 1) }
 			.Select((i, n) => new SvGachaLineup { uniq_id = 100 + n, item_data = i }).ToArray();
@@ -138,7 +139,7 @@ public partial class GameServer
 					JsonElement c = crews[random.Next(crews.Length)];
 					int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
 					var crew = new SvUserCrewData { user_crew_id = user.NewId(), crew_id = c.GetProperty("id").GetInt32(), name = ScoutCrewNames[random.Next(ScoutCrewNames.Length)],
-						level = 1, rarity = 1, visual_id = 1, base_hp = hp, hp = hp, base_atk = atk, atk = atk };
+						level = 1, rarity = 1, visual_id = 1, base_hp = hp, hp = hp, base_atk = atk, atk = atk, skill1_id = c.GetProperty("skill1_id").GetInt32() };
 					user.ScoutCrews.Add(crew);
 					slot.item_type = 7;
 					slot.param_id = crew.user_crew_id;
