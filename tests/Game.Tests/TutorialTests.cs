@@ -16,8 +16,10 @@ public class TutorialTests
 			string[] o = run.PlayWith("--intro-progress 0",
 				// the transfer question, the tutorial download
 				"show", Buttons + "yesno_no", Buttons + "confirm", "frames 100", "show",
-				// the first quest's battle (its picture guide closed), won by the guide, and its episode's end
-				Tap, "frames 100", "show", "press tutorial_explanation/close_button", "show", Tap, Focus, "frames 300", "show", Tap, Tap, Focus, "press result_window/next", "frames 100", "show", Tap, "frames 100", "show",
+				// the first quest's battle (its picture guide closed), its lesson: the stop, the second ship as the cannon's target, the first mate's
+				// skill from his button and the skill button, the captain's skill ready; won, and its episode's end
+				Tap, "frames 100", "show", "press tutorial_explanation/close_button", "show", Tap, Focus, "frames 100", "show", Tap, "show", Tap, Focus, "frames 100", "show",
+				Tap, Focus, "show", Tap, Focus, "show", "frames 60", "show", Tap, "frames 600", "show", Tap, Focus, "press result_window/next", "frames 100", "show", Tap, "frames 100", "show",
 				// the map: the island, its quest, the stamina, the sortie
 				Tap, "frames 30", Focus, "frames 30", "show", Tap, Focus, Tap, Tap, Focus, "frames 60", Tap, Focus, "frames 100", "show",
 				// the second battle, its episode's end, the won ship on the map
@@ -40,41 +42,49 @@ public class TutorialTests
 			Assert.Contains("narration/label = Pirates have taken the reef.", o[5]);
 			Assert.Contains("tutorial_explanation/close_button/label = OK", o[8]);
 			Assert.Contains("text_box/label = [282828]Pirates ahead! Tap ALL ATTACK to begin the battle.", o[10]);
-			Assert.Contains("result_window/contents01/win = Victory", o[14]);
-			Assert.Contains("narration/label = The reef is ours again.", o[20]);
-			Assert.Contains("gold=1500", o[20]);
-			Assert.Contains("text_box/label = [282828]This is the sea chart. Tap the island.", o[23]);
-			Assert.Contains("text_box/label = [282828]Choose the quest.", o[28]);
-			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[28]);
-			Assert.Contains("narration/label = The chief asks for help", o[38]);
-			Assert.Contains("text_box/label = [282828]You won a ship! Tap OK.", o[57]);
-			Assert.Contains("questclear_ship_window(Clone)/root/name = Frigate", o[57]);
-			Assert.Contains("scene: sim", o[64]);
-			Assert.Contains("text_box/label = [282828]Welcome to your home port.", o[64]);
-			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[75]);
-			Assert.Contains("text_box/label = [282828]Heroes wait at the pub.", o[75]);
-			Assert.Contains("scene: gacha", o[80]);
-			Assert.Contains("GameServer: game/GachaTutorial.do res=0", o[81]);
-			Assert.Contains("text_box/label = [282828]Upgrade your ship.", o[89]);
-			Assert.Contains("sim_ship_level_up_window_2_cell(Clone)/name = Cannon", o[96]);
-			Assert.Contains("text_box/label = [282828]Tap the chart to set sail again.", o[99]);
-			Assert.Contains("gold=1500", o[99]);
-			Assert.Contains("scene: opening", o[104]);
-			Assert.Contains("op_skip/button/label = Skip", o[104]);
-			Assert.Contains("scene: user_name_input", o[109]);
-			Assert.DoesNotContain("window_dialog_", o[109]);
-			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Call yourself Rose?", o[112]);
-			Assert.Contains("GameServer: game/InputUserName.do res=0", o[113]);
-			Assert.Contains("scene: map", o[115]);
-			Assert.Contains("text_box/label = [282828]Well done, captain. The seas are yours to explore.", o[115]);
-			Assert.Contains("user: Rose", o[115]);
-			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[118]);
-			Assert.Contains("scene: sim", o[122]);
-			Assert.Contains("root_prof/name = Rose", o[122]);
-			Assert.Contains("FleetSetUI/root/param/level_value = 2", o[124]);
-			Assert.Contains("FleetSetUI/root/param/name = Frigate", o[126]);
-			Assert.Contains("FleetSetUI/root/param/level_value = 1", o[126]);
-			Assert.Contains("nothing active at sim_main_ui/anc_bottom_right/root_build/button", o[127]);
+			Assert.Contains("text_box/label = [282828]Your ships fire on their own. Sink the enemy fleet!", o[14]);
+			Assert.Contains("text_box/label = [282828]A second pirate ship! Tap it to aim your cannon at it.", o[16]);
+			Assert.Contains("text_box/label = [282828]Your first mate's skill is ready. Tap his icon.", o[20]);
+			Assert.Contains("ship_command/cannon_btn/bullet_num = 9", o[20]);
+			Assert.Contains("skill_info/bg/name = Second Wind", o[23]);
+			Assert.Contains("text_box/label = [282828]Tap the skill button to unleash it.", o[23]);
+			Assert.Contains("skill_cut_in(Clone)/anim/name = Second Wind", o[26]);
+			Assert.Contains("text_box/label = [282828]Your own skill is ready too, captain.", o[28]);
+			Assert.Contains("result_window/contents01/win = Victory", o[31]);
+			Assert.Contains("narration/label = The reef is ours again.", o[36]);
+			Assert.Contains("gold=1500", o[36]);
+			Assert.Contains("text_box/label = [282828]This is the sea chart. Tap the island.", o[39]);
+			Assert.Contains("text_box/label = [282828]Choose the quest.", o[44]);
+			Assert.Contains("quest_cell(Clone)/title = The Pirate Captain", o[44]);
+			Assert.Contains("narration/label = The chief asks for help", o[54]);
+			Assert.Contains("text_box/label = [282828]You won a ship! Tap OK.", o[73]);
+			Assert.Contains("questclear_ship_window(Clone)/root/name = Frigate", o[73]);
+			Assert.Contains("scene: sim", o[80]);
+			Assert.Contains("text_box/label = [282828]Welcome to your home port.", o[80]);
+			Assert.Contains("landmark_levelup_anim(Clone)/text = Built!", o[91]);
+			Assert.Contains("text_box/label = [282828]Heroes wait at the pub.", o[91]);
+			Assert.Contains("scene: gacha", o[96]);
+			Assert.Contains("GameServer: game/GachaTutorial.do res=0", o[97]);
+			Assert.Contains("text_box/label = [282828]Upgrade your ship.", o[105]);
+			Assert.Contains("sim_ship_level_up_window_2_cell(Clone)/name = Cannon", o[112]);
+			Assert.Contains("text_box/label = [282828]Tap the chart to set sail again.", o[115]);
+			Assert.Contains("gold=1500", o[115]);
+			Assert.Contains("scene: opening", o[120]);
+			Assert.Contains("op_skip/button/label = Skip", o[120]);
+			Assert.Contains("scene: user_name_input", o[125]);
+			Assert.DoesNotContain("window_dialog_", o[125]);
+			Assert.Contains("window_dialog_/frame/dialog_/scroll/text = [282828]Call yourself Rose?", o[128]);
+			Assert.Contains("GameServer: game/InputUserName.do res=0", o[129]);
+			Assert.Contains("scene: map", o[131]);
+			Assert.Contains("text_box/label = [282828]Well done, captain. The seas are yours to explore.", o[131]);
+			Assert.Contains("user: Rose", o[131]);
+			Assert.Contains("GameServer: game/NotifyTutorialPhase.do res=0", o[134]);
+			Assert.Contains("scene: sim", o[138]);
+			Assert.Contains("root_prof/name = Rose", o[138]);
+			Assert.Contains("FleetSetUI/root/param/level_value = 2", o[140]);
+			Assert.Contains("FleetSetUI/root/param/name = Frigate", o[142]);
+			Assert.Contains("FleetSetUI/root/param/level_value = 1", o[142]);
+			Assert.Contains("nothing active at sim_main_ui/anc_bottom_right/root_build/button", o[143]);
 		}
 	}
 
@@ -150,7 +160,8 @@ public class TutorialTests
 	}
 
 	// The intro's first battle's in-game test (TutorialRTS1Test), its account at that battle: it finds the
-	// battle's picture guide; the tester's taps, typed after its frames, close it and leave the result.
+	// battle's picture guide; the tester's taps, typed after its frames, close it, fire the skill of the lesson
+	// (the battle stands still for the skill's aim, and the test's own taps wait on the battle's time) and leave the result.
 	[Fact]
 	public void TutorialRTS1Test_FindsTheBattlesPictureGuide_AndPassesWithTheTestersTaps()
 	{
@@ -158,8 +169,8 @@ public class TutorialTests
 		{
 			run.Play();
 			string[] o = run.PlayWith("--intro-progress 3 --frames 900 --add TutorialRTS1Test",
-				"press tutorial_explanation/close_button", "frames 900", "press result_window/next");
-			Assert.Contains("in-game test Success", o[3]);
+				"press tutorial_explanation/close_button", "frames 900", Focus, "frames 900", "press result_window/next");
+			Assert.Contains("in-game test Success", o[5]);
 			Assert.Equal(0, run.ExitCode);
 		}
 	}
