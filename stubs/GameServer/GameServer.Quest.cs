@@ -132,7 +132,7 @@ public partial class GameServer
 		if (helper == null && user.InIntroQuests && quest.TryGetProperty("intro_guest_hero_id", out guest))
 			friend.hero = new SvUserHeroData { hero_id = guest.GetInt32(), level = 1, rarity = 1, hp = MasterHero(guest.GetInt32()).GetProperty("init_hp").GetInt32(), atk = MasterHero(guest.GetInt32()).GetProperty("init_atk").GetInt32() };
 		return Ok(("quest_battle_id", user.QuestBattleId), ("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 170f), ("enemy_pos_y", 0f), ("enemy_dir", 0f),
-			("friend_hero", friend), ("victory_conditions", new[] { new SvVictoryCondition { cond_tgt = -1 } }), ("sp_ship_num", 0), ("user_data", UserData()));
+			("friend_hero", friend), ("victory_conditions", new[] { new SvVictoryCondition { cond_tgt = -1 } }), ("sp_ship_num", quest.TryGetProperty("sp_ship_num", out JsonElement sp) ? sp.GetInt32() : 0), ("user_data", UserData()));
 	}
 
 	/// <summary>A won battle clears the quest: its rewards, the heroes' experience (none in the intro, whose stored data has the
@@ -176,7 +176,9 @@ public partial class GameServer
 		p.gold = Math.Min(p.gold + result.win_gold, p.gold_max);
 		p.food = Math.Min(p.food + result.win_food, p.food_max);
 		user.CpFree += result.win_cp;
-		foreach (SvItemData item in result.reward_list) user.Item(item.category, item.id).num += item.num;
+		foreach (SvItemData item in result.reward_list) GiveItem(item);
+		if (result.win_landmark != 0 && !user.Landmarks.Any(l => l.landmark_id == result.win_landmark))	// a won landmark is built at home
+			user.Landmarks.Add(new SvLandmarkAllData { user_landmark_id = user.NewId(), landmark_id = result.win_landmark, level = 1, type = LandmarkInt(result.win_landmark, "type") });
 		int ship = intro ? (q.quest_id == 102 ? 3 : 0) : quest.GetProperty("win_ship").GetInt32();
 		if (first && ship != 0)
 		{
