@@ -338,7 +338,7 @@ public class SkillManager : MonoBehaviour {
 	public void ExecNoTimeStop(){
 		if( m_no_time_stop_timer > 0.0f ){
 
-			m_no_time_stop_timer -= BtlFunc.GetFrameTime();
+			m_no_time_stop_timer -= BtlFunc.GetFrameTime( true );
 			// When the timer runs out the current skill is ended. EndSkill already removes the
 			// hero, so the second removal finds nothing and only resets the stop state again.
 			if( m_no_time_stop_timer <= 0.0f ){

@@ -36,11 +36,12 @@ public class ShopTests
 			Assert.Contains("normal_gacha/root/set/box_1/1/item_icon(Clone)", o[8]);
 			Assert.Contains("1.gacha_free(Clone)/points = Held    100", o[8]);
 			Assert.Contains("You do not have enough scout points.", o[12]);
-			// the premium lineup: a hero of each rarity the window gives a rate
+			// the premium lineup: a hero of each rarity the window gives a rate, the 5-star one featured in his own cell
 			Assert.Contains("rate/star_5 = 3.00%", o[16]);
 			Assert.Contains("rate/star_4 = 17.00%", o[16]);
 			Assert.Contains("rate/star_3 = 80.00%", o[16]);
-			Assert.Equal(3, o[16].Split("icons/grid/hero_icon(Clone)/button/level").Length - 1);
+			Assert.Contains("cells/gacha_pickup_hero_cell(Clone)/status/name = Bran", o[16]);
+			Assert.Equal(2, o[16].Split("icons/grid/hero_icon(Clone)/button/level").Length - 1);
 			Assert.Contains("You need 170 more gems. Go to the shop?", o[19]);
 			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/shop_window(Clone)_full_window", o[22]);
 			Assert.Matches("hero_get_direction/root/name = (Bran|Oskar|Vela)", o[29]);
@@ -62,10 +63,10 @@ public class ShopTests
 			string[] o = Play(run, "press sim_icon(Clone)#1", "frames 120", "press GachaUIRoot/tab/premium", "press GachaUIRoot/pages/premium/table/1.gacha_rare(Clone)/lineup",
 				"press window_gacha_hero_preview_window(Clone)/frame/gacha_hero_preview_window(Clone)/table/icons/grid/hero_icon(Clone)/button", "show",
 				"press " + Hero + "close", "show");
-			// the lineup's first hero: Bran, 5 stars
-			Assert.Contains(Hero + "title/label = Fighter Bran", o[5]);
-			Assert.Contains(Hero + "chat_hero_window(Clone)/status/name = Bran", o[5]);
-			Assert.Contains(Hero + "chat_hero_window(Clone)/status/hp = HP 140", o[5]);
+			// the lineup's first icon: Oskar, 3 stars (Bran, the featured 5-star hero, has a cell of his own)
+			Assert.Contains(Hero + "title/label = Fighter Oskar", o[5]);
+			Assert.Contains(Hero + "chat_hero_window(Clone)/status/name = Oskar", o[5]);
+			Assert.Contains(Hero + "chat_hero_window(Clone)/status/hp = HP 160", o[5]);
 			Assert.DoesNotContain("window_chat_hero_window", o[7]);
 			Assert.Contains("window: SystemRoot/ui_root/ui_dialog/anc_center/window_gacha_hero_preview_window(Clone)", o[7]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
