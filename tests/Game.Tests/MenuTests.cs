@@ -257,23 +257,34 @@ public class MenuTests
 		}
 	}
 
-	// The captain's skills (issue 41): his hero info lists them, a tap shows a skill's name and text (the awakening one locked
-	// before his awakening), and a crew with a skill aboard adds its bonus; in a quest battle his lit button and the skill
-	// button fire his skill.
+	// The captain's skills (issue 41): in a quest battle his lit button and the skill button fire his skill; his hero info lists
+	// them, a tap shows a skill's name and text (the awakening one locked before his awakening), and a crew with a skill aboard
+	// adds its bonus.
 	[Fact]
-	public void CaptainsSkills_HisInfoListsThemAndHisCrewsBonus_InAQuestBattleHisButtonFiresHisSkill()
+	public void CaptainsSkills_InAQuestBattleHisButtonFiresHisSkill_HisInfoListsThemAndHisCrewsBonus()
 	{
 		using (var run = new PlayerRun())
 		{
+			// the battle: its heroes land, and a strong helper may win it, in their own time, so his button is tried every 15 frames
 			const string Button = "BattleUIRoot/ship_selector/panel/grid/btl_hero_ship_button(Clone)";
-			string[] o = Play(run, Recruits.Concat(new[] { "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03",
+			string[] o = Play(run, new[] { "press sim_main_ui/anc_bottom_right/root_map/button", "press map_symbol_icon_2d(Clone)/icon", "press quest_cell(Clone)",
+				"press quest_cell(Clone)/detail/start", "press sortie_select_window(Clone)/start_button", Dialog + "noyes_yes", "press sortie_helper_button_cell(Clone)",
+				"frames 100", "press buttons/skip/button", "frames 200", "press BattleUIRoot/start_btn" }
+				.Concat(Enumerable.Repeat(new[] { "frames 15", "tree " + Button, "press " + Button, "show" }, 12).SelectMany(l => l))
+				.Concat(new[] { "press BattleUIRoot/skill_play_btn", "show" }).ToArray());
+			// his button lit once his skill is ready, his skill's info on its tap, its cut-in when fired (by the skill button, or by his
+			// button tapped again while it aims)
+			string battle = string.Join("", o);
+			Assert.Contains("skill_eff [UISprite]", battle);
+			Assert.Contains("BattleUIRoot/skill_info/bg/name = Captain's Rally", battle);
+			Assert.Contains("BattleUIRoot/skill_info/bg/explanation = Rallies himself and wins back his strength.", battle);
+			Assert.Contains("skill_cut_in(Clone)/anim/name = Captain's Rally", battle);
+
+			// the next start: the crew Mary (Master Gunner, cannon rate +10%) put aboard, his hero info with his skills
+			o = Play(run, Recruits.Concat(new[] { "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03",
 				"press hero_info_part(Clone)/attach/crew_slot", "press crew_icon(Clone)#2", "press crew/info/set", "press crew_setting(Clone)/dialog/window/ok",
-				"press crew_setting(Clone)_full_window/close_button", "show", "press hero_skill_cell(Clone)/btn", "show", "press hero_skill_cell(Clone)#2/def", "show",
-				"press hero_list_part(Clone)_full_window/close_button", "press sim_main_ui/anc_bottom_right/root_map/button", "press map_symbol_icon_2d(Clone)/icon",
-				"press quest_cell(Clone)", "press quest_cell(Clone)/detail/start", "press sortie_select_window(Clone)/start_button", Dialog + "noyes_yes",
-				"press sortie_helper_button_cell(Clone)", "frames 100", "press buttons/skip/button", "frames 200", "press BattleUIRoot/start_btn", "frames 120",
-				"tree " + Button, "press " + Button, "show", "press BattleUIRoot/skill_play_btn", "show" }).ToArray());
-			// his skills, and the crew's Master Gunner (cannon rate +10%): the crew bonus names its cannon bonus, and his cannon rises
+				"press crew_setting(Clone)_full_window/close_button", "show", "press hero_skill_cell(Clone)/btn", "show", "press hero_skill_cell(Clone)#2/def", "show" }).ToArray());
+			// his skills; the crew bonus names the cannon bonus, and his cannon rises
 			Assert.Contains("attach/skills/scroll/grid/hero_skill_cell(Clone)/btn/name = Captain's Rally", o[12]);
 			Assert.Contains("attach/skills/scroll/grid/hero_skill_cell(Clone)/def/name = Steady Hands", o[12]);
 			Assert.Contains("[006aff]Cannon up[-][-]", o[12].Split('\n').First(l => l.Contains("attach/crew_skill/bonus/label")));
@@ -282,11 +293,6 @@ public class MenuTests
 			Assert.Contains("attach/skills/mini/caption = Rallies himself and wins back his strength.", o[14]);
 			Assert.Contains("attach/skills/mini/name = Steady Hands", o[16]);
 			Assert.Contains("attach/skills/mini/caption = Learnt by clearing the awakening quest.", o[16]);
-			// the battle: his button lit, his skill's info on its tap, its cut-in when fired
-			Assert.Contains("skill_eff [UISprite]", o[30]);
-			Assert.Contains("BattleUIRoot/skill_info/bg/name = Captain's Rally", o[32]);
-			Assert.Contains("BattleUIRoot/skill_info/bg/explanation = Rallies himself and wins back his strength.", o[32]);
-			Assert.Contains("skill_cut_in(Clone)/anim/name = Captain's Rally", o[34]);
 		}
 	}
 
