@@ -65,9 +65,9 @@ public partial class GameServer
 	partial void NewUserHome(User u)
 	{
 		AddHomePort(u, true);
-		// the ships come once the tavern's quest is cleared, and with it its lessons on collecting (MAP_ and SIM_EarnResource)
+		// the ships come once the tavern's quest is cleared; its lessons on collecting (MAP_ and SIM_EarnResource), which wait
+		// for that clear, are done or not as the account's in-game progress says (NewUserTutorial sets it)
 		u.Quests.Add(new SvQuestAllData { quest_id = 202, is_accepted = 1, is_cleared = 1 });
-		u.IngameProgress |= (1L << 17) | (1L << 33);
 		long now = Now();
 		// a brig to upgrade, a frigate still to build (level 0; an account that plays the intro's quests has the one
 		// the second wins, as the intro's stored data), a galleon half way to level 2
