@@ -148,6 +148,89 @@ public class HomeTests
 		}
 	}
 
+	// Every ship carries the deck cannon (part 1): in a quest battle it fires by itself once START is pressed, the
+	// flagship's and the enemy's (a shell each, their hits of 1), and a ship's cannon part shows its attack, range and
+	// interval, the attack higher after its upgrade.
+	[Fact]
+	public void TheDeckCannonFiresByItselfInABattle_ItsPartShowsAttackRangeAndInterval_TheUpgradeRaisesTheAttack()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.Play("press sim_main_ui/anc_bottom_right/root_map/button", "press map_symbol_icon_2d(Clone)/icon", "press quest_cell(Clone)",
+				"press quest_cell(Clone)/detail/start", "press sortie_select_window(Clone)/start_button", "press window_dialog_/frame/dialog_/position/buttons/noyes_yes",
+				"press sortie_helper_button_cell(Clone)", "frames 100", "press buttons/skip/button", "frames 200", "press BattleUIRoot/start_btn", "frames 45", "tree battle/fly",
+				"frames 30", "show", "frames 30", "show", "frames 30", "show", "frames 30", "show");
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(o[13], "FlyObject\\(Clone\\) \\[FlyObject\\]").Count);
+			Assert.Contains("battle/sprites/damage_label(Clone)/label = 1\n", string.Join("", o[15..]));
+
+			const string Cell = "sim_obj_info_window(Clone)/cell/";
+			o = run.Play(Arrival[0], Arrival[3], "press ship_02_mdl(Clone)", "press FleetSetUI/root/set_01/root_button01", "frames 30",
+				"press shipobj/panel/grid/obj_icon(Clone)/button", "show", "press sim_obj_info_window(Clone)/upgrade_button",
+				"press shipobj/panel/grid/obj_icon(Clone)/button", "show");
+			Assert.Contains(Cell + "status_1/title = Attack\n", o[7]);
+			Assert.Contains(Cell + "status_1/before = Low\n", o[7]);
+			Assert.Contains(Cell + "status_2/title = Range\n", o[7]);
+			Assert.Contains(Cell + "status_2/after = 300\n", o[7]);
+			Assert.Contains(Cell + "status_3/title = Interval\n", o[7]);
+			Assert.Contains(Cell + "status_3/after = 2 s\n", o[7]);
+			Assert.Contains("GameServer: game/UpgradeUserShipObj.do res=0", o[8]);
+			Assert.Contains(Cell + "status_1/before = High\n", o[10]);	// attack 15 at Lv.2
+			Assert.Contains("sim_obj_info_window(Clone)/now_level = Lv.2", o[10]);
+		}
+	}
+
+	// The galleon, finished, needs a design drawing for its level 3: a tap on it plays the drawing tutorial once, its
+	// upgrade is refused without the drawing; the treasure box of the reef gives one, and the item box's Drawings tab
+	// leads to the upgrade, which takes the drawing and the gold.
+	[Fact]
+	public void TheGalleonsNextLevelNeedsADrawing_TheTutorialPlaysOnce_TheUpgradeIsRefusedWithoutIt_TheDrawingTabsUpgradePaysIt()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Window = "sim_ship_level_up_window_2(Clone)/";
+			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << 22 | 1L << 24 | 1L << (int)TutorialIngameDef.SIM_ShipDesignDrawing)),
+				Arrival[0], Arrival[1], Arrival[2], Arrival[3],
+				"press ship_04_mdl(Clone)", "press FleetSetUI/root/set_02/root_button03", "press position/buttons/confirm", "press ship_04_mdl(Clone)", "show", "tree tutorial_focus_circle",
+				"press tap", "press FleetSetUI/root/set_01/root_button02", "show", "press " + Window + "upgrade_button", "show", "press ship_04_mdl(Clone)", "show",
+				// quest 101 won, then the reef's treasure box
+				"press sim_main_ui/anc_bottom_right/root_map/button", "press map_symbol_icon_2d(Clone)/icon", "press quest_cell(Clone)",
+				"press quest_cell(Clone)/detail/start", "press sortie_select_window(Clone)/start_button", "press window_dialog_/frame/dialog_/position/buttons/noyes_yes",
+				"press sortie_helper_button_cell(Clone)", "frames 100", "press buttons/skip/button", "frames 200", "press BattleUIRoot/start_btn", "frames 1800",
+				"press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200", "press buttons/skip/button", "frames 200",
+				"press questclear_animation/wall", "frames 100", "press questclear_ship_window(Clone)/root/button", "frames 200",
+				"press map_treasure_icon_2d(Clone)/treasure/button", "frames 200", "show", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100",
+				"press questclear_landmark_window(Clone)/root/button", "frames 100", "press MapUIRoot/anc_bottom_right/sim_button",
+				// the gold ship's store makes up the 4,500 gold
+				"press _sim_resourceship_gold_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03",
+				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_item_box", "press item_box_list(Clone)/tabs3/tab3", "show",
+				"press item_box_cell(Clone)/buttons/use", "show", "press " + Window + "upgrade_button", "show",
+				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_item_box", "press item_box_list(Clone)/tabs3/tab3", "show");
+			Assert.Contains("text_box/label = [282828]Design drawings unlock new ships.[-]", o[9]);
+			Assert.Contains("FleetSetUI/root/set_01/root_button02/drawing/cost = [FF0000]0/1[-]", o[9]);
+			Assert.Contains("tutorial_focus_circle [", o[10]);
+			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[11]);
+			Assert.Contains(Window + "upgrade_button/gold = 4,500 gold", o[13]);
+			Assert.Contains(Window + "upgrade_button/drawing/cost =    0/1", o[13]);
+			Assert.Contains(Window + "marine/label = Where to get", o[13]);
+			Assert.Contains(Window + "marine/area/title = Coral Sea", o[13]);
+			Assert.Contains("Not enough design drawings.", o[15]);
+			Assert.DoesNotContain("UpgradeUserShip.do", o[14]);
+			Assert.Contains("gold=3500", o[15]);
+			Assert.Contains("FleetSetUI/root/set_01/root_button02/drawing/cost = [FF0000]0/1[-]", o[17]);
+			Assert.DoesNotContain("text_box/label", o[17]);	// the tutorial plays once
+
+			Assert.Contains("Galleon Drawingx1", o[42]);
+			Assert.Contains("item_box_cell(Clone)/name = Galleon Drawing", o[53]);
+			Assert.Contains("item_box_cell(Clone)/num = Owned: 1/1", o[53]);
+			Assert.Contains("item_box_cell(Clone)/buttons/use/label = Upgrade", o[53]);
+			Assert.Contains(Window + "upgrade_button/drawing/cost =    1/1", o[55]);
+			Assert.Contains("GameServer: game/UpgradeUserShip.do res=0", o[56]);
+			Assert.Contains("gold=700", o[57]);	// 5,200 less 4,500
+			Assert.Contains("item_box_list(Clone)/tabs3/tab3 = on", o[61]);
+			Assert.DoesNotContain("Galleon Drawing", o[61]);	// the drawing is spent
+		}
+	}
+
 	[Fact]
 	public void MailBadgeShowsWhilePresentsAreUnread_TheEmptiedBoxClearsIt()
 	{
