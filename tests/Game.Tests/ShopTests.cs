@@ -165,12 +165,13 @@ public class ShopTests
 		using (var run = new PlayerRun())
 		{
 			// the present's two recruits join; the first mate (rarity 1, cap 20) trains with two monkeys, then evolves with a recruit
+			// (the welcome present's Monkey Lady and Parrot head the training and evolution lists)
 			const string Evolve = "press compose_main/evolve";
 			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_mailbox", "press present_box_list(Clone)/all_receive", Yes.Replace("yesno", "noyes"),
 				"press present_box_list(Clone)_full_window/close_button", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_compose/btn",
-				Evolve, "frames 30", "press dummy_cell#3/hero_icon(Clone)/button", "show", "back", "press compose_main/training", "frames 30", "press dummy_cell#3/hero_icon(Clone)/button",
+				Evolve, "frames 30", "press dummy_cell#4/hero_icon(Clone)/button", "show", "back", "press compose_main/training", "frames 30", "press dummy_cell#4/hero_icon(Clone)/button",
 				"press dummy_cell#1/item_icon(Clone)/button", "press dummy_cell#1/item_icon(Clone)/button", "press compose_select/upgrade", "frames 200",
-				"press compose_select/result/ok", "back", Evolve, "frames 30", "press dummy_cell#1/hero_icon(Clone)/button", "press dummy_cell#3/hero_icon(Clone)/button", "show",
+				"press compose_select/result/ok", "back", Evolve, "frames 30", "press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#4/hero_icon(Clone)/button", "show",
 				"press compose_select/upgrade", Yes, "frames 200", "show");
 			Assert.Contains("button/state = 19 levels to go", o[9]);
 			Assert.DoesNotContain("compose_select/base/name", o[9]);
@@ -182,6 +183,106 @@ public class ShopTests
 			Assert.Contains("compose_select/result/desc_2 = Rarity +1", o[28]);
 			Assert.Contains("compose_select/base/evolve/now = Lv.30", o[28]);
 			Assert.Contains("food=2470", o[28]);	// 230 for the training, 300 for the evolution
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	// the count the item box shows under an item's name
+	static int Owned(string shown, string name)
+	{
+		string rest = shown.Substring(shown.IndexOf("item_box_cell(Clone)/name = " + name + "\n"));
+		return int.Parse(rest.Substring(rest.IndexOf("num = Owned: ") + 13).Split('\n')[0]);
+	}
+
+	// The welcome present's items, from the mailbox to the item box
+	static readonly string[] Welcome = { "press sim_main_ui/anc_left/tab/grid/root_mailbox", "press present_cell(Clone)/open",
+		"press window_dialog_/frame/dialog_/position/buttons/confirm", "press present_box_list(Clone)_full_window/close_button" };
+
+	[Fact]
+	public void ResourceTickets_FromTheWelcomePresent_AddTheirGold_PastTheCapAsk_AtTheCapAreRefused_AFoodTicketAddsItsFood()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Gold = "press item_box_cell(Clone)#4/buttons/use", Dialog = "press window_dialog_/frame/dialog_/position/buttons/";
+			string[] o = Play(run, Welcome.Concat(new[] { "press sim_main_ui/anc_left/tab/grid/root_item_box", "show",
+				Gold, "show", Gold, "show", Dialog + "yesno_no", "show", Gold, Dialog + "yesno_yes", "show", Gold, "show",
+				"press item_box_cell(Clone)#5/buttons/use", "show" }).ToArray());
+			foreach (string name in new[] { "PvP potion", "Gold ticket 5,000", "Food ticket 5,000", "Parrot", "Monkey Lady" })
+				Assert.Contains("item_box_cell(Clone)/name = " + name + "\n", o[5]);
+			Assert.Contains("gold=4500", o[5]);
+			// 5,000 gold added, then past the cap the dialog asks: No keeps the ticket, Yes fills the gold to the cap
+			Assert.Contains("gold=9500", o[7]);
+			Assert.Equal(2, Owned(o[7], "Gold ticket 5,000"));
+			Assert.Contains("dialog_/scroll/text = [282828]Some of it will be lost at the maximum. Use it?[-]", o[9]);
+			Assert.Contains("gold=9500", o[11]);
+			Assert.Equal(2, Owned(o[11], "Gold ticket 5,000"));
+			Assert.Contains("gold=10000", o[14]);
+			Assert.Equal(1, Owned(o[14], "Gold ticket 5,000"));
+			// at the cap: the warning, and the ticket kept
+			Assert.Contains("instant_message(Clone)/table/grid/text(Clone) = That resource is already full.", o[16]);
+			Assert.Equal(1, Owned(o[16], "Gold ticket 5,000"));
+			Assert.Contains("gold=10000 food=8000", o[18]);
+			Assert.DoesNotContain("Food ticket", o[18]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	[Fact]
+	public void PvPPotion_FullPointsAreRefused_ThePvPCostDialogsPotionButtonAndTheItemBoxRestoreThem()
+	{
+		using (var run = new PlayerRun())
+		{
+			// a PvP battle started and given up costs a point; five leave none
+			string[] battle = { "press sim_main_ui/anc_bottom_right/root_pvp/pvp_button", "press sortie_select_window(Clone)/start_button",
+				"press window_dialog_/frame/dialog_/position/buttons/noyes_yes" };
+			string[] giveUp = { "frames 100", "press BattleUIRoot/start_btn", "frames 30", "back", "press battle_menu(Clone)/end", "press result_window/next", "frames 200" };
+			const string Potion = "press item_box_cell(Clone)#3/buttons/use";
+			string[] lines = Welcome.Concat(new[] { "press sim_main_ui/anc_left/tab/grid/root_item_box", Potion, "show", "press item_box_list(Clone)_full_window/close_button" })
+				.Concat(Enumerable.Repeat(battle.Concat(giveUp), 5).SelectMany(x => x)).Concat(new[] { "show" }).Concat(battle)
+				.Concat(new[] { "show", "press Button03_potion", "show" }).Concat(giveUp)
+				.Concat(new[] { "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_item_box", Potion, "show" }).ToArray();
+			string[] o = Play(run, lines);
+			Assert.Contains("instant_message(Clone)/table/grid/text(Clone) = The PvP points are already full.", o[6]);
+			Assert.Contains("pvp_button/cost =    5/5", o[6]);
+			Assert.Contains("pvp_button/cost =    0/5", o[58]);
+			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough PvP points", o[62]);
+			Assert.Contains("Button03_potion/label = Use a potion\\n    2", o[62]);
+			// the potion fills the points, and the battle takes one of them
+			Assert.Contains("GameServer: game/UseItem.do res=0", o[63]);
+			Assert.Contains("GameServer: game/ConsumePvPCost.do res=0", o[63]);
+			Assert.Contains("scene: battle", o[64]);
+			Assert.Contains("GameServer: game/UseItem.do res=0", o[74]);
+			Assert.Contains("pvp_button/cost =    9/5", o[75]);
+			Assert.DoesNotContain("PvP potion", o[75]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	[Fact]
+	public void MonkeyLady_TrainsAndOpensACrewSlot_TheParrotEvolvesAHeroAtItsCapInPlaceOfAHero()
+	{
+		using (var run = new PlayerRun())
+		{
+			// the first mate (rarity 1, cap 20) trains with the Monkey Lady and a monkey, then evolves with the Parrot
+			string[] o = Play(run, Welcome.Concat(new[] { "press sim_main_ui/anc_left/tab/grid/root_compose/btn", "press compose_main/training", "frames 30",
+				"press dummy_cell#4/hero_icon(Clone)/button", "press dummy_cell#2/item_icon(Clone)/button", "press dummy_cell#1/item_icon(Clone)/button", "show",
+				"press compose_select/upgrade", "frames 300", "show", "press compose_select/result/ok", "back", "press compose_main/evolve", "frames 30",
+				"press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#1/item_icon(Clone)/button", "show",
+				"press compose_select/upgrade", "press window_dialog_/frame/dialog_/position/buttons/yesno_yes", "frames 200", "show" }).ToArray());
+			Assert.Contains("compose_select/base/name = First mate", o[10]);
+			Assert.Contains("compose_select/upgrade/cost =     230", o[10]);
+			Assert.Contains("GameServer: game/Combine.do res=0", o[11]);
+			Assert.Contains("compose_select/result/desc_1 = Level +19", o[13]);
+			Assert.Contains("compose_select/result/desc_2 = Crew slots +1", o[13]);
+			// the Parrot alone is the evolution's material
+			Assert.Contains("compose_select/base/evolve/next = Lv.30", o[20]);
+			Assert.Contains("compose_select/upgrade/cost =     300", o[20]);
+			Assert.Contains("GameServer: game/Evolve.do res=0", o[22]);
+			Assert.Contains("compose_select/result/desc_2 = Rarity +1", o[24]);
+			Assert.Contains("compose_select/base/evolve/now = Lv.30", o[24]);
+			Assert.Contains("list/count = Heroes 2/50", o[24]);
+			Assert.DoesNotContain("dummy_cell/item_icon(Clone)", o[24]);	// the Parrot is gone
+			Assert.Contains("food=2470", o[24]);	// 230 for the training, 300 for the evolution
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
