@@ -65,6 +65,7 @@ public class BtlMain : MonoBehaviour
 	bool						m_next_scene_done;
 	bool						m_first_clear;			// 初めてクリアした（スキップ設定でも終了ドラマを見せる）
 	bool						m_no_result_data;		// 終了通信をしない戦闘（報酬のページがない）
+	bool						m_result_tutorial_requested;	// 獲得ページのチュートリアルを求めた
 
 	//=========================================================
 	// Unity
@@ -161,6 +162,10 @@ public class BtlMain : MonoBehaviour
 			// リザルト画面は最後のページで自分を消す
 			if ( m_ui_result == null ) {
 				ChangeMode( HasHelper() ? BATTLE_MODE.FRIEND_REQUEST : BATTLE_MODE.NEXT_SCENE );
+			}
+			else if ( !m_result_tutorial_requested && m_ui_result.m_contents02 != null && m_ui_result.m_contents02.gameObject.activeSelf ) {
+				m_result_tutorial_requested = true;
+				TutorialManager.RequestTutorial_Ingame( TutorialIngameDef.RTS_CrewDrop, TutorialIngameDef.RTS_WantedPoster, TutorialIngameDef.RTS_ShipDesignDrawing );	// 獲得ページ：仲間・手配書・設計図の初回説明
 			}
 			break;
 		case BATTLE_MODE.FRIEND_REQUEST:
