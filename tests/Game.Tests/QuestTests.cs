@@ -243,13 +243,63 @@ public class QuestTests
 				"frames 100")), Wall, "frames 100", Home, Map, "show", "press tap", Home, Map, "press MapUIRoot/anc_bottom_right/event_button", "show",
 				"press event_area_regular_cell(Clone)#2", "show"));
 			int n = o.Length;
-			Assert.Contains("text_box/label = [282828]Expeditions go on through several battles.[-]", o[n - 8]);
+			Assert.Contains("text_box/label = [282828]Expeditions go on through several battles.[-]", o[n - 10]);
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0"));
 			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[n - 7]);
 			Assert.Contains("event_area_regular_cell(Clone)/title = The Long Voyage", o[n - 3]);
 			Assert.DoesNotContain("lock = After the voyage briefing", o[n - 3]);
 			Assert.DoesNotContain("drama", o[n - 3]);
 			Assert.Contains("scene: expedition_map", o[n - 1]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	// a battle's result asks for the lessons of what it got when its items page opens: the wanted poster the
+	// player holds starts the poster lesson there, once; a tap ends it (reported) and the result goes on
+	[Fact]
+	public void TheResultsItemsPageStartsTheWantedPosterLessonOnce()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << (int)TutorialIngameDef.RTS_WantedPoster)),
+				Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "show", "press tap", "press result_window/next", "show"));
+			int i = Sortie.Length;
+			Assert.Contains("result_window/contents02/", o[i + 4]);
+			Assert.Contains("text_box/label = [282828]You found a wanted poster!", o[i + 4]);
+			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[i + 5]);
+			Assert.Contains("result_friend/", o[i + 7]);
+			Assert.DoesNotContain("wanted poster", o[i + 7]);
+		}
+	}
+
+	// quest 104, opened by the reef's treasure, wins a ship still to build: its window starts the scout lessons,
+	// on the map (its OK, then the home port's button), at home (the build list, the new ship, its build), and
+	// at the pub (its icon, the scout), each reported once
+	[Fact]
+	public void Quest104sWonShipLeadsTheScoutLessons_FromTheMapToTheBuildAndThePubsScout()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Focus = "press tutorial_focus_circle/circle", Tap = "press tap";
+			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << (int)TutorialIngameDef.MAP_Scout | 1L << (int)TutorialIngameDef.SIM_Scout
+				| 1L << (int)TutorialIngameDef.SIM_Scout2)), Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next",
+				"press result_friend/cancel", "frames 100", "press buttons/skip/button", "frames 200", "press questclear_animation/wall", "frames 100",
+				"press questclear_ship_window(Clone)/root/button", "frames 200", "press map_treasure_icon_2d(Clone)/treasure/button", "frames 200",
+				"press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "press questclear_landmark_window(Clone)/root/button", "frames 100",
+				Hub, "show", Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)", "frames 200", "press BattleUIRoot/start_btn",
+				"frames 1800", "press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200", "press questclear_animation/wall", "frames 100", "show",
+				Tap, Focus, Focus, "frames 200", "show", Tap, "frames 30", Focus, "frames 30", Focus, "frames 30", Focus, "frames 100", "show",
+				Tap, "frames 30", Focus, "frames 30", Focus, "frames 100", "show"));
+			int n = o.Length;
+			Assert.Contains("quest_cell(Clone)/title = The Scout's Frigate", o[n - 37]);
+			Assert.Contains("questclear_ship_window(Clone)/root/name = Cannon Ship", o[n - 22]);
+			Assert.Contains("text_box/label = [282828]Wanted posters bring heroes to the scout.", o[n - 22]);
+			Assert.Contains("scene: sim", o[n - 17]);
+			Assert.Contains("text_box/label = [282828]Visit the scout.", o[n - 17]);
+			Assert.Contains("GameServer: game/UpgradeUserShip.do res=0", o[n - 10]);
+			Assert.Contains("text_box/label = [282828]Scout a hero with your poster.", o[n - 8]);
+			Assert.Contains("scene: scout", o[n - 1]);
+			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0").Count);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
