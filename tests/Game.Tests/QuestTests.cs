@@ -243,7 +243,7 @@ public class QuestTests
 				"frames 100")), Wall, "frames 100", Home, Map, "show", "press tap", Home, Map, "press MapUIRoot/anc_bottom_right/event_button", "show",
 				"press event_area_regular_cell(Clone)#2", "show"));
 			int n = o.Length;
-			Assert.Contains("text_box/label = [282828]Expeditions go on through several battles.[-]", o[n - 10]);
+			Assert.Contains("text_box/label = [282828]Expeditions go on through several battles.[-]", o[n - 8]);
 			Assert.Single(System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0"));
 			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[n - 7]);
 			Assert.Contains("event_area_regular_cell(Clone)/title = The Long Voyage", o[n - 3]);
