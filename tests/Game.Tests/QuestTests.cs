@@ -18,6 +18,16 @@ public class QuestTests
 			"press result_friend/cancel", "frames 200");
 	}
 
+	// quest 101 sailed (its stories skipped) and won, its ship's window closed, and the reef's treasure opened,
+	// which opens quest 104
+	static string[] ToThe104()
+	{
+		return Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next", "press result_friend/cancel",
+			"frames 100", "press buttons/skip/button", "frames 200", "press questclear_animation/wall", "frames 100", "press questclear_ship_window(Clone)/root/button", "frames 200",
+			"press map_treasure_icon_2d(Clone)/treasure/button", "frames 200", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100",
+			"press questclear_landmark_window(Clone)/root/button", "frames 100");
+	}
+
 	static string[] Then(string[] first, params string[] more)
 	{
 		var all = new string[first.Length + more.Length];
@@ -282,11 +292,7 @@ public class QuestTests
 		{
 			const string Focus = "press tutorial_focus_circle/circle", Tap = "press tap";
 			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << (int)TutorialIngameDef.MAP_Scout | 1L << (int)TutorialIngameDef.SIM_Scout
-				| 1L << (int)TutorialIngameDef.SIM_Scout2)), Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next",
-				"press result_friend/cancel", "frames 100", "press buttons/skip/button", "frames 200", "press questclear_animation/wall", "frames 100",
-				"press questclear_ship_window(Clone)/root/button", "frames 200", "press map_treasure_icon_2d(Clone)/treasure/button", "frames 200",
-				"press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "press questclear_landmark_window(Clone)/root/button", "frames 100",
-				Hub, "show", Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)", "frames 200", "press BattleUIRoot/start_btn",
+				| 1L << (int)TutorialIngameDef.SIM_Scout2)), Then(ToThe104(), Hub, "show", Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)", "frames 200", "press BattleUIRoot/start_btn",
 				"frames 1800", "press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200", "press questclear_animation/wall", "frames 100", "show",
 				Tap, Focus, Focus, "frames 200", "show", Tap, "frames 30", Focus, "frames 30", Focus, "frames 30", Focus, "frames 100", "show",
 				Tap, "frames 30", Focus, "frames 30", Focus, "frames 100", "show"));
@@ -301,6 +307,48 @@ public class QuestTests
 			Assert.Contains("scene: scout", o[n - 1]);
 			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0").Count);
 			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	// the reef's quests after 104, each opened by the one before: 107 cleared, the next sortie's window
+	// teaches the placing; 108's result the crew it drops; 110's battle its boss before the start; 110
+	// cleared, the next visit to the map the PvP button, which opens the PvP sortie; then home, the defence
+	[Fact]
+	public void TheReefsQuestsTo110LeadTheSortieCrewBossPvPAndDefenceLessons()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Focus = "press tutorial_focus_circle/circle", Tap = "press tap", Wall = "press questclear_animation/wall";
+			string[] sail = { Hub, Cell, Start, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)", "frames 200" };
+			string[] win = { "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200",
+				Wall, "frames 100" };
+			var lines = new System.Collections.Generic.List<string>(ToThe104());
+			lines.AddRange(Then(Then(sail, win), "press questclear_ship_window(Clone)/root/button", "frames 100"));
+			lines.AddRange(Then(Then(sail, win), Then(sail, win)));
+			// 108: the placing lesson on its sortie window, the crew lesson on its result
+			lines.AddRange(new[] { Hub, Cell, Start, "show", Tap, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)", "frames 200",
+				"press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "show", Tap, "press result_window/next", "press result_friend/cancel", "frames 200", Wall,
+				"frames 100" });
+			// 110: the boss lesson before its start
+			lines.AddRange(Then(Then(sail, "show", Tap), win));
+			// home and back to the map, the PvP lesson; its sortie closed, home, the defence lesson
+			lines.AddRange(new[] { "press MapUIRoot/anc_bottom_right/sim_button", "frames 200", Map, "frames 100", "show", Tap, Focus, "frames 100", "show", "back", "frames 30",
+				"press MapUIRoot/anc_bottom_right/sim_button", "frames 200", "show", Tap, Focus, "frames 100", Focus, "frames 100", "show" });
+			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << (int)TutorialIngameDef.MAP_SortieSelect3 | 1L << (int)TutorialIngameDef.RTS_CrewDrop
+				| 1L << (int)TutorialIngameDef.RTS_BossArea01 | 1L << (int)TutorialIngameDef.MAP_PvP | 1L << (int)TutorialIngameDef.SIM_DefenseSetting)), lines.ToArray());
+			int n = o.Length;
+			Assert.Contains("text_box/label = [282828]Place your ships before the battle.", o[n - 53]);
+			Assert.Contains("contents02/crews/crew_icon(Clone)/root/name = Reef Diver", o[n - 44]);
+			Assert.Contains("text_box/label = [282828]Crew won in battle join your ships.", o[n - 44]);
+			Assert.Contains("scene: battle", o[n - 30]);
+			Assert.Contains("text_box/label = [282828]A boss guards this area.", o[n - 30]);
+			Assert.Contains("text_box/label = [282828]Battle other captains in PvP.", o[n - 16]);
+			Assert.Contains("GameServer: game/ReadyPvPBattle.do res=0", o[n - 14]);
+			Assert.Contains("sortie_select_window(Clone)/pvp_menu/", o[n - 12]);
+			Assert.Contains("scene: sim", o[n - 7]);
+			Assert.Contains("text_box/label = [282828]Set the fleet that defends your port.", o[n - 7]);
+			Assert.Contains("sortie_select_window(Clone)/defense_setting_menu/", o[n - 1]);
+			Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0").Count);
 		}
 	}
 }
