@@ -351,4 +351,40 @@ public class QuestTests
 			Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0").Count);
 		}
 	}
+
+	// Storm Reach's quests after 212: 204 wins the gold resource ship, still to build, whose window starts the
+	// resource ship lessons: on the map (its OK), at home its build, then its upgrade; 207 cleared, the weekly
+	// quests' lesson on the map
+	[Fact]
+	public void StormReachs204And207LeadTheResourceShipAndWeeklyQuestLessons()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Focus = "press tutorial_focus_circle/circle", Tap = "press tap", Wall = "press questclear_animation/wall";
+			var lines = new System.Collections.Generic.List<string>(Then(ToThe104(), "press MapUIRoot/anc_bottom/area_open_button", "frames 100", "press buttons/skip/button",
+				"frames 300", Hub, "press buttons/skip/button", "frames 100", "back"));
+			lines.AddRange(Then(SailAndWin(), Wall, "frames 100"));
+			lines.AddRange(Then(SailAndWin(), Wall, "frames 100"));
+			// 204: its ship's window, the map's lesson, home: the build, the gold resource, its upgrade
+			lines.AddRange(Then(SailAndWin(), Wall, "frames 100", "show", "press questclear_ship_window(Clone)/root/button", "frames 100", "show", Tap, "frames 30", Focus,
+				"frames 100", "show", Tap, "frames 30", Focus, "frames 60", Focus, "frames 60", Focus, "frames 60", "show", Tap, "frames 30", Focus, "frames 60", Focus, "frames 60",
+				"show", Tap, "frames 30", Focus, "frames 60", "show", Tap));
+			// 207 from home's map button: its clear, the weekly quests' lesson
+			lines.AddRange(Then(SailAndWin(Map, "frames 100"), Wall, "frames 100", "show", Tap));
+			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << (int)TutorialIngameDef.MAP_ResourceShip
+				| 1L << (int)TutorialIngameDef.SIM_ResourceShip | 1L << (int)TutorialIngameDef.SIM_ResourceShip2 | 1L << (int)TutorialIngameDef.MAP_WeeklyQuest)), lines.ToArray());
+			int n = o.Length;
+			Assert.Contains("questclear_ship_window(Clone)/root/name = Gold Ship", o[n - 48]);
+			Assert.Contains("text_box/label = [282828]You won a resource ship!", o[n - 48]);
+			Assert.Contains("scene: sim", o[n - 43]);
+			Assert.Contains("text_box/label = [282828]The resource ship gathers gold.", o[n - 43]);
+			Assert.Contains("GameServer: game/UpgradeUserShip.do res=0", o[n - 36]);
+			Assert.Contains("text_box/label = [282828]Choose the gold resource.", o[n - 34]);
+			Assert.Contains("window_sim_ship_level_up_window_2(Clone)", o[n - 27]);
+			Assert.Contains("GameServer: game/UpgradeUserShip.do res=0", o[n - 24]);
+			Assert.Contains("text_box/label = [282828]Upgrade it to gather more.", o[n - 22]);
+			Assert.Contains("text_box/label = [282828]Weekly quests change every week.", o[n - 2]);
+			Assert.Equal(4, System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0").Count);
+		}
+	}
 }
