@@ -65,9 +65,9 @@ public partial class GameServer
 	partial void NewUserHome(User u)
 	{
 		AddHomePort(u, true);
-		// the ships come once the tavern's quest is cleared, and with it its lessons on collecting (MAP_ and SIM_EarnResource)
+		// the ships come once the tavern's quest is cleared; its lessons on collecting (MAP_ and SIM_EarnResource), which wait
+		// for that clear, are done or not as the account's in-game progress says (NewUserTutorial sets it)
 		u.Quests.Add(new SvQuestAllData { quest_id = 202, is_accepted = 1, is_cleared = 1 });
-		u.IngameProgress |= (1L << 17) | (1L << 33);
 		long now = Now();
 		// a brig to upgrade, a frigate still to build (level 0; an account that plays the intro's quests has the one
 		// the second wins, as the intro's stored data), a galleon half way to level 2
@@ -210,14 +210,18 @@ public partial class GameServer
 			hero.user_ship_id = ship.key;
 			return Ok(("user_data", UserData()));
 		};
-		// Stamina: the potion (item 8, PvP cost 9) and the gem product (category 19) refill the gauge, over its top if need be.
+		// Stamina: the potion (item 8, PvP cost 9) and the gem product (category 19) refill the gauge, over its top if need be;
+		// a gold or food ticket (item 1000, 2000) adds its id's worth up to the cap.
 		api["game/UseItem.do"] = f =>
 		{
 			int category = int.Parse(f["category"]), id = int.Parse(f["id"]);
 			SvItemData item = user.Item(category, id);
-			if ((category != 8 && category != 9) || item.num <= 0) return Error(1, "the item cannot be used");
+			if ((category != 8 && category != 9 && category != ItemDef.GOLD_RESOURCE_TICKET && category != ItemDef.FOOD_RESOURCE_TICKET) || item.num <= 0)
+				return Error(1, "the item cannot be used");
 			item.num--;
-			Recover(category == 9);
+			if (category == ItemDef.GOLD_RESOURCE_TICKET) user.Param.gold = Math.Min(user.Param.gold + id, user.Param.gold_max);
+			else if (category == ItemDef.FOOD_RESOURCE_TICKET) user.Param.food = Math.Min(user.Param.food + id, user.Param.food_max);
+			else Recover(category == 9);
 			return Ok(("user_data", UserData()));
 		};
 		api["game/PurchaseProduct.do"] = f =>
