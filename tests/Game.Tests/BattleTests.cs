@@ -363,4 +363,83 @@ public class BattleTests : IDisposable
 		Assert.True(EngineLoop.RunUntil(() => hero.m_ship_pl_idx == 1 || m_errors.Count > 0, 300));
 		Assert.Empty(m_errors);
 	}
+
+	// The third sea (The Far Deep) as a player reaches it: quest 101 won, the reef's treasure opens Storm Reach, whose
+	// quests 201 and 212 won open the third sea. Its quests: 301 (a fort), 302 (a sea monster), 303 (a treasure ship
+	// beside a raider; it wins the lighthouse), 307 (the Blue Corsair's colours); uncleared ones are listed first.
+	const string Map = "press sim_main_ui/anc_bottom_right/root_map/button", Hub = "press map_symbol_icon_2d(Clone)/icon", Cell = "press quest_cell(Clone)",
+		Yes = "press window_dialog_/frame/dialog_/position/buttons/noyes_yes", AreaOpen = "press MapUIRoot/anc_bottom/area_open_button", Skip = "press buttons/skip/button";
+	static readonly string[] Win = { Cell, Cell + "/detail/start", "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
+		"frames 100", Skip, "frames 200", "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next",
+		"press result_friend/cancel", "frames 200" };
+	static readonly string[] ToTheFarDeep = Lines(Map, Hub, Win, Skip, "frames 200", "press questclear_animation/wall", "frames 100",
+		"press questclear_ship_window(Clone)/root/button", "frames 200", "press map_treasure_icon_2d(Clone)/treasure/button", "frames 200",
+		"press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "press questclear_landmark_window(Clone)/root/button", "frames 100",
+		AreaOpen, "frames 100", Skip, "frames 300", Hub, Skip, "frames 100", "back", Hub, Win, "press questclear_animation/wall", "frames 100",
+		Hub, Win, "press questclear_animation/wall", "frames 100", AreaOpen, "frames 100", Skip, "frames 300", Hub, Skip, "frames 100", "back");
+	// the in-game tutorials of the battle kinds not yet done (19 to 21 the fort, monster and treasure ship, 41 the colours,
+	// 12 the landmark), nor the event seas' two
+	static readonly string Lessons = "--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << 19 | 1L << 20 | 1L << 21 | 1L << 41 | 1L << 12 | 1L << 22 | 1L << 24));
+
+	static string[] Lines(params object[] parts)
+	{
+		var all = new List<string>();
+		foreach (object p in parts) if (p is string s) all.Add(s); else all.AddRange((string[])p);
+		return all.ToArray();
+	}
+
+	// a quest of the third sea (its cell): the sortie, its lesson shown and closed, START, the result shown, back to the map
+	static string[] Sail(string cell)
+	{
+		return new[] { Hub, cell, cell + "/detail/start", "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
+			"frames 100", "show", "press tap", "frames 60", "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next",
+			"press result_window/next", "press result_friend/cancel", "frames 200", "press questclear_animation/wall", "frames 100" };
+	}
+
+	[Fact]
+	public void TheThirdSeasFortSeaMonsterAndTreasureShipEachPlayTheirLessonOnceAndAreWon()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith(Lessons, Lines(ToTheFarDeep, Sail(Cell), "press questclear_ship_window(Clone)/root/button", "frames 200",
+				Sail(Cell), Sail(Cell)));
+			string all = string.Join("", o);
+			int i = ToTheFarDeep.Length;
+			Assert.Contains("text_box/label = [282828]Forts do not move. Sink them with your cannons.[-]", o[i + 8]);
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
+			i += 21;
+			Assert.Contains("text_box/label = [282828]Sea monsters are strong. Aim at them together.[-]", o[i + 8]);
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
+			i += 19;
+			Assert.Contains("text_box/label = [282828]Treasure ships carry rich prizes.[-]", o[i + 8]);
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
+			// each lesson once, reported once
+			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(all, "NotifyIngameTutorial.do res=0").Count);
+			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(all, @"text_box/label = \[282828\]").Count);
+			Assert.DoesNotContain(run.Errors, e => e != null && e.Contains("Exception"));
+			Assert.DoesNotContain("Exception", all);
+		}
+	}
+
+	// quest 303 wins the lighthouse (landmark 11); quest 307's colours play their lesson and the player's green heroes hit the
+	// blue corsair harder; at home the lighthouse's lesson leads to the lighthouse and its info
+	[Fact]
+	public void Quest307sColoursPlayTheirLessonAndTheWonLighthouseStartsItsLessonAtHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Circle = "press tutorial_focus_circle/circle";
+			string[] o = run.PlayWith(Lessons, Lines(ToTheFarDeep, Sail(Cell + "#3"), Sail(Cell + "#3"), "press MapUIRoot/anc_bottom_right/sim_button",
+				"frames 300", "show", "press tap", "frames 60", Circle, "frames 60", "show", Circle, "frames 60"));
+			int i = ToTheFarDeep.Length + 19, n = o.Length;
+			Assert.Contains("text_box/label = [282828]Colours beat one another: use the strong one.[-]", o[i + 8]);
+			Assert.Contains(" beat Blue Corsair", o[i + 13]);
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
+			Assert.Contains("building_name_tag(Clone)/label = Lighthouse", o[n - 8]);
+			Assert.Contains("text_box/label = [282828]This landmark helps your port.[-]", o[n - 8]);
+			Assert.Contains("SimBuildingSetUI/root/param/name = Lighthouse", o[n - 3]);
+			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[n - 2]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
 }
