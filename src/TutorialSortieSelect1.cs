@@ -142,7 +142,7 @@ public class TutorialSortieSelect1 : TutorialPhaseSequenceBase
 		{
 			// The tap is forwarded to the real button before the helpers are destroyed and the
 			// step is marked done.
-			UIEventListener.Get(go).onClick(go);
+			go.GetComponent<IconBase>().m_touch_listenter.onClick(go);	// the icon listens on its button
 			UnityEngine.Object.Destroy(m_tutorial.m_arrow.gameObject);
 			UnityEngine.Object.Destroy(m_tutorial.m_focus.gameObject);
 			m_done = true;
@@ -199,7 +199,7 @@ public class TutorialSortieSelect1 : TutorialPhaseSequenceBase
 
 		void WaitTapHero(GameObject go)
 		{
-			UIEventListener.Get(go).onClick(go);
+			go.GetComponent<IconBase>().m_touch_listenter.onClick(go);	// the icon listens on its button
 			UnityEngine.Object.Destroy(m_tutorial.m_arrow.gameObject);
 			UnityEngine.Object.Destroy(m_tutorial.m_focus.gameObject);
 			m_done = true;
