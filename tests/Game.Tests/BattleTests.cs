@@ -70,6 +70,12 @@ public class BattleTests : IDisposable
 		public override Dictionary<string, Type> DataDefine { get { return new Dictionary<string, Type> { { "character_data.txt", typeof(CharacterData) } }; } }
 	}
 
+	// The shipped colour table (the colours' multipliers), as the common load adds it.
+	class ColorTblLoad : DataTableLoader
+	{
+		public override Dictionary<string, Type> DataDefine { get { return new Dictionary<string, Type> { { "color_type_data.txt", typeof(ColorTypeData) } }; } }
+	}
+
 	static SvShipAllData Ship(long key, params int[] added_objs)
 	{
 		var objs = Array.ConvertAll(added_objs, id => new SvShipObjectOne { user_ship_id = key, index = 0, level = 1, obj_id = id });
@@ -361,6 +367,41 @@ public class BattleTests : IDisposable
 		Assert.Single(main.m_player[0].m_soldier_exist);
 		PressStart(main);
 		Assert.True(EngineLoop.RunUntil(() => hero.m_ship_pl_idx == 1 || m_errors.Count > 0, 300));
+		Assert.Empty(m_errors);
+	}
+
+	// a hero's hit on a facility by the hero's and the facility's ship's colours (the shipped table): green against green as
+	// it was, green against blue half again with the label of a strong hit, green against red three quarters with that of a
+	// weak one
+	[Fact]
+	public void AColourStrongAgainstTheTargetsHitsHalfAgainWithTheStrongLabel_AWeakOneThreeQuarters()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "colors-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "Data", "GameConst"));
+		File.Copy(Path.Combine(Application.dataPath, "Download", "Data", "GameConst", "color_type_data.txt"), Path.Combine(dir, "Data", "GameConst", "color_type_data.txt"));
+		Downloaded.AddBundles(dir, "Assets/Download/");
+		Directory.Delete(dir, true);
+		DataTableManager.Instance.gameObject.AddComponent<ColorTblLoad>();
+		Assert.True(EngineLoop.RunUntil(() => !DataTableManager.IsLoading(), 10));
+		SvShipAllData mine = Ship(1);
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 20 }, crew_list = new SvUserCrewData[0] } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, Ship(2));
+		CharaHero hero = main.m_player[0].m_hero[0];
+		hero.CalcAttackParam();
+		ShipObject facility = main.GetShip(1, 0).GetShipObject()[0];
+		SvShipData enemy = main.GetShip(1, 0).m_sv_ship_data;
+		bool critical;
+		Assert.Equal(ColorTypeDef.GREEN, hero.GetColorType());
+		int plain = BtlFunc.CalcDamagePoint(out critical, hero, facility, Hit(DAMAGE_TYPE.PHYSICAL, 30, 1f));
+		Assert.True(plain >= 10, "plain " + plain);
+		Assert.Equal(DAMAGE_LABEL_TYPE.NORMAL_ATTACK, facility.GetDamageLabelType(hero, facility, PLAYER_TYPE.PLAYER, plain, 1f, 1f, false));
+		enemy.color = (int)ColorTypeDef.BLUE;
+		Assert.Equal((int)(plain * 1.5f), BtlFunc.CalcDamagePoint(out critical, hero, facility, Hit(DAMAGE_TYPE.PHYSICAL, 30, 1f)));
+		Assert.Equal(DAMAGE_LABEL_TYPE.BIG_ATTACK, facility.GetDamageLabelType(hero, facility, PLAYER_TYPE.PLAYER, plain, 1f, 1f, false));
+		enemy.color = (int)ColorTypeDef.RED;
+		Assert.Equal((int)(plain * 0.75f), BtlFunc.CalcDamagePoint(out critical, hero, facility, Hit(DAMAGE_TYPE.PHYSICAL, 30, 1f)));
+		Assert.Equal(DAMAGE_LABEL_TYPE.SMALL_ATTACK, facility.GetDamageLabelType(hero, facility, PLAYER_TYPE.PLAYER, plain, 1f, 1f, false));
+		Assert.False(critical);
 		Assert.Empty(m_errors);
 	}
 
