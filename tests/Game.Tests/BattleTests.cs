@@ -70,6 +70,12 @@ public class BattleTests : IDisposable
 		public override Dictionary<string, Type> DataDefine { get { return new Dictionary<string, Type> { { "character_data.txt", typeof(CharacterData) } }; } }
 	}
 
+	// The shipped colour table (the colours' multipliers), as the common load adds it.
+	class ColorTblLoad : DataTableLoader
+	{
+		public override Dictionary<string, Type> DataDefine { get { return new Dictionary<string, Type> { { "color_type_data.txt", typeof(ColorTypeData) } }; } }
+	}
+
 	static SvShipAllData Ship(long key, params int[] added_objs)
 	{
 		var objs = Array.ConvertAll(added_objs, id => new SvShipObjectOne { user_ship_id = key, index = 0, level = 1, obj_id = id });
@@ -362,5 +368,145 @@ public class BattleTests : IDisposable
 		PressStart(main);
 		Assert.True(EngineLoop.RunUntil(() => hero.m_ship_pl_idx == 1 || m_errors.Count > 0, 300));
 		Assert.Empty(m_errors);
+	}
+
+	// a hero's hit on a facility by the hero's and the facility's ship's colours (the shipped table): green against green as
+	// it was, green against blue half again with the label of a strong hit, green against red three quarters with that of a
+	// weak one
+	[Fact]
+	public void AColourStrongAgainstTheTargetsHitsHalfAgainWithTheStrongLabel_AWeakOneThreeQuarters()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "colors-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(Path.Combine(dir, "Data", "GameConst"));
+		File.Copy(Path.Combine(Application.dataPath, "Download", "Data", "GameConst", "color_type_data.txt"), Path.Combine(dir, "Data", "GameConst", "color_type_data.txt"));
+		Downloaded.AddBundles(dir, "Assets/Download/");
+		Directory.Delete(dir, true);
+		DataTableManager.Instance.gameObject.AddComponent<ColorTblLoad>();
+		Assert.True(EngineLoop.RunUntil(() => !DataTableManager.IsLoading(), 10));
+		SvShipAllData mine = Ship(1);
+		mine.soldiers = new[] { new SvSoldierTeamObj { hero = new SvUserHeroData { user_hero_id = 7, user_ship_id = 1, hero_id = 1, level = 1, hp = 50, atk = 20 }, crew_list = new SvUserCrewData[0] } };
+		BtlMain main = StartBattle(BATTLE_ID.TEST, 0, mine, Ship(2));
+		CharaHero hero = main.m_player[0].m_hero[0];
+		hero.CalcAttackParam();
+		ShipObject facility = main.GetShip(1, 0).GetShipObject()[0];
+		SvShipData enemy = main.GetShip(1, 0).m_sv_ship_data;
+		bool critical;
+		Assert.Equal(ColorTypeDef.GREEN, hero.GetColorType());
+		int plain = BtlFunc.CalcDamagePoint(out critical, hero, facility, Hit(DAMAGE_TYPE.PHYSICAL, 30, 1f));
+		Assert.True(plain >= 10, "plain " + plain);
+		Assert.Equal(DAMAGE_LABEL_TYPE.NORMAL_ATTACK, facility.GetDamageLabelType(hero, facility, PLAYER_TYPE.PLAYER, plain, 1f, 1f, false));
+		enemy.color = (int)ColorTypeDef.BLUE;
+		Assert.Equal((int)(plain * 1.5f), BtlFunc.CalcDamagePoint(out critical, hero, facility, Hit(DAMAGE_TYPE.PHYSICAL, 30, 1f)));
+		Assert.Equal(DAMAGE_LABEL_TYPE.BIG_ATTACK, facility.GetDamageLabelType(hero, facility, PLAYER_TYPE.PLAYER, plain, 1f, 1f, false));
+		enemy.color = (int)ColorTypeDef.RED;
+		Assert.Equal((int)(plain * 0.75f), BtlFunc.CalcDamagePoint(out critical, hero, facility, Hit(DAMAGE_TYPE.PHYSICAL, 30, 1f)));
+		Assert.Equal(DAMAGE_LABEL_TYPE.SMALL_ATTACK, facility.GetDamageLabelType(hero, facility, PLAYER_TYPE.PLAYER, plain, 1f, 1f, false));
+		Assert.False(critical);
+		Assert.Empty(m_errors);
+	}
+
+	// The third sea (The Far Deep) as a player reaches it: quest 101 won, the reef's treasure opens Storm Reach, whose
+	// quests 201 and 212 won open the third sea. Its quests: 301 (a fort), 302 (a sea monster), 303 (a treasure ship
+	// beside a raider; it wins the lighthouse), 307 (the Blue Corsair's colours); uncleared ones are listed first.
+	const string Map = "press sim_main_ui/anc_bottom_right/root_map/button", Hub = "press map_symbol_icon_2d(Clone)/icon", Cell = "press quest_cell(Clone)",
+		Yes = "press window_dialog_/frame/dialog_/position/buttons/noyes_yes", AreaOpen = "press MapUIRoot/anc_bottom/area_open_button", Skip = "press buttons/skip/button";
+	static readonly string[] Win = { Cell, Cell + "/detail/start", "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
+		"frames 100", Skip, "frames 200", "press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "press result_window/next",
+		"press result_friend/cancel", "frames 200" };
+	static readonly string[] ToTheFarDeep = Lines(Map, Hub, Win, Skip, "frames 200", "press questclear_animation/wall", "frames 100",
+		"press questclear_ship_window(Clone)/root/button", "frames 200", "press map_treasure_icon_2d(Clone)/treasure/button", "frames 200",
+		"press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "press questclear_landmark_window(Clone)/root/button", "frames 100",
+		AreaOpen, "frames 100", Skip, "frames 300", Hub, Skip, "frames 100", "back", Hub, Win, "press questclear_animation/wall", "frames 100",
+		Hub, Win, "press questclear_animation/wall", "frames 100", AreaOpen, "frames 100", Skip, "frames 300", Hub, Skip, "frames 100", "back");
+	// the in-game tutorials of the battle kinds not yet done (19 to 21 the fort, monster and treasure ship, 41 the colours,
+	// 12 the landmark), nor the event seas' two
+	static readonly string Lessons = "--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << 19 | 1L << 20 | 1L << 21 | 1L << 41 | 1L << 12 | 1L << 22 | 1L << 24));
+
+	static string[] Lines(params object[] parts)
+	{
+		var all = new List<string>();
+		foreach (object p in parts) if (p is string s) all.Add(s); else all.AddRange((string[])p);
+		return all.ToArray();
+	}
+
+	// a quest of the third sea (its cell): the sortie, its lesson shown and closed, START, the result shown, back to the map
+	static string[] Sail(string cell)
+	{
+		return new[] { Hub, cell, cell + "/detail/start", "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
+			"frames 100", "show", "press tap", "frames 60", "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next",
+			"press result_window/next", "press result_friend/cancel", "frames 200", "press questclear_animation/wall", "frames 100" };
+	}
+
+	[Fact]
+	public void TheThirdSeasFortSeaMonsterAndTreasureShipEachPlayTheirLessonOnceAndAreWon()
+	{
+		using (var run = new PlayerRun())
+		{
+			string[] o = run.PlayWith(Lessons, Lines(ToTheFarDeep, Sail(Cell), "press questclear_ship_window(Clone)/root/button", "frames 200",
+				Sail(Cell), Sail(Cell)));
+			string all = string.Join("", o);
+			int i = ToTheFarDeep.Length;
+			Assert.Contains("text_box/label = [282828]Forts do not move. Sink them with your cannons.[-]", o[i + 8]);
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
+			i += 21;
+			Assert.Contains("text_box/label = [282828]Sea monsters are strong. Aim at them together.[-]", o[i + 8]);
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
+			i += 19;
+			Assert.Contains("text_box/label = [282828]Treasure ships carry rich prizes.[-]", o[i + 8]);
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
+			// each lesson once, reported once
+			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(all, "NotifyIngameTutorial.do res=0").Count);
+			Assert.Equal(3, System.Text.RegularExpressions.Regex.Matches(all, @"text_box/label = \[282828\]").Count);
+			Assert.DoesNotContain(run.Errors, e => e != null && e.Contains("Exception"));
+			Assert.DoesNotContain("Exception", all);
+		}
+	}
+
+	// quest 303 wins the lighthouse (landmark 11); quest 307's colours play their lesson and the player's green heroes hit the
+	// blue corsair harder; at home the lighthouse's lesson leads to the lighthouse and its info
+	[Fact]
+	public void Quest307sColoursPlayTheirLessonAndTheWonLighthouseStartsItsLessonAtHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Circle = "press tutorial_focus_circle/circle";
+			string[] o = run.PlayWith(Lessons, Lines(ToTheFarDeep, Sail(Cell + "#3"), Sail(Cell + "#3"), "press MapUIRoot/anc_bottom_right/sim_button",
+				"frames 300", "show", "press tap", "frames 60", Circle, "frames 60", "show", Circle, "frames 60"));
+			int i = ToTheFarDeep.Length + 19, n = o.Length;
+			Assert.Contains("text_box/label = [282828]Colours beat one another: use the strong one.[-]", o[i + 8]);
+			Assert.Contains(" beat Blue Corsair", o[i + 13]);
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
+			Assert.Contains("building_name_tag(Clone)/label = Lighthouse", o[n - 8]);
+			Assert.Contains("text_box/label = [282828]This landmark helps your port.[-]", o[n - 8]);
+			Assert.Contains("SimBuildingSetUI/root/param/name = Lighthouse", o[n - 3]);
+			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[n - 2]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	// quest 301 won brings the Gun Brig (a middle-line ship, still to build) and the cannoneer Ines; the brig built at home, the
+	// next sortie's lesson has the player tap the brig and a red or white gunner, then sail: Ines commands the brig in the battle
+	[Fact]
+	public void TheCannoneerOnTheMiddleLinesBrigStartsTheSortieLessonAndSailsWithIt()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Circle = "press tutorial_focus_circle/circle";
+			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << 16 | 1L << 19 | 1L << 20 | 1L << 22 | 1L << 24)), Lines(ToTheFarDeep, Sail(Cell),
+				"press questclear_ship_window(Clone)/root/button", "frames 200", "press MapUIRoot/anc_bottom_right/sim_button", "frames 300",
+				"press window_info_window(Clone)/frame/close", "press sim_main_ui/anc_bottom_right/root_build/button", "show", "press select_tab_item_part(Clone)#3/button",
+				"press FleetSetUI/root/set_01/root_button02", "frames 60", Map, "press tap", Hub, Cell, Cell + "/detail/start", "frames 30", "show",
+				"press tap", "frames 30", Circle, "frames 30", Circle, "frames 30", "show", Circle, "frames 30", Yes, "press sortie_helper_button_cell(Clone)",
+				"frames 100", "press tap", "frames 60", "show", "press BattleUIRoot/start_btn", "frames 1800", "show"));
+			int i = ToTheFarDeep.Length + 21, n = o.Length;
+			Assert.Contains("select_tab_item_part(Clone)/name = Gun Brig", o[i + 5]);
+			Assert.Contains("GameServer: game/UpgradeUserShip.do res=0", o[i + 7]);
+			Assert.Contains("text_box/label = [282828]Choose the ships for the sortie.[-]", o[i + 15]);
+			Assert.Contains("sortie_select_window(Clone)/sortie_num = 2/3", o[i + 22]);
+			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[i + 23]);
+			Assert.Contains("btl_hero_ship_button(Clone)/name = Ines", o[n - 4]);
+			Assert.Contains("result_window/contents01/win = Victory", o[n - 1]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
 	}
 }
