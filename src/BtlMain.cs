@@ -222,7 +222,9 @@ public class BtlMain : MonoBehaviour
 				player.AllAttack();
 			}
 			m_player[0].BattleStartMode();
-			BtlUI.Instance.shipSelector.OnClickAllAttack();	// 全軍突撃の後：ヒーローのボタンはスキル発動に
+			if ( m_start_data == GameWork.s_btl_start_data ) {	// マップからの戦闘：全軍突撃の後、ヒーローのボタンはスキル発動に
+				BtlUI.Instance.shipSelector.OnClickAllAttack();
+			}
 			BtlUI.Instance.timeKeeper.SetBattleMode();
 			break;
 		case BATTLE_MODE.PRODUCT:
