@@ -38,11 +38,17 @@ public class ToolsTests
 	}
 
 	// In-game tests of the game's own that rest on the server's debug requests: a debug account,
-	// heroes and ships added (several at once), user data columns set and gems added. They run on a
-	// phone that holds the game's data: a start before them downloads it.
+	// heroes and ships added (several at once), user data columns set and gems added, and the
+	// in-game tutorials' tests whose lesson their tool prefab names (the test scene's setting). They
+	// run on a phone that holds the game's data: a start before them downloads it.
 	[Theory]
 	[InlineData("CharaDataAddtionSampleTest")]
 	[InlineData("ResourceUpdateSampleTest")]
+	[InlineData("IngameTutorial_06_sim_scout")]
+	[InlineData("IngameTutorial_15_sim_defense_setting")]
+	[InlineData("IngameTutorial_27_map_sortie_select_3")]
+	[InlineData("IngameTutorial_28_map_resource_ship")]
+	[InlineData("IngameTutorial_36_sim_scout2")]
 	public void InGameTestOnTheDebugRequestsPasses(string test)
 	{
 		using (var run = new PlayerRun())
