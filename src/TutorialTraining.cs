@@ -355,8 +355,8 @@ public class TutorialTraining : TutorialPhaseSequenceBase
 			break;
 		}
 
-		GameObject go = icon.icon.gameObject;
 		UISprite sprite = icon.icon.GetButtonSprite();
+		GameObject go = sprite.gameObject;	// the icon's button child takes the taps
 
 		m_circle = FocusCircle.Create();
 
