@@ -2,24 +2,28 @@ using UnityEngine;
 
 namespace Host
 {
-	// A press on a world object of the home base (a building, a ship, or a model part of one): the
-	// finger lands on the screen point of the object's collider, and the scene camera hears the tap as NGUI's fall-through sends it
-	// (SimCamera.OnClick -> SimTapManager -> the game's ray to the object's collider).
+	// A press on a world object of the home base (a building, a ship, or a model part of one) or of a battle (a ship, the sea): the
+	// finger lands on the screen point of the object's collider, is held a few frames as a finger's tap lasts, and the scene camera
+	// hears the tap as NGUI's fall-through sends it (SimCamera.OnClick -> SimTapManager -> the game's ray to the object's collider;
+	// BtlCamera.OnClick -> UIBtlTouchOperator, whose ray goes through NGUI's last touch position).
 	// A drag of one: the finger goes down on the object, moves a frame at a time to the screen point of the world point X Z (at
 	// the object's height) and is lifted, the scene camera hearing OnPress, OnDragStart, OnDrag, OnDragEnd and the release as
 	// NGUI sends them (SimCamera.OnDrag -> SimTapManager -> the game's drag handlers).
 	public static partial class Commands
 	{
-		const int DragFrames = 10;
+		const int DragFrames = 10, HoldFrames = 3;
 
 		static partial void TapWorld(GameObject go, ref bool tapped)
 		{
 			Collider col = go.GetComponentInParent<Collider>();
-			SimCamera cam = Object.FindObjectOfType<SimCamera>();
+			GameCamera cam = Object.FindObjectOfType<GameCamera>();
 			if (col == null || cam == null || Camera.main == null) return;
 			Vector3 screen = Camera.main.WorldToScreenPoint(col.bounds.center);
-			UICamera.currentTouch = new UICamera.MouseOrTouch { pos = new Vector2(screen.x, screen.y), current = cam.gameObject };
+			var touch = new UICamera.MouseOrTouch { pos = new Vector2(screen.x, screen.y), current = cam.gameObject };
+			UICamera.currentTouch = touch;
+			UICamera.lastTouchPosition = touch.pos;
 			UICamera.Notify(cam.gameObject, "OnPress", true);
+			for (int i = 0; i < HoldFrames; i++) { EngineLoop.Step(); UICamera.currentTouch = touch; }
 			UICamera.Notify(cam.gameObject, "OnPress", false);
 			UICamera.Notify(cam.gameObject, "OnClick", null);
 			UICamera.currentTouch = null;
