@@ -310,9 +310,11 @@ public class QuestTests
 		}
 	}
 
-	// the reef's quests after 104, each opened by the one before: 107 cleared, the next sortie's window
+	// the reef's quests after 104, each opened by the one before: 106 cleared, its route to the Lagoon, which
+	// produces, the resource dialog and the map's collecting lesson; 107 cleared, the next sortie's window
 	// teaches the placing; 108's result the crew it drops; 110's battle its boss before the start; 110
-	// cleared, the next visit to the map the PvP button, which opens the PvP sortie; then home, the defence
+	// cleared, the next visit to the map the PvP button, which opens the PvP sortie (its picture guide
+	// closed); then home, the defence
 	[Fact]
 	public void TheReefsQuestsTo110LeadTheSortieCrewBossPvPAndDefenceLessons()
 	{
@@ -324,7 +326,10 @@ public class QuestTests
 				Wall, "frames 100" };
 			var lines = new System.Collections.Generic.List<string>(ToThe104());
 			lines.AddRange(Then(Then(sail, win), "press questclear_ship_window(Clone)/root/button", "frames 100"));
-			lines.AddRange(Then(Then(sail, win), Then(sail, win)));
+			// 106: its route to the Lagoon, which produces: the resource dialog, then the map's collecting lesson
+			lines.AddRange(Then(Then(sail, win), "frames 200", "show", "press window_dialog_/frame/dialog_/position/buttons/system", "frames 200", "show", Tap, Focus,
+				"frames 100"));
+			lines.AddRange(Then(sail, win));
 			// 108: the placing lesson on its sortie window, the crew lesson on its result
 			lines.AddRange(new[] { Hub, Cell, Start, "show", Tap, "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)", "frames 200",
 				"press BattleUIRoot/start_btn", "frames 1800", "press result_window/next", "show", Tap, "press result_window/next", "press result_friend/cancel", "frames 200", Wall,
@@ -332,23 +337,27 @@ public class QuestTests
 			// 110: the boss lesson before its start
 			lines.AddRange(Then(Then(sail, "show", Tap), win));
 			// home and back to the map, the PvP lesson; its sortie closed, home, the defence lesson
-			lines.AddRange(new[] { "press MapUIRoot/anc_bottom_right/sim_button", "frames 200", Map, "frames 100", "show", Tap, Focus, "frames 100", "show", "back", "frames 30",
+			lines.AddRange(new[] { "press MapUIRoot/anc_bottom_right/sim_button", "frames 200", Map, "frames 100", "show", Tap, Focus, "frames 100", "press tutorial_explanation/close_button", "show", "back", "frames 30",
 				"press MapUIRoot/anc_bottom_right/sim_button", "frames 200", "show", Tap, Focus, "frames 100", Focus, "frames 100", "show" });
 			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << (int)TutorialIngameDef.MAP_SortieSelect3 | 1L << (int)TutorialIngameDef.RTS_CrewDrop
-				| 1L << (int)TutorialIngameDef.RTS_BossArea01 | 1L << (int)TutorialIngameDef.MAP_PvP | 1L << (int)TutorialIngameDef.SIM_DefenseSetting)), lines.ToArray());
+				| 1L << (int)TutorialIngameDef.RTS_BossArea01 | 1L << (int)TutorialIngameDef.MAP_PvP | 1L << (int)TutorialIngameDef.SIM_DefenseSetting
+				| 1L << (int)TutorialIngameDef.MAP_EarnResource)), lines.ToArray());
 			int n = o.Length;
-			Assert.Contains("text_box/label = [282828]Place your ships before the battle.", o[n - 53]);
-			Assert.Contains("contents02/crews/crew_icon(Clone)/root/name = Reef Diver", o[n - 44]);
-			Assert.Contains("text_box/label = [282828]Crew won in battle join your ships.", o[n - 44]);
-			Assert.Contains("scene: battle", o[n - 30]);
-			Assert.Contains("text_box/label = [282828]A boss guards this area.", o[n - 30]);
-			Assert.Contains("text_box/label = [282828]Battle other captains in PvP.", o[n - 16]);
-			Assert.Contains("GameServer: game/ReadyPvPBattle.do res=0", o[n - 14]);
+			Assert.Contains("window_dialog_/frame/title/label = A port that pays", o[n - 79]);
+			Assert.Contains("text_box/label = [282828]Quests can bring resources home.", o[n - 76]);
+			Assert.Contains("text_box/label = [282828]Place your ships before the battle.", o[n - 54]);
+			Assert.Contains("contents02/crews/crew_icon(Clone)/root/name = Reef Diver", o[n - 45]);
+			Assert.Contains("text_box/label = [282828]Crew won in battle join your ships.", o[n - 45]);
+			Assert.Contains("scene: battle", o[n - 31]);
+			Assert.Contains("text_box/label = [282828]A boss guards this area.", o[n - 31]);
+			Assert.Contains("text_box/label = [282828]Battle other captains in PvP.", o[n - 17]);
+			Assert.Contains("GameServer: game/ReadyPvPBattle.do res=0", o[n - 15]);
+			Assert.DoesNotContain("nothing active", o[n - 13]);
 			Assert.Contains("sortie_select_window(Clone)/pvp_menu/", o[n - 12]);
 			Assert.Contains("scene: sim", o[n - 7]);
 			Assert.Contains("text_box/label = [282828]Set the fleet that defends your port.", o[n - 7]);
 			Assert.Contains("sortie_select_window(Clone)/defense_setting_menu/", o[n - 1]);
-			Assert.Equal(5, System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0").Count);
+			Assert.Equal(6, System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "NotifyIngameTutorial.do res=0").Count);
 		}
 	}
 

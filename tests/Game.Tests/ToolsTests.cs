@@ -49,6 +49,7 @@ public class ToolsTests
 	[InlineData("IngameTutorial_27_map_sortie_select_3")]
 	[InlineData("IngameTutorial_28_map_resource_ship")]
 	[InlineData("IngameTutorial_36_sim_scout2")]
+	[InlineData("IngameTutorial_18_map_pvp")]
 	public void InGameTestOnTheDebugRequestsPasses(string test)
 	{
 		using (var run = new PlayerRun())
@@ -57,6 +58,22 @@ public class ToolsTests
 			string[] o = run.PlayWith("--add " + test);
 			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o[0]);
 			Assert.Contains("in-game test Success", o[0]);
+			Assert.Equal(0, run.ExitCode);
+		}
+	}
+
+	// The in-game crew lesson's test plays quest 108 and presses the result ten seconds after it sinks
+	// the enemy, while the battle's end plays for thirty: the tester, after the sinking, ends the battle
+	// from its menu (back, End), so the result is open for the test's press, and the crew lesson runs on it.
+	[Fact]
+	public void InGameCrewLessonTestPassesWithTheTestersEndFromTheBattleMenu()
+	{
+		using (var run = new PlayerRun())
+		{
+			run.Play();
+			string[] o = run.PlayWith("--add IngameTutorial_02_rts_crewdrop --frames 1500", "back", "press battle_menu(Clone)/end", "frames 3000");
+			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[2]);
+			Assert.Contains("in-game test Success", o[3]);
 			Assert.Equal(0, run.ExitCode);
 		}
 	}
