@@ -78,6 +78,24 @@ public class ToolsTests
 		}
 	}
 
+	// The training lesson, started by its in-game test (whose own presses look for another compose screen):
+	// the tester picks the captain, taps the lesson's circles (the monkeys, Train), and its result's OK
+	// goes home, as the lesson's end does.
+	[Fact]
+	public void TheTrainingLessonTrainsTheCaptainWithTheTestersTaps_AndGoesHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			run.Play();
+			string[] o = run.PlayWith("--add IngameTutorial_11_sim_training --frames 2000", "press dummy_cell#2/hero_icon(Clone)/button", "frames 600",
+				"press tutorial_focus_circle/circle", "frames 120", "press tutorial_focus_circle/circle", "frames 120", "show", "press compose_select/result/ok", "frames 900", "show");
+			Assert.Contains("GameServer: game/Combine.do res=0", o[6]);
+			Assert.Contains("base/name = Captain", o[7]);
+			Assert.Contains("result/text = Training done", o[7]);
+			Assert.Contains("scene: sim", o[10]);
+		}
+	}
+
 	[Fact]
 	public void BattleTestLauncher_FromTheSimDebugPage_FightsTheChosenFormations_AndComesBack()
 	{
