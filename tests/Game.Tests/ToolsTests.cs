@@ -38,11 +38,18 @@ public class ToolsTests
 	}
 
 	// In-game tests of the game's own that rest on the server's debug requests: a debug account,
-	// heroes and ships added (several at once), user data columns set and gems added. They run on a
-	// phone that holds the game's data: a start before them downloads it.
+	// heroes and ships added (several at once), user data columns set and gems added, and the
+	// in-game tutorials' tests whose lesson their tool prefab names (the test scene's setting). They
+	// run on a phone that holds the game's data: a start before them downloads it.
 	[Theory]
 	[InlineData("CharaDataAddtionSampleTest")]
 	[InlineData("ResourceUpdateSampleTest")]
+	[InlineData("IngameTutorial_06_sim_scout")]
+	[InlineData("IngameTutorial_15_sim_defense_setting")]
+	[InlineData("IngameTutorial_27_map_sortie_select_3")]
+	[InlineData("IngameTutorial_28_map_resource_ship")]
+	[InlineData("IngameTutorial_36_sim_scout2")]
+	[InlineData("IngameTutorial_18_map_pvp")]
 	public void InGameTestOnTheDebugRequestsPasses(string test)
 	{
 		using (var run = new PlayerRun())
@@ -52,6 +59,40 @@ public class ToolsTests
 			Assert.Contains("GameServer: dbg/DbgRegistAccount.do res=0", o[0]);
 			Assert.Contains("in-game test Success", o[0]);
 			Assert.Equal(0, run.ExitCode);
+		}
+	}
+
+	// The in-game crew lesson's test plays quest 108 and presses the result ten seconds after it sinks
+	// the enemy, while the battle's end plays for thirty: the tester, after the sinking, ends the battle
+	// from its menu (back, End), so the result is open for the test's press, and the crew lesson runs on it.
+	[Fact]
+	public void InGameCrewLessonTestPassesWithTheTestersEndFromTheBattleMenu()
+	{
+		using (var run = new PlayerRun())
+		{
+			run.Play();
+			string[] o = run.PlayWith("--add IngameTutorial_02_rts_crewdrop --frames 1500", "back", "press battle_menu(Clone)/end", "frames 3000");
+			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[2]);
+			Assert.Contains("in-game test Success", o[3]);
+			Assert.Equal(0, run.ExitCode);
+		}
+	}
+
+	// The training lesson, started by its in-game test (whose own presses look for another compose screen):
+	// the tester picks the captain, taps the lesson's circles (the monkeys, Train), and its result's OK
+	// goes home, as the lesson's end does.
+	[Fact]
+	public void TheTrainingLessonTrainsTheCaptainWithTheTestersTaps_AndGoesHome()
+	{
+		using (var run = new PlayerRun())
+		{
+			run.Play();
+			string[] o = run.PlayWith("--add IngameTutorial_11_sim_training --frames 2000", "press dummy_cell#2/hero_icon(Clone)/button", "frames 600",
+				"press tutorial_focus_circle/circle", "frames 120", "press tutorial_focus_circle/circle", "frames 120", "show", "press compose_select/result/ok", "frames 900", "show");
+			Assert.Contains("GameServer: game/Combine.do res=0", o[6]);
+			Assert.Contains("base/name = Captain", o[7]);
+			Assert.Contains("result/text = Training done", o[7]);
+			Assert.Contains("scene: sim", o[10]);
 		}
 	}
 
