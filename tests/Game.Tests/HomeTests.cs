@@ -64,7 +64,8 @@ public class HomeTests
 				"frames 1900", "press _sim_tavern_02_(Clone)", "show",
 				"press _sim_resourceship_gold_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button02", "press sim_landmark_upgrade_info_window(Clone)/upgrade_button", "show",
 				"back", "show");
-			Assert.Contains("uiHPBar02_build(Clone)/now = 1:0", o[8]);
+			// its minute's timer, read within a second of its start (the second it falls in shifts with the boot's frames)
+			Assert.Matches("uiHPBar02_build\\(Clone\\)/now = (1:0|59s)", o[8]);
 			Assert.Contains("gold=2500", o[8]);
 			Assert.Contains("SimBuildingSetUI/root/param/level_value = 2", o[11]);
 			Assert.Contains("You need 2,500 more gold. Pay the rest in gems?", o[15]);
