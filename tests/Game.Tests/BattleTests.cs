@@ -485,7 +485,7 @@ public class BattleTests : IDisposable
 	}
 
 	// quest 301 won brings the Gun Brig (a middle-line ship, still to build) and the cannoneer Ines; the brig built at home, the
-	// next sortie's lesson has the player tap the brig and a red or white gunner, then sail: Ines commands the brig in the battle
+	// next sortie's lesson has the player tap the brig and a red or white gunner, then sail: Ines commands the brig in the battle; the cannon chosen and the sea tapped, the flagship fires (a shell of ten spent)
 	[Fact]
 	public void TheCannoneerOnTheMiddleLinesBrigStartsTheSortieLessonAndSailsWithIt()
 	{
@@ -497,14 +497,17 @@ public class BattleTests : IDisposable
 				"press window_info_window(Clone)/frame/close", "press sim_main_ui/anc_bottom_right/root_build/button", "show", "press select_tab_item_part(Clone)#3/button",
 				"press FleetSetUI/root/set_01/root_button02", "frames 60", Map, "press tap", Hub, Cell, Cell + "/detail/start", "frames 30", "show",
 				"press tap", "frames 30", Circle, "frames 30", Circle, "frames 30", "show", Circle, "frames 30", Yes, "press sortie_helper_button_cell(Clone)",
-				"frames 100", "press tap", "frames 60", "show", "press BattleUIRoot/start_btn", "frames 1800", "show"));
+				"frames 100", "press tap", "frames 60", "show", "press BattleUIRoot/start_btn", "frames 30", "press BattleUIRoot/ship_command/cannon_btn",
+				"press _other_rtsarea_ocean_01_01_(Clone)/sea", "show", "frames 1800", "show"));
 			int i = ToTheFarDeep.Length + 21, n = o.Length;
 			Assert.Contains("select_tab_item_part(Clone)/name = Gun Brig", o[i + 5]);
 			Assert.Contains("GameServer: game/UpgradeUserShip.do res=0", o[i + 7]);
 			Assert.Contains("text_box/label = [282828]Choose the ships for the sortie.[-]", o[i + 15]);
 			Assert.Contains("sortie_select_window(Clone)/sortie_num = 2/3", o[i + 22]);
 			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[i + 23]);
-			Assert.Contains("btl_hero_ship_button(Clone)/name = Ines", o[n - 4]);
+			Assert.Contains("sortie_select_window(Clone)/power = 37700", o[i + 22]);
+			Assert.Contains("btl_hero_ship_button(Clone)/name = Ines", o[n - 3]);
+			Assert.Contains("ship_command/cannon_btn/bullet_num = 9", o[n - 3]);
 			Assert.Contains("result_window/contents01/win = Victory", o[n - 1]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
