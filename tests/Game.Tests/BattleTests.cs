@@ -485,7 +485,10 @@ public class BattleTests : IDisposable
 	}
 
 	// quest 301 won brings the Gun Brig (a middle-line ship, still to build) and the cannoneer Ines; the brig built at home, the
-	// next sortie's lesson has the player tap the brig and a red or white gunner, then sail: Ines commands the brig in the battle; the cannon chosen and the sea tapped, the flagship fires (a shell of ten spent)
+	// next sortie's lesson has the player tap the brig and a red or white gunner, then sail; asked whether to sail with room for
+	// more, the player says no, takes the captain off the flagship, puts Ines on it (the fleet power counts her by the cannoneer's
+	// coefficients) and the captain on the brig; in the battle the cannon chosen and the sea tapped, the flagship fires, a volley
+	// and with Ines aboard a second one (one shell of ten spent)
 	[Fact]
 	public void TheCannoneerOnTheMiddleLinesBrigStartsTheSortieLessonAndSailsWithIt()
 	{
@@ -496,7 +499,9 @@ public class BattleTests : IDisposable
 				"press questclear_ship_window(Clone)/root/button", "frames 200", "press MapUIRoot/anc_bottom_right/sim_button", "frames 300",
 				"press window_info_window(Clone)/frame/close", "press sim_main_ui/anc_bottom_right/root_build/button", "show", "press select_tab_item_part(Clone)#3/button",
 				"press FleetSetUI/root/set_01/root_button02", "frames 60", Map, "press tap", Hub, Cell, Cell + "/detail/start", "frames 30", "show",
-				"press tap", "frames 30", Circle, "frames 30", Circle, "frames 30", "show", Circle, "frames 30", Yes, "press sortie_helper_button_cell(Clone)",
+				"press tap", "frames 30", Circle, "frames 30", Circle, "frames 30", "show", Circle, "frames 30", "press window_dialog_/frame/dialog_/position/buttons/noyes_no",
+				"press sortie_select_window(Clone)/sortie/player/back/player_back_0/sortie_ship(Clone)/button/hero/hero_icon(Clone)/button", "press hero_icon(Clone)#3/button", "show",
+				"press hero_icon(Clone)#1/button", "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
 				"frames 100", "press tap", "frames 60", "show", "press BattleUIRoot/start_btn", "frames 30", "press BattleUIRoot/ship_command/cannon_btn",
 				"press _other_rtsarea_ocean_01_01_(Clone)/sea", "show", "frames 1800", "show"));
 			int i = ToTheFarDeep.Length + 21, n = o.Length;
@@ -505,7 +510,7 @@ public class BattleTests : IDisposable
 			Assert.Contains("text_box/label = [282828]Choose the ships for the sortie.[-]", o[i + 15]);
 			Assert.Contains("sortie_select_window(Clone)/sortie_num = 2/3", o[i + 22]);
 			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[i + 23]);
-			Assert.Contains("sortie_select_window(Clone)/power = 37700", o[i + 22]);
+			Assert.Contains("sortie_select_window(Clone)/power = 22700", o[i + 28]);
 			Assert.Contains("btl_hero_ship_button(Clone)/name = Ines", o[n - 3]);
 			Assert.Contains("ship_command/cannon_btn/bullet_num = 9", o[n - 3]);
 			Assert.Contains("result_window/contents01/win = Victory", o[n - 1]);
