@@ -275,18 +275,21 @@ public partial class GameServer
 				break;
 			case 7:
 				JsonElement c = baseData.GetProperty("crewList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == r.id);
-				for (int i = 0; i < r.num; i++)
-				{
-					int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
-					user.Crews.Add(new SvUserCrewData { user_crew_id = user.NewId(), crew_id = r.id, name = CrewNames[user.Crews.Count % CrewNames.Length], level = 1, rarity = 1,
-						visual_id = 1, base_hp = hp, hp = hp, base_atk = atk, atk = atk, skill1_id = c.GetProperty("skill1_id").GetInt32() });
-				}
+				for (int i = 0; i < r.num; i++) user.Crews.Add(NewCrew(c, CrewNames[user.Crews.Count % CrewNames.Length]));
 				break;
 			default: user.Item(r.category, r.id).num += r.num; break;
 		}
 	}
 
 	private static readonly string[] CrewNames = { "Jack", "Anne", "Mary", "Ned", "Calico" };
+
+	/// <summary>A new crew of a master data row (crewList) at level 1, with the row's HP, attack and skill.</summary>
+	SvUserCrewData NewCrew(JsonElement c, string name)
+	{
+		int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
+		return new SvUserCrewData { user_crew_id = user.NewId(), crew_id = c.GetProperty("id").GetInt32(), name = name, level = 1, rarity = 1, visual_id = 1,
+			base_hp = hp, hp = hp, base_atk = atk, atk = atk, skill1_id = c.GetProperty("skill1_id").GetInt32() };
+	}
 
 	/// <summary>Sets the state of the hero's unlock record (-1 not met, 0 met, 1 awakening opened).</summary>
 	private Dictionary<string, object> HeroUnlock(Dictionary<string, string> f, string state, (string, object)? field)

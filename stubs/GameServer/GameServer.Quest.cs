@@ -130,7 +130,10 @@ public partial class GameServer
 			hero = new SvUserHeroData { user_hero_id = -helper.user_id, hero_id = helper.hero_id, level = helper.hero_level, rarity = helper.hero_rarity, hp = helper.hero_hp, atk = helper.hero_atk } };
 		JsonElement guest;	// the intro's first battle: a guest hero at the player's side, whose skill its lesson fires (RTS1_START)
 		if (helper == null && user.InIntroQuests && quest.TryGetProperty("intro_guest_hero_id", out guest))
-			friend.hero = new SvUserHeroData { hero_id = guest.GetInt32(), level = 1, rarity = 1, hp = MasterHero(guest.GetInt32()).GetProperty("init_hp").GetInt32(), atk = MasterHero(guest.GetInt32()).GetProperty("init_atk").GetInt32() };
+		{
+			JsonElement h = MasterHero(guest.GetInt32());
+			friend.hero = new SvUserHeroData { hero_id = guest.GetInt32(), level = 1, rarity = 1, hp = h.GetProperty("init_hp").GetInt32(), atk = h.GetProperty("init_atk").GetInt32() };
+		}
 		return Ok(("quest_battle_id", user.QuestBattleId), ("enemy_ships", EnemyShips(quest)), ("enemy_pos_x", 170f), ("enemy_pos_y", 0f), ("enemy_dir", 0f),
 			("friend_hero", friend), ("victory_conditions", new[] { new SvVictoryCondition { cond_tgt = -1 } }), ("sp_ship_num", quest.TryGetProperty("sp_ship_num", out JsonElement sp) ? sp.GetInt32() : 0), ("user_data", UserData()));
 	}
@@ -188,10 +191,7 @@ public partial class GameServer
 		JsonElement crew_id;
 		if (first && !intro && quest.TryGetProperty("crew_drop", out crew_id))	// a crew who joins at the first clear (crewList)
 		{
-			JsonElement c = baseData.GetProperty("crewList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == crew_id.GetInt32());
-			int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
-			var crew = new SvUserCrewData { user_crew_id = user.NewId(), crew_id = crew_id.GetInt32(), name = "Reef Diver", level = 1, rarity = 1, visual_id = 1,
-				base_hp = hp, hp = hp, base_atk = atk, atk = atk, skill1_id = c.GetProperty("skill1_id").GetInt32() };
+			SvUserCrewData crew = NewCrew(baseData.GetProperty("crewList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == crew_id.GetInt32()), "Reef Diver");
 			user.Crews.Add(crew);
 			result.crew_list = new[] { crew.user_crew_id };
 		}

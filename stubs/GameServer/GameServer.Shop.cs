@@ -136,10 +136,7 @@ public partial class GameServer
 				case 2:	// a crew of the master data, made for the board (none while the master data has no crews)
 					JsonElement[] crews = baseData.GetProperty("crewList").EnumerateArray().ToArray();
 					if (crews.Length == 0) continue;
-					JsonElement c = crews[random.Next(crews.Length)];
-					int hp = c.GetProperty("init_hp").GetInt32(), atk = c.GetProperty("init_atk").GetInt32();
-					var crew = new SvUserCrewData { user_crew_id = user.NewId(), crew_id = c.GetProperty("id").GetInt32(), name = ScoutCrewNames[random.Next(ScoutCrewNames.Length)],
-						level = 1, rarity = 1, visual_id = 1, base_hp = hp, hp = hp, base_atk = atk, atk = atk, skill1_id = c.GetProperty("skill1_id").GetInt32() };
+					SvUserCrewData crew = NewCrew(crews[random.Next(crews.Length)], ScoutCrewNames[random.Next(ScoutCrewNames.Length)]);
 					user.ScoutCrews.Add(crew);
 					slot.item_type = 7;
 					slot.param_id = crew.user_crew_id;
