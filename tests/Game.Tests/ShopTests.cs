@@ -51,6 +51,7 @@ public class ShopTests
 			Assert.Contains("hero_list_part(Clone)/list/count = Heroes 3/50", o[39]);
 			Assert.Matches("hero_info_part\\(Clone\\)/level = Lv.1/(40|50|60)", o[39]);
 			Assert.DoesNotContain("Exception", string.Join("", o.Take(35)) + string.Join("", o.Skip(36)));	// [35]: back home
+			Assert.DoesNotContain("Exception", string.Join("\n", run.Errors));
 		}
 	}
 
