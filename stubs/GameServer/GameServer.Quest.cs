@@ -126,6 +126,7 @@ public partial class GameServer
 		user.QuestBattleQuest = q.quest_id;
 		user.QuestBattleHelper = FormInt(f, "friend_id");
 		SvFriendProfileData helper = Helpers().FirstOrDefault(h => h.user_id == user.QuestBattleHelper);
+		if (helper != null) user.Param.free_gacha_point += (int)MasterDefine(helper.status == FriendAccepted ? "FP_GET_FRIEND" : "FP_GET_HELPER");	// the points its cell shows
 		var friend = helper == null ? new SvSoldierTeamObj { hero = new SvUserHeroData(), crew_list = new SvUserCrewData[0] } : new SvSoldierTeamObj { crew_list = new SvUserCrewData[0],
 			hero = new SvUserHeroData { user_hero_id = -helper.user_id, hero_id = helper.hero_id, level = helper.hero_level, rarity = helper.hero_rarity, hp = helper.hero_hp, atk = helper.hero_atk } };
 		JsonElement guest;	// the intro's first battle: a guest hero at the player's side, whose skill its lesson fires (RTS1_START)
@@ -197,6 +198,7 @@ public partial class GameServer
 		}
 		foreach (JsonElement next in Quests().Where(n => n.GetProperty("activate_condition").GetInt32() == 1 && n.GetProperty("activate_parameter").GetInt32() == q.quest_id))
 			OpenQuest(next.GetProperty("id").GetInt32());
+		if (first) foreach (SvProductAllData store in user.Products) Produce(user, store, Now(), false);	// a hub the quest opens may produce (GameServer.Home.cs)
 		JsonElement awaken;
 		if (first && quest.TryGetProperty("awaken_hero_personal_id", out awaken) && awaken.GetInt32() != 0)	// an awakening quest awakens its hero, whom the result names
 		{
