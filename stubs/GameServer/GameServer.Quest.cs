@@ -156,7 +156,7 @@ public partial class GameServer
 			result = Clear(q, Quest(q.quest_id));
 			if (!user.InIntroQuests)
 			{
-				foreach (SvUserHeroData h in user.Heroes.Where(h => h.user_ship_id != 0)) h.exp += 50;
+				foreach (SvUserHeroData h in user.Heroes.Where(h => h.user_ship_id != 0)) { h.exp += 50; LevelByExp(h); SetStats(h); }
 				LevelUp(levelup);
 			}
 		}
