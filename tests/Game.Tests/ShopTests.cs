@@ -186,6 +186,38 @@ public class ShopTests
 			Assert.Contains("compose_select/base/evolve/now = Lv.30", o[28]);
 			Assert.Contains("food=2470", o[28]);	// 230 for the training, 300 for the evolution
 			Assert.DoesNotContain("Exception", string.Join("", o));
+
+			// a new account's materials take no hero further: the first mate as a player brings him on (trained and evolved once
+			// more: rarity 3, his cap Lv.40) is set in the server stand-in's user; his third evolution takes the Navigator (rarity 3,
+			// for the wanted posters)
+			string file = System.IO.Path.Combine(run.DataDir, "gameserver_user.json");
+			var user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(file));
+			var mate = user["Heroes"].AsArray().First(h => (int)h["hero_id"] == 2);
+			mate["rarity"] = 3;
+			mate["evolve_count"] = 2;
+			mate["level"] = 40;
+			mate["exp"] = 3900;
+			System.IO.File.WriteAllText(file, user.ToJsonString());
+			o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_scout/btn", "press scout_cell(Clone)#5", "press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm",
+				"frames 60", "press hero_get_direction", "press bar_top/close_button", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_compose/btn",
+				Evolve, "frames 30", "press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#2/hero_icon(Clone)/button", "press compose_select/upgrade", Yes, Yes, "frames 200", "show");
+			Assert.Contains("GameServer: game/Evolve.do res=0", o[14]);
+			Assert.Contains("compose_select/result/desc_2 = Rarity +1", o[16]);
+			Assert.Contains("compose_select/base/evolve/now = Lv.50", o[16]);
+			Assert.Contains("compose_select/base/param/hp/value = Max HP 586", o[16]);	// 451 at Lv.40, x1.3 for the third evolution
+			Assert.DoesNotContain("Exception", string.Join("", o));
+
+			// two quests won (the debug page's QUEST SKIP) give the captain aboard 100 experience: Lv.2
+			const string Skip = "press quest_cell(Clone)/detail/start";
+			o = run.PlayWith("--add DebugManager --add DebugLogView", Home.Take(5).Concat(new[] { "press sim_main_ui/anc_bottom_right/root_map/button", "frames 60", "gui Debug",
+				"gui MAP", "gui QUEST SKIP", "press map_symbol_icon_2d(Clone)/icon", "press quest_cell(Clone)", Skip, "frames 100", "press map_symbol_icon_2d(Clone)/icon",
+				"press quest_cell(Clone)", Skip, "frames 100", "press MapUIRoot/anc_bottom_right/sim_button", "frames 200", "press _sim_inn_01_(Clone)",
+				"press SimBuildingSetUI/root/normal/root_button03", "press arrows/right", "show" }).ToArray());
+			Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(string.Join("", o), "GameServer: game/EndQuestBattle.do res=0").Count);
+			Assert.Contains("hero_info_part(Clone)/name = Captain", o[o.Length - 1]);
+			Assert.Contains("hero_info_part(Clone)/level = Lv.2/20", o[o.Length - 1]);
+			Assert.Contains("hero_info_part(Clone)/param/exp/value = Next 100", o[o.Length - 1]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
 
