@@ -429,12 +429,12 @@ public class BattleTests : IDisposable
 		return all.ToArray();
 	}
 
-	// a quest of the third sea (its cell): the sortie, its lesson shown and closed, START, the result shown, back to the map
-	static string[] Sail(string cell)
+	// a quest of the third sea (its cell): the sortie, its lesson shown and closed, START (and the lines given), the result shown, back to the map
+	static string[] Sail(string cell, params string[] started)
 	{
-		return new[] { Hub, cell, cell + "/detail/start", "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
-			"frames 100", "show", "press tap", "frames 60", "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next",
-			"press result_window/next", "press result_friend/cancel", "frames 200", "press questclear_animation/wall", "frames 100" };
+		return Lines(new[] { Hub, cell, cell + "/detail/start", "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
+			"frames 100", "show", "press tap", "frames 60", "press BattleUIRoot/start_btn" }, started, new[] { "frames 1800", "show", "press result_window/next",
+			"press result_window/next", "press result_friend/cancel", "frames 200", "press questclear_animation/wall", "frames 100" });
 	}
 
 	[Fact]
@@ -443,15 +443,18 @@ public class BattleTests : IDisposable
 		using (var run = new PlayerRun())
 		{
 			string[] o = run.PlayWith(Lessons, Lines(ToTheFarDeep, Sail(Cell), "press questclear_ship_window(Clone)/root/button", "frames 200",
-				Sail(Cell), Sail(Cell)));
+				Sail(Cell, "frames 60", "tree battle"), Sail(Cell)));
 			string all = string.Join("", o);
 			int i = ToTheFarDeep.Length;
 			Assert.Contains("text_box/label = [282828]Forts do not move. Sink them with your cannons.[-]", o[i + 8]);
 			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
 			i += 21;
+			// the Sea Serpent fights in the battle and, sunk by the fleet, has the monster's defeat line
 			Assert.Contains("text_box/label = [282828]Sea monsters are strong. Aim at them together.[-]", o[i + 8]);
-			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
-			i += 19;
+			Assert.Contains("ShipScript(Clone) [Monster,", o[i + 13]);
+			Assert.Contains("defeat_info/defeat_text(Clone) = Sea monster slain", o[i + 15]);
+			Assert.Contains("result_window/contents01/win = Victory", o[i + 15]);
+			i += 21;
 			Assert.Contains("text_box/label = [282828]Treasure ships carry rich prizes.[-]", o[i + 8]);
 			Assert.Contains("result_window/contents01/win = Victory", o[i + 13]);
 			// each lesson once, reported once
@@ -515,6 +518,7 @@ public class BattleTests : IDisposable
 			Assert.Contains("ship_command/cannon_btn/bullet_num = 9", o[n - 3]);
 			Assert.Contains("result_window/contents01/win = Victory", o[n - 1]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
+			Assert.DoesNotContain(run.Errors, e => e != null && e.Contains("Exception"));
 		}
 	}
 }
