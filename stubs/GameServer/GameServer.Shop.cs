@@ -196,6 +196,14 @@ public partial class GameServer
 		return (int)v;
 	}
 
+	/// <summary>The hero's level by its experience against its growth rows, up to its rarity's cap.</summary>
+	void LevelByExp(SvUserHeroData hero)
+	{
+		int cap = MasterRarity(hero.rarity).GetProperty("levelcap").GetInt32();
+		foreach (JsonElement l in baseData.GetProperty("heroGrowthTypeList").EnumerateArray().First(g => g.GetProperty("growth_type").GetInt32() == MasterHero(hero.hero_id).GetProperty("growth_type").GetInt32()).GetProperty("level").EnumerateArray())
+			if (l.GetProperty("level_id").GetInt32() <= cap && l.GetProperty("req_exp").GetInt32() <= hero.exp) hero.level = Math.Max(hero.level, l.GetProperty("level_id").GetInt32());
+	}
+
 	void SetStats(SvUserHeroData hero)
 	{
 		hero.hp = Stat(hero, "init_hp", "max_hp", "hp_coefficient");
@@ -323,9 +331,7 @@ public partial class GameServer
 			bool great = random.Next(10) == 0;
 			if (great) exp = (int)(exp * MasterDefine("GREAT_SUCCESS_COEFFICIENT"));
 			hero.exp += exp;
-			int cap = MasterRarity(hero.rarity).GetProperty("levelcap").GetInt32();
-			foreach (JsonElement l in baseData.GetProperty("heroGrowthTypeList").EnumerateArray().First(g => g.GetProperty("growth_type").GetInt32() == MasterHero(hero.hero_id).GetProperty("growth_type").GetInt32()).GetProperty("level").EnumerateArray())
-				if (l.GetProperty("level_id").GetInt32() <= cap && l.GetProperty("req_exp").GetInt32() <= hero.exp) hero.level = Math.Max(hero.level, l.GetProperty("level_id").GetInt32());
+			LevelByExp(hero);
 			int personal = MasterHero(hero.hero_id).GetProperty("personal_id").GetInt32();
 			int slots = mats.Count(m => MasterHero(m.hero_id).GetProperty("personal_id").GetInt32() == personal) + rare.Count;
 			hero.slot_num = Math.Min(hero.slot_num + slots, Math.Max(hero.slot_num, MasterRarity(hero.rarity - hero.evolve_count).GetProperty("max_slot_num").GetInt32()));
