@@ -1116,7 +1116,8 @@ public class UserDataManager : SingletonBase<UserDataManager>
 		{
 			newcrews = new List<SvUserCrewData>();
 		}
-		// Always appended; a crew already in the target team would be listed twice.
+		// A crew already in the target team (put there by the answer's user data) is replaced, not listed twice.
+		newcrews.RemoveAll(c => c.user_crew_id == unit.user_crew_id);
 		newcrews.Add(unit);
 		s_userdata.soldiers[unit.user_hero_id].crew_list = newcrews.ToArray();
 
