@@ -284,10 +284,12 @@ public class MenuTests
 			o = Play(run, Recruits.Concat(new[] { "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03",
 				"press hero_info_part(Clone)/attach/crew_slot", "press crew_icon(Clone)#2", "press crew/info/set", "press crew_setting(Clone)/dialog/window/ok",
 				"press crew_setting(Clone)_full_window/close_button", "show", "press hero_skill_cell(Clone)/btn", "show", "press hero_skill_cell(Clone)#2/def", "show" }).ToArray());
-			// his skills; the crew bonus names the cannon bonus, and his cannon rises
+			// his skills; the crew's HP and ATK count once, the crew bonus names the cannon bonus with its value, and his cannon rises
 			Assert.Contains("attach/skills/scroll/grid/hero_skill_cell(Clone)/btn/name = Captain's Rally", o[12]);
 			Assert.Contains("attach/skills/scroll/grid/hero_skill_cell(Clone)/def/name = Steady Hands", o[12]);
-			Assert.Contains("[006aff]Cannon up[-][-]", o[12].Split('\n').First(l => l.Contains("attach/crew_skill/bonus/label")));
+			Assert.Contains("param/hp/value = HP 100 (+50)\n", o[12]);
+			Assert.Contains("param/atk/value = ATK 10 (+5)\n", o[12]);
+			Assert.Contains("[006aff]Cannon up +10%[-][-]", o[12].Split('\n').First(l => l.Contains("attach/crew_skill/bonus/label")));
 			Assert.Contains("param/skill/cannon = Cannon 10 (+", o[12]);
 			Assert.Contains("attach/skills/mini/name = Captain's Rally", o[14]);
 			Assert.Contains("attach/skills/mini/caption = Rallies himself and wins back his strength.", o[14]);
