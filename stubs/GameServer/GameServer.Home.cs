@@ -291,15 +291,27 @@ public partial class GameServer
 
 	/// <summary>
 	/// A store's size and rate follow its ship's level (type 5 gold, 6 food): it holds the level's
-	/// "additional" and fills 600 an hour a level. full: the store starts full.
+	/// "additional" and fills 600 an hour a level, and what the hubs the user holds produce on top. full: the store starts full.
 	/// </summary>
 	void Produce(User u, SvProductAllData p, long now, bool full)
 	{
 		SvLandmarkAllData ship = u.Landmarks.Find(x => x.type == p.type + 4);
 		int held = full ? int.MaxValue : (int)Math.Min(p.max, p.max - (p.max_time - now) / 3600000.0 * p.per_hour);
 		p.max = LandmarkLevel(ship.landmark_id, ship.level).GetProperty("additional").GetInt32();
-		p.per_hour = 600 * ship.level;
+		p.per_hour = 600 * ship.level + HubsProduce(u, p.type);
 		p.max_time = now + (long)((p.max - Math.Min(held, p.max)) * 3600000.0 / p.per_hour);
+	}
+
+	/// <summary>
+	/// What the hubs the user holds produce an hour (mapHubList's product_gold for type 1, product_food for 2), as the map
+	/// holds them: each open area's first hub and the hubs a cleared quest of its area opened (cultivate_id1-3).
+	/// </summary>
+	int HubsProduce(User u, int type)
+	{
+		var held = u.Quests.Where(q => q.is_cleared == 1).Select(q => Quest(q.quest_id)).SelectMany(q => new[] { 1, 2, 3 }
+			.Select(i => (q.GetProperty("area_id").GetInt32(), q.GetProperty("cultivate_id" + i).GetInt32()))).Concat(u.Areas.Select(a => (a, 1))).ToList();
+		return baseData.GetProperty("mapHubList").EnumerateArray().Where(h => held.Contains((h.GetProperty("area_id").GetInt32(), h.GetProperty("hub_id").GetInt32())))
+			.Sum(h => h.GetProperty(type == 1 ? "product_gold" : "product_food").GetInt32());
 	}
 
 	/// <summary>Pays gold and food; what is short is paid in gems at the exchange rates. False: nothing paid.</summary>
