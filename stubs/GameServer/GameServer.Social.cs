@@ -119,12 +119,6 @@ public partial class GameServer
 		u.Friends.Add(Profile(p, command == "friend" ? FriendAccepted : FriendReceived));
 	}
 
-	/// <summary>A quest sailed with a helper: the free gacha points its cell in the sortie's list shows, FP_GET_FRIEND for a friend, else FP_GET_HELPER.</summary>
-	void PayHelperPoints(SvFriendProfileData helper)
-	{
-		if (helper != null) user.Param.free_gacha_point += (int)MasterDefine(helper.status == FriendAccepted ? "FP_GET_FRIEND" : "FP_GET_HELPER");
-	}
-
 	SvFriendProfileData Profile(Player p, int status)
 	{
 		var f = System.Text.Json.JsonSerializer.Deserialize<SvFriendProfileData>(System.Text.Json.JsonSerializer.Serialize(p.Profile, json), json);
