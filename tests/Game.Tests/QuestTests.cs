@@ -193,7 +193,9 @@ public class QuestTests
 	{
 		using (var run = new PlayerRun())
 		{
-			string[] o = run.Play(Then(Sortie, "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "show", "press result_window/next", "show",
+			// the helpers' list shown before the first (a stranger) is taken
+			string[] sortie = Then(Then(Sortie[..6], "show"), Sortie[6..]);
+			string[] o = run.Play(Then(sortie, "press BattleUIRoot/start_btn", "frames 1800", "show", "press result_window/next", "show", "press result_window/next", "show",
 				"press result_friend/request", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100", "show", "press buttons/skip/button", "frames 200", "show",
 				"press questclear_animation/wall", "frames 100", "show", "press questclear_ship_window(Clone)/root/button", "frames 200", Hub, "show",
 				"back", "press map_symbol_icon_2d(Clone)#2/icon", "show", Cell, Start, "show",
@@ -201,8 +203,13 @@ public class QuestTests
 				// the route the quest opened leads to a treasure box, whose find opens the next sea
 				"press map_treasure_icon_2d(Clone)/treasure/button", "frames 200", "show", "press window_dialog_/frame/dialog_/position/buttons/confirm", "frames 100",
 				"show", "press questclear_landmark_window(Clone)/root/button", "frames 100",
-				"press MapUIRoot/anc_bottom/area_open_button", "frames 100", "show", "press buttons/skip/button", "frames 300", "show"));
-			int i = Sortie.Length;
+				"press MapUIRoot/anc_bottom/area_open_button", "frames 100", "show", "press buttons/skip/button", "frames 300", "show",
+				// home, and the pub's free draw: the points the helper brought
+				"press MapUIRoot/anc_bottom_right/sim_button", "frames 200", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_icon(Clone)#1", "frames 120",
+				"press GachaUIRoot/tab/free", "show"));
+			int i = sortie.Length;
+			Assert.Contains("sortie_helper_button_cell(Clone)/kind = Helper", o[7]);
+			Assert.Contains("sortie_helper_button_cell(Clone)/point =     5", o[7]);
 			Assert.Contains("GameServer: game/EndQuestBattle.do res=0", o[i + 2]);
 			// the result: the level page, then what was got, then the helper
 			Assert.Contains("result_window/contents01/win = Victory", o[i + 3]);
@@ -230,7 +237,25 @@ public class QuestTests
 			Assert.Contains("GameServer: game/OpenArea.do res=0", o[i + 42]);
 			Assert.Contains("area_title/label = Storm Reach", o[i + 43]);
 			Assert.Contains("map_symbol_icon_2d(Clone)/icon/label = Storm Gate", o[i + 43]);
+			Assert.Contains("1.gacha_free(Clone)/points = Held    305", o[i + 50]);	// 300 and the helper's 5
 			Assert.DoesNotContain("Exception", string.Join("", o));
+		}
+	}
+
+	// quest 106's first clear opens the Lagoon, whose 100 gold an hour the gold ship brings home with its own 600:
+	// ten minutes bring 116 (a gold either way, as the clocks' seconds fall), where the ship alone brings 100
+	[Fact]
+	public void TheLagoonOpenedBy106SendsItsGoldHomeWithTheGoldShip()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Wall = "press questclear_animation/wall", Gold = "press _sim_resourceship_gold_01_(Clone)", Collect = "press SimBuildingSetUI/root/normal/root_button03";
+			string[] o = run.Play(Then(SailAndWin(Then(SailAndWin(ToThe104()), Wall, "frames 100", "press questclear_ship_window(Clone)/root/button", "frames 100")), Wall,
+				"frames 300", "press window_dialog_/frame/dialog_/position/buttons/system", "frames 200", "press MapUIRoot/anc_bottom_right/sim_button", "frames 200",
+				Gold, Collect, "show", "frames 18000", Gold, Collect, "show"));
+			int n = o.Length;
+			Assert.Contains("gold=5500 ", o[n - 5]);
+			Assert.Matches("gold=561[5-7] ", o[n - 1]);
 		}
 	}
 
