@@ -452,7 +452,7 @@ public class BattleTests : IDisposable
 			// the Sea Serpent fights in the battle and, sunk by the fleet, has the monster's defeat line
 			Assert.Contains("text_box/label = [282828]Sea monsters are strong. Aim at them together.[-]", o[i + 8]);
 			Assert.Contains("ShipScript(Clone) [Monster,", o[i + 13]);
-			Assert.Contains("defeat_info/defeat_text(Clone) = Sea monster slain", o[i + 15]);
+			Assert.Contains("defeat_info/defeat_text(Clone) = Sea Serpent slain", o[i + 15]);
 			Assert.Contains("result_window/contents01/win = Victory", o[i + 15]);
 			i += 21;
 			Assert.Contains("text_box/label = [282828]Treasure ships carry rich prizes.[-]", o[i + 8]);
