@@ -92,7 +92,7 @@ public class ToolsTests
 				"press compose_select/result/text", "show", "press compose_select/result/ok", "frames 900", "show");	// a tap on the result's text waits for the training's answer
 			Assert.Contains("GameServer: game/Combine.do res=0", o[6] + o[7]);
 			Assert.Contains("base/name = Captain", o[8]);
-			Assert.Contains("result/text = Training done", o[8]);
+			Assert.Matches("result/text = (Training done|Great training)\n", o[8]);	// one training in ten is a great one
 			Assert.Contains("scene: sim", o[11]);
 		}
 	}
