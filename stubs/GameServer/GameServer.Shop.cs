@@ -201,7 +201,10 @@ public partial class GameServer
 	{
 		int cap = MasterRarity(hero.rarity).GetProperty("levelcap").GetInt32();
 		foreach (JsonElement l in baseData.GetProperty("heroGrowthTypeList").EnumerateArray().First(g => g.GetProperty("growth_type").GetInt32() == MasterHero(hero.hero_id).GetProperty("growth_type").GetInt32()).GetProperty("level").EnumerateArray())
+		{
+			if (l.GetProperty("level_id").GetInt32() == cap) hero.exp = Math.Min(hero.exp, l.GetProperty("req_exp").GetInt32());
 			if (l.GetProperty("level_id").GetInt32() <= cap && l.GetProperty("req_exp").GetInt32() <= hero.exp) hero.level = Math.Max(hero.level, l.GetProperty("level_id").GetInt32());
+		}
 	}
 
 	void SetStats(SvUserHeroData hero)

@@ -174,7 +174,8 @@ public class ShopTests
 				Evolve, "frames 30", "press dummy_cell#4/hero_icon(Clone)/button", "show", "back", "press compose_main/training", "frames 30", "press dummy_cell#4/hero_icon(Clone)/button",
 				"press dummy_cell#1/item_icon(Clone)/button", "press dummy_cell#1/item_icon(Clone)/button", "press compose_select/upgrade", "frames 200",
 				"press compose_select/result/ok", "back", Evolve, "frames 30", "press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#4/hero_icon(Clone)/button", "show",
-				"press compose_select/upgrade", Yes, "frames 200", "show");
+				"press compose_select/upgrade", Yes, "frames 200", "show", "press compose_select/result/ok", "back", "back", "press compose_top_bar/close_button",
+				"frames 120", "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "show");
 			Assert.Contains("button/state = 19 levels to go", o[9]);
 			Assert.DoesNotContain("compose_select/base/name", o[9]);
 			Assert.Contains("compose_select/base/name = First mate", o[24]);
@@ -185,6 +186,7 @@ public class ShopTests
 			Assert.Contains("compose_select/result/desc_2 = Rarity +1", o[28]);
 			Assert.Contains("compose_select/base/evolve/now = Lv.30", o[28]);
 			Assert.Contains("food=2470", o[28]);	// 230 for the training, 300 for the evolution
+			Assert.Contains("hero_info_part(Clone)/param/exp/value = Next 100", o[36]);	// the roster's first: Lv.21's row less his old cap's
 			Assert.DoesNotContain("Exception", string.Join("", o));
 
 			// a new account's materials take no hero further: the first mate as a player brings him on (trained and evolved once
