@@ -490,8 +490,9 @@ public class BattleTests : IDisposable
 	// quest 301 won brings the Gun Brig (a middle-line ship, still to build) and the cannoneer Ines; the brig built at home, the
 	// next sortie's lesson has the player tap the brig and a red or white gunner, then sail; asked whether to sail with room for
 	// more, the player says no, takes the captain off the flagship, puts Ines on it (the fleet power counts her by the cannoneer's
-	// coefficients) and the captain on the brig; in the battle the cannon chosen and the sea tapped, the flagship fires, a volley
-	// and with Ines aboard a second one (one shell of ten spent)
+	// coefficients) and the captain on the brig; in the battle the cannon chosen, a tap on the flagship itself (once the camera
+	// has caught up with the fleets) spends no shell, and the sea tapped, the flagship fires, a volley and with Ines aboard a
+	// second one (one shell of ten spent)
 	[Fact]
 	public void TheCannoneerOnTheMiddleLinesBrigStartsTheSortieLessonAndSailsWithIt()
 	{
@@ -506,7 +507,7 @@ public class BattleTests : IDisposable
 				"press sortie_select_window(Clone)/sortie/player/back/player_back_0/sortie_ship(Clone)/button/hero/hero_icon(Clone)/button", "press hero_icon(Clone)#3/button", "show",
 				"press hero_icon(Clone)#1/button", "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
 				"frames 100", "press tap", "frames 60", "show", "press BattleUIRoot/start_btn", "frames 30", "press BattleUIRoot/ship_command/cannon_btn",
-				"press _other_rtsarea_ocean_01_01_(Clone)/sea", "show", "frames 1800", "show"));
+				"frames 60", "press ShipScript(Clone)#1/ship_01_mdl(Clone)/ship_col", "show", "press _other_rtsarea_ocean_01_01_(Clone)/sea", "show", "frames 1800", "show"));
 			int i = ToTheFarDeep.Length + 21, n = o.Length;
 			Assert.Contains("select_tab_item_part(Clone)/name = Gun Brig", o[i + 5]);
 			Assert.Contains("GameServer: game/UpgradeUserShip.do res=0", o[i + 7]);
@@ -514,6 +515,7 @@ public class BattleTests : IDisposable
 			Assert.Contains("sortie_select_window(Clone)/sortie_num = 2/3", o[i + 22]);
 			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[i + 23]);
 			Assert.Contains("sortie_select_window(Clone)/power = 22700", o[i + 28]);
+			Assert.Contains("ship_command/cannon_btn/bullet_num = 10", o[n - 5]);
 			Assert.Contains("btl_hero_ship_button(Clone)/name = Ines", o[n - 3]);
 			Assert.Contains("ship_command/cannon_btn/bullet_num = 9", o[n - 3]);
 			Assert.Contains("result_window/contents01/win = Victory", o[n - 1]);
