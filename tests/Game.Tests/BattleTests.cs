@@ -492,7 +492,7 @@ public class BattleTests : IDisposable
 	// more, the player says no, takes the captain off the flagship, puts Ines on it (the fleet power counts her by the cannoneer's
 	// coefficients) and the captain on the brig; in the battle the cannon chosen, a tap on the flagship itself (once the camera
 	// has caught up with the fleets) spends no shell, and the sea tapped, the flagship fires, a volley and with Ines aboard a
-	// second one (one shell of ten spent)
+	// second one (one shell of ten spent); the sea tapped again at once, the cannon is still reloading
 	[Fact]
 	public void TheCannoneerOnTheMiddleLinesBrigStartsTheSortieLessonAndSailsWithIt()
 	{
@@ -507,7 +507,8 @@ public class BattleTests : IDisposable
 				"press sortie_select_window(Clone)/sortie/player/back/player_back_0/sortie_ship(Clone)/button/hero/hero_icon(Clone)/button", "press hero_icon(Clone)#3/button", "show",
 				"press hero_icon(Clone)#1/button", "press sortie_select_window(Clone)/start_button", Yes, "press sortie_helper_button_cell(Clone)",
 				"frames 100", "press tap", "frames 60", "show", "press BattleUIRoot/start_btn", "frames 30", "press BattleUIRoot/ship_command/cannon_btn",
-				"frames 60", "press ShipScript(Clone)#1/ship_01_mdl(Clone)/ship_col", "show", "press _other_rtsarea_ocean_01_01_(Clone)/sea", "show", "frames 1800", "show"));
+				"frames 60", "press ShipScript(Clone)#1/ship_01_mdl(Clone)/ship_col", "show", "press _other_rtsarea_ocean_01_01_(Clone)/sea",
+				"press _other_rtsarea_ocean_01_01_(Clone)/sea", "show", "frames 1800", "show"));
 			int i = ToTheFarDeep.Length + 21, n = o.Length;
 			Assert.Contains("select_tab_item_part(Clone)/name = Gun Brig", o[i + 5]);
 			Assert.Contains("GameServer: game/UpgradeUserShip.do res=0", o[i + 7]);
@@ -515,9 +516,10 @@ public class BattleTests : IDisposable
 			Assert.Contains("sortie_select_window(Clone)/sortie_num = 2/3", o[i + 22]);
 			Assert.Contains("GameServer: game/NotifyIngameTutorial.do res=0", o[i + 23]);
 			Assert.Contains("sortie_select_window(Clone)/power = 22700", o[i + 28]);
-			Assert.Contains("ship_command/cannon_btn/bullet_num = 10", o[n - 5]);
+			Assert.Contains("ship_command/cannon_btn/bullet_num = 10", o[n - 6]);
 			Assert.Contains("btl_hero_ship_button(Clone)/name = Ines", o[n - 3]);
 			Assert.Contains("ship_command/cannon_btn/bullet_num = 9", o[n - 3]);
+			Assert.Contains("instant_message(Clone)/table/grid/text(Clone) = The cannon is reloading.", o[n - 3]);
 			Assert.Contains("result_window/contents01/win = Victory", o[n - 1]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
 			Assert.DoesNotContain(run.Errors, e => e != null && e.Contains("Exception"));
