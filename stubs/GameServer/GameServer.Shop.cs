@@ -196,7 +196,7 @@ public partial class GameServer
 		return (int)v;
 	}
 
-	/// <summary>The hero's level by its experience against its growth rows, up to its rarity's cap.</summary>
+	/// <summary>The hero's level by its experience against its growth rows, up to its rarity's cap, whose row's experience he keeps at most.</summary>
 	void LevelByExp(SvUserHeroData hero)
 	{
 		int cap = MasterRarity(hero.rarity).GetProperty("levelcap").GetInt32();
