@@ -73,7 +73,8 @@ public class SocialTests
 		{
 			string[] o = Play(run, PvP, "press pvp_menu/root_log/button", "press log_cell(Clone)", "show", "press log_cell(Clone)/buttons/revenge", "show",
 				"press pvp_menu/root_defense_setting/button", "press ship_icon(Clone)#2/button", Sail, "show", "press hero_icon(Clone)#3/button", Sail, Yes,
-				PvP, "press pvp_menu/root_defense_setting/button", "show", "press defense_setting_menu/root_ranking/root_button", "show");
+				PvP, "press pvp_menu/root_defense_setting/button", "show", "press defense_setting_menu/root_ranking/root_button", "show",
+				"press ranking_tab_list(Clone)/tab_3/toggle_2", "show");
 			Assert.Contains("log_cell(Clone)/buttons/revenge/label = Revenge", o[4]);
 			Assert.Contains("GameServer: game/ReadyPvPBattle.do res=0", o[5]);
 			Assert.Contains(Sortie + "start_button/label = Set sail", o[6]);
@@ -87,6 +88,7 @@ public class SocialTests
 			Assert.Contains("ranking_tab_list(Clone)/player/ranking_cell(Clone)/name = Captain", o[18]);
 			Assert.Contains("ranking_tab_list(Clone)/player/ranking_cell(Clone)/player/point = 990pt", o[18]);	// the starting raid cost 10
 			Assert.Equal(4, o[18].Split("list_0/scroll/grid/ranking_cell(Clone)/rank = ").Length - 1);
+			Assert.Contains("ranking_reward_cell(Clone)/item_1 = Gems×100", o[20]);	// the rewards tab: item 3, the gems
 		}
 	}
 
