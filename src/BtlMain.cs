@@ -588,9 +588,9 @@ public class BtlMain : MonoBehaviour
 		}
 		else if ( m_start_data.battle_id == BATTLE_ID.QUEST && m_start_data.quest_battle_response != null ) {
 			// クエストはシーンを積まずに来ている。勝てば終了ドラマを見てから、クエストのマップへ
-			// (旅の海は旅のマップ、ほかはクエスト種別のマップ)
+			// (旅の海は旅のマップ、週替わりは MapEvent の出すイベントマップ、ほかはクエスト種別のマップ)
 			SvQuestData quest = QuestUtil.GetLastBaseQuest();
-			string map = quest == null ? "map" : QuestUtil.IsTravelEventArea( quest.area_id ) ? "travel_map" : QuestUtil.MapSceneOf( quest ).ToString();
+			string map = quest == null ? "map" : QuestUtil.IsTravelEventArea( quest.area_id ) ? "travel_map" : quest.type == GameDef.QUEST_WEEKLY ? "event_map" : QuestUtil.MapSceneOf( quest ).ToString();
 			if ( m_game_param.IsWin() && quest != null && !string.IsNullOrEmpty( quest.end_drama_name ) && quest.end_drama_name != "NONE" && ( m_first_clear || !GameFunction.IsSkipDrama() ) ) {
 				SingletonBase<DramaDataManager>.Instance.RequestChangeScene( new ChangeSceneParam( map, SceneManager.Type.Object, true, false, true, true, true, true ), quest.end_drama_name );
 			}

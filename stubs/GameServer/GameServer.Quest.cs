@@ -82,6 +82,19 @@ public partial class GameServer
 		if (!user.Quests.Any(q => q.quest_id == id)) user.Quests.Add(new SvQuestAllData { quest_id = id, is_new = 1 });
 	}
 
+	/// <summary>The weekly quests (activate_condition 6) of the user's open areas are the user's on the days their activate_parameter's
+	/// bits name (bit 0 Monday … bit 6 Sunday) in the game's day (UTC+9, as the client's TimeUtil.GetDateTime has it), and not on the others.</summary>
+	void WeeklyQuests()
+	{
+		int today = 1 << ((int)LocalNow().DayOfWeek + 6) % 7;
+		foreach (JsonElement q in Quests().Where(q => q.GetProperty("activate_condition").GetInt32() == 6 && user.Areas.Contains(q.GetProperty("area_id").GetInt32())))
+		{
+			int id = q.GetProperty("id").GetInt32();
+			if ((q.GetProperty("activate_parameter").GetInt32() & today) != 0) OpenQuest(id);
+			else user.Quests.RemoveAll(x => x.quest_id == id);
+		}
+	}
+
 	/// <summary>The quest's enemy fleet, as the client reads it: ships with their heroes; the first carries the quest's item drop.</summary>
 	SvShipAllData[] EnemyShips(JsonElement quest)
 	{

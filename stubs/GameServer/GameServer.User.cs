@@ -106,6 +106,7 @@ public partial class GameServer
 	private UserData UserData()
 	{
 		var u = user;
+		WeeklyQuests();	// GameServer.Quest.cs: the weekly quests held on their days
 		return new UserData
 		{
 			ships = u.Ships.Select(u.ShipToSend).ToArray(),

@@ -187,16 +187,7 @@ public class ConsumeAndServerTests : IDisposable
 		server.Start();
 		try
 		{
-			NetworkContext.commonURL = server.RootUrl;
-			ForgetServerAccess();
-			Host.FirstScene.Create("none");
-			var connect = new ConnectBase();
-			string account = null;
-			bool logged_in = false;
-			connect.Request(GameRegistAccountRequest.Create("uuid", "JA", "Android", 1, "phone", ""), (ok, res) => account = ((GameRegistAccountResponse)res).account_id);
-			Assert.True(EngineLoop.RunUntil(() => account != null, 300));
-			connect.Request(GameLoginRequest.Create(account, "", "", "uuid", "", "JA", "Android", "phone", "", 1, ""), (ok, res) => logged_in = ok);
-			Assert.True(EngineLoop.RunUntil(() => logged_in, 300));
+			LogIn(server);
 
 			InAppPurchase.SetPaidAnswerForTest(new Dictionary<string, string> { ["gem_550"] = "$4.99" });
 			var store = new GameObject("in_app_purchase").AddComponent<InAppPurchaseControlJack>();
@@ -221,6 +212,51 @@ public class ConsumeAndServerTests : IDisposable
 			ForgetServerAccess();
 			NetworkContext.commonURL = string.Empty;
 		}
+	}
+
+	// The weekly quest (1002: Mon, Wed, Fri, Sun) is the user's on its days of the game's day (UTC+9) and
+	// not on the others: at 23:30 on a Monday there, and not an hour later (Tuesday there, Monday in UTC).
+	[Fact]
+	public void TheWeeklyQuestIsTheUsersOnItsDaysOnly()
+	{
+		var server = new GameServer(0) { NewUserIntroProgress = 15 };
+		Func<long> clock = GameServer.Clock;
+		server.Start();
+		try
+		{
+			var connect = LogIn(server);
+			foreach (var (time, held) in new[] { ("2026-12-14T23:30+09:00", true), ("2026-12-15T00:30+09:00", false) })
+			{
+				GameServer.Clock = () => DateTimeOffset.Parse(time).ToUnixTimeMilliseconds();
+				bool read = false;
+				connect.Request(GameGetUserDataRequest.Create(), (ok, res) => { UserDataManager.SetUserData(((GameGetUserDataResponse)res).user_data, true); read = ok; });
+				Assert.True(EngineLoop.RunUntil(() => read, 300));
+				Assert.Equal(held, QuestUtil.GetUserQuestByID(1002) != null);
+			}
+		}
+		finally
+		{
+			GameServer.Clock = clock;
+			server.Stop();
+			ForgetServerAccess();
+			NetworkContext.commonURL = string.Empty;
+		}
+	}
+
+	// A new account signed up and logged in on the server, through the game's own requests.
+	static ConnectBase LogIn(GameServer server)
+	{
+		NetworkContext.commonURL = server.RootUrl;
+		ForgetServerAccess();
+		Host.FirstScene.Create("none");
+		var connect = new ConnectBase();
+		string account = null;
+		bool logged_in = false;
+		connect.Request(GameRegistAccountRequest.Create("uuid", "JA", "Android", 1, "phone", ""), (ok, res) => account = ((GameRegistAccountResponse)res).account_id);
+		Assert.True(EngineLoop.RunUntil(() => account != null, 300));
+		connect.Request(GameLoginRequest.Create(account, "", "", "uuid", "", "JA", "Android", "phone", "", 1, ""), (ok, res) => logged_in = ok);
+		Assert.True(EngineLoop.RunUntil(() => logged_in, 300));
+		return connect;
 	}
 
 	// The game registers its server access once a process (ServerWebAccessManager and
