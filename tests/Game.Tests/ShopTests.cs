@@ -138,26 +138,27 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void Training_RaisesTheHerosLevelForFood_TheLeaderOnItsShipIsNoMaterial()
+	public void Training_RaisesTheHerosLevelForFood_TheLeaderOnItsShipIsNoMaterial_FiveMaterialsAllLand()
 	{
 		using (var run = new PlayerRun())
 		{
-			// the Navigator joins for the new account's wanted posters, then trains with a monkey
-			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_scout/btn", "press scout_cell(Clone)#5",
-				"press window_simple_hero_info(Clone)/frame/simple_hero_info(Clone)/confirm", "frames 60", "press hero_get_direction", "press bar_top/close_button",
-				"press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_compose/btn", "press compose_main/training", "frames 30",
-				"press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#3/hero_icon(Clone)/button", "show", "press dummy_cell#1/item_icon(Clone)/button", "show",
+			// the present's recruits join; the first mate (cap 20) trains with five materials: the monkeys, the Monkey Lady and a recruit
+			const string Monkey = "press dummy_cell#1/item_icon(Clone)/button";
+			string[] o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_mailbox", "press present_box_list(Clone)/all_receive", Yes.Replace("yesno", "noyes"),
+				"press present_box_list(Clone)_full_window/close_button", "press sim_main_ui/anc_left/tab/tab_bg", "press sim_main_ui/anc_left/tab/grid/root_compose/btn",
+				"press compose_main/training", "frames 30", "press dummy_cell#4/hero_icon(Clone)/button", "press dummy_cell#3/hero_icon(Clone)/button", "show",
+				Monkey, Monkey, Monkey, "press dummy_cell#2/item_icon(Clone)/button", "press dummy_cell#5/hero_icon(Clone)/button", "show",
 				"press compose_select/upgrade", "frames 300", "show");
-			Assert.Contains("compose_select/base/name = Oskar", o[12]);
-			Assert.Contains("button/state = On a ship", o[12]);
-			Assert.Contains("compose_select/upgrade/cost =     0", o[12]);
-			Assert.Contains("compose_select/upgrade/cost =     110", o[14]);
-			// one training in ten is a great one: its experience x1.5
-			bool great = o[17].Contains("compose_select/result/text = Great training");
-			Assert.Contains("compose_select/base/icon/hero_icon(Clone)/button/level = Lv." + (great ? 16 : 11), o[17]);
-			Assert.Contains("compose_select/result/desc_1 = Level +" + (great ? 15 : 10), o[17]);
-			Assert.Contains("food=2890", o[17]);
-			Assert.DoesNotContain("Exception", string.Join("", o.Take(5)) + string.Join("", o.Skip(7)));	// [5], [6]: back home
+			Assert.Contains("compose_select/base/name = First mate", o[10]);
+			Assert.Contains("button/state = On a ship", o[10]);
+			Assert.Contains("compose_select/upgrade/cost =     0", o[10]);
+			Assert.Contains("compose_select/upgrade/cost =     570", o[16]);
+			// the last icon lands within the result's start: the plate levels up (to the cap, great or not) and the recruit is gone
+			Assert.Contains("compose_select/base/training/now = Lv.20", o[19]);
+			Assert.Contains("compose_select/result/desc_1 = Level +19", o[19]);
+			Assert.Contains("list/count = Heroes 3/50", o[19]);
+			Assert.Contains("food=2430", o[19]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
 
