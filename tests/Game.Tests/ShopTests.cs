@@ -177,7 +177,7 @@ public class ShopTests
 				"press compose_select/result/ok", "back", Evolve, "frames 30", "press dummy_cell#2/hero_icon(Clone)/button", "press dummy_cell#4/hero_icon(Clone)/button", "show",
 				"press compose_select/upgrade", Yes, "frames 200", "show", "press compose_select/result/ok", "back", "back", "press compose_top_bar/close_button",
 				"frames 120", "press _sim_inn_01_(Clone)", "press SimBuildingSetUI/root/normal/root_button03", "show");
-			Assert.Contains("button/state = 19 levels to go", o[9]);
+			Assert.Contains("button/state = Levels to go: 19", o[9]);
 			Assert.DoesNotContain("compose_select/base/name", o[9]);
 			Assert.Contains("compose_select/base/name = First mate", o[24]);
 			Assert.Contains("compose_select/base/evolve/next = Lv.30", o[24]);

@@ -88,7 +88,7 @@ public class ToolsTests
 		{
 			run.Play();
 			string[] o = run.PlayWith("--add IngameTutorial_11_sim_training --frames 2000", "press dummy_cell#2/hero_icon(Clone)/button", "frames 600",
-				"press tutorial_focus_circle/circle", "frames 120", "press tutorial_focus_circle/circle", "frames 120",
+				"press tutorial_focus_circle/circle", "frames 120", "press tutorial_focus_circle/circle", "frames 180",
 				"press compose_select/result/text", "show", "press compose_select/result/ok", "frames 900", "show");	// a tap on the result's text waits for the training's answer
 			Assert.Contains("GameServer: game/Combine.do res=0", o[6] + o[7]);
 			Assert.Contains("base/name = Captain", o[8]);
