@@ -370,6 +370,10 @@ public class ABD
 		{
 			return "file:///" + Application.persistentDataPath + GetDataReadRelPath();
 		}
+		else if( Application.platform == RuntimePlatform.OSXPlayer )
+		{
+			return "file://" + Application.persistentDataPath + GetDataReadRelPath();
+		}
 		
 		return "file://" + GetDataReadRelPath();
 		
