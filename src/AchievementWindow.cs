@@ -102,8 +102,10 @@ public class AchievementWindow : MonoBehaviour
                                          return;
                                         
                                      // This callback does not check success. On failure, res_data
-                                     // may be null.
+                                     // may be null, and the list is left as it was.
                                      GameGetUserAchievementResponse res_data = response as GameGetUserAchievementResponse;
+                                     if (res_data == null)
+                                         return;
                                      m_achievement = res_data.achievements;
                                      SetAchivementBadge();
                                  },
@@ -333,6 +335,8 @@ public class AchievementWindow : MonoBehaviour
                                      if (this == null)
                                          return;
                                      GameGetUserAchievementResponse res_data = response as GameGetUserAchievementResponse;
+                                     if (res_data == null)
+                                         return;
                                      m_achievement = res_data.achievements;
                                      
                                      SetAchivementBadge();
