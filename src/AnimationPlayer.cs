@@ -38,8 +38,8 @@ public class AnimationPlayer : MonoBehaviour
 	{
 		if (playType == PlayType.Queue) {
 			foreach (string name in clipName) {
-				// Each clip is started immediately rather than queued after the previous one.
-				animation.PlayQueued (name, QueueMode.PlayNow);
+				// Each clip is queued to start after the previous one completes.
+				animation.PlayQueued (name, QueueMode.CompleteOthers);
 			}
 		} else if (playType == PlayType.Single) {
 			if (crntDir == PlayDirection.Foward) {
@@ -48,9 +48,8 @@ public class AnimationPlayer : MonoBehaviour
 				animation.Play (clipName [0]);
 
 			} else if (crntDir == PlayDirection.Rewind) {
-				// Flips the sign each call, so rewind relies on speed being positive beforehand; a
-				// second rewind plays forward.
-				animation [clipName [0]].speed *= -1;
+				// Forces the speed negative so every rewind call plays the clip in reverse.
+				animation [clipName [0]].speed = -Mathf.Abs (animation [clipName [0]].speed);
 
 				animation.Play (clipName [0]);
 			}
