@@ -675,9 +675,9 @@ public class AssetBundleData : MonoBehaviour
 	/** キャッシュの削除 */
 	public static void PargeCache( DownloadData data )
 	{
-		// Only cached entries with refcount exactly 0 are freed. Any other entry stays in the
-		// list, so EmergencyPargeCache may free none of its 8 attempts.
-		if( m_CachedList.Contains( data ) && data.refcount == 0 )
+		// Only cached entries with refcount 0 or below are freed; Unload decrements after its
+		// check, so an entry reaches the cache at -1. Any other entry stays in the list.
+		if( m_CachedList.Contains( data ) && data.refcount <= 0 )
 		{
 			data.asset.Unload( true );
 			data.asset = null;
