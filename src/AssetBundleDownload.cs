@@ -531,6 +531,7 @@ public class AssetBundleDownload : MonoBehaviour
 	public void ClearDownload()
 	{
 		m_List.Clear();
+		m_Index = 0;
 	}
 	
 	/////////////////////////////////////////////////////////////////////////////
