@@ -231,7 +231,10 @@ public class AssetBundleLoad : MonoBehaviour
         }
         AssetBundleData.CheckCache(data);
         if (data.asset != null)
+        {
             data.refcount++;
+            if (dlgt != null) dlgt(data);
+        }
         else
         {
             data.refcount++;
