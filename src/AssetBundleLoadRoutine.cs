@@ -117,6 +117,7 @@ public class AssetBundleLoadRoutine : MonoBehaviour
 	
 	public void Clear()
 	{
+		StopAllCoroutines();
 		Dispose();
 		m_Error		= false;
 		m_List.Clear();
@@ -183,7 +184,14 @@ public class AssetBundleLoadRoutine : MonoBehaviour
 		string FilePath = ABD.GetFileLoadPath() + data.path + data.file + "." + data.ext;
         if(string.Compare(data.type, "rawdata") != 0) FilePath += ".unity3d";
 
-        byte[] bytes = File.ReadAllBytes(FilePath);
+        byte[] bytes;
+        try { bytes = File.ReadAllBytes(FilePath); }
+        catch (System.Exception)
+        {
+            data.state = DownloadData.STATE.LOAD_ERROR;
+            m_Proc.FuncExec = Error;
+            return;
+        }
 
         if (string.Compare(data.type, "rawdata") == 0)
         {
