@@ -66,7 +66,7 @@ public class AssetModelLoadTest : MonoBehaviour
 			if(TestSuccess){
 				IntegrationTest.Pass(gameObject);
 			} else {
-				IntegrationTest.Pass(gameObject);
+				IntegrationTest.Fail(gameObject);
 			}
 			Debug.LogWarning("Test End : ");
 		}
@@ -143,13 +143,13 @@ public class AssetModelLoadTest : MonoBehaviour
 		foreach(SvHeroPersonalData svHeroPersonalData in heroPersonalList.Values){
 			//エンカウントドラマ
 			if(svHeroPersonalData.encount_drama != "NONE"){
-				// Drama checks are started but not awaited. They can finish after next_sequence,
-				// so they may overlap later tests.
-				StartCoroutine( CheckDramaLoad(svHeroPersonalData.encount_drama, "encount_drama", "SvHeroPersonalData", svHeroPersonalData.id) );
+				// Each drama check is awaited before the next one starts, so all finish before
+				// next_sequence.
+				yield return StartCoroutine( CheckDramaLoad(svHeroPersonalData.encount_drama, "encount_drama", "SvHeroPersonalData", svHeroPersonalData.id) );
 			}
 			//覚醒ドラマ
 			if(svHeroPersonalData.awaken_drama != "NONE"){
-				StartCoroutine( CheckDramaLoad(svHeroPersonalData.awaken_drama, "awaken_drama", "SvHeroPersonalData", svHeroPersonalData.id) );
+				yield return StartCoroutine( CheckDramaLoad(svHeroPersonalData.awaken_drama, "awaken_drama", "SvHeroPersonalData", svHeroPersonalData.id) );
 			}
 			int quest_id = svHeroPersonalData.awaken_start_quest_id;
 			// Both -1 and 0 mean no awakening quest.
@@ -234,10 +234,10 @@ public class AssetModelLoadTest : MonoBehaviour
 			BtlFunc.CreateOcean( svQuestData.bg_model );
 			//ドラマ
 			if(!String.IsNullOrEmpty(svQuestData.start_drama_name) && svQuestData.start_drama_name != String.Empty){
-				StartCoroutine( CheckDramaLoad(svQuestData.start_drama_name, "start_drama_name", "SvQuestData", svQuestData.id) );
+				yield return StartCoroutine( CheckDramaLoad(svQuestData.start_drama_name, "start_drama_name", "SvQuestData", svQuestData.id) );
 			}
 			if(!String.IsNullOrEmpty(svQuestData.end_drama_name) && svQuestData.end_drama_name != String.Empty){
-				StartCoroutine( CheckDramaLoad(svQuestData.end_drama_name, "end_drama_name", "SvQuestData", svQuestData.id) );
+				yield return StartCoroutine( CheckDramaLoad(svQuestData.end_drama_name, "end_drama_name", "SvQuestData", svQuestData.id) );
 			}
 			if(svQuestData.cultivate_map_id != 0){
 				MapArea g_enemy = DataTableManager.GetData<MapArea>(svQuestData.cultivate_map_id);
@@ -327,9 +327,8 @@ public class AssetModelLoadTest : MonoBehaviour
 
 		SingletonBase<DramaDataManager>.Instance.Load(drama_name, true);
 
-		// Waits one fixed 0.2 s if a load is still running. It does not poll until the load
-		// finishes.
-		if (DramaDataManager.IsLoading){
+		// Waits in steps of 0.2 s while a load is still running, until the load finishes.
+		while (DramaDataManager.IsLoading){
 			yield return new WaitForSeconds(0.2f);
 		}
 
