@@ -203,7 +203,10 @@ public class BgmManager : MonoBehaviour
             m_fade_volume = 1.0f;
         }
 
-        m_fade_source = m_current_source;
+        if (!m_fade_flag)
+        {
+            m_fade_source = m_current_source;
+        }
     }
 
     public static void SetVolume(float value)
