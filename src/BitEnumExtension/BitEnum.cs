@@ -52,13 +52,10 @@ namespace BitEnumExtension
 
             int flag = System.Convert.ToInt32(self);
 	
-            string flag2values = System.Convert.ToString(flag, 2);
-            // 立っているビットの数を出力
-            int count = flag2values.Count(c => c == '1');
-            // Sized by set bits, so a declared member covering several bits, or two members
-            // sharing a bit, can overflow this array; zero-valued members are always skipped by
+            // Sized by matching members, so a declared member covering several bits, or two members
+            // sharing a bit, each get a slot; zero-valued members are always skipped by
             // the mask test.
-            T[] results = new T[count];
+            T[] results = new T[System.Enum.GetValues(typeof(T)).Cast<T>().Count(v => (System.Convert.ToInt32(v) & flag) != 0)];
             int index = 0;
 
             foreach (T val in System.Enum.GetValues(typeof(T)))
