@@ -47,6 +47,7 @@ public class BtlDamageLabel : BtlSpriteBase{
 	public void SetOwner( BtlObject owner )
 	{
 		m_owner = owner;
+		m_owner_objct = null;
 		// Ship owners get a red lower gradient, though SetDamageData overwrites it on each
 		// OnDamaged.
 		if( m_owner is ShipObject ){
