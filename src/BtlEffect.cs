@@ -201,7 +201,7 @@ public class BtlEffect : MonoBehaviour
 			}
 
 			// アニメとパーティクルが無い場合は終了.
-			if (is_finish == true)
+			if (is_finish == true && m_fade_alpha_add <= 0.0f)
 			{
 				// End does not return from Exec, so the life countdown below can call End a second
 				// time in the same frame, which fires m_eventDestroy twice.
@@ -274,8 +274,7 @@ public class BtlEffect : MonoBehaviour
 					m_startRotation[cnt]= part.startRotation;
 					cnt++;
 					// When the limit is reached the loop stops after the 20th system. Start and
-					// SetOffsetScale still index every system in m_ps, so a prefab with more than
-					// 20 would go past the end of the arrays.
+					// SetOffsetScale leave any system beyond that at its own values.
 					if (cnt >= PTC_SIZE_MAX)
 					{
 						BtlFunc.DEBUG_BREAK();
@@ -345,8 +344,11 @@ public class BtlEffect : MonoBehaviour
 					// The saved lifetime and rotation are restored before Play. Size, speed and
 					// gravity are left to SetOffsetScale, which SetEffect calls straight after
 					// Start.
-					part.startLifetime = m_startLifeTime[cnt];
-					part.startRotation = m_startRotation[cnt];
+					if (cnt < PTC_SIZE_MAX)
+					{
+						part.startLifetime = m_startLifeTime[cnt];
+						part.startRotation = m_startRotation[cnt];
+					}
 					part.Play();
 					cnt++;
 				}
@@ -555,9 +557,12 @@ public class BtlEffect : MonoBehaviour
 			{
 				if (part != null)
 				{
-					part.startSize = m_startSize[cnt] * (add_scale + BtlDebugParam.DBGPRM.EFF_ADD_SCALE);
-					part.startSpeed = m_startSpeed[cnt] * (add_scale + BtlDebugParam.DBGPRM.EFF_ADD_SCALE);
-					part.gravityModifier = m_gravityModifier[cnt] * (add_scale + BtlDebugParam.DBGPRM.EFF_ADD_SCALE);
+					if (cnt < PTC_SIZE_MAX)
+					{
+						part.startSize = m_startSize[cnt] * (add_scale + BtlDebugParam.DBGPRM.EFF_ADD_SCALE);
+						part.startSpeed = m_startSpeed[cnt] * (add_scale + BtlDebugParam.DBGPRM.EFF_ADD_SCALE);
+						part.gravityModifier = m_gravityModifier[cnt] * (add_scale + BtlDebugParam.DBGPRM.EFF_ADD_SCALE);
+					}
 					cnt++;
 				}
 			}
@@ -621,9 +626,9 @@ public class BtlEffect : MonoBehaviour
 						// When playing in reverse each state starts at its end, so a negative
 						// speed runs it back toward zero.
 						state.time = (is_reverse == true) ? state.length : 0.0f;
-						// The current speed is multiplied by the sign, so asking for reverse twice
-						// in a row flips the direction back to forward.
-						state.speed = state.speed * m_anim_spd_sign;
+						// The size of the current speed is given the sign, so the direction always
+						// follows is_reverse.
+						state.speed = Mathf.Abs(state.speed) * m_anim_spd_sign;
 						anim.Play(state.name);
 					}
 
