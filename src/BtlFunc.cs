@@ -571,7 +571,7 @@ public class BtlFunc
             is_deg = true;
         }else {
             //敵の角度
-            float tgt_rotate_y = CalcTargetDeg( target_pos, source_pos );
+            float tgt_rotate_y = CalcTargetDeg( source_pos, target_pos );
             float kakudo = CalcKakudoGap( tgt_rotate_y, my_rot_y );
 
             if( BtlFunc.BtlAbsF( kakudo ) < (deg / 2.0f ) ){
@@ -1054,8 +1054,8 @@ public class BtlFunc
             // The centre slides along the axis to the point nearest my_pos. The rest is a circle
             // test against that point in XZ, with a Y band relative to it.
             pos_attack_coli += vec1 * dot;
-            float radius = radius_coli +
-                            BtlDebugParam.DBGPRM.HIT_ADD_RADIUS * hit_rate;
+            float radius = (radius_coli * hit_rate) +
+                            BtlDebugParam.DBGPRM.HIT_ADD_RADIUS;
             float dx = my_pos.x - pos_attack_coli.x;
             float dy = my_pos.y - pos_attack_coli.y;
             float dz = my_pos.z - pos_attack_coli.z;
