@@ -1507,7 +1507,7 @@ public abstract class BtlObject : MonoBehaviour
 			bool flag4 = FlyObject.IsPierceFly(fly_data);
 			bool flag5 = FlyObject.IsHoubutuFly(fly_data);
 			bool flag6 = !CharaSkillController.IsRotSkillOK(skill_data, attack_data);
-			bool flag7 = skill_data.skill_range_type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_HIT_TARGET || skill_data.skill_range_type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_HIT_TARGET;
+			bool flag7 = skill_data.skill_range_type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_HIT_TARGET || skill_data.skill_range_type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_RANGE_TARGET;
 			int exceptCharaIdx = GetExceptCharaIdx(attack_data.atk_tgt);
 			for (int i = 0; i < BtlDef.ATTACK_HIT_ONE_MAX; i++)
 			{
