@@ -1121,6 +1121,8 @@ public class BtlPlayer
 				 chara.IsExist() && 
 				 chara.IsLive() && 
 				 chara.m_obj_mast_data.mast_state != MAST_STATE.NONE &&
+				 chara.m_ship_pl_idx == m_index &&
+				 chara.m_ship_idx == ship_idx &&
 				 chara.m_obj_mast_data.mast_idx == mast_idx &&
 				 chara.m_obj_mast_data.yard_idx == yard_idx )
 			{
