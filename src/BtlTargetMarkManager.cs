@@ -263,7 +263,7 @@ public class BtlTargetMarkManager : MonoBehaviour {
             if (m_target_mark_condition[i] != null) {
                 if (m_target_mark_condition[i].gameObject.activeSelf) {
                     if (System.Object.ReferenceEquals(obj, m_target_mark_condition[i].m_obj)) {
-                        BtlMain.GetBtlMain().m_skill_manager.AddSkillCameraObject(m_target_mark_condition[i].m_obj);
+                        BtlMain.GetBtlMain().m_skill_manager.AddSkillCameraObject(m_target_mark_condition[i].gameObject);
                     }
                 }
             }
