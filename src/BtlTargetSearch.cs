@@ -919,7 +919,7 @@ public class BtlTargetSearch
 
 			// 最終的に対象にできる条件を満たしているか
 			// 範囲内に収まっているかをさらにチェック
-			if( BtlFunc.IsInsideOfRange( btl_object.GetPosition(), pos, tgt_get_data.search_range_out, tgt_get_data.search_range_in, tgt_get_data.search_h_max, tgt_get_data.search_h_min, tgt_get_data.deg, tgt_get_data.my_rot_y ) )
+			if( BtlFunc.IsInsideOfRange( pos, btl_object.GetPosition(), tgt_get_data.search_range_out, tgt_get_data.search_range_in, tgt_get_data.search_h_max, tgt_get_data.search_h_min, tgt_get_data.deg, tgt_get_data.my_rot_y ) )
 			{
 				s_work_cor_object_list[ s_work_cor_object_list_cnt ] = btl_object;
 				++s_work_cor_object_list_cnt;
