@@ -90,6 +90,11 @@ public class BtlUI : MonoBehaviour
 
 	void OnDestroy()
 	{
+		if ( s_instance != this )
+		{
+			return;
+		}
+
 		StaticManager.Pop( this.gameObject );
 
 		s_instance = null;
