@@ -129,9 +129,9 @@ public class CModelBase
         // and destroyed nodes.
         if (node != BTL_NODE.NONE && m_node_trans[(int)node])
         {
-            // This matrix maps world space into the node's local space, which is the inverse of
-            // its world transform.
-            return m_node_trans[(int)node].worldToLocalMatrix;
+            // This matrix maps the node's local space into world space, which is its world
+            // transform.
+            return m_node_trans[(int)node].localToWorldMatrix;
         }
 
         BtlFunc.DEBUG_WARNING("ERROR : GetNodeMtx : " + node.ToString());
