@@ -37,6 +37,8 @@ public class CharacterModelPreviewTexture : ModelPreviewTexture {
 
 	bool m_is_voice;	// 再生しない場合はfalse
 
+	int m_load_id;	// 最新のロード番号
+
 	public bool IsFading					{ get { return alpha < 1.0f; } }
 
 
@@ -101,6 +103,7 @@ public class CharacterModelPreviewTexture : ModelPreviewTexture {
 
 
 		// ロードを検出するために数を記録しておき、ロード開始
+		int load_id = ++m_load_id;
 		m_asset_list = AssetList(hero_id);
 		if (crews != null) {
 			foreach (SvUserCrewData c in crews) {
@@ -119,6 +122,9 @@ public class CharacterModelPreviewTexture : ModelPreviewTexture {
 			var itr = AssetBundleManager.LoadAsset<GameObject>(path, true);
 			while (itr.MoveNext()) {
 				yield return null;
+				if (load_id != m_load_id) {
+					yield break;
+				}
 			}
 		}
 
