@@ -280,6 +280,7 @@ public class ChatLogWindow : WindowContentBase
 
     public override void DestroyWindow()
 	{
+		SingletonBase<ChatManager>.Instance.OnMessageUpdated -= this.OnMessageUpdated;
 		base.DestroyWindow ();
 		return;
 	}
