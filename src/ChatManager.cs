@@ -558,7 +558,7 @@ public class ChatManager : SingletonBase<ChatManager>
             }
             // On failure the state is left as is; OnError or OnFatalError from the comm layer
             // choose the next step, so Func stays on WaitMessageComm here.
-            if (m_ConnState == ConnectState.ACCEPTING)
+            if (m_ConnState == ConnectState.ACCEPTING && Enable)
             {
                 m_Proc.Func = GetMessage;
             }
