@@ -31,7 +31,7 @@ public class SkillPassiveOneData : BinaryData
 		tw.WriteInt32((int)passive_tgt);
 		tw.WriteInt32((int)passive_type);
 		tw.WriteFloat(passive_value);
-		tw.WriteFloat(passive_status_change);
+		tw.WriteInt32(passive_status_change);
 	}
 	public override void TextRead(TextReader tr)
 	{
