@@ -26,6 +26,7 @@ public class CreditWebView : ActionWebView
 	{
 		if(ButtonCloseDelegate != null){
 			ButtonCloseDelegate();
+			return;
 		}
 		
 		if(eventClose != null){
