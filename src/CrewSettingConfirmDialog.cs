@@ -415,11 +415,14 @@ public class CrewSettingConfirmDialog : MonoBehaviour {
 		connector.Request (
 			GamePutUserCrewsRequest.Create (user_hero_id, id_list.ToArray())
 			, delegate(bool success, ServerWebResponse response) {
-				// The callback ignores the success flag, so local data is updated even when the
-				// request fails.
-				UpdateCrewData(user_hero_id, add_crew_id, remove_crew_id);
+				// The lists are rebuilt either way, but local data changes only on success.
+				if (success) {
+					UpdateCrewData(user_hero_id, add_crew_id, remove_crew_id);
+				}
 				CrewSettingWindow.Instance.ResetCrews();
-				SingletonBase<UIInstantMessage>.Instance.Add(Localization.Get("CREW_SET_CONPLETE"), ColorType.InstMessage_Accept);
+				if (success) {
+					SingletonBase<UIInstantMessage>.Instance.Add(Localization.Get("CREW_SET_CONPLETE"), ColorType.InstMessage_Accept);
+				}
 			});
 		CrewSettingWindow.Instance.HeroPart.SetEff(true);
 		CrewSettingWindow.Instance.CrewPart.SetEff(true);
