@@ -55,7 +55,9 @@ public class CrewSettingWindow : FullWindowBase
 	{
 		// Cleared so Instance never refers to a destroyed window; a later Create starts from a
 		// fresh singleton.
-		instance = null;
+		if (instance == this) {
+			instance = null;
+		}
 		base.OnDestroy();
 	}
 
