@@ -91,8 +91,7 @@ public abstract class DataTableLoader : DataLoaderBase
 				BtlFunc.DEBUG_BREAK();
 			}
 			else {
-				// Missing files get no stream, so ThreadWorker will throw on the lookup for that
-				// type.
+				// Missing files get no stream, so ThreadWorker skips that type.
 				m_stream.Add(file.Value, new MemoryStream( text.bytes ));
 			}
 			text = null;
@@ -103,7 +102,10 @@ public abstract class DataTableLoader : DataLoaderBase
 	{
 		if (m_exit_flag == false) {
 			foreach (KeyValuePair<string, Type> file in DataDefine) {
-				ToDictionary(file.Value, m_stream[file.Value]);
+				MemoryStream stream;
+				if (m_stream.TryGetValue(file.Value, out stream)) {
+					ToDictionary(file.Value, stream);
+				}
 			}
 		}
 		foreach (var elem in m_stream) {
