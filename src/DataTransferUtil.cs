@@ -24,6 +24,8 @@ public class DataTransferUtil {
 	{
         //ここでPlayerPrefsのaccount_hashを削除してしまう
         //その後取ってきたhashで上書きするので一度消しておいて問題ない
+        bool had_hash = PlayerPrefs.HasKey("account_hash");
+        string old_hash = PlayerPrefs.GetString("account_hash");
         PlayerPrefs.DeleteKey("account_hash");
 
 		var login_info = new LoginUtil.LoginInfo();
@@ -44,6 +46,10 @@ public class DataTransferUtil {
 				{
 					callback_success();
 				}
+			}
+			else if (had_hash)
+			{
+				PlayerPrefs.SetString("account_hash", old_hash);
 			}
 		});
 	}
