@@ -22,8 +22,9 @@ namespace Drama
 
 		public override bool ExecuteSkip(ICommand command)
 		{
-			// Skipping stops BGM no matter what the command asked for.
-			BgmManager.StopBGM();
+			// Skipping applies the BGM state the command asked for.
+			BgmCommand bcmd = (BgmCommand)command;
+			this.SetBgm(bcmd);
 			return true;
 		}
 
