@@ -95,8 +95,8 @@ public class DramaBranchSelecter : MonoBehaviour
 
 		var label = go.GetComponentInChildren<UILabel>();
 		var listener = go.GetComponentInChildren<UIEventListener>();
-		// The same handler is added every time this runs, so a reused template button receives it
-		// once per call.
+		// The handler is removed before it is added, so a reused template button holds it only once.
+		listener.onClick -= OnClick;
 		listener.onClick += OnClick;
 
 		var selection = m_command.selections[sel_idx];
