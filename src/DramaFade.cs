@@ -15,11 +15,11 @@ public class DramaFade : MonoBehaviour
 	private float m_Timer;
 	
 	/// <summary>
-	/// Colors are static, so every DramaFade shares one start, target and step.
+	/// Each DramaFade keeps its own start, target and step colors.
 	/// </summary>
-	static private Color m_StartColor = Color.clear;
-	static private Color m_DestColor  = Color.clear;
-	static private Color m_DeltaColor = Color.clear;
+	private Color m_StartColor = Color.clear;
+	private Color m_DestColor  = Color.clear;
+	private Color m_DeltaColor = Color.clear;
 	
 	private float m_FadeTime;
 
