@@ -254,6 +254,9 @@ public class DramaFormatTest : MonoBehaviour {
 				catch( ArgumentException ) {
 					errorLog.Add( "コマンドが不正です(F" + ( count + 2 ) + "セル) : " + drama_file + " Line : " + count );
 				}
+				catch( IndexOutOfRangeException ) {
+					errorLog.Add( "列数が不足しています : " + drama_file + " Line : " + count );
+				}
 				count++;
 			}
 		}
