@@ -59,7 +59,7 @@ public class DynamicScrollList : MonoBehaviour {
         {
             m_objects[i] = ( SceneManager.Instantiate( m_cell ) as GameObject ).transform;
             m_objects[ i ].transform.parent = m_root;
-            m_objects[ i ].localPosition = Vector3.zero;
+            m_objects[ i ].localPosition = new Vector3( 0, -m_height * i, 0 );
             m_objects[ i ].localRotation = Quaternion.identity;
             m_objects[ i ].localScale = Vector3.one;
             m_objects[ i ].hasChanged = false;
@@ -138,7 +138,7 @@ public class DynamicScrollList : MonoBehaviour {
         // Applied on the first Update rather than in Create, then cleared so it runs only once.
         if( m_init_position != 0)
         {
-            m_scroll_view.SetDragAmount( 0, m_init_position * m_height, false );
+            m_scroll_view.SetDragAmount( 0, m_init_position * m_height / ( (float)m_height * m_max_list - m_panel.height ), false );
             m_init_position = 0;
         }
 
