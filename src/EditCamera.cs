@@ -195,7 +195,7 @@ public class EditCamera : MonoBehaviour
 
 		m_angle_x += (m_base_angle_x + m_add_ang_x - m_angle_x) * spd;
 		m_angle_y += (m_base_angle_y + m_add_ang_y - m_angle_y) * spd;
-		m_angle_z += (m_base_angle_z + m_angle_z) * spd;
+		m_angle_z += (m_base_angle_z - m_angle_z) * spd;
 
 		// カメラのオフセット
 		Vector3 cam_off = Vector3.zero;
