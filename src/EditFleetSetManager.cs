@@ -1621,6 +1621,11 @@ public class EditFleetSetManager : MonoBehaviour
 		// equal list position again.
 		m_formation_data_list.RemoveAt( m_current_formation_index );
 
+		if( m_atk_formation_index > m_current_formation_index )
+			m_atk_formation_index--;
+		if( m_def_formation_index > m_current_formation_index )
+			m_def_formation_index--;
+
 		for (int n=0; n < m_formation_data_list.Count;n++)
 			m_formation_data_list[n].index = n;
 
