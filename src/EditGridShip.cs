@@ -56,7 +56,7 @@ public class EditGridShip : Ship
 		var res_mdl = SceneManager.Instantiate(res) as GameObject;
 
 		res_mdl.transform.parent = m_model_ship.m_mdl.transform;
-		res_mdl.transform.position = Vector3.zero;
+		res_mdl.transform.localPosition = Vector3.zero;
 		// Layer 9 puts this collision model on the layer the grid raycasts are expected to use.
 		res_mdl.layer = 9;
 
