@@ -223,8 +223,8 @@ public class EffPlayStock {
       // from the spawn stay unless PLAY updates them.
       state = EFF_PLAY_STATE.PLAY;
 
-      if (no_time_stop) {
-        // btl_effect is null in TEST_MODE, so this path dereferences it only outside test mode.
+      if (no_time_stop && btl_effect != null) {
+        // btl_effect is null when no effect was spawned (TEST_MODE, or effect id 0).
         BtlMain.GetBtlMain().m_skill_manager.AddSkillParticle(btl_effect.m_ps);
         BtlMain.GetBtlMain().m_skill_manager.AddSkillAnimation(btl_effect.m_anim);
         BtlMain.GetBtlMain().m_skill_manager.AddSkillCameraObject(btl_effect.gameObject);
