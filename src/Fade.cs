@@ -161,6 +161,7 @@ public class Fade : SingletonBase<Fade>
 		{
 			SetColor(destColor);
 			m_End = true;
+			StaticManager.UnlockBackKey();
 		}
 		else
 		{
