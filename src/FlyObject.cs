@@ -1280,6 +1280,8 @@ public class FlyObject : MonoBehaviour
 			if (m_attack_data.hit[i] != 0)
 			{
 				AttackHitData attackHitData = DataTableManager.GetData<AttackHitData>(m_attack_data.hit[i]);
+				is_hit = false;
+				pierce_invalid = false;
 				if (attackHitData.node != BTL_NODE.NONE)
 				{
 					BtlFunc.DEBUG_WARNING("飛び道具のモデルノード位置取得はまだ実装していません");
