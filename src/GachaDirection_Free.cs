@@ -212,6 +212,7 @@ public class GachaDirection_Free : MonoBehaviour
 
 	void OnClick_Ok(GameObject go)
 	{
+		m_ok_btn.onClick = null;
 		UIPlayTween pt = GetComponent<UIPlayTween>();
 		// Destroy runs after the closing tween, which fires the end event and removes the object.
 		pt.onFinished.Add(new EventDelegate(this.Destroy));
