@@ -3,6 +3,7 @@ public class GachaBannerModelView : UnityEngine.MonoBehaviour {
     private UnityEngine.GameObject cam_3d;
     private UnityEngine.GameObject hero_node;
     private UnityEngine.GameObject view_parent_node;
+    private UnityEngine.RenderTexture render_tex;
     private System.Collections.IEnumerator[] itr_loader;
 
 	private Procedure anim_change_proc = new Procedure();
@@ -46,6 +47,7 @@ public class GachaBannerModelView : UnityEngine.MonoBehaviour {
 		UnityEngine.RenderTexture original_tex = UnityEngine.Object.Instantiate(cam.targetTexture) as UnityEngine.RenderTexture;
 		cam.targetTexture = original_tex;
 		texture_target.mainTexture = original_tex;
+		render_tex = original_tex;
 
 		hero_node = SceneManager.Instantiate(ResourceLoader.Load("Assets/Resources/Prefabs/Interfaces/Gacha/gacha_banner_hero_pos.prefab")) as UnityEngine.GameObject;
 		hero_node.transform.parent = view_parent_node.transform;
@@ -199,6 +201,8 @@ public class GachaBannerModelView : UnityEngine.MonoBehaviour {
 		{
 			itr.Destroy();
 		}
+		UnityEngine.Object.Destroy(render_tex);
+		UnityEngine.Object.Destroy(view_parent_node);
 	}
 }
 
@@ -246,6 +250,7 @@ public class GachaBanner_Rare : GachaBanner {
 	private string[] loaded_textures;
 
 	private GachaBannerModelView m_3d_view;
+	private bool is_dl_done;
 
 	private Procedure m_proc = new Procedure();
 
@@ -296,10 +301,9 @@ public class GachaBanner_Rare : GachaBanner {
 		if (!string.IsNullOrEmpty(banner_data.img_bg))
 		{
 			this.loaded_textures[loaded_textures.Length - 1] = GetBgName(banner_data.img_bg);
-			// The load is started only when there is a background, so the portrait textures are
-			// requested only in that case.
-			AssetBundleManager.LoadFile(loaded_textures, false);
 		}
+		// The portrait textures, and the background when there is one, are requested together.
+		AssetBundleManager.LoadFile(System.Array.FindAll(loaded_textures, path => path != null), false);
 
 		if (!string.IsNullOrEmpty(banner_data.img_top))
 		{
@@ -315,9 +319,9 @@ public class GachaBanner_Rare : GachaBanner {
 
 	void OnEnable()
 	{
-		// When re-enabled after loading has finished, the loop restarts from the intro; while
-		// still loading, only the intro clip plays, and WaitForDL keeps polling.
-		if (IsLoadDone())
+		// When re-enabled after WaitForDL has finished, the loop restarts from the intro; before
+		// that, only the intro clip plays, and WaitForDL keeps polling.
+		if (is_dl_done)
 		{
 			this.PlayFromBegining();
 		}
@@ -353,7 +357,11 @@ public class GachaBanner_Rare : GachaBanner {
 		m_3d_view.InitModel();
 
 		// BG
-		bg.mainTexture = (UnityEngine.Texture2D)ResourceLoader.Load(this.loaded_textures[this.loaded_textures.Length - 1]);
+		if (this.loaded_textures[this.loaded_textures.Length - 1] != null)
+		{
+			bg.mainTexture = (UnityEngine.Texture2D)ResourceLoader.Load(this.loaded_textures[this.loaded_textures.Length - 1]);
+		}
+		is_dl_done = true;
 
 		this.m_proc.Func = null;
 		this.PlayFromBegining();
@@ -623,6 +631,7 @@ public class GachaBanner_Stepup : GachaBanner {
 
 	private int image_index;
 	private bool is_initialized;
+	private bool is_dl_done;
 
 	void Awake()
 	{
@@ -676,9 +685,9 @@ public class GachaBanner_Stepup : GachaBanner {
 
 	void OnEnable()
 	{
-		// Before Init, OnEnable does nothing; after Init, every re-enable restarts from the intro,
-		// even while WaitForDL is still waiting.
-		if (is_initialized)
+		// Before the downloads finish, OnEnable does nothing and WaitForDL keeps waiting; after
+		// that, every re-enable restarts from the intro.
+		if (is_initialized && is_dl_done)
 		{
 			PlayFromBegining();
 		}
@@ -706,6 +715,7 @@ public class GachaBanner_Stepup : GachaBanner {
 
 		// BG
 		bg.mainTexture = (UnityEngine.Texture2D)ResourceLoader.Load(this.loaded_textures[0]);
+		is_dl_done = true;
 
 		this.m_proc.Func = null;
 		this.PlayFromBegining();
