@@ -122,9 +122,8 @@ public abstract class GachaPageBase : MonoBehaviour
         List<SvGachaPack> new_gacha = new List<SvGachaPack>();
         foreach (SvGachaPack pack in packs)
         {
-            // A pack with group_enable_id 0 that is not already shown falls into the else branch
-            // and makes all_gacha[pack.id] throw, so the server must not send such a pack as new.
-            if (pack.group_enable_id != 0 && !all_gacha.ContainsKey(pack.id))
+            // A pack that is not already shown is new, whatever its group_enable_id.
+            if (!all_gacha.ContainsKey(pack.id))
             {
                 //新規パック.
                 new_gacha.Add(pack);
@@ -167,10 +166,10 @@ public abstract class GachaPageBase : MonoBehaviour
         bool is_reset = false;  //ガチャが減った場合はリセット入れる.
         // Removed packs whose group got a replacement pack are skipped, so a swapped-in pack keeps
         // its content alive.
-        var are_removes = LinqWrapper.Linq.Where(not_exists_gacha_list, rg => LinqWrapper.Linq.FirstOrDefault(new_gacha, ng => ng.group_enable_id == rg.group_enable_id) == null);
+        var are_removes = LinqWrapper.Linq.Where(not_exists_gacha_list, rg => rg.group_enable_id == 0 || LinqWrapper.Linq.FirstOrDefault(new_gacha, ng => ng.group_enable_id == rg.group_enable_id) == null);
         foreach (SvGachaPack pack in are_removes)
         {
-            GachaContentBase content = now_gacha[pack.group_enable_id];
+            GachaContentBase content = pack.group_enable_id != 0 ? now_gacha[pack.group_enable_id] : all_gacha[pack.id];
             // A content is destroyed only once every pack in it is gone. It is unparented first so
             // the table stops counting it before the deferred Destroy runs.
             if (content.GachaPack.Count == 0)
