@@ -374,10 +374,8 @@ public class GameParam
 
         // 勝敗判定
         bool give_up_enemy = false;
-        // This runs every frame, even before the main timer starts and after m_is_end is set.
-        // m_is_win can therefore become true after a time-up or player wipe-out ended the battle
-        // in the same frame.
-        if (CheckVictoryCondition(ref give_up_enemy))
+        // This runs every frame until m_is_end is set, even before the main timer starts.
+        if (!m_is_end && CheckVictoryCondition(ref give_up_enemy))
         {
             m_is_win = true;
             m_is_end = true;
