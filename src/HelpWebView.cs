@@ -28,7 +28,7 @@ public class HelpWebView : ActionWebView
 			ButtonCloseDelegate();
 		}
 		
-		if(eventClose != null){
+		else if(eventClose != null){
 			eventClose();
 		}
 	}
