@@ -114,6 +114,7 @@ public class HeroInfoSkillCell : MonoBehaviour
     void Init()
     {
         m_quest_obj.SetActive(false);
+        m_def_obj.SetActive(true);
                     m_arrow_icon.gameObject.SetActive(false);
             m_key_icon.gameObject.SetActive(false);
 
