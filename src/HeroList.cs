@@ -34,6 +34,7 @@ public class HeroList : MonoBehaviour
 		public void Initialize()
 		{
 			m_heros.Clear();
+			m_selected_heros.Clear();
 		}
 
 		// 表示設定
