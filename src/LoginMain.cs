@@ -187,6 +187,11 @@ public class LoginMain : SingletonBase<LoginMain> {
 
 			m_Proc.Func = Login;
         }
+        else
+        {
+			m_Response = response;
+			m_Proc.Func = Error;
+        }
     }
 
     //============================================================
