@@ -632,7 +632,7 @@ public class MapBase : MonoBehaviour
 			// Slots 0 to 2 always hold gold, food and coin. Other rewards follow from slot 3.
 			// Rewards of those three categories are merged into their slot, which leaves trailing
 			// entries null.
-			SvItemData[] itemList = new SvItemData[result_data.Length + 3];
+			SvItemData[] itemList = new SvItemData[(result_data == null ? 0 : result_data.Length) + 3];
 			itemList[0] = new SvItemData();
 			itemList[0].category = (int)CATEGORY.GOLD;
 			itemList[0].num = GameWork.s_btl_result_data.result_data.win_gold;
