@@ -4,6 +4,7 @@ public class MapEventAreaSelectWindow:WindowContentBase {
 	public UIGrid m_grid;
 	protected MapAreaSelectWindowResponse m_response=new MapAreaSelectWindowResponse();
 	protected MapAreaSelectWindowResponse.Reply m_reply;
+	private System.Action<WindowResponse.Reply> m_closed;
 	private GameObject CreateCell(GameObject prefab) {
 		GameObject a;
 		Transform b;
@@ -94,11 +95,15 @@ public class MapEventAreaSelectWindow:WindowContentBase {
 		base.OnClosed();
 		// The reply is sent before the window is destroyed.
 		m_response.eventClosed(m_reply);
+		if(m_closed!=null) {
+			m_closed(WindowResponse.Reply.Deny);
+		}
 		DestroyWindow();
 	}
 	public static MapEventAreaSelectWindow Open(System.Action<WindowResponse.Reply> closed) {
 		MapEventAreaSelectWindow mapEventAreaSelectWindow;
 		mapEventAreaSelectWindow=Create<MapEventAreaSelectWindow>("Assets/Resources/Prefabs/Interfaces/Map/event_area_select_window.prefab",PANEL_TYPE.UI_DIALOG,UIAnchor.Side.BottomLeft,null);
+		mapEventAreaSelectWindow.m_closed=closed;
 		mapEventAreaSelectWindow.Set();
 		mapEventAreaSelectWindow.Open();
 		return mapEventAreaSelectWindow;
