@@ -265,7 +265,7 @@ public class MapMain : SingletonBase<MapMain>
 	void DramaStartPrologue()
 	{
 		string name = m_map_func.GetPrologueDrama();
-		if( name == "NONE" || !string.IsNullOrEmpty( name ))
+		if( name != "NONE" && !string.IsNullOrEmpty( name ))
 		{
 			SingletonBase<DramaDataManager>.Instance.Load( name, true );
 			m_Proc.Func = DramaWaitPrologue;
@@ -291,7 +291,7 @@ public class MapMain : SingletonBase<MapMain>
 	void DramaStartEpilogue()
 	{
 		string name = m_map_func.GetEpilogueDrama();
-		if( name == "NONE" || !string.IsNullOrEmpty( name ) )
+		if( name != "NONE" && !string.IsNullOrEmpty( name ) )
 		{
 			DramaDataManager.s_joinin_hero_id = m_map_func.GetJoinInHeroId();
 			if( DramaDataManager.IsJoinInValid )
