@@ -331,6 +331,11 @@ public class MapShip
 		}
 
 		SetPosition(area.GetHub(new_hub_index).m_gameobject_3d.transform.localPosition, parent);
+
+		if (immediate == false && callback != null)
+		{
+			callback();
+		}
 	}
 
 	public Vector3 GetPosition(bool world)
