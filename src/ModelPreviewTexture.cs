@@ -44,6 +44,13 @@ public class ModelPreviewTexture : UITexture {
 	}
 
 	public void Create(string model_name, Vector3 default_angle, Vector3 model_pos, float angle_y = 0, float angle_y_min = -180, float angle_y_max = 180, float camera_size = 0) {
+		if(m_model_name != null) {
+			if(m_preview_camera != null) {
+				GameObject.Destroy(m_preview_camera.gameObject);
+				m_preview_camera = null;
+			}
+			AssetBundleData.Unload(m_model_name, true);
+		}
 		m_model_name = model_name;
 
 		// Clears any pending step so a previous preview cannot keep advancing while the new model
@@ -74,6 +81,9 @@ public class ModelPreviewTexture : UITexture {
 	/// shows it.
 	/// </summary>
 	public void Create(GameObject preview_model, Vector3 default_angle, Vector3 model_pos, float angle_y = 0, float angle_y_min = -180, float angle_y_max = 180, float camera_size = 0) {
+		if(m_preview_camera != null) {
+			GameObject.Destroy(m_preview_camera.gameObject);
+		}
 		if(m_camera_prefab != null) {
 			m_preview_camera = (SceneManager.Instantiate(m_camera_prefab) as GameObject).GetComponent<Camera>();
 		} else {
