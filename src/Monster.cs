@@ -112,8 +112,11 @@ public class Monster : Ship
         m_is_attack_ready = true;
         // Table times are in frames at EXCEL_FRAME_RATE. At a rate of 30, for example, 90 frames
         // become 3 seconds.
-        m_sp_timer = BtlFunc.ChangeFrame2Sec(m_attack_pattern_data.sp_time, BtlDef.EXCEL_FRAME_RATE);
-        m_intro_se_time = BtlFunc.ChangeFrame2Sec(m_attack_pattern_data.intro_se_time, BtlDef.EXCEL_FRAME_RATE);
+        if (m_attack_pattern_data != null)
+        {
+            m_sp_timer = BtlFunc.ChangeFrame2Sec(m_attack_pattern_data.sp_time, BtlDef.EXCEL_FRAME_RATE);
+            m_intro_se_time = BtlFunc.ChangeFrame2Sec(m_attack_pattern_data.intro_se_time, BtlDef.EXCEL_FRAME_RATE);
+        }
         // This only stops both wake effects; nothing is started.
         PlayWakeEffect();
     }
