@@ -74,8 +74,8 @@ public class NGUIColorInheritance : MonoBehaviour
 		// 子達を覚える。
 		if( _children == null )
 		{
-			// The list is only created once and never cleared here, so each OnEnable or
-			// ForceUpdateColor appends the same children again.
+			// The list is only created once and never cleared here; children already in it are
+			// skipped by AddChild, so their first captured colours are kept.
 			_children = new List<ChildWidget>( childCount );
 		}
 		
@@ -208,7 +208,7 @@ public class NGUIColorInheritance : MonoBehaviour
 		
 		// The target itself is excluded so it never copies its own colour; its children are still
 		// walked below.
-		if( (_childWidget != null) && (_childWidget != target) && (_children != null) )
+		if( (_childWidget != null) && (_childWidget != target) && (_children != null) && !_children.Exists( a => ( a._widget == _childWidget ) ) )
 		{
 			_children.Add( new ChildWidget( _childWidget, _childWidget.color ) );
 		}
