@@ -12,6 +12,7 @@ public class OptionTransfer : WindowContentBase
 	[SerializeField]UIEventListener m_copy_clip_board_button;
 
 	ConnectBase m_connecter = new ConnectBase();
+	System.Action m_closed;
 	
 	/// <summary>
 	/// OK is enabled only while both fields hold at least 6 characters; equality is checked on
@@ -59,6 +60,9 @@ public class OptionTransfer : WindowContentBase
 	protected override void OnClosed()
 	{
 		base.OnClosed();
+		if(m_closed != null){
+			m_closed();
+		}
 		DestroyWindow();
 	}
 	
@@ -97,6 +101,7 @@ public class OptionTransfer : WindowContentBase
 	public static OptionTransfer Open(System.Action closed)
 	{
 		OptionTransfer window = OptionTransfer.Create<OptionTransfer>("Assets/Resources/Prefabs/Interfaces/Option/option_04.prefab", PANEL_TYPE.UI_DIALOG, UIAnchor.Side.Center, null);
+		window.m_closed = closed;
 		window.Set();
 		window.Open();
 		return window;
