@@ -9,8 +9,8 @@ using System.Collections.Generic;
 public class ParticleSystemTimeScale : MonoBehaviour
 {
 	/// <summary>
-	/// Start replaces this list with an empty one, so items added earlier, including through the
-	/// Inspector, are lost.
+	/// Start creates an empty list only when none has been assigned, so items added earlier,
+	/// including through the Inspector, are kept.
 	/// </summary>
 	public List<ParticleSystem> m_ps_list = null;
 	private bool m_flag = false;
@@ -23,7 +23,8 @@ public class ParticleSystemTimeScale : MonoBehaviour
 	}
 	void Start()
 	{
-		m_ps_list = new List<ParticleSystem>();
+		if( m_ps_list == null )
+			m_ps_list = new List<ParticleSystem>();
 	}
 	void Update()
 	{
