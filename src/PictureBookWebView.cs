@@ -29,12 +29,11 @@ public class PictureBookWebView : ActionWebView
 		// チップ画像クリック → 何もせず閉じるだけ
 		if (null != ButtonCloseDelegate)
 		{
-			// The close delegate already raises eventClose, so a click from the page fires
-			// eventClose twice.
+			// The close delegate already raises eventClose, so it is raised here only when
+			// no close delegate is set.
 			ButtonCloseDelegate();
 		}
-
-		if (null != eventClose)
+		else if (null != eventClose)
 		{
 			eventClose();
 		}
