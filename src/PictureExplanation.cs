@@ -110,6 +110,7 @@ public class PictureExplanation : MonoBehaviour
 		UITexture utexture = original.GetComponent<UITexture>();
 		utexture.mainTexture = (Texture2D)ResourceLoader.Load(m_pict_paths[0]);
 		m_ui_textures.Add(utexture);
+		m_indices[utexture.gameObject.GetInstanceID()] = m_ui_textures.Count - 1;
 		// A tap anywhere closes the dialog once the picture is shown.
 		StartCoroutine(WaitForTapInterval());
 	}
