@@ -290,9 +290,14 @@ public class PresentBoxWindow : ScrollListWindow
 	/// </summary>
 	private void SetPresentReadList()
 	{
-		// Runs on close; m_sv_present is still null if the fetch never succeeded, so this loop
-		// assumes the list was loaded. The list is static and is only ever added to, so IDs from
-		// an earlier open stay in it and are sent again.
+		// Runs on close; m_sv_present is still null if the fetch never succeeded, and then nothing
+		// is added. The list is static and is only ever added to, so IDs from an earlier open stay
+		// in it and are sent again.
+		if (m_sv_present == null)
+		{
+			return;
+		}
+
 		for (int i = 0; i < m_sv_present.Length; ++i)
 		{
 			if (m_sv_present[i] != null)
@@ -593,7 +598,7 @@ public class PresentBoxWindow : ScrollListWindow
 			for (int i = 0; i < m_sv_present.Length; ++i)
 			{
 				var present_info = m_sv_present[i];
-				if (present_info == null || present_info.reward_list == null)
+				if (present_info == null || present_info.reward_list == null || present_info.is_received == 1)
 				{
 					continue;
 				}
