@@ -220,9 +220,14 @@ public class RankingWindow : MonoBehaviour
 	{
 		GameObject gameObject = SceneManager.Instantiate(m_total_ranking_list.prefab) as GameObject;
 		RankingCell component = gameObject.GetComponent<RankingCell>();
-		// FindIndex returns -1 when the player is absent, which makes the indexing below fail;
+		// FindIndex returns -1 when the player is absent, and then no row is pinned;
 		// m_near_players must also be non-null here.
 		int playerRankIndex = Array.FindIndex(m_near_players, player => player.user_id == UserDataManager.UserID);
+		if (playerRankIndex < 0)
+		{
+			Destroy(gameObject);
+			return;
+		}
 		component.SetWindow(this, m_near_players[playerRankIndex], true);
 		// One above the background depth so the pinned row draws over the window.
 		component.SetDepth(m_window.m_full_window.m_bg.depth + 1);
@@ -265,8 +270,8 @@ public class RankingWindow : MonoBehaviour
 				int playerRankIndex = Array.FindIndex(m_near_players, player => player.user_id == UserDataManager.UserID);
 				m_window.ResetPostion();
 				// The player's own index is passed as the start position so the list opens
-				// scrolled to the player.
-				m_player_ranking_list.Initialize(m_near_players.Length, PlayerRankingScrollInEvent, PlayerRankingScrollOutEvent, playerRankIndex, null);
+				// scrolled to the player, or at the top when the player is absent.
+				m_player_ranking_list.Initialize(m_near_players.Length, PlayerRankingScrollInEvent, PlayerRankingScrollOutEvent, Mathf.Max(playerRankIndex, 0), null);
 				m_player_rank_initialized = true;
 			}
 		}
