@@ -154,7 +154,7 @@ public abstract class ResourceConsumeBase
 			// In sync mode the server response has already taken off the amount, so turning
 			// auto-subtract off stops it being taken twice.
 			ResourceConsumeOption.s_auto_subtract = false;	// Responce側でSubtractされてるので二度するとマイナスになる
-			EndInstruction (true, m_estimate_consume);
+			EndInstruction (success, m_estimate_consume);
 		}
 
 		if (m_responce != null) {
