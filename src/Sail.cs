@@ -45,10 +45,9 @@ public class Sail : MonoBehaviour {
         else
         {
             float   cool_diff = ( cool - m_transparent_end );
-            // Divides by m_transparent_end, not by the range width. For example, a size of 45
-            // gives 10/35 ≈ 0.29, so the offset is about -0.14, and at 55 the offset is about 0.71
-            // rather than 2.
-            return Mathf.Lerp( m_min_alpha_offset , m_max_alpha_offset , cool_diff / m_transparent_end );
+            // Divides by the range width. For example, a size of 45 gives 10/20 = 0.5,
+            // so the offset is 0.5, and at 55 the offset is 2.
+            return Mathf.Lerp( m_min_alpha_offset , m_max_alpha_offset , cool_diff / ( m_transparent_start - m_transparent_end ) );
         }
     }
 
