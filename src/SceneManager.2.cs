@@ -875,6 +875,7 @@ public class SceneManager : SingletonBase<SceneManager> {
 			m_NextScene		= null;
 
 			m_Proc.Func = Wait;
+			m_NotifyConnect = true;
 
 			// The indicator is hidden again on the first pass of Wait.
 			if( !m_ConnectWaitIndicator )
@@ -898,9 +899,14 @@ public class SceneManager : SingletonBase<SceneManager> {
 	private	static	void	Wait()
 	{
 		// これからシーンが始まるよの時
-		if( m_SceneObject != null )
+		if( m_NotifyConnect )
 		{
-			m_SceneObject.SendMessage( "SendCompleteConnect", SendMessageOptions.DontRequireReceiver );
+			m_NotifyConnect = false;
+
+			if( m_SceneObject != null )
+			{
+				m_SceneObject.SendMessage( "SendCompleteConnect", SendMessageOptions.DontRequireReceiver );
+			}
 		}
 		if( m_ConnectWaitIndicator )
 		{
