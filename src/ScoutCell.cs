@@ -284,6 +284,9 @@ public class ScoutCell : MonoBehaviour {
 	
 	private void SetIconParent( IconBase icon )
 	{
+		for( int i = m_icon_node.childCount - 1; i >= 0; i-- ) {
+			Destroy( m_icon_node.GetChild( i ).gameObject );
+		}
 		icon.gameObject.transform.parent = m_icon_node;
 		icon.gameObject.transform.localPosition = Vector3.zero;
 		icon.gameObject.transform.localScale = Vector3.one;
