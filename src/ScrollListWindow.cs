@@ -124,7 +124,7 @@ public class ScrollListWindow : FullWindowBase
 
 	override protected void OnClosed()
 	{
-		base.OnClose();
+		base.OnClosed();
 	}
 
 }
