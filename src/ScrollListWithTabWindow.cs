@@ -214,7 +214,7 @@ public class ScrollListWithTabWindow : ScrollListWindow
 
 	override protected void OnClosed()
 	{
-		base.OnClose();
+		base.OnClosed();
 	}
 
 	override protected void OnOpened()
