@@ -73,7 +73,7 @@ public class SeManager {
 	//再生中のSEがあるかチェック（外部からのflg管理を忘れた場合でも大丈夫なように）
 	static public bool IsSePlaying(string se_name)
 	{
-		// Only the first source with a matching cue name is checked.
+		// Every source with a matching cue name is checked.
 		foreach( CriAtomSource source in m_AtomSourceList )
 		{
 			if(source.cueName == se_name)
@@ -81,7 +81,8 @@ public class SeManager {
 				bool ret = (( source.status == CriAtomSource.Status.Playing )
 					||  ( source.status == CriAtomSource.Status.Prep ));
 
-				return ret;
+				if( ret )
+					return true;
 			}
 		}
 
