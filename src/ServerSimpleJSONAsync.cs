@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text.RegularExpressions;
 
 /// <summary>
@@ -390,7 +391,7 @@ public class ServerSimpleJSONAsync
 		if (stNumber.IndexOf('.') >= 0)
 		{
 			// 浮動小数点としての解析を試みる
-			if (float.TryParse(stNumber, out fNumber) == false)
+			if (float.TryParse(stNumber, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fNumber) == false)
 				throw new JSONFormatException(33, iIndex, iIndex + ": 値（浮動小数点）の取得に失敗しました、構文解析を中止します");
 
 			callback(fNumber);
