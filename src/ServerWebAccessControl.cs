@@ -268,7 +268,7 @@ public class ServerWebAccessControl : MonoBehaviour, IServerWebAccessControl
 	{
 		if (instanceDic.ContainsKey(ServerType) && instanceDic[ServerType] == this)
 		{
-			instanceDic[ServerType] = null;
+			instanceDic.Remove(ServerType);
 		}
 	}
 
