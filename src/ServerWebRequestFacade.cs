@@ -144,6 +144,11 @@ public class ServerWebRequestFacade : SingletonBase<ServerWebRequestFacade> {
 				lastTime2 = Time.realtimeSinceStartup;
 			}
 		}
+		if (serverSimpleJSON.Exception != null) {
+			oResponse.SetException(serverSimpleJSON.Exception);
+			dicServerWebResponse[handle] = oResponse;
+			yield break;
+		}
 
 		lastTime = Time.realtimeSinceStartup;
 
