@@ -442,7 +442,7 @@ public class Ship : ShipBase
             }
             foreach (Barrack barrack in m_barrack)
             {
-                barrack.GoShip(true);
+                if (barrack != null) barrack.GoShip(true);
             }
         }
         return;
@@ -953,7 +953,7 @@ public class Ship : ShipBase
 
         foreach (Barrack barrack in m_barrack)
         {
-            barrack.GoShip(relase_chara_ai_stop);
+            if (barrack != null) barrack.GoShip(relase_chara_ai_stop);
         }
     }
 
