@@ -152,9 +152,10 @@ public class ShipCannon : BtlObject
 		float	rot_y	= GetRotY();		//	射撃弾道の開始方向.
 
 		BtlMain	btl_main	= BtlMain.GetBtlMain();
-		// The list is rebuilt on every call. _Shoot runs whatever the list holds at the time the
-		// coroutine reaches it.
-		m_fly_attacks.Clear();
+		// A new list is built on every call. Each shot hands its own list to _Shoot when it
+		// starts, so later calls do not change it.
+		List<System.Action> fly_attacks = new List<System.Action>( BtlDef.ATTACK_FLY_ONE_MAX );
+		m_fly_attacks = fly_attacks;
 
 		//	処理するのに必要なパラメータ.
 		int	attack_id	= m_cl_cannon_data.attack_id;
@@ -178,13 +179,13 @@ public class ShipCannon : BtlObject
 					tgt_offset.x	+= fly_data.tgt_offset_tate * sin_y + fly_data.tgt_offset_yoko * cos_y;
 					tgt_offset.z	+= fly_data.tgt_offset_tate * cos_y - fly_data.tgt_offset_yoko * sin_y;
 
-					// Every delegate captures the same rot_y variable, so all of them use the
-					// value left by the last matching slot.
+					// Each delegate keeps its own copy of the angle computed for its slot.
 					rot_y	= BtlFunc.CalcTargetAngleXZ( GetPosition() + tgt_offset, pos );
+					float	fly_rot_y	= rot_y;
 					m_fly_attacks.Add(delegate()
 					{
 						//	pl_idx, atk_id, pos, rot, is_no_time_stop
-						btl_main.m_fly_manager.SetFlyObject( owner_pl_idx, this, attack_id, fly_id, pos, rot_y, IsNoTimeStop(),
+						btl_main.m_fly_manager.SetFlyObject( owner_pl_idx, this, attack_id, fly_id, pos, fly_rot_y, IsNoTimeStop(),
 										null, null, Vector3.zero, Vector3.zero, 0.0f );
 					});
 
@@ -225,6 +226,7 @@ public class ShipCannon : BtlObject
 			//	射撃.
 			System.Action shot = delegate()
 			{
+				m_fly_attacks = fly_attacks;
 				StartCoroutine( _Shoot( rot_y, wait_time ) );
 			};
 
@@ -242,11 +244,13 @@ public class ShipCannon : BtlObject
 
 	private	IEnumerator	_Shoot( float rot_y, float wait_time )
 	{
+		List<System.Action> fly_attacks = m_fly_attacks;
+
 		//	少し休む.
 		yield return new WaitForSeconds( wait_time );
 
 		//	飛翔体.
-		foreach( System.Action fly_attack in m_fly_attacks )
+		foreach( System.Action fly_attack in fly_attacks )
 		{
 			fly_attack();
 		}
