@@ -41,8 +41,9 @@ public class ShipCannonManager : MonoBehaviour
 		// One operator per distinct id. m_cannon_kinds follows HashSet enumeration order, not the
 		// order of the slots.
 		HashSet<int> unique_cannon_ids = new HashSet<int>();
-		foreach (int id in cannon_id)
+		foreach (ShipCannon cannon in cannons)
 		{
+			int id = cannon.CannonID;
 			if (id <= -1) { continue; }
 			unique_cannon_ids.Add(id);
 		}
