@@ -127,7 +127,7 @@ public class ShipGrid : SimpleAI.Grid {
 		float sin			= BtlFunc.BtlSin(rot);
 		float cos			= BtlFunc.BtlCos(rot);
 		
-		return height*cos + Width*sin;
+		return height*cos + width*sin;
 	}
 	
 	//================================================================================
@@ -489,6 +489,13 @@ public class ShipGrid : SimpleAI.Grid {
 			(center_cell_idx + ColumnCount),
 			(center_cell_idx + ColumnCount) + 1,
 		};
+		int center_col = GetColumn(center_cell_idx);
+		if(center_col == 0) {
+			index[0] = index[3] = index[5] = -1;
+		}
+		if(center_col == ColumnCount - 1) {
+			index[2] = index[4] = index[7] = -1;
+		}
 	
 		// 周りを探索
 		for(int i=0; i<NEIGHBOR_CELL_COUNT; i++) {
