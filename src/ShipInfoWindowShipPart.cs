@@ -280,8 +280,8 @@ public class ShipInfoWindowShipPart : ShipInfoWindowPartBase
         //主砲
         if (IsHaveCannon(level_data))
         {
-            // The cannon takes the first pool icon after the used base slots. If all m_baseobj_max
-            // slots are filled and the level also has a cannon, this index runs past the pool.
+            // The cannon takes the first pool icon after the used base slots. The pool holds one
+            // icon beyond m_baseobj_max, so this index stays inside it even when all slots are filled.
             int new_slot = m_used_baseobj_icons.Count;
             AddUsedIcon(m_baseobj_icon[new_slot]);
             m_baseobj_icon[new_slot].SetCannon(m_user_ship_data.ship_id, m_user_ship_data.level);
@@ -323,8 +323,8 @@ public class ShipInfoWindowShipPart : ShipInfoWindowPartBase
     /// </summary>
     private void CreateBaseObjIcons()
     {
-        m_baseobj_icon = new ShipObjIcon[m_baseobj_max];
-        for (int i = 0; i < m_baseobj_max; ++i)
+        m_baseobj_icon = new ShipObjIcon[m_baseobj_max + 1];
+        for (int i = 0; i < m_baseobj_icon.Length; ++i)
         {
             m_baseobj_icon[i] = ShipObjIcon.Create();
             m_baseobj_icon[i].transform.parent = m_baseobj_panel.transform;
