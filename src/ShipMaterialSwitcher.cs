@@ -237,7 +237,7 @@ public class ShipMaterialSwitcherForMother : ShipMaterialSwitcher
 		// _baseobj_01_ の マテリアルは変える
 		foreach( Transform node in ship_nodes )
 		{
-			if( node.name.IndexOf( BASE_OBJ_01 ) > -1 )
+			if( node != null && node.name.IndexOf( BASE_OBJ_01 ) > -1 )
 			{
 				// 取り出した
 				MeshRenderer[] renderer_array = node.GetComponentsInChildren<MeshRenderer>(true);
