@@ -41,8 +41,7 @@ public class ShipObjIcon : IconBase
     #region Private members
 
     /// <summary>
-    /// Set to true only by SetCannon and never reset here, so an icon once used for a cannon keeps
-    /// reporting IsCannon.
+    /// Set to true only by SetCannon, and cleared by Init and when a regular part is set.
     /// </summary>
     private bool m_is_cannon;
     private Procedure m_proc = new Procedure(); 
@@ -73,6 +72,7 @@ public class ShipObjIcon : IconBase
         m_level = -1;
         m_ship_id = -1;
         m_ship_level = -1;
+        m_is_cannon = false;
     }
 
     public void SetBaseObj(int obj_id, int level, int slot, int ship_id, int ship_level, bool is_button = true)
@@ -119,6 +119,7 @@ public class ShipObjIcon : IconBase
     public void SetShipObj(int obj_id, int level, int slot = 0, bool is_button = true)
     {
         gameObject.SetActive( true );
+        m_is_cannon = false;
 
         m_slot = slot;
         m_obj_id = obj_id;
