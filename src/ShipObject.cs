@@ -366,7 +366,9 @@ public class ShipObject : BtlObject {
 		// 武装を持っているかどうか
 		m_has_weapon			= HasWeapon ();
 		// Each facility's add_ammo is added to the owner's cannon stock once per Init.
-		AddCannonShot(m_sv_level_data.add_ammo);
+		if (m_sv_level_data != null) {
+			AddCannonShot(m_sv_level_data.add_ammo);
+		}
 
 
 	}
