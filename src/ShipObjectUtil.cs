@@ -149,6 +149,9 @@ public class ShipObjectUtil : MonoBehaviour {
     private static bool TryGetAttackHitData(ClShipObjectData cl_obj_data, out AttackHitData hit_data) {
         hit_data = null;
 
+        if(cl_obj_data == null) {
+            return false;
+        }
         int attack_id = 0;
         // A weapon counts when its id is above zero, while trap and ram ids count from zero, so id
         // 0 is a valid trap or ram but not a valid weapon.
@@ -520,8 +523,8 @@ public class ShipObjectUtil : MonoBehaviour {
     public static string GetHeroSuport(ClShipObjectData obj_data, SvShipObjectLevelData obj_level_data) {
         string param_str = string.Empty;
         float passive = 0.0f;
-        // Unlike the other overloads, obj_data is dereferenced here without a null check.
-        AttackHitData hit_data = GetBombHitData(obj_data.weapon_id);
+        // A missing obj_data yields no bomb hit data.
+        AttackHitData hit_data = obj_data != null ? GetBombHitData(obj_data.weapon_id) : null;
         if(hit_data != null) {
             List<HIT_TGT> valid_tgts = new List<HIT_TGT> {
                 HIT_TGT.MIKATA,
