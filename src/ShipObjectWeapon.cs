@@ -93,7 +93,9 @@ public class ShipObjectWeapon : ShipObjectComponent {
             BtlMain.GetBtlMain().m_sprite_manager.ResetTargetMark(m_tm_idx);
             m_tm_idx = -1;
         }
-        StopEffect();
+        if (m_atk_data != null) {
+            StopEffect();
+        }
     }
 
     public override bool ExistTarget()
