@@ -96,9 +96,9 @@ public class ShipObjectWeaponSkill : ShipObjectWeapon {
         AttackFlyData fly_data;
         bool fly = BtlObject.IsFlyAttack(out fly_data, attack_data);
 
-        // The range is the shell's flying distance, and the heights come straight from the weapon
-        // data.
-        float range = FlyObject.GetFlyingDistance(fly_data);
+        // The range is the shell's flying distance (or the base range without fly data), and the
+        // heights come straight from the weapon data.
+        float range = (fly_data == null) ? base.GetAttackRange() : FlyObject.GetFlyingDistance(fly_data);
 
         return BtlFunc.IsInsideOfRange(m_ship_obj.GetPosition(), tgt_obj.GetPosition(), range, m_wepn_data.search_range_in, m_wepn_data.search_range_height, m_wepn_data.search_range_low, m_wepn_data.attack_kaku, GetRotY());
     }
