@@ -78,6 +78,7 @@ public class ShipUpgradeCancelTest : MonoBehaviour {
 			
 		}
 		yield return new WaitForSeconds(2.0f);
+		m_Done = false;	//リセットしなきゃダメです
 		
     	//通信再チェック
 		m_Connector.Request (GameGetUserShipRequest.Create(string.Empty,  m_response_ship_data.key), CallBackGetUserShipAfter, false, false, null, null);
