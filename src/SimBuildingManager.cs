@@ -191,6 +191,16 @@ public class SimBuildingManager : SingletonBase<SimBuildingManager>
 					continue;
 				}
 
+				if (m_sim_building[num_of_index] == null)
+				{
+					ClLandmarkData cl_landmark = DataTableManager.GetData<ClLandmarkData>(id.landmark_id);
+					ClLandmarkLevelData sd_level_data = DataTableManager.GetLevelData<ClLandmarkLevelData>(id.landmark_id, id.level);
+					UnityEngine.Object prefab = ResourceLoader.Load(CreateModelPath(sd_level_data.model_name));
+					LoadLandmarkOne(num_of_index, id, cl_landmark, prefab);
+					num_of_index++;
+					continue;
+				}
+
 				// リソースの名前は生成済み
 				// インデックスを親に設定してから再ロードする
 				SingletonBase<SimBuildingNameTagManager>.Instance.InstantiateName(m_sim_building[num_of_index].gameObject, id.landmark_id);
