@@ -387,9 +387,9 @@ public class SimFunc
         {
             per_hour /= 100;
         }
-        // Next full time is now plus max divided by rate. For example, 100 at 10 per hour gives 10
-        // hours. A rate of 0 makes this divide by zero.
-        now = now.AddHours(ssm.max / per_hour);
+        // Next full time is now plus the room left in storage divided by rate. For example, max 100
+        // with 30 left at 10 per hour gives 7 hours. A rate of 0 makes this divide by zero.
+        now = now.AddHours((ssm.max - ssm.value) / per_hour);
 
         System.DateTime sDate = new System.DateTime(1970, 1, 1, 0, 0, 0);
         // Stores milliseconds since 1970-01-01 09:00, i.e. the epoch shifted by nine hours, which
