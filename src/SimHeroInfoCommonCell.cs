@@ -61,7 +61,7 @@ public class SimHeroInfoCommonCell : MonoBehaviour
 			
 			string description = Localization.Get("HERO_INFO_SKILL_OPEN_LEVEL");
 			description = string.Format(description, skill_one_data.level);
-			SetCaption(skill_id, ColorType.LessResource);
+			m_caption.text = ColorCode.GetTextColorCode(description, ColorType.LessResource);
 		}
 		
 		SetBg(hero_skill_data.skill_type, false);
