@@ -20,8 +20,8 @@ public class SimMainObjListCell : MonoBehaviour {
 	 */
 	public void SetupInfo( int obj_id, int ship_level, int ship_id )
 	{
-		// Everything stays null when obj_id is 0 or less. The Set* helpers that follow do not all
-		// check for null.
+		// Everything stays null when obj_id is 0 or less. The Set* helpers that follow handle
+		// null.
 		SvShipObjectData		obj_data		= null;
 		SvShipObjectLevelData	obj_level_data	= null;
 		ClShipObjectData		cl_obj_data		= null;
@@ -55,7 +55,7 @@ public class SimMainObjListCell : MonoBehaviour {
 	{
 		if ( m_obj_name == null ) return;
 
-		m_obj_name.text		= obj_data.obj_name;
+		m_obj_name.text		= ( obj_data != null ) ? obj_data.obj_name : string.Empty;
 	}
 
 	/**
@@ -74,7 +74,7 @@ public class SimMainObjListCell : MonoBehaviour {
 	private void SetHP( SvShipObjectLevelData obj_level_data )
 	{
 		m_hp_title.text		= Localization.Get( "SHIP_OBJ_HP" );
-		m_hp_txt.text		= obj_level_data.hp.ToString();
+		m_hp_txt.text		= ( obj_level_data != null ) ? obj_level_data.hp.ToString() : string.Empty;
 	}
 
 	/**
@@ -84,9 +84,9 @@ public class SimMainObjListCell : MonoBehaviour {
 	{
 		bool is_show	= false;
 		// The effect row is shown only for the NONE, TRAP and RESOURCE object types.
-		if ( cl_obj_data.ship_obj_type == SHIP_OBJ_TYPE.NONE 
+		if ( cl_obj_data != null && ( cl_obj_data.ship_obj_type == SHIP_OBJ_TYPE.NONE 
 		 || cl_obj_data.ship_obj_type == SHIP_OBJ_TYPE.TRAP 
-		 || cl_obj_data.ship_obj_type == SHIP_OBJ_TYPE.RESOURCE ) {
+		 || cl_obj_data.ship_obj_type == SHIP_OBJ_TYPE.RESOURCE ) ) {
 			is_show	= true;
 		}
 		m_eff_title.gameObject.SetActive( is_show );
@@ -134,7 +134,7 @@ public class SimMainObjListCell : MonoBehaviour {
 			if ( ship_level_data != null ) {
 				return( ship_level_data.food_max );
 			}
-		} else {
+		} else if ( obj_level_data != null ) {
 			return( obj_level_data.atk );
 		}
 
