@@ -146,9 +146,9 @@ public class SimNewBadgeManager : SingletonBase<SimNewBadgeManager>
 			}
 		}
 
-		// The tab badge is lit only by mail or friend bits in this call, so a call without those
-		// bits switches it off even when they are still pending.
-		m_tab_badge.SetActive( badge_flag );
+		// The tab badge follows the mail and friend tab badges, which keep their last state
+		// when this call carries neither bit.
+		m_tab_badge.SetActive( badge_flag || m_tab_mail_badge.activeSelf || m_tab_friend_badge.activeSelf );
 	}
 
 	/**
