@@ -170,16 +170,27 @@ public class SimUnitSpawnPointManager : MonoBehaviour
 
         // シャッフルする
         UnityEngine.Random.seed = DateTime.Now.Second;
-        // The comparer returns random results, which breaks the ordering contract of Sort; the
-        // outcome is only an irregular order, not a uniform shuffle. The seed from
-        // DateTime.Now.Second has only 60 possible values.
-        m_valid_cources.Sort((Cource a, Cource b) => UnityEngine.Random.Range(-100, 100));
-        m_valid_stable_nodes.Sort((Transform a, Transform b) => UnityEngine.Random.Range(-100, 100));
+        // Both lists are shuffled in place. The seed from DateTime.Now.Second has only 60 possible
+        // values.
+        Shuffle(m_valid_cources);
+        Shuffle(m_valid_stable_nodes);
 
         // イテレータ初期化
         m_itr_stable_nodes = m_valid_stable_nodes.GetEnumerator();
         m_itr_cources = m_valid_cources.GetEnumerator();
         m_select_from_stable_node = true;
+    }
+
+    /** リストをその場でシャッフルする */
+    private static void Shuffle<T>(List<T> list)
+    {
+        for (int i = list.Count - 1; 0 < i; --i)
+        {
+            int j = UnityEngine.Random.Range(0, i + 1);
+            T tmp = list[i];
+            list[i] = list[j];
+            list[j] = tmp;
+        }
     }
 
     /** このSimUnitManagerで使用出来るノードの合計数を返す */
