@@ -119,11 +119,14 @@ public class SkillUseCheckPassiveAttack : SkillUseCheck
 			{
 				// skill_data is the passive from IsPassiveAttack here and may be null when a break
 				// is logged.
-				Debug.LogWarning(">>>>>>>>>>>>>>>>>> ブレイクにかかった " + hero.m_name + " : SKILL_NO = " + draw_skill_no.ToString() + " : SKILL_ID = " + skill_data.key.id.ToString() + " : " + skill_name + "  <<<<<<<<<<<<<<<<<<<<<" );
+				Debug.LogWarning(">>>>>>>>>>>>>>>>>> ブレイクにかかった " + hero.m_name + " : SKILL_NO = " + draw_skill_no.ToString() + " : SKILL_ID = " + (null != skill_data ? skill_data.key.id.ToString() : "-") + " : " + skill_name + "  <<<<<<<<<<<<<<<<<<<<<" );
 				TestDefine.TEST_BREAK_FLAG = false;
 				test_result = false;
 				yield return new WaitForSeconds(3.0f);
 				yield return StartCoroutine(createBtlStartData());
+				hero = (CharaHero)BtlMain.GetBtlMain().m_player[0].m_soldier[ SKILL_USE_CHARA_IDX ];
+				enemy = (CharaHero)BtlMain.GetBtlMain().m_player[1].m_soldier[ ENEMY_IDX ];
+				enemy.SetAIStop(true);
 			}
 			
 			if(!skill_move_ok) {
