@@ -545,6 +545,10 @@ public class SortieSelectWindow : WindowContentBase
 								{
 									return;
 								}
+								if (!success)
+								{
+									return;
+								}
 								List<SvShipAllData> SelectShipsList = GetSelectedAllShips();
 
 								// RestrictOneHero runs before SetSortiePlayerData, so the battle
@@ -568,6 +572,10 @@ public class SortieSelectWindow : WindowContentBase
 				// is charged.
 				ResourceConsumeManager.PlayInstruction(ConsumeType.Stamina, CampaignUtil.GetCost(QuestUtil.GetLastBaseQuest().stamina_cost, CampaignTypeDef.QUEST_REQ_STAMINA_RATE, QuestUtil.GetLastAreaId()), b =>
 				{
+					if (!b)
+					{
+						return;
+					}
 					// In quests and expeditions a helper must be picked after the stamina step. -1
 					// means the helper window was cancelled, and then nothing is saved and the
 					// screen stays open.

@@ -289,6 +289,29 @@ public class QuestTests
 		}
 	}
 
+	// the long voyage's hub opens its sortie window with no stamina check before it, as the quest list has: three
+	// voyages given up spend the stamina, and the fourth's "Not enough stamina", cancelled, leaves the sortie window
+	// open and asks for no helper
+	[Fact]
+	public void ALongVoyageShortOfStaminaCancelledStaysInTheSortieWindow()
+	{
+		using (var run = new PlayerRun())
+		{
+			const string Wall = "press questclear_animation/wall", Sail = "press sortie_select_window(Clone)/start_button";
+			string[] toTheVoyage = Then(SailAndWin(Then(SailAndWin(Then(ToThe104(), "press MapUIRoot/anc_bottom/area_open_button", "frames 100", "press buttons/skip/button",
+				"frames 300", Hub, "press buttons/skip/button", "frames 100", "back")), Wall, "frames 100")), Wall, "frames 100", "press MapUIRoot/anc_bottom_right/sim_button",
+				Map, "press tap", "press MapUIRoot/anc_bottom_right/event_button", "press event_area_regular_cell(Clone)#2");
+			string[] givenUp = { Hub, Sail, Yes, "press sortie_helper_button_cell(Clone)", "frames 100", "press BattleUIRoot/start_btn", "back", "press battle_menu(Clone)/end",
+				"press result_window/next", "press result_window/next", "press result_friend/cancel", "frames 200" };
+			string[] o = run.PlayWith("--ingame-progress " + (TutorialManager.INGAME_COMPLETE & ~(1L << 24)), Then(Then(Then(Then(toTheVoyage, givenUp), givenUp), givenUp),
+				Hub, Sail, Yes, "show", "press window_dialog_stamina_recovery/frame/dialog_stamina_recovery/position_node/common_button/Button01_cancel", "show"));
+			int n = o.Length;
+			Assert.Contains("window_dialog_stamina_recovery/frame/title/label = Not enough stamina", o[n - 3]);
+			Assert.Contains("sortie_select_window(Clone)/start_button/label = Set sail", o[n - 1]);
+			Assert.DoesNotContain("sortie_helper_window", o[n - 1]);
+		}
+	}
+
 	// a battle's result asks for the lessons of what it got when its items page opens: the wanted poster the
 	// player holds starts the poster lesson there, once; a tap ends it (reported) and the result goes on
 	[Fact]
