@@ -122,6 +122,7 @@ public class StaminaRecoveryDialog : WindowContentBase {
 	override protected void OnOpend()
 	{
 		base.OnOpend();
+		if( m_opened != null ) m_opened();
 	}
 
 	override protected void OnClosed()
