@@ -20,7 +20,7 @@ public static class StringExtensions
 	public static float ToFloat(this string floatStr, float defaultValue = 0.0f)
 	{
 		float ret = 0.0f;
-		if (float.TryParse(floatStr, out ret))
+		if (float.TryParse(floatStr, System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands, System.Globalization.CultureInfo.InvariantCulture, out ret))
 		{
 			return ret;
 		}
