@@ -127,6 +127,7 @@ public class TalkBalloon : TalkBox
 	
 	public void Open( Drama.BALLOON_TYPE balloon_type )
 	{
+		m_is_closing = false ;
 		Animate( balloon_type ) ;
 	}
 	
