@@ -341,23 +341,23 @@ public class TalkerCharacter : MonoBehaviour, IDramaTalker
 	public void ExecMovement( CHARA_MOVEMENT type )
 	{
 		// IsTweening is cleared by the onFinished callbacks that Init registers. An unknown
-		// movement clears it right away.
+		// movement, or one whose tween is not assigned, clears it right away.
 		IsTweening = true ;
 
 		switch( type )
 		{
 		case CHARA_MOVEMENT.APPEAR:
-			if( m_tw_appear != null ) m_tw_appear.Play( true ) ; break ;
+			if( m_tw_appear != null ) m_tw_appear.Play( true ) ; else IsTweening = false ; break ;
 		case CHARA_MOVEMENT.LEAVE:
-			if( m_tw_leave  != null ) m_tw_leave.Play ( true ) ;
+			if( m_tw_leave  != null ) m_tw_leave.Play ( true ) ; else IsTweening = false ;
 			SetName( (int)CHARACTER.EMPTY ) ;
 			break ;
 		case CHARA_MOVEMENT.SHAKE:
-			if( m_tw_shake  != null ) m_tw_shake.Play( true, false ) ; break ;
+			if( m_tw_shake  != null ) m_tw_shake.Play( true, false ) ; else IsTweening = false ; break ;
 		case CHARA_MOVEMENT.JUMP:
-			if( m_tw_jump   != null ) m_tw_jump.Play ( true, false ) ; break ;
+			if( m_tw_jump   != null ) m_tw_jump.Play ( true, false ) ; else IsTweening = false ; break ;
 		case CHARA_MOVEMENT.FALL:
-			if( m_tw_fall   != null ) m_tw_fall.Play ( true, false ) ; break ;
+			if( m_tw_fall   != null ) m_tw_fall.Play ( true, false ) ; else IsTweening = false ; break ;
 		default:
 			IsTweening = false ;
 			break ;
