@@ -72,6 +72,8 @@ public class TestQuickQuestBattleUtil : MonoBehaviour
 	///Quest戦終了
 	public void EndQuestBattle()
 	{
+		connect_ok = false;
+		end_quest_resp = null;
 		// Uses the stored start response; if the start failed, the response is null and the
 		// overload below only logs a warning.
 		EndQuestBattle (start_quest_resp, CallbackEndQuestBattle);
@@ -135,8 +137,8 @@ public class TestQuickQuestBattleUtil : MonoBehaviour
 
 	void CallbackEndQuestBattle (bool success, ServerWebResponse response)
 	{
-		// connect_ok is already true from the start call and is not reset here, so get_responsed
-		// can be true before the end response arrives.
+		// connect_ok is reset by EndQuestBattle, so get_responsed stays false until the end
+		// response arrives.
 		if (success) {
 			end_quest_resp = response as GameEndQuestBattleResponse;
 			connect_ok = true;
