@@ -64,7 +64,7 @@ public class TextWriter : IDisposable
 	
 	public void WriteFloat(float val)
 	{
-		m_stream.Write(val);
+		m_stream.Write(val.ToString(System.Globalization.CultureInfo.InvariantCulture));
 		WriteCannma();
 	}
 	
