@@ -137,7 +137,7 @@ public class TutorialEarnResourceSim : TutorialPhaseSequenceBase
 				return;
 			}
 
-			GameObject go = m_gold_ship.m_sim_icon.gameObject;
+			GameObject go = (m_gold_ship.m_sim_icon != null) ? m_gold_ship.m_sim_icon.gameObject : null;
 			if (go != null)
 			{
 				m_tutorial.m_focus = FocusCircle.Create();
