@@ -71,6 +71,10 @@ public class TutorialGameSummary : TutorialPhaseBase
 			(bool success, ServerWebResponse response )=>
 		    {
 				GameGetUserAchievementResponse response_ = response as GameGetUserAchievementResponse;
+				if(!success || response_ == null)
+				{
+					return;
+				}
 				// Achievement 1 is taken as the tutorial one; if it is missing or cannot be
 				// received, no rewards are shown.
 				SvAchievement ach = Array.Find( response_.achievements, (SvAchievement o )=>{ return o.achievement_id == 1; } );
