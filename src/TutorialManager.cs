@@ -514,15 +514,14 @@ public class TutorialManager : SingletonBase<TutorialManager>
 
 	public static void SetProgress_Ingame( TutorialIngameDef[] phase )
 	{
-		TutorialIngameDef mask = 0;
-		// Here each TutorialIngameDef value is OR'd in as a bit mask, while IsIngameTutorialDone
-		// treats the same values as bit positions. Whatever is passed must already use the form
-		// ingame_progress stores.
+		Int64 mask = 0;
+		// Here each TutorialIngameDef value is treated as a bit position, the same way
+		// IsIngameTutorialDone reads it, so the result matches the form ingame_progress stores.
 		foreach( int a in phase )
 		{
-			mask |= (TutorialIngameDef)a;
+			mask |= ( 1L << a );
 		}
-		SetProgress_Ingame( (Int64)mask );
+		SetProgress_Ingame( mask );
 	}
 
 	public static void SetProgress_Ingame( Int64 progress )
