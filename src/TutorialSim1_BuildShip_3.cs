@@ -55,9 +55,8 @@ public class TutorialSim1_BuildShip_3 : TutorialSimBase
 			// 造船ボタンを出せなくする
 			m_sim_main.GetSimUI.m_sim_main_ui.DisableBuildButton();
 
-			// Hiding the ring while keeping the object leaves the focus in place for the next step
-			// to reuse.
-			m_focus.circle.enabled = false;
+			// Removes this step's focus and arrow.
+			this.DestroyFocusArrow();
 
 			// 造船が終わったら終了
 			m_done = true;

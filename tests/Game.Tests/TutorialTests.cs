@@ -25,8 +25,8 @@ public class TutorialTests
 				// the second battle, its episode's end, the won ship on the map
 				Tap, "frames 100", Tap, "frames 100", Tap, "frames 100", Tap, "frames 30", Focus, "frames 300", "press result_window/next", "frames 30", "press result_window/next",
 				"frames 100", Tap, "frames 100", "press questclear_animation/wall", "frames 100", "show", Tap, Focus, "frames 100", Tap, Focus, "frames 200", "show",
-				// the home port: the build button, the new ship's tab, its build; the pub's icon (the build's guide stays, hidden)
-				Tap, "frames 30", Tap, "frames 30", Focus, "frames 30", Focus, "frames 30", Focus, "frames 30", "show", Tap, "frames 30", Focus2, "frames 100", "show",
+				// the home port: the build button, the new ship's tab, its build; the pub's icon
+				Tap, "frames 30", Tap, "frames 30", Focus, "frames 30", Focus, "frames 30", Focus, "frames 30", "show", Tap, "frames 30", Focus, "frames 100", "show",
 				// the pub's draw, its hero, the hero's window closed
 				Focus, "frames 60", "press GachaUIRoot/direction/node/skip", "frames 100", "press hero_get_direction", "frames 30", Focus, "frames 200", "show",
 				// the mother ship, its upgrade window (the guide's upgrade shuts it; its focus stays, hidden), the map button
