@@ -179,7 +179,7 @@ public class TutorialSortieSelect1 : TutorialPhaseSequenceBase
 			}
 
 			var hero_icon = SortieSelect.m_window.GetHeroIcon(gold_hero);
-			// With no matching gunner, nothing is focused and the step never sets its done flag.
+			// With no matching gunner, nothing is focused and the step finishes at once.
 			if (hero_icon != null)
 			{
 				GameObject go_hero = hero_icon.gameObject;
@@ -192,6 +192,9 @@ public class TutorialSortieSelect1 : TutorialPhaseSequenceBase
 			else
 			{
 				Debug.LogError("砲手を持っていない");
+				UnityEngine.Object.Destroy(m_tutorial.m_arrow.gameObject);
+				UnityEngine.Object.Destroy(m_tutorial.m_focus.gameObject);
+				m_done = true;
 			}
 
 			m_proc.Func = null;
