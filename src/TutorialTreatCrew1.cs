@@ -148,8 +148,8 @@ public class TutorialTreatCrew1 : TutorialPhaseSequenceBase
 
 		m_circle = FocusCircle.Create();
 		m_circle.SetTarget_3D(icon.gameObject, 200, 200, Vector3.up * 15.0f, 100, 100, null);
-		// The tap handler is set here too, so a tap during the focus delay already opens the list.
-		m_circle.eventTouched = (go) => { OnTapSimIcon(go); };
+		// A tap during the focus delay does nothing; the real handler is set by the "s100" command.
+		m_circle.eventTouched = (go) => { };
 
 		timer = new TimeCounter(1.0f);
 		m_proc.FuncExec = () => { Update_focus(); };
