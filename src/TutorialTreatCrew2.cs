@@ -121,10 +121,11 @@ public class TutorialTreatCrew2 : TutorialPhaseSequenceBase
 	private void Open_hero_list()
 	{
 		HeroListWindowNew view = m_sim_main.GetSimUI.m_hero_list_new;
-		// If the list is already open no timer is created, so Wait_hero_list relies on the timer
-		// left from an earlier step.
+		// If the list is already open the timer is still started here, so Wait_hero_list always
+		// has a timer to check.
 		if (view.m_full_window.gameObject.activeSelf)
 		{
+			timer = new TimeCounter(0.5f);
 		}
 		else
 		{
