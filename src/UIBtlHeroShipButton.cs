@@ -68,7 +68,7 @@ public class UIBtlHeroShipButton : UISelectButton
 	/// </summary>
 	protected override void OnClick()
 	{
-		if( m_hero.m_skill_controller.m_active_not_use ){
+		if( m_hero != null && m_hero.m_skill_controller.m_active_not_use ){
 			SingletonBase<UIInstantMessage>.Instance.Add( Localization.Get("BTL_SKILL_NO_SHIP_OBJ") );
 		}
 
