@@ -75,8 +75,8 @@ public class UICustomLabel : UILabel
 			ClearIcons();
 		}
 
-		// Text without "<" is shown as given and leaves originalText, translatedText and
-		// updatableTagText from any earlier call in place.
+		// Text without "<" is shown as given and leaves originalText and translatedText from
+		// any earlier call in place; updatableTagText is emptied.
 		if( !string.IsNullOrEmpty( str ) && str.Contains( "<" ) )
 		{
 			string updatableTagStr;
@@ -94,6 +94,7 @@ public class UICustomLabel : UILabel
 			return translatedText;
 		}
 		
+		updatableTagText = string.Empty;
 		text = str;
 
 		return str;
