@@ -66,8 +66,8 @@ public class UIDynamicContent : MonoBehaviour
 	}
 	public void Reset(int item_max,int init_line=0)
 	{
-		// Reset is ignored until Initialize has created cells.
-		if(mChildren.size==0)
+		// Reset is ignored until Initialize has run.
+		if(mPanel==null)
 		{
 			return;
 		}
@@ -410,7 +410,7 @@ public class UIDynamicContent : MonoBehaviour
 							
 							Vector3 pos = t.localPosition;
 							pos.x += itemSize * 2f;
-							pos.y = (index%itemsParLine)*itemHeight;	// 横スクロールの際には行方向にスクロールできない
+							pos.y = -(index%itemsParLine)*itemHeight;	// 横スクロールの際には行方向にスクロールできない
 							t.localPosition = pos;
 
 							// Invoke 
@@ -473,7 +473,7 @@ public class UIDynamicContent : MonoBehaviour
 							
 							Vector3 pos = t.localPosition;
 							pos.x -= itemSize * 2f;
-							pos.y = (index%itemsParLine)*itemHeight;	// 横スクロールの際には行方向にスクロールできない
+							pos.y = -(index%itemsParLine)*itemHeight;	// 横スクロールの際には行方向にスクロールできない
 							t.localPosition = pos;
 							
 							// Invoke 
