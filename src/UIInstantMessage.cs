@@ -39,9 +39,6 @@ public class UIInstantMessage : SingletonBase<UIInstantMessage> {
 
 				messages[i].SetText(strs[i], _duration);
 
-				// Every line reports its fade end, so onAlphaFadeDone fires once per line, not
-				// once per set.
-				messages[i].eventAlphaDone = OnAlphaFadeDone;
 				messages[i].eventVanished = OnVanished;
 			}
 			//フェードのイベントは全て親が受け取る
