@@ -691,7 +691,7 @@ public class UIManager : SingletonBase<UIManager>
 		// 探して、一致するものをすべて管理から外す
 		foreach(GameObject go in m_UiList.Values)
 		{
-			if(go.name == name)
+			if(go != null && go.name == name)
 			{
 				remove_list.Add(go);
 			}
