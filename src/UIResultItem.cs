@@ -85,7 +85,7 @@ public class UIResultItem : MonoBehaviour
 
         SetCampaign();
 
-        if (IsOpenCorrectDialog())
+        if (GetCorrectOldItem() != null)
         {
             OpenCorrectDialog();
         }
@@ -286,9 +286,9 @@ public class UIResultItem : MonoBehaviour
                 
             m_currentOpenDialog = DialogMessage.Open(DIALOG_KIND.RESULT_CORRECT, null, onClose);
 
-            if (m_owner.m_old_items.ContainsKey(0))
+            SvItemData oldItem = GetCorrectOldItem();
+            if (oldItem != null)
             {
-                SvItemData oldItem = m_owner.m_old_items[0];
                 string itemName    = ItemUtil.GetItemName(oldItem.category, oldItem.id);
                 string textMain    = m_currentOpenDialog.m_text.text.Replace("{0}", itemName);
 
@@ -313,7 +313,7 @@ public class UIResultItem : MonoBehaviour
         }
     }
 
-    bool IsOpenCorrectDialog()
+    SvItemData GetCorrectOldItem()
     {
         for (int i = 0; i < m_owner.m_old_items.Count; ++i)
         {
@@ -330,13 +330,13 @@ public class UIResultItem : MonoBehaviour
                     &&  oldItem.num < upper_value
                     &&  newItem.num >= upper_value)
                     {
-                        return true;
+                        return oldItem;
                     }
                 }
             }
         }
 
-        return false;
+        return null;
     }
 
     /// <summary>
