@@ -97,7 +97,6 @@ public class UISelectButton : MonoBehaviour
 		// The setters run from Awake, so the sprites and animation follow the serialized values at
 		// startup.
 		IsActive = isActive;
-		IsSelected = selectedOnAwake;
 
 		if(anim == null)
 		{
@@ -119,6 +118,7 @@ public class UISelectButton : MonoBehaviour
 			}
 		}
 
+		IsSelected = selectedOnAwake;
 		s_list.Add(this);
 	}
 
@@ -241,7 +241,7 @@ public class UISelectButton : MonoBehaviour
 		if (group == null) { return null; }
 
 		var selectButton =
-			s_list.FirstOrDefault(i => (i.IsSelected) && i.group.Equals(group));
+			s_list.FirstOrDefault(i => (i.IsSelected) && group.Equals(i.group));
 
 		return selectButton;
 	}
@@ -253,7 +253,7 @@ public class UISelectButton : MonoBehaviour
 	protected static void ApplySelectionByGroup(UISelectButton selectedBtn)
 	{
 		if(selectedBtn.group == null) { return; }
-		var btns = s_list.Where(i => i != null && i.group.Equals(selectedBtn.group));
+		var btns = s_list.Where(i => i != null && selectedBtn.group.Equals(i.group));
 
 		foreach(var i in btns)
 		{
