@@ -249,6 +249,14 @@ public class UIShipCommand : BtlUIComponent
 			return;
 		}
 
+		// 演出用オブジェクトが無い場合は即時に加算
+		if (movingBullet == null)
+		{
+			AddBullet( num );
+			AddBulletLabel( num );
+			return;
+		}
+
 		// Pickups that arrive during a flight are added to the pending total. The tween is
 		// restarted with that total, and the finish callback grants it once and then resets the
 		// counter. For example, pickups of 2 and then 3 before landing grant 5 once.
