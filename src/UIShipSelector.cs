@@ -267,6 +267,10 @@ public class UIShipSelector : BtlUIComponent
 			{
 				foreach (UIBtlHeroShipButton ssb in this.heroShipButtons)
 				{
+					if (ssb.m_hero == null)
+					{
+						continue;
+					}
 					ssb.SetIconActive(ssb.m_hero.m_skill_controller.IsSkillReady());
 					ssb.SetSkillMode(true);
 				}
