@@ -228,9 +228,8 @@ public class UIWarMedal : BtlUIComponent
 		{
 			Ship ship = BtlMain.GetBtlMain().GetMotherShip(AD_TYPE.DEFENSE);
 			Vector3 world_pos = BtlMain.GetBtlMain().m_btl_camera.m_camera.WorldToScreenPoint(ship.GetShipPosition());
-			// The result is in viewport units (0 to 1), not in the world space used by the other
-			// start points.
-			Vector3 pos = UICamera.currentCamera.ScreenToViewportPoint(world_pos);
+			// The screen point is taken back into the UI world space used by the other start points.
+			Vector3 pos = NGUITools.FindCameraForLayer(gameObject.layer).ScreenToWorldPoint(world_pos);
 
 			pos.z = 0;
 			return pos;
