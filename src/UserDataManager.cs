@@ -324,9 +324,8 @@ public class UserDataManager : SingletonBase<UserDataManager>
 		}
 		if (team.crew_list == null)
 		{
-			// Uses team.hero.user_hero_id, so a team whose hero is null reaches this with a null
-			// hero; for a zero-id hero it writes into whichever team holds that key.
-			s_userdata.soldiers[team.hero.user_hero_id].crew_list = new SvUserCrewData[0];
+			// Sets the empty list on the team itself, which is the instance stored above.
+			team.crew_list = new SvUserCrewData[0];
 		}
 		else
 		{
