@@ -65,6 +65,9 @@ namespace ValreLio
 			if (button) {
 				SkillEffects skill = GetEffectWithName (skillEffects, effectName);
 				// An unknown name returns an empty SkillEffects, whose clip and effects are null.
+				if (skill.clip == null) {
+					return;
+				}
 				if (skill.isSkill&&effectSkillActivate!=null) {
 					Transform node = GetNodeWithName (chara.transform, "hip");
 					Instantiate (effectSkillActivate, node.transform.position, Quaternion.identity);
