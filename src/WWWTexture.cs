@@ -50,6 +50,7 @@ public class WWWTexture : MonoBehaviour {
 
 		// wait for loading.
 		m_proc.Func = WaitForLoad;
+		enabled = true;
 	}
 
 	void WaitForLoad(){
@@ -65,15 +66,13 @@ public class WWWTexture : MonoBehaviour {
 			if(m_texture != null){
 				m_texture.mainTexture = m_texture2d;
 			}
-			// On an error is_done stays false, so callers cannot tell a failure from a download
-			// still in progress.
-			is_done = true;
 		}
+		// is_done is also set on an error, so callers do not wait forever.
+		is_done = true;
 
 		// stop wait for loading.
 		m_proc.Func = null;
-		// Disabling the component stops Update, so a later StartDownLoad does not poll until the
-		// component is enabled again.
+		// Disabling the component stops Update; a later StartDownLoad enables it again.
 		enabled = false;
 	}
 
