@@ -317,6 +317,10 @@ public class WindowBase : WindowSystem
                 cc.SetWindow( this );
                 SetSize( cc );
             }
+            else
+            {
+                content.transform.localPosition = Vector3.zero;
+            }
         }
         else
         {
