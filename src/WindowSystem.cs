@@ -115,8 +115,11 @@ public class WindowSystem : MonoBehaviour
         else
         {
             m_Proc.Func = null;
-            s_list.Add( this );
-            KillBackgroundTouch();
+            if( !s_list.Contains( this ) )
+            {
+                s_list.Add( this );
+                KillBackgroundTouch();
+            }
             UIManager.ForceUnlockTouch();
             if( m_OpenedDelegate != null )
             {
