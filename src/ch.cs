@@ -330,7 +330,7 @@ public class ChatDummyCommData : MonoBehaviour
     //============================================================
     // 通信メンバ
 
-    private ConnectBase m_Connector;
+    private ConnectBase m_Connector = new ConnectBase();
 
     //============================================================
     // プロパティ
@@ -559,7 +559,7 @@ public class ChatDummyCommData : MonoBehaviour
     public bool RequestGroupRoomCreate(int channel, string title, string password, Action<bool> delg)
     {
         // Unlike the other offline calls, this one goes to the real server through m_Connector,
-        // which is never assigned in this class.
+        // which is created along with this component.
         bool is_success = RequestComm(
             ChatGroupRoomCreateRequest.Create(channel, title,password),
             (bool success, ServerWebResponse response ) => {
