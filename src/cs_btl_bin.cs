@@ -166,7 +166,7 @@ public class AttackData : IdRecord
         this.damage_motion = (BTL_MOTION)tr.ReadInt32();
         this.dead_motion = (BTL_MOTION)tr.ReadInt32();
         this.dead_time = tr.ReadFloat();
-        this.search_tgt = tr.ReadInt16();
+        this.search_tgt = tr.ReadInt32();
         this.atk_tgt = (ATK_TGT)tr.ReadInt32();
         this.tgt_effect = tr.ReadInt32();
         this.multi_hit = tr.ReadInt32();
@@ -178,7 +178,7 @@ public class AttackData : IdRecord
         for (int i = 0; i < length; i++){ this.fly[i] = tr.ReadInt16(); }
         length = tr.ReadInt32();
         this.eff_play = new int[length];
-        for (int i = 0; i < length; i++){ this.eff_play[i] = tr.ReadInt32(); }
+        for (int i = 0; i < length; i++){ this.eff_play[i] = tr.ReadInt16(); }
         this.hit_se = tr.ReadString();
         length = tr.ReadInt32();
         this.se_id = new string[length];
