@@ -33,12 +33,10 @@ public class PolicyWebView : ActionWebView
         // 戻るボタンが押された時の挙動
         if (ButtonCloseDelegate != null)
         {
-            // When the delegate from Start is present, eventClose fires from it and again below,
-            // so a back press raises eventClose twice.
+            // The delegate from Start raises eventClose itself.
             ButtonCloseDelegate();
         }
-
-        if (eventClose != null)
+        else if (eventClose != null)
         {
             eventClose();
         }
