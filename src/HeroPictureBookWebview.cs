@@ -34,15 +34,15 @@ public class HeroPictureBookWebview : ActionWebView
 	}
 
 	/// <summary>
-	/// A web-view click closes the page; eventClose may run both here and inside
-	/// ButtonCloseDelegate.
+	/// A web-view click closes the page; eventClose runs here only when no ButtonCloseDelegate is
+	/// set, since that delegate raises it itself.
 	/// </summary>
 	public override void OnClickWebView (string msg)
 	{
 		if (ButtonCloseDelegate != null) {
 			ButtonCloseDelegate ();
 		}
-		if (eventClose != null) {
+		else if (eventClose != null) {
 			eventClose ();
 		}
 	}
