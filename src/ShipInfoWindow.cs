@@ -129,7 +129,10 @@ public class ShipInfoWindow : WindowSystem
 
     protected override void OnDestroy()
     {
-        instance = null;
+        if (instance == this)
+        {
+            instance = null;
+        }
         base.OnDestroy();
     }
 
