@@ -24,8 +24,8 @@ public class AnimationTimeScale : MonoBehaviour
 	/// </summary>
 	public void CalcAnimationList()
 	{
-		// Rebuilds from all child Animations including inactive ones; Start replaces the list, so
-		// call this after Start.
+		// Rebuilds from all child Animations including inactive ones; Start creates the list when
+		// none is assigned, so call this after Start.
 		m_anim_list.Clear ();
 		m_anim_list.AddRange (this.gameObject.GetComponentsInChildren<Animation> (true));
 	}
@@ -37,7 +37,8 @@ public class AnimationTimeScale : MonoBehaviour
 	void Start ()
 	{
 		// Listを初期化
-		m_anim_list = new List<Animation>();
+		if (m_anim_list == null)
+			m_anim_list = new List<Animation>();
 	}
 
 	void Update ()
