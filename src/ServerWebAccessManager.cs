@@ -382,7 +382,7 @@ public class ServerWebAccessManager : MonoBehaviour
 		m_WebRequestQueue.Clear();
 		m_WebResponseQueue.Clear();
 		if (instanceDic.ContainsKey(ServerType) && instanceDic[ServerType] == this) {
-			instanceDic[ServerType] = null;
+			instanceDic.Remove(ServerType);
 		}
 
 	}
