@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 public partial class ServerResponseParseHelper
@@ -262,12 +263,11 @@ public partial class ServerResponseParseHelper
 	}
 
 	/// <summary>
-	/// float.TryParse here uses the current culture, so under a culture with a comma decimal
-	/// separator, "1.5" may fail or misread.
+	/// The server's numbers use a dot, so they are parsed with the invariant culture.
 	/// </summary>
 	private static void ParseFloat_Core(object item, string stName, ref float fieldFloat, ref StringBuilder stringBuilder)
 	{
-		if (!float.TryParse(item.ToString(), out fieldFloat))
+		if (!float.TryParse(item.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fieldFloat))
 		{
 			stringBuilder.AppendLine("convert error " + stName);
 		}
@@ -334,11 +334,11 @@ public partial class ServerResponseParseHelper
 	}
 
 	/// <summary>
-	/// Like the float form, this depends on the current culture's number format.
+	/// Like the float form, this parses with the invariant culture.
 	/// </summary>
 	private static void ParseDouble_Core(object item, string stName, ref double fieldDouble, ref StringBuilder stringBuilder)
 	{
-		if (!double.TryParse(item.ToString(), out fieldDouble))
+		if (!double.TryParse(item.ToString(), NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out fieldDouble))
 		{
 			stringBuilder.AppendLine("convert error " + stName);
 		}
