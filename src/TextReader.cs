@@ -78,9 +78,8 @@ public class TextReader
 
 	public float ReadFloat()
 	{
-		// Parsed with the current culture; it has to match the culture that was used when the
-		// value was written.
-		return float.Parse(GetToken());
+		// Parsed with the invariant culture, as TextWriter writes it.
+		return float.Parse(GetToken(), System.Globalization.CultureInfo.InvariantCulture);
 	}
 
 	public string ReadString()
