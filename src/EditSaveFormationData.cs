@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Collections.Generic;
 using UnityEngine;
@@ -111,19 +112,19 @@ public class EditSaveFormationData
 			writer.WriteString("  new BtlShipFormationData(");
 			writer.WriteString("      new IdKey(" + f.key.id.ToString() + " ),");
 			writer.WriteString("      \"" + f.code_name + "\",");
-			// Numbers are joined with ToString for the current culture; with a comma decimal
-			// separator the generated source would not compile.
-			writer.WriteString("      " + f.init_x + "f,");
-			writer.WriteString("      " + f.init_y + "f,");
-			writer.WriteString("      " + f.init_dir + "f,");
+			// Floats are written with the invariant culture, so the generated source compiles
+			// under any culture.
+			writer.WriteString("      " + f.init_x.ToString(CultureInfo.InvariantCulture) + "f,");
+			writer.WriteString("      " + f.init_y.ToString(CultureInfo.InvariantCulture) + "f,");
+			writer.WriteString("      " + f.init_dir.ToString(CultureInfo.InvariantCulture) + "f,");
 			writer.WriteString("    new BtlShipFormationOneData[]{");
 			foreach(BtlShipFormationOneData oneData in f.ship_formation_one)
 			{
 				writer.WriteString("    new BtlShipFormationOneData(");
 				writer.WriteString("      " + oneData.file_id + ",");
 				writer.WriteString("      " + oneData.placement_id + ",");
-				writer.WriteString("      " + oneData.x + "f,");
-				writer.WriteString("      " + oneData.y + "f");
+				writer.WriteString("      " + oneData.x.ToString(CultureInfo.InvariantCulture) + "f,");
+				writer.WriteString("      " + oneData.y.ToString(CultureInfo.InvariantCulture) + "f");
 				writer.WriteString("    ),");
 			}
 			writer.WriteString("    },");
@@ -268,7 +269,7 @@ public class EditSaveFormationData
 				}
 
 				outStream.WriteLine(
-					string.Format( write_line_format, writeDatas.ToArray() )
+					string.Format( CultureInfo.InvariantCulture, write_line_format, writeDatas.ToArray() )
 				);
 			}
 		}
