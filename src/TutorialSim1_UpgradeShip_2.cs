@@ -31,7 +31,7 @@ public class TutorialSim1_UpgradeShip_2 : TutorialSimBase
 		System.Action<GameObject> event_fine = (obj2) =>
 		{
 			// チュートリアルは終わり
-			m_focus.circle.enabled = false;
+			this.DestroyFocusArrow();
 
 			// 改装する
 			window.Close();

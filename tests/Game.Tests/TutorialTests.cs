@@ -6,7 +6,7 @@ public class TutorialTests
 {
 	const string Buttons = "press window_dialog_/frame/dialog_/position/buttons/";
 	const string NameWindow = "user_name_input_window(Clone)";
-	const string Tap = "press tap", Focus = "press tutorial_focus_circle/circle", Focus2 = "press tutorial_focus_circle#2/circle";
+	const string Tap = "press tap", Focus = "press tutorial_focus_circle/circle";
 
 	[Fact]
 	public void ANewAccountPlaysTheWholeIntro_TwoQuests_TheHomePort_TheOpeningAndTheName_ToHome()
@@ -29,8 +29,8 @@ public class TutorialTests
 				Tap, "frames 30", Tap, "frames 30", Focus, "frames 30", Focus, "frames 30", Focus, "frames 30", "show", Tap, "frames 30", Focus, "frames 100", "show",
 				// the pub's draw, its hero, the hero's window closed
 				Focus, "frames 60", "press GachaUIRoot/direction/node/skip", "frames 100", "press hero_get_direction", "frames 30", Focus, "frames 200", "show",
-				// the mother ship, its upgrade window (the guide's upgrade shuts it; its focus stays, hidden), the map button
-				Tap, "frames 30", Focus, "frames 60", Focus, "frames 60", "show", Focus, "frames 100", "show", Tap, "frames 30", Focus2, "frames 200", "show",
+				// the mother ship, its upgrade window (the guide's upgrade shuts it), the map button
+				Tap, "frames 30", Focus, "frames 60", Focus, "frames 60", "show", Focus, "frames 100", "show", Tap, "frames 30", Focus, "frames 200", "show",
 				// the opening skipped, an empty name refused, the name, the summary on the map, home
 				"press op_skip/button", "frames 60", "type " + NameWindow + "/input", "press " + NameWindow + "/ok", "show", "type " + NameWindow + "/input Rose",
 				"press " + NameWindow + "/ok", "show", Buttons + "noyes_yes", "frames 300", "show", Tap, "frames 60", Tap, "frames 100",
