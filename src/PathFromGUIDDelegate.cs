@@ -1,4 +1,4 @@
 using UnityEngine;
 
 // ロケーションキーからアセットパスを取得するデリゲート
-public delegate string PathFromGUIDDelegate( string path );
+public delegate string PathFromGUIDDelegate( string guid );
