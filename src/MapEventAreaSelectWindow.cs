@@ -6,67 +6,67 @@ public class MapEventAreaSelectWindow:WindowContentBase {
 	protected MapAreaSelectWindowResponse.Reply m_reply;
 	private System.Action<WindowResponse.Reply> m_closed;
 	private GameObject CreateCell(GameObject prefab) {
-		GameObject a;
-		Transform b;
-		b=m_grid.transform;
-		a=SceneManager.Instantiate(prefab) as GameObject;
-		Transform c=a.transform;
-		c.parent=b;
-		c.localPosition=new Vector3(0,0,0);
-		c.localScale=new Vector3(1,1,1);
-		return a;
+		GameObject cell;
+		Transform parent;
+		parent=m_grid.transform;
+		cell=SceneManager.Instantiate(prefab) as GameObject;
+		Transform cellTransform=cell.transform;
+		cellTransform.parent=parent;
+		cellTransform.localPosition=new Vector3(0,0,0);
+		cellTransform.localScale=new Vector3(1,1,1);
+		return cell;
 	}
 	private void CreateRegularCell(GameObject prefab,string title,int bg_index,bool badge,bool tutorial_lock,UIEventListener.VoidDelegate clicked) {
-		GameObject a;
-		MapRegularEventAreaCell b;
-		a=CreateCell(prefab);
-		b=a.GetComponent<MapRegularEventAreaCell>();
-		b.m_title.text=title;
-		b.m_badge.gameObject.SetActive(badge);
-		b.m_tutorial_lock.enabled=tutorial_lock;
-		b.SetBG(bg_index);
-		UIEventListener.Get(a).onClick=clicked;
+		GameObject cellObject;
+		MapRegularEventAreaCell cell;
+		cellObject=CreateCell(prefab);
+		cell=cellObject.GetComponent<MapRegularEventAreaCell>();
+		cell.m_title.text=title;
+		cell.m_badge.gameObject.SetActive(badge);
+		cell.m_tutorial_lock.enabled=tutorial_lock;
+		cell.SetBG(bg_index);
+		UIEventListener.Get(cellObject).onClick=clicked;
 	}
 	private void CreateSpecialCell(GameObject prefab,string title,long time_limit,string bg_tex,bool badge,UIEventListener.VoidDelegate clicked) {
-		GameObject a;
-		MapSpecialEventAreaCell b;
-		a=CreateCell(prefab);
-		b=a.GetComponent<MapSpecialEventAreaCell>();
-		b.m_title.text=title;
-		b.m_badge.gameObject.SetActive(badge);
-		b.m_time_limit.text=TimeUtil.GetDateTime(time_limit,true).ToString(Localization.Get("MAP_UI_SPECIAL_EVENT_EXPIRE"));
-		b.SetBG(bg_tex);
-		UIEventListener.Get(a).onClick=clicked;
+		GameObject cellObject;
+		MapSpecialEventAreaCell cell;
+		cellObject=CreateCell(prefab);
+		cell=cellObject.GetComponent<MapSpecialEventAreaCell>();
+		cell.m_title.text=title;
+		cell.m_badge.gameObject.SetActive(badge);
+		cell.m_time_limit.text=TimeUtil.GetDateTime(time_limit,true).ToString(Localization.Get("MAP_UI_SPECIAL_EVENT_EXPIRE"));
+		cell.SetBG(bg_tex);
+		UIEventListener.Get(cellObject).onClick=clicked;
 	}
 	public void Set() {
 		m_window.TitleText=Localization.Get("MAP_UI_EVENT_AREA");
-		GameObject a=(GameObject)ResourceLoader.Load("Assets/Resources/Prefabs/Interfaces/Map/event_area_regular_cell.prefab");
-		GameObject b=(GameObject)ResourceLoader.Load("Assets/Resources/Prefabs/Interfaces/Map/event_area_special_cell.prefab");
+		GameObject regularPrefab=(GameObject)ResourceLoader.Load("Assets/Resources/Prefabs/Interfaces/Map/event_area_regular_cell.prefab");
+		GameObject specialPrefab=(GameObject)ResourceLoader.Load("Assets/Resources/Prefabs/Interfaces/Map/event_area_special_cell.prefab");
 		// Area 100 opens the event map and shows a badge while a friend share exists; area 200
 		// opens the expedition map.
 		if(UserDataManager.Areas.ContainsKey(100)) {
-			CreateRegularCell(a,DataTableManager.GetData<MapArea>(100).GetTitle(),0,QuestUtil.HasFriendShare(),false,new UIEventListener.VoidDelegate(OnClickEventArea));
+			CreateRegularCell(regularPrefab,DataTableManager.GetData<MapArea>(100).GetTitle(),0,QuestUtil.HasFriendShare(),false,new UIEventListener.VoidDelegate(OnClickEventArea));
 		}
 		if(UserDataManager.Areas.ContainsKey(200)) {
-			CreateRegularCell(a,DataTableManager.GetData<MapArea>(200).GetTitle(),1,false,true,new UIEventListener.VoidDelegate(OnClickExpeditionArea));
+			CreateRegularCell(regularPrefab,DataTableManager.GetData<MapArea>(200).GetTitle(),1,false,true,new UIEventListener.VoidDelegate(OnClickExpeditionArea));
 		}
-		SvCampaignData c;
+		SvCampaignData campaign;
 		// A special cell appears only when the campaign is valid and the user already owns the
 		// first area of the campaign's series.
-		if(CampaignUtil.HasCampaign(out c,CampaignTypeDef.AREA_ADVENT_OPEN)&&CampaignUtil.IsCampaignValid(CampaignTypeDef.AREA_ADVENT_OPEN)) {
-			MapSeries d=DataTableManager.GetData<MapSeries>(c.param1);
-			int e=d.GetIds()[0];
-			if(UserDataManager.Areas.ContainsKey(e)) {
-				MapArea f=DataTableManager.GetData<MapArea>(e);
-				CreateSpecialCell(b,f.GetTitle(),c.end,f.GetBanner(),false,new UIEventListener.VoidDelegate(OnClickEventArea));
+		if(CampaignUtil.HasCampaign(out campaign,CampaignTypeDef.AREA_ADVENT_OPEN)&&CampaignUtil.IsCampaignValid(CampaignTypeDef.AREA_ADVENT_OPEN)) {
+			MapSeries series=DataTableManager.GetData<MapSeries>(campaign.param1);
+			int firstAreaId=series.GetIds()[0];
+			if(UserDataManager.Areas.ContainsKey(firstAreaId)) {
+				MapArea area=DataTableManager.GetData<MapArea>(firstAreaId);
+				CreateSpecialCell(specialPrefab,area.GetTitle(),campaign.end,area.GetBanner(),false,new UIEventListener.VoidDelegate(OnClickEventArea));
 			}
 		}
-		if(CampaignUtil.HasCampaign(out c,CampaignTypeDef.AREA_TRAVEL_OPEN)&&CampaignUtil.IsCampaignValid(CampaignTypeDef.AREA_TRAVEL_OPEN)) {
-			MapSeries d=DataTableManager.GetData<MapSeries>(c.param1);
-			int e=d.GetIds()[0];
-			if(UserDataManager.Areas.ContainsKey(e)) {
-				MapArea f=DataTableManager.GetData<MapArea>(e);
-				CreateSpecialCell(b,f.GetTitle(),c.end,f.GetBanner(),false,new UIEventListener.VoidDelegate(OnClickTravelArea));
+		if(CampaignUtil.HasCampaign(out campaign,CampaignTypeDef.AREA_TRAVEL_OPEN)&&CampaignUtil.IsCampaignValid(CampaignTypeDef.AREA_TRAVEL_OPEN)) {
+			MapSeries series=DataTableManager.GetData<MapSeries>(campaign.param1);
+			int firstAreaId=series.GetIds()[0];
+			if(UserDataManager.Areas.ContainsKey(firstAreaId)) {
+				MapArea area=DataTableManager.GetData<MapArea>(firstAreaId);
+				CreateSpecialCell(specialPrefab,area.GetTitle(),campaign.end,area.GetBanner(),false,new UIEventListener.VoidDelegate(OnClickTravelArea));
 			}
 		}
 		// Lay the grid out again after every cell has been added.
