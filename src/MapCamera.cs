@@ -17,8 +17,8 @@ public class MapCamera:GameCamera {
 		base.Start();
 	}
 	public override void Update() {
-		Vector3 b;
-		Vector3 c;
+		Vector3 screenMin;
+		Vector3 screenMax;
 		base.Update();
 		CalcMapBlock();
 		// Vertical drag stops once the camera is zoomed out to its largest orthographic size.
@@ -26,18 +26,18 @@ public class MapCamera:GameCamera {
 		// With a single area, horizontal drag is frozen while that area is narrower on screen than
 		// the screen itself.
 		if(m_map_main.m_map_func.GetAreaMax()==1&&m_bounds_one!=null) {
-			b=m_camera.WorldToScreenPoint(m_bounds_one[0].min);
-			c=m_camera.WorldToScreenPoint(m_bounds_one[0].max);
-			m_is_freeze_x=c.x-b.x<Screen.width;
+			screenMin=m_camera.WorldToScreenPoint(m_bounds_one[0].min);
+			screenMax=m_camera.WorldToScreenPoint(m_bounds_one[0].max);
+			m_is_freeze_x=screenMax.x-screenMin.x<Screen.width;
 		}
 	}
 	void LateUpdate() {
 		if(transform.hasChanged) {
-			SpringPosition a=GetComponent<SpringPosition>();
+			SpringPosition spring=GetComponent<SpringPosition>();
 			// Snap back to bounds only once momentum has died out, the finger is up and no spring
 			// tween is running, so the snap does not fight an active gesture.
 			if(m_momentum.magnitude<0.01f&&!m_pressed) {
-				if(a==null||!a.enabled) {
+				if(spring==null||!spring.enabled) {
 					m_map_main.m_map_camera.ConstrainToBounds(true);
 				}
 			}
@@ -49,19 +49,19 @@ public class MapCamera:GameCamera {
 	public override void OnDrag(Vector2 delta) {
 		base.OnDrag(delta);
 		if(!m_is_freeze_x) {
-			Vector3 a=CalculateConstrainOffset();
+			Vector3 offset=CalculateConstrainOffset();
 			// While areas remain to the right, up to 0.7 of rightward overshoot is allowed, e.g.
 			// an offset of 1.0 becomes 0.3, so the next area can be dragged into view.
-			if(a.x>0&&m_map_area<m_map_main.m_map_func.GetAreaMax()-1) {
-				a.x-=0.7f;
-				if(a.x<0) {
-					a.x=0;
+			if(offset.x>0&&m_map_area<m_map_main.m_map_func.GetAreaMax()-1) {
+				offset.x-=0.7f;
+				if(offset.x<0) {
+					offset.x=0;
 				}
 			}
 			// Offsets of squared length at or below 1e-5 are ignored, which avoids killing
 			// momentum over rounding noise.
-			if(a.sqrMagnitude>1e-5f) {
-				m_transform.position-=a;
+			if(offset.sqrMagnitude>1e-5f) {
+				m_transform.position-=offset;
 				m_momentum=Vector2.zero;
 			}
 		}
@@ -83,18 +83,18 @@ public class MapCamera:GameCamera {
 	/// one counts when it lies entirely on screen. When several qualify, the last index wins.
 	/// </summary>
 	private void CalcMapBlock() {
-		Vector3 a;
-		Vector3 b;
+		Vector3 screenMin;
+		Vector3 screenMax;
 		for(int i=0;i<m_bounds_one.Length;i++) {
-			a=m_camera.WorldToScreenPoint(m_bounds_one[i].min);
-			b=m_camera.WorldToScreenPoint(m_bounds_one[i].max);
-			float c=b.x-a.x;
-			if(c>Screen.width) {
-				if(a.x<=0&&b.x>=Screen.width) {
+			screenMin=m_camera.WorldToScreenPoint(m_bounds_one[i].min);
+			screenMax=m_camera.WorldToScreenPoint(m_bounds_one[i].max);
+			float widthOnScreen=screenMax.x-screenMin.x;
+			if(widthOnScreen>Screen.width) {
+				if(screenMin.x<=0&&screenMax.x>=Screen.width) {
 					ChangeArea(i);
 				}
 			}else {
-				if(a.x>=0&&b.x<=Screen.width) {
+				if(screenMin.x>=0&&screenMax.x<=Screen.width) {
 					ChangeArea(i);
 				}
 			}
