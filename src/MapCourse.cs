@@ -58,10 +58,10 @@ public class MapCourse:BinaryData {
 	}
 	public void Load(GameObject obj,Transform parent) {
 		m_gameobject=SceneManager.Instantiate(obj) as GameObject;
-		Transform b=m_gameobject.transform;
-		b.parent=parent;
-		b.localPosition=new Vector3(0,0,0);
-		b.localScale=new Vector3(1,1,1);
+		Transform courseTransform=m_gameobject.transform;
+		courseTransform.parent=parent;
+		courseTransform.localPosition=new Vector3(0,0,0);
+		courseTransform.localScale=new Vector3(1,1,1);
 		m_container=m_gameobject.GetComponent<MapCourseContainer>();
 		SetObjectToBezier(m_container.m_line_bezier,m_start_v,m_control_v,m_end_v);
 		SetObjectToBezier(m_container.m_line_off_bezier,m_start_v,m_control_v,m_end_v);
