@@ -262,7 +262,7 @@ public abstract class BtlObject : MonoBehaviour
 		// Reuses a matching effect only when it belongs to a status whose remaining time is
 		// shorter than the new play time. That effect is faded out and its stock index returned,
 		// which makes SetEffectPlay skip starting a new one.
-		int num = -1;
+		int stock_idx = -1;
 		for (int i = 0; i < m_status_change.Length; i++)
 		{
 			if (m_status_change[i].eff_play_stock_idx != -1)
@@ -270,45 +270,45 @@ public abstract class BtlObject : MonoBehaviour
 				int effectID = m_eff_play_controller.GetEffectID(m_status_change[i].eff_play_stock_idx);
 				if (effectID == new_eff_id && m_status_change[i].time < play_time)
 				{
-					num = m_status_change[i].eff_play_stock_idx;
+					stock_idx = m_status_change[i].eff_play_stock_idx;
 					m_status_change[i].eff_play_stock_idx = -1;
-					EndEffectPlayIdx(num);
-					return num;
+					EndEffectPlayIdx(stock_idx);
+					return stock_idx;
 				}
 			}
 		}
 		// For effects not owned by a status: if one with the same id already runs at least as long
 		// as the new request, it is ended and -1 is returned so a fresh effect is started.
-		num = m_eff_play_controller.GetEffectStockIdx(new_eff_id, play_time);
-		if (num != -1)
+		stock_idx = m_eff_play_controller.GetEffectStockIdx(new_eff_id, play_time);
+		if (stock_idx != -1)
 		{
-			float remainTime = m_eff_play_controller.m_eff_stock[num].GetRemainTime();
+			float remainTime = m_eff_play_controller.m_eff_stock[stock_idx].GetRemainTime();
 			if (play_time <= remainTime)
 			{
-				EndEffectPlayIdx(num);
-				num = -1;
+				EndEffectPlayIdx(stock_idx);
+				stock_idx = -1;
 			}
 		}
-		return num;
+		return stock_idx;
 	}
 
 	public int SetEffectPlay(int _eff_play, float rot_y, bool no_time_stop, bool is_st_change = false, float st_play_time = -1f)
 	{
 		EffectPlayData data = DataTableManager.GetData<EffectPlayData>(_eff_play);
 		float play_time = BtlFunc.ChangeFrame2Sec(data.eff_end_frame, BtlDef.EXCEL_FRAME_RATE);
-		float st_play_time2 = CalcEffectPlayTime(st_play_time, play_time);
-		int num = -1;
+		float eff_play_time = CalcEffectPlayTime(st_play_time, play_time);
+		int stock_idx = -1;
 		// A non -1 result means an existing effect was found, and this call returns -1 without
 		// starting a new effect.
-		int num2 = CalcSameEffectPlayEffectID(data.eff_id, st_play_time2);
-		if (num2 == -1)
+		int same_stock_idx = CalcSameEffectPlayEffectID(data.eff_id, eff_play_time);
+		if (same_stock_idx == -1)
 		{
 			Transform nodeTransform = GetNodeTransform(data.eff_node);
 			float hitRangeRate = GetHitRangeRate();
 			float scale = GetScale();
-			num = m_eff_play_controller.SetEffectPlay(_eff_play, rot_y, nodeTransform, scale, hitRangeRate, no_time_stop, is_st_change);
+			stock_idx = m_eff_play_controller.SetEffectPlay(_eff_play, rot_y, nodeTransform, scale, hitRangeRate, no_time_stop, is_st_change);
 		}
-		return num;
+		return stock_idx;
 	}
 
 	public void EndEffectPlay(int eff_play_id)
@@ -359,14 +359,14 @@ public abstract class BtlObject : MonoBehaviour
 		}
 		for (int j = 0; j < SPRITE_DISP_STOCK_MAX; j++)
 		{
-			SpriteDispStock spriteDispStock2 = m_sprite_stock[j];
+			SpriteDispStock spriteDispStock = m_sprite_stock[j];
 			// Takes the first free slot. When every slot is busy, the request is dropped silently.
-			if (spriteDispStock2.state == SPRITE_DISP_STATE.NONE || spriteDispStock2.sprite_idx < 0)
+			if (spriteDispStock.state == SPRITE_DISP_STATE.NONE || spriteDispStock.sprite_idx < 0)
 			{
-				spriteDispStock2.Init();
-				spriteDispStock2.sprite_id = sprite_id;
-				spriteDispStock2.state = SPRITE_DISP_STATE.READY;
-				SetDispSpriteBaseData(ref spriteDispStock2, sprite_id);
+				spriteDispStock.Init();
+				spriteDispStock.sprite_id = sprite_id;
+				spriteDispStock.state = SPRITE_DISP_STATE.READY;
+				SetDispSpriteBaseData(ref spriteDispStock, sprite_id);
 				return;
 			}
 		}
@@ -586,10 +586,10 @@ public abstract class BtlObject : MonoBehaviour
 				float coef = m_status_change[j].coef;
 				// Stacked rate: val * coef, multiplied by val once more per plus_count. E.g. val
 				// 1.2, coef 1, plus_count 2 gives 1.2*1.2*1.2 = 1.728.
-				float num = data.val * coef;
+				float rate = data.val * coef;
 				for (int k = 0; k < m_status_change[j].plus_count; k++)
 				{
-					num *= data.val;
+					rate *= data.val;
 				}
 				switch (data.st_type)
 				{
@@ -601,27 +601,27 @@ public abstract class BtlObject : MonoBehaviour
 					break;
 				case STATUS_CHANGE_TYPE.ATK_CHANGE:
 					m_st_change_time[(int)data.st_type] = 1f;
-					m_st_change_rate[(int)data.st_type] *= num;
+					m_st_change_rate[(int)data.st_type] *= rate;
 					break;
 				case STATUS_CHANGE_TYPE.ATK_SPD_CHANGE:
 					m_st_change_time[(int)data.st_type] = 1f;
-					m_st_change_rate[(int)data.st_type] *= num;
+					m_st_change_rate[(int)data.st_type] *= rate;
 					break;
 				case STATUS_CHANGE_TYPE.GUARD:
 					m_st_change_time[(int)data.st_type] = 1f;
-					m_st_change_rate[(int)data.st_type] *= num;
+					m_st_change_rate[(int)data.st_type] *= rate;
 					break;
 				case STATUS_CHANGE_TYPE.SPD_CHANGE:
 					m_st_change_time[(int)data.st_type] = 1f;
-					m_st_change_rate[(int)data.st_type] *= num;
+					m_st_change_rate[(int)data.st_type] *= rate;
 					break;
 				case STATUS_CHANGE_TYPE.RANGE_CHANGE:
 					m_st_change_time[(int)data.st_type] = 1f;
-					m_st_change_rate[(int)data.st_type] *= num;
+					m_st_change_rate[(int)data.st_type] *= rate;
 					break;
 				case STATUS_CHANGE_TYPE.HIT_RANGE_CHANGE:
 					m_st_change_time[(int)data.st_type] = 1f;
-					m_st_change_rate[(int)data.st_type] *= num;
+					m_st_change_rate[(int)data.st_type] *= rate;
 					break;
 				case STATUS_CHANGE_TYPE.CHANGE_TGT_TYPE:
 					m_st_change_time[(int)data.st_type] = 1f;
@@ -708,8 +708,8 @@ public abstract class BtlObject : MonoBehaviour
 			{
 				if (data.hit[i] != 0)
 				{
-					AttackHitData data2 = DataTableManager.GetData<AttackHitData>(data.hit[i]);
-					Damage(status_change.atk_object, status_change.atk_object.GetAttackType(), data, data2, status_change.atk_object.m_attack_param, status_change.atk_object.m_passive_param, 0f);
+					AttackHitData hit_data = DataTableManager.GetData<AttackHitData>(data.hit[i]);
+					Damage(status_change.atk_object, status_change.atk_object.GetAttackType(), data, hit_data, status_change.atk_object.m_attack_param, status_change.atk_object.m_passive_param, 0f);
 				}
 			}
 		}
@@ -717,16 +717,16 @@ public abstract class BtlObject : MonoBehaviour
 
 	public float GetAttackBonus()
 	{
-		float num = 1f;
+		float bonus = 1f;
 		// Index 3 holds the ATK_CHANGE rate built in ExecStatusChange.
-		return num * m_st_change_rate[3];
+		return bonus * m_st_change_rate[3];
 	}
 
 	public void SetStatusChangeBtlTgtType()
 	{
 		m_force_tgt_type = BTL_TGT_TYPE.NONE;
-		int num = 0;
-		int num2 = -1;
+		int latest_start_frame = 0;
+		int top_prio = -1;
 		for (int i = 0; i < BtlDef.STATUS_COUNT_MAX; i++)
 		{
 			if (m_status_change[i].id != 0)
@@ -735,18 +735,18 @@ public abstract class BtlObject : MonoBehaviour
 				STATUS_CHANGE_TYPE st_type = data.st_type;
 				if (st_type == STATUS_CHANGE_TYPE.CHANGE_TGT_TYPE)
 				{
-					// Highest prio wins. Among equal prio, the later start_frame wins; num starts
-					// at 0, so a first entry with start_frame 0 is kept only through the prio
-					// branch.
-					if (num2 < data.prio)
+					// Highest prio wins. Among equal prio, the later start_frame wins;
+					// latest_start_frame starts at 0, so a first entry with start_frame 0 is kept
+					// only through the prio branch.
+					if (top_prio < data.prio)
 					{
-						num = 0;
-						num2 = data.prio;
+						latest_start_frame = 0;
+						top_prio = data.prio;
 						m_force_tgt_type = data.btl_tgt_type;
 					}
-					else if (num2 == data.prio && num < m_status_change[i].start_frame)
+					else if (top_prio == data.prio && latest_start_frame < m_status_change[i].start_frame)
 					{
-						num = m_status_change[i].start_frame;
+						latest_start_frame = m_status_change[i].start_frame;
 						m_force_tgt_type = data.btl_tgt_type;
 					}
 				}
@@ -771,10 +771,10 @@ public abstract class BtlObject : MonoBehaviour
 
 	private bool CheckStatusChangeResistProbability(float resist_prob)
 	{
-		int num = BtlFunc.BTL_RAND_I() % 100;
-		int num2 = (int)(resist_prob * 100f);
+		int roll = BtlFunc.BTL_RAND_I() % 100;
+		int resist_percent = (int)(resist_prob * 100f);
 		bool result;
-		if (num < num2)
+		if (roll < resist_percent)
 		{
 			result = true;
 		}
@@ -796,14 +796,14 @@ public abstract class BtlObject : MonoBehaviour
 		}
 		else if (m_passive_param.poison_resist > 0f && st_data.st_type == STATUS_CHANGE_TYPE.POISON && CheckStatusChangeResistProbability(m_passive_param.poison_resist))
 		{
-			int eff_play2 = 331;
-			SetEffectPlay(eff_play2, 0f, false, false, -1f);
+			int eff_play = 331;
+			SetEffectPlay(eff_play, 0f, false, false, -1f);
 			result = true;
 		}
 		else if (m_passive_param.debuff_resist > 0f && st_data.buff_debuff == 1 && CheckStatusChangeResistProbability(m_passive_param.debuff_resist))
 		{
-			int eff_play3 = 332;
-			SetEffectPlay(eff_play3, 0f, false, false, -1f);
+			int eff_play = 332;
+			SetEffectPlay(eff_play, 0f, false, false, -1f);
 			result = true;
 		}
 		else
@@ -849,8 +849,8 @@ public abstract class BtlObject : MonoBehaviour
 	public int SetStatusChange(int st_id, BtlObject atk_object)
 	{
 		int i = -1;
-		int num = 0;
-		int num2 = -1;
+		int reused_slot = 0;
+		int reused_stock_idx = -1;
 		StatusChangeData data = DataTableManager.GetData<StatusChangeData>(st_id);
 		int result;
 		// Resistance rolls come first, then the one-shot invalidation statuses, so a successful
@@ -891,8 +891,8 @@ public abstract class BtlObject : MonoBehaviour
 						if (m_status_change[j].id == st_id)
 						{
 							i = j;
-							num = 1;
-							num2 = m_status_change[i].eff_play_stock_idx;
+							reused_slot = 1;
+							reused_stock_idx = m_status_change[i].eff_play_stock_idx;
 							if (data.multiple == STATUS_CHANGE_SAME_TYPE.PLUS)
 							{
 								m_status_change[i].plus_count++;
@@ -926,32 +926,32 @@ public abstract class BtlObject : MonoBehaviour
 					{
 						// A new slot starts its own effect; a reused slot keeps its effect and
 						// rewinds it to frame 0 when one exists.
-						if (num == 0)
+						if (reused_slot == 0)
 						{
 							float st_play_time = BtlFunc.ChangeFrame2Sec(data.time, BtlDef.EXCEL_FRAME_RATE);
 							m_status_change[i].eff_play_stock_idx = SetEffectPlay(eff_play, 0f, false, true, st_play_time);
 						}
 						else
 						{
-							m_status_change[i].eff_play_stock_idx = num2;
-							if (num2 != -1)
+							m_status_change[i].eff_play_stock_idx = reused_stock_idx;
+							if (reused_stock_idx != -1)
 							{
-								m_eff_play_controller.m_eff_stock[num2].frame = 0f;
+								m_eff_play_controller.m_eff_stock[reused_stock_idx].frame = 0f;
 							}
 						}
 					}
-					float num3 = 1f;
+					float coef = 1f;
 					// Strength is scaled by the attacker's coefficient only when the table asks
 					// for it and an attacker exists; otherwise it is 1.
 					if (data.use_coef == 1 && atk_object != null)
 					{
-						num3 = atk_object.GetStatusChangeCoef();
+						coef = atk_object.GetStatusChangeCoef();
 					}
-					m_status_change[i].coef = num3;
-					BtlMain.GetBtlMain().m_sprite_manager.m_status_change_mgr.Set(this, st_id, num3);
+					m_status_change[i].coef = coef;
+					BtlMain.GetBtlMain().m_sprite_manager.m_status_change_mgr.Set(this, st_id, coef);
 					if (!TestDefine.TEST_MODE)
 					{
-						BtlUI.Instance.defeatInfo.RequestStatusChangeText(this, st_id, num3);
+						BtlUI.Instance.defeatInfo.RequestStatusChangeText(this, st_id, coef);
 					}
 					result = i;
 				}
@@ -1181,42 +1181,42 @@ public abstract class BtlObject : MonoBehaviour
 
 	public int GetHpSpecialStatus(int init_hp, int max_hp)
 	{
-		int num = init_hp;
+		int hp = init_hp;
 		// Debug flags can force full HP (invincible) or 0 HP (instant kill) for player index 0 or
 		// 1.
 		if (BtlDebugParam.DBGPRM.DEBUG_PL_MUTEKI && m_pl_idx == 0)
 		{
-			num = max_hp;
+			hp = max_hp;
 		}
 		if (BtlDebugParam.DBGPRM.DEBUG_EN_MUTEKI && m_pl_idx == 1)
 		{
-			num = max_hp;
+			hp = max_hp;
 		}
 		if (BtlDebugParam.DBGPRM.DEBUG_PL_DEAD_ATK && m_pl_idx == 1)
 		{
-			num = 0;
+			hp = 0;
 		}
 		if (BtlDebugParam.DBGPRM.DEBUG_EN_DEAD_ATK && m_pl_idx == 0)
 		{
-			num = 0;
+			hp = 0;
 		}
-		return num;
+		return hp;
 	}
 
 	public int SetHPDamage(int init_hp, int max_hp, int damage)
 	{
 		// Negative damage heals. The result is clamped to 0..max_hp before the debug overrides;
 		// e.g. hp 50, max 100, damage -80 gives 100.
-		int num = init_hp - damage;
-		if (num > max_hp)
+		int hp = init_hp - damage;
+		if (hp > max_hp)
 		{
-			num = max_hp;
+			hp = max_hp;
 		}
-		else if (num < 0)
+		else if (hp < 0)
 		{
-			num = 0;
+			hp = 0;
 		}
-		return GetHpSpecialStatus(num, max_hp);
+		return GetHpSpecialStatus(hp, max_hp);
 	}
 
 	public float GetSkillReloadRate()
@@ -1229,8 +1229,8 @@ public abstract class BtlObject : MonoBehaviour
 		float add_atk_spd_rate = m_passive_param.add_atk_spd_rate;
 		// Index 5 holds the ATK_SPD_CHANGE status rate; the result is passive rate * status rate *
 		// base attack speed.
-		float num = add_atk_spd_rate * m_st_change_rate[5];
-		return num * m_attack_param.attack_speed;
+		float rate = add_atk_spd_rate * m_st_change_rate[5];
+		return rate * m_attack_param.attack_speed;
 	}
 
 	public float GetAttackRangeRate()
@@ -1272,25 +1272,25 @@ public abstract class BtlObject : MonoBehaviour
 			float search_h_max = tgt_get_data.search_h_max;
 			// For skills that cannot be rotated, the aim always turns toward the found target;
 			// rotatable skills turn only on the first calculation (recalc false).
-			bool flag = !CharaSkillController.IsRotSkillOK(skill_data, attackData);
-			float num = search_range_out;
-			CalcSkillAttackTargetRangeRadius(ref num, ref search_h_min, ref search_h_max, skill_data.skill_range_type, attackData);
-			tgt_get_data.search_range_out = num;
+			bool fixed_rot = !CharaSkillController.IsRotSkillOK(skill_data, attackData);
+			float range_radius = search_range_out;
+			CalcSkillAttackTargetRangeRadius(ref range_radius, ref search_h_min, ref search_h_max, skill_data.skill_range_type, attackData);
+			tgt_get_data.search_range_out = range_radius;
 			tgt_get_data.search_h_min = search_h_min;
 			tgt_get_data.search_h_max = search_h_max;
 			BtlObject btlObject = CalcAttackTargetCursorObject(attackData, this, position, tgt_get_data, base_tgt_object);
 			if (btlObject != null)
 			{
-				if (flag || !recalc)
+				if (fixed_rot || !recalc)
 				{
 					rotY = BtlFunc.CalcTargetAngleXZ(btlObject.GetPosition(), position);
 				}
 			}
 			Vector3 skillAttackRangeCenterPos = GetSkillAttackRangeCenterPos(btlObject, skill_data.skill_range_type, attackData, position, rotY);
-			float num2 = CalcSkillAttackHitRangeRadius(skill_data.skill_range_type, attackData, num);
-			BtlObject[] array = SearchAttackRangeBtlObject(ref btlObject, skill_data, tgt_get_data, attackData, skillAttackRangeCenterPos, rotY, num2);
-			ShowSkillAttackRangeCursor(skill_data.skill_range_type, btlObject, attackData, skillAttackRangeCenterPos, rotY, num2, recalc, flag);
-			ShowSkillAttackCursor(array);
+			float hit_radius = CalcSkillAttackHitRangeRadius(skill_data.skill_range_type, attackData, range_radius);
+			BtlObject[] range_objects = SearchAttackRangeBtlObject(ref btlObject, skill_data, tgt_get_data, attackData, skillAttackRangeCenterPos, rotY, hit_radius);
+			ShowSkillAttackRangeCursor(skill_data.skill_range_type, btlObject, attackData, skillAttackRangeCenterPos, rotY, hit_radius, recalc, fixed_rot);
+			ShowSkillAttackCursor(range_objects);
 			result = btlObject;
 		}
 		return result;
@@ -1298,14 +1298,14 @@ public abstract class BtlObject : MonoBehaviour
 
 	public BtlObject CalcAttackTargetCursorObject(AttackData attack_data, BtlObject my_obj, Vector3 pos, TargetGetData tgt_get_data, BtlObject tgt_object)
 	{
-		bool flag = false;
+		bool has_fly = false;
 		// With any fly entry, only fly-based search is used, and only its first hit is returned.
 		// The direct circle check applies only to attacks with no fly.
 		for (int i = 0; i < BtlDef.ATTACK_FLY_ONE_MAX; i++)
 		{
 			if (attack_data.fly[i] != 0)
 			{
-				flag = true;
+				has_fly = true;
 				AttackFlyData tgt_get_fly_data = DataTableManager.GetData<AttackFlyData>(attack_data.fly[i]);
 				BtlObject[] flyTargetObject = BtlTargetSearch.GetFlyTargetObject(tgt_get_fly_data, my_obj, pos, tgt_get_data, tgt_object);
 				if (flyTargetObject.Length > 0)
@@ -1314,7 +1314,7 @@ public abstract class BtlObject : MonoBehaviour
 				}
 			}
 		}
-		if (!flag)
+		if (!has_fly)
 		{
 			if (tgt_object != null)
 			{
@@ -1360,8 +1360,8 @@ public abstract class BtlObject : MonoBehaviour
 		else if (BtlFunc.IsSkillAttackRangeTypeRange(type))
 		{
 			AttackFlyData fly_data;
-			bool flag = IsFlyAttack(out fly_data, attack_data);
-			if (flag)
+			bool is_fly = IsFlyAttack(out fly_data, attack_data);
+			if (is_fly)
 			{
 				GetFlyRange(ref attack_range, ref range_h_min, ref range_h_max, fly_data);
 			}
@@ -1380,8 +1380,8 @@ public abstract class BtlObject : MonoBehaviour
 		if (type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_RANGE_TARGET)
 		{
 			AttackFlyData attackFlyData;
-			bool flag = IsFlyAttack(out attackFlyData, attack_data);
-			if (flag)
+			bool is_fly = IsFlyAttack(out attackFlyData, attack_data);
+			if (is_fly)
 			{
 				AttackData flyBomAttackData = GetFlyBomAttackData(attackFlyData);
 				if (flyBomAttackData != null)
@@ -1409,10 +1409,10 @@ public abstract class BtlObject : MonoBehaviour
 			{
 				distance = FlyObject.GetFlyingDistance(fly_data);
 			}
-			Vector3 vector = BtlFunc.CalcOffsetXZ(my_rot_y, distance);
+			Vector3 offset = BtlFunc.CalcOffsetXZ(my_rot_y, distance);
 			// x and z are crossed on purpose to match the layout of CalcOffsetXZ's result.
-			result.x = my_pos.x + vector.z;
-			result.z = my_pos.z + vector.x;
+			result.x = my_pos.x + offset.z;
+			result.z = my_pos.z + offset.x;
 		}
 		return result;
 	}
@@ -1437,31 +1437,31 @@ public abstract class BtlObject : MonoBehaviour
 		{
 			AttackFlyData attackFlyData;
 			IsFlyAttack(out attackFlyData, attack_data);
-			Vector3 vector = CalcRangeLineEndPos(tgt_object, attackFlyData, center_pos, rot_y);
-			Vector3 vector2 = vector - center_pos;
-			float magnitude = vector2.magnitude;
-			float num = BtlFunc.CalcTargetAngleXZ(vector, center_pos);
+			Vector3 end_pos = CalcRangeLineEndPos(tgt_object, attackFlyData, center_pos, rot_y);
+			Vector3 line = end_pos - center_pos;
+			float magnitude = line.magnitude;
+			float line_rot_y = BtlFunc.CalcTargetAngleXZ(end_pos, center_pos);
 			float tilt_angle = 0f;
 			// When recalculating, the line follows the current rotation instead of pointing at the
 			// end position.
 			if (recalc)
 			{
-				num = rot_y;
+				line_rot_y = rot_y;
 			}
 			if (type == SKILL_ATTACK_RANGE_TYPE.LINE_HIT || type == SKILL_ATTACK_RANGE_TYPE.LINE_RANGE || type == SKILL_ATTACK_RANGE_TYPE.LINE_RANGE_GRAD)
 			{
 				// Tilt comes from the height difference over the 3D length; the XZ types draw
 				// flat.
-				tilt_angle = BtlFunc.RADtoDEG(BtlFunc.BtlATan2(-vector2.y, magnitude));
+				tilt_angle = BtlFunc.RADtoDEG(BtlFunc.BtlATan2(-line.y, magnitude));
 			}
 			if (type == SKILL_ATTACK_RANGE_TYPE.LINE_RANGE_XZ || type == SKILL_ATTACK_RANGE_TYPE.LINE_RANGE || type == SKILL_ATTACK_RANGE_TYPE.LINE_HIT)
 			{
-				SkillAttackRangePool.ShowSkillAttackRangeStraight(center_pos, tilt_angle, num, magnitude, !no_rot_skill);
+				SkillAttackRangePool.ShowSkillAttackRangeStraight(center_pos, tilt_angle, line_rot_y, magnitude, !no_rot_skill);
 			}
 			else
 			{
 				float flyingDistance = FlyObject.GetFlyingDistance(attackFlyData);
-				SkillAttackRangePool.ShowSkillAttackRangeStraightGrad(center_pos, tilt_angle, num, flyingDistance, !no_rot_skill);
+				SkillAttackRangePool.ShowSkillAttackRangeStraightGrad(center_pos, tilt_angle, line_rot_y, flyingDistance, !no_rot_skill);
 			}
 		}
 		else
@@ -1501,13 +1501,13 @@ public abstract class BtlObject : MonoBehaviour
 			AttackFlyData fly_data;
 			// Order sets priority: fly-all, then random, then houbutu with a circle target, then
 			// pierce, then non-rotatable skill, then plain fly, then plain area.
-			bool flag = IsRandomAttackFly(out fly_data, attack_data);
-			bool flag2 = IsFlyAttack(out fly_data, attack_data);
-			bool flag3 = IsFlyAttackAll(fly_data);
-			bool flag4 = FlyObject.IsPierceFly(fly_data);
-			bool flag5 = FlyObject.IsHoubutuFly(fly_data);
-			bool flag6 = !CharaSkillController.IsRotSkillOK(skill_data, attack_data);
-			bool flag7 = skill_data.skill_range_type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_HIT_TARGET || skill_data.skill_range_type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_RANGE_TARGET;
+			bool is_random = IsRandomAttackFly(out fly_data, attack_data);
+			bool is_fly = IsFlyAttack(out fly_data, attack_data);
+			bool is_fly_all = IsFlyAttackAll(fly_data);
+			bool is_pierce = FlyObject.IsPierceFly(fly_data);
+			bool is_houbutu = FlyObject.IsHoubutuFly(fly_data);
+			bool fixed_rot = !CharaSkillController.IsRotSkillOK(skill_data, attack_data);
+			bool is_circle_target = skill_data.skill_range_type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_HIT_TARGET || skill_data.skill_range_type == SKILL_ATTACK_RANGE_TYPE.CIRCLE_RANGE_TARGET;
 			int exceptCharaIdx = GetExceptCharaIdx(attack_data.atk_tgt);
 			for (int i = 0; i < BtlDef.ATTACK_HIT_ONE_MAX; i++)
 			{
@@ -1520,27 +1520,27 @@ public abstract class BtlObject : MonoBehaviour
 						// The same search runs once per player index, so results may repeat; only
 						// AddBtlObjectList's contains check removes duplicates, and AddRange does
 						// not use it.
-						if (flag3)
+						if (is_fly_all)
 						{
 							m_work_btl_object_list.AddRange(BtlTargetSearch.GetFlyTargetObject(fly_data, this, center_pos, tgt_get_data, tgt_object));
 						}
-						else if (flag)
+						else if (is_random)
 						{
 							SearchAttackRangeBtlObject_random(m_work_btl_object_list, player, attack_data, hit_data, center_pos, attack_range, tgt_get_data, exceptCharaIdx);
 						}
-						else if (flag5 && flag7)
+						else if (is_houbutu && is_circle_target)
 						{
 							SearchAttackRangeBtlObject_houbutu(ref tgt_object, m_work_btl_object_list, player, attack_data, hit_data, fly_data, tgt_get_data, center_pos, rot_y, exceptCharaIdx);
 						}
-						else if (flag4)
+						else if (is_pierce)
 						{
 							SearchAttackRangeBtlObject_pierce(ref tgt_object, m_work_btl_object_list, player, attack_data, hit_data, fly_data, tgt_get_data, center_pos, rot_y, exceptCharaIdx);
 						}
-						else if (flag6)
+						else if (fixed_rot)
 						{
 							SearchAttackRangeBtlObject_sub(m_work_btl_object_list, player, attack_data, hit_data, fly_data, tgt_object, center_pos, exceptCharaIdx);
 						}
-						else if (flag2)
+						else if (is_fly)
 						{
 							SearchAttackRangeBtlObject_fly(ref tgt_object, m_work_btl_object_list, player, attack_data, hit_data, fly_data, tgt_get_data, center_pos, rot_y, exceptCharaIdx);
 						}
@@ -1568,19 +1568,19 @@ public abstract class BtlObject : MonoBehaviour
 		else if (attack_data.atk_tgt == ATK_TGT.AREA || attack_data.atk_tgt == ATK_TGT.AREA_TARGET || attack_data.atk_tgt == ATK_TGT.AREA_TARGET_EXCEPT_MYSELF)
 		{
 			float radiusRate = GetHitRangeRate();
-			BtlObject[] array = BtlTargetSearch.SearchHitBtlObject(this, attack_data, hit_data, center_pos, radiusRate, except_chara_idx, -1);
-			for (int i = 0; i < array.Length; i++)
+			BtlObject[] hit_objects = BtlTargetSearch.SearchHitBtlObject(this, attack_data, hit_data, center_pos, radiusRate, except_chara_idx, -1);
+			for (int i = 0; i < hit_objects.Length; i++)
 			{
-				if (array[i] != null)
+				if (hit_objects[i] != null)
 				{
-					AddBtlObjectList(obj_list, array[i]);
+					AddBtlObjectList(obj_list, hit_objects[i]);
 				}
 			}
 		}
 		else if (attack_data.atk_tgt == ATK_TGT.AREA_MIN_HP || attack_data.atk_tgt == ATK_TGT.AREA_MAX_HP || attack_data.atk_tgt == ATK_TGT.AREA_MIN_DISTANCE || attack_data.atk_tgt == ATK_TGT.AREA_MAX_DISTANCE)
 		{
-			float radiusRate2 = GetHitRangeRate();
-			BtlObject obj = BtlTargetSearch.SearchHitBtlObjectAreaTarget(this, attack_data, hit_data, center_pos, radiusRate2, except_chara_idx, -1);
+			float radiusRate = GetHitRangeRate();
+			BtlObject obj = BtlTargetSearch.SearchHitBtlObjectAreaTarget(this, attack_data, hit_data, center_pos, radiusRate, except_chara_idx, -1);
 			AddBtlObjectList(obj_list, obj);
 		}
 		else
@@ -1591,12 +1591,12 @@ public abstract class BtlObject : MonoBehaviour
 
 	public void SearchAttackRangeBtlObject_random(List<BtlObject> obj_list, BtlPlayer player, AttackData attack_data, AttackHitData hit_data, Vector3 center_pos, float attack_range, TargetGetData tgt_get_data, int except_chara_idx)
 	{
-		BtlObject[] array = BtlTargetSearch.SearchHitBtlObjectRange(this, attack_data, hit_data, attack_range, tgt_get_data.search_range_in, tgt_get_data.search_h_min, tgt_get_data.search_h_max, center_pos, except_chara_idx, -1);
-		for (int i = 0; i < array.Length; i++)
+		BtlObject[] hit_objects = BtlTargetSearch.SearchHitBtlObjectRange(this, attack_data, hit_data, attack_range, tgt_get_data.search_range_in, tgt_get_data.search_h_min, tgt_get_data.search_h_max, center_pos, except_chara_idx, -1);
+		for (int i = 0; i < hit_objects.Length; i++)
 		{
-			if (array[i] != null)
+			if (hit_objects[i] != null)
 			{
-				AddBtlObjectList(obj_list, array[i]);
+				AddBtlObjectList(obj_list, hit_objects[i]);
 			}
 		}
 	}
@@ -1605,12 +1605,11 @@ public abstract class BtlObject : MonoBehaviour
 	{
 		float flyingDistance = FlyObject.GetFlyingDistance(fly_data);
 		float radiusRate = hit_data.radius * GetHitRangeRate();
-		Vector3 center_pos2 = BtlFunc.CalcCapsulePos(center_pos, rot_y, flyingDistance / 2f);
-		float rot_y2 = rot_y;
-		BtlObject[] tgt_obj_list = BtlTargetSearch.SearchHitBtlObjectPierce(this, attack_data, hit_data, flyingDistance, center_pos2, radiusRate, rot_y2, tgt_get_data.search_h_min, tgt_get_data.search_h_max, except_chara_idx, -1);
+		Vector3 capsule_pos = BtlFunc.CalcCapsulePos(center_pos, rot_y, flyingDistance / 2f);
+		BtlObject[] tgt_obj_list = BtlTargetSearch.SearchHitBtlObjectPierce(this, attack_data, hit_data, flyingDistance, capsule_pos, radiusRate, rot_y, tgt_get_data.search_h_min, tgt_get_data.search_h_max, except_chara_idx, -1);
 		// Pierce keeps every hit and picks the nearest one to the capsule middle as the main
 		// target.
-		tgt_object = BtlTargetSearch.SearchHitBtlObjectAreaTargetMinDistance(center_pos2, tgt_obj_list, 0f);
+		tgt_object = BtlTargetSearch.SearchHitBtlObjectAreaTargetMinDistance(capsule_pos, tgt_obj_list, 0f);
 		for (int i = 0; i < tgt_obj_list.Length; i++)
 		{
 			if (tgt_obj_list[i] != null)
@@ -1624,9 +1623,8 @@ public abstract class BtlObject : MonoBehaviour
 	{
 		float flyingDistance = FlyObject.GetFlyingDistance(fly_data);
 		float radiusRate = hit_data.radius * GetHitRangeRate();
-		Vector3 center_pos2 = BtlFunc.CalcCapsulePos(center_pos, rot_y, flyingDistance / 2f);
-		float rot_y2 = rot_y;
-		BtlObject[] tgt_obj_list = BtlTargetSearch.SearchHitBtlObjectPierce(this, attack_data, hit_data, flyingDistance, center_pos2, radiusRate, rot_y2, tgt_get_data.search_h_min, tgt_get_data.search_h_max, except_chara_idx, -1);
+		Vector3 capsule_pos = BtlFunc.CalcCapsulePos(center_pos, rot_y, flyingDistance / 2f);
+		BtlObject[] tgt_obj_list = BtlTargetSearch.SearchHitBtlObjectPierce(this, attack_data, hit_data, flyingDistance, capsule_pos, radiusRate, rot_y, tgt_get_data.search_h_min, tgt_get_data.search_h_max, except_chara_idx, -1);
 		// A plain fly keeps only the nearest hit to the origin, both as the target and as the
 		// marker.
 		tgt_object = BtlTargetSearch.SearchHitBtlObjectAreaTargetMinDistance(center_pos, tgt_obj_list, 0f);
@@ -1640,9 +1638,8 @@ public abstract class BtlObject : MonoBehaviour
 	{
 		float search_range_out = tgt_get_data.search_range_out;
 		float radiusRate = hit_data.radius * GetHitRangeRate();
-		Vector3 center_pos2 = BtlFunc.CalcCapsulePos(center_pos, rot_y, search_range_out / 2f);
-		float rot_y2 = rot_y;
-		BtlObject[] tgt_obj_list = BtlTargetSearch.SearchHitBtlObjectPierce(this, attack_data, hit_data, search_range_out, center_pos2, radiusRate, rot_y2, tgt_get_data.search_h_min, tgt_get_data.search_h_max, except_chara_idx, -1);
+		Vector3 capsule_pos = BtlFunc.CalcCapsulePos(center_pos, rot_y, search_range_out / 2f);
+		BtlObject[] tgt_obj_list = BtlTargetSearch.SearchHitBtlObjectPierce(this, attack_data, hit_data, search_range_out, capsule_pos, radiusRate, rot_y, tgt_get_data.search_h_min, tgt_get_data.search_h_max, except_chara_idx, -1);
 		// Houbutu ignores targets closer than search_range_in when choosing the nearest.
 		tgt_object = BtlTargetSearch.SearchHitBtlObjectAreaTargetMinDistance(center_pos, tgt_obj_list, tgt_get_data.search_range_in);
 		if (tgt_object != null)
@@ -1831,26 +1828,26 @@ public abstract class BtlObject : MonoBehaviour
 			{
 				if (!(attack_data.se_id[i] == "NONE"))
 				{
-					int num = 0;
+					int se_frame_offset = 0;
 					switch (i)
 					{
 					case 0:
-						num = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_1;
+						se_frame_offset = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_1;
 						break;
 					case 1:
-						num = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_2;
+						se_frame_offset = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_2;
 						break;
 					case 2:
-						num = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_3;
+						se_frame_offset = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_3;
 						break;
 					case 3:
-						num = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_4;
+						se_frame_offset = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_4;
 						break;
 					case 4:
-						num = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_5;
+						se_frame_offset = BtlDebugParam.DBGPRM.ATTACK_ADD_SE_FRAME_5;
 						break;
 					}
-					if (end_frame < attack_data.se_frame[i] + num && attack_data.se_frame[i] + num <= frame)
+					if (end_frame < attack_data.se_frame[i] + se_frame_offset && attack_data.se_frame[i] + se_frame_offset <= frame)
 					{
 						SeManager.PlaySE(attack_data.se_id[i]);
 					}
@@ -1897,10 +1894,10 @@ public abstract class BtlObject : MonoBehaviour
 		bool result = false;
 		if (attack_data != null)
 		{
-			bool flag = IsFlyAttack(attack_data);
+			bool is_fly = IsFlyAttack(attack_data);
 			// Fly attacks deal their hits elsewhere; this handles only direct hits inside their
 			// active time.
-			if (!flag)
+			if (!is_fly)
 			{
 				for (int i = 0; i < BtlDef.ATTACK_HIT_ONE_MAX; i++)
 				{
@@ -1909,25 +1906,25 @@ public abstract class BtlObject : MonoBehaviour
 						AttackHitData data = DataTableManager.GetData<AttackHitData>(attack_data.hit[i]);
 						if (BtlFunc.IsAttackHitSec(data, motion_timer))
 						{
-							Vector3 vector = BtlFunc.CalcAttackPosition(tgt_object, attack_data.atk_tgt, data, GetPosition(), GetRotY());
+							Vector3 atk_pos = BtlFunc.CalcAttackPosition(tgt_object, attack_data.atk_tgt, data, GetPosition(), GetRotY());
 							m_last_hit_get_data.attack_data = attack_data;
 							m_last_hit_get_data.hit_data = data;
 							m_last_hit_get_data.my_object = this;
-							m_last_hit_get_data.atk_pos = vector;
+							m_last_hit_get_data.atk_pos = atk_pos;
 							m_last_hit_get_data.tgt_object = tgt_object;
 							m_last_hit_get_data.tgt_pos = ((!(tgt_object == null)) ? tgt_object.GetPosition() : Vector3.zero);
 							m_last_hit_get_data.hit_rate = GetHitRangeRate();
 							m_last_hit_get_data.except_chara_idx = GetExceptCharaIdx(attack_data.atk_tgt);
 							m_last_hit_get_data.except_shipobj_idx = GetExceptShipObjIdx(attack_data.atk_tgt);
-							BtlObject[] array;
+							BtlObject[] hit_objects;
 							BtlObject main_tgt_object;
-							BtlTargetSearch.CalcAttackHitBtlObject(out array, out main_tgt_object, m_last_hit_get_data);
+							BtlTargetSearch.CalcAttackHitBtlObject(out hit_objects, out main_tgt_object, m_last_hit_get_data);
 							// Each hit slot gets its own unique id, so separate hit entries of one
 							// attack are tracked apart.
 							int attackUniqHit = BtlFunc.GetAttackUniqHit(attack_data, m_attack_uniq, i);
-							foreach (BtlObject tgt_object2 in array)
+							foreach (BtlObject hit_object in hit_objects)
 							{
-								CalcAttackHitTarget(attack_data, data, tgt_object2, vector, GetRotY(), main_tgt_object, attackUniqHit);
+								CalcAttackHitTarget(attack_data, data, hit_object, atk_pos, GetRotY(), main_tgt_object, attackUniqHit);
 								// True as soon as any candidate is processed, even if its hit was
 								// refused.
 								result = true;
