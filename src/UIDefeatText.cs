@@ -197,29 +197,29 @@ public class UIDefeatText : MonoBehaviour
 			}
 			break;
 		}
-		bool flag = BtlFunc.IsShipObjectHadWeapon(btl_obj);
+		bool has_weapon = BtlFunc.IsShipObjectHadWeapon(btl_obj);
 		switch (passive_type)
 		{
 		case PASSIVE_TYPE.ATTACK_CHANGE:
-			if (!flag)
+			if (!has_weapon)
 			{
 				result = false;
 			}
 			break;
 		case PASSIVE_TYPE.ATK_SPD_CHANGE:
-			if (!flag)
+			if (!has_weapon)
 			{
 				result = false;
 			}
 			break;
 		case PASSIVE_TYPE.RANGE_CHANGE:
-			if (!flag)
+			if (!has_weapon)
 			{
 				result = false;
 			}
 			break;
 		case PASSIVE_TYPE.HIT_RANGE_CHANGE:
-			if (!flag)
+			if (!has_weapon)
 			{
 				result = false;
 			}
@@ -258,11 +258,11 @@ public class UIDefeatText : MonoBehaviour
 			}
 			break;
 		}
-		bool flag = BtlFunc.IsShipObjectHadWeapon(btl_obj);
+		bool has_weapon = BtlFunc.IsShipObjectHadWeapon(btl_obj);
 		switch (st_type)
 		{
 		case STATUS_CHANGE_TYPE.ATK_CHANGE:
-			if (!flag)
+			if (!has_weapon)
 			{
 				result = false;
 			}
@@ -274,19 +274,19 @@ public class UIDefeatText : MonoBehaviour
 			}
 			break;
 		case STATUS_CHANGE_TYPE.ATK_SPD_CHANGE:
-			if (!flag)
+			if (!has_weapon)
 			{
 				result = false;
 			}
 			break;
 		case STATUS_CHANGE_TYPE.RANGE_CHANGE:
-			if (!flag)
+			if (!has_weapon)
 			{
 				result = false;
 			}
 			break;
 		case STATUS_CHANGE_TYPE.HIT_RANGE_CHANGE:
-			if (!flag)
+			if (!has_weapon)
 			{
 				result = false;
 			}
@@ -297,137 +297,137 @@ public class UIDefeatText : MonoBehaviour
 
 	public void SetStatusChangeText(PLAYER_TYPE pl_type, string name, PASSIVE_TYPE passive_type, float val, float coef)
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
-		bool flag = false;
+		string message = string.Empty;
+		string param_name = string.Empty;
+		bool is_up = false;
 		// The multiplier becomes a signed change from 100 percent. Example: val 1.2 gives 120,
 		// shown as 20 going up; for guard, val 0.8 gives 100 - 80 = 20, and the direction is
 		// reversed, since lower guard counts as an improvement.
-		int num = BtlFunc.ToPercentage(val, coef);
+		int percent = BtlFunc.ToPercentage(val, coef);
 		switch (passive_type)
 		{
 		case PASSIVE_TYPE.ATTACK_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_ATK");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_ATK");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		case PASSIVE_TYPE.ATK_SPD_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_ATK_SPD");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_ATK_SPD");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		case PASSIVE_TYPE.RANGE_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_RANGE");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_RANGE");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		case PASSIVE_TYPE.HIT_RANGE_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_HIT_RANGE");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_HIT_RANGE");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		case PASSIVE_TYPE.SPEED_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_SPD");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_SPD");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		case PASSIVE_TYPE.GUARD_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_GUARD");
-			flag = (val < 1f);
-			num = 100 - num;
+			param_name = Localization.Get("BTL_ST_LOG_GUARD");
+			is_up = (val < 1f);
+			percent = 100 - percent;
 			break;
 		case PASSIVE_TYPE.HP_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_HP");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_HP");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		}
 		// The sign is dropped here; direction comes only from which up/down template is chosen.
-		num = BtlFunc.BtlAbsI(num);
-		string text3 = string.Empty;
+		percent = BtlFunc.BtlAbsI(percent);
+		string side = string.Empty;
 		if (pl_type == PLAYER_TYPE.PLAYER)
 		{
-			text3 = "PL";
+			side = "PL";
 		}
 		else
 		{
-			text3 = "EN";
+			side = "EN";
 		}
-		if (flag)
+		if (is_up)
 		{
-			text = Localization.Get("BTL_STATUS_TEXT_UP_" + text3);
+			message = Localization.Get("BTL_STATUS_TEXT_UP_" + side);
 		}
 		else
 		{
-			text = Localization.Get("BTL_STATUS_TEXT_DOWN_" + text3);
+			message = Localization.Get("BTL_STATUS_TEXT_DOWN_" + side);
 		}
-		text = text.Replace("{name}", name);
-		text = text.Replace("{param}", text2);
-		text = text.Replace("{val}", num.ToString());
-		this.SetDefeatText(text);
+		message = message.Replace("{name}", name);
+		message = message.Replace("{param}", param_name);
+		message = message.Replace("{val}", percent.ToString());
+		this.SetDefeatText(message);
 	}
 
 	public void SetStatusChangeText(PLAYER_TYPE pl_type, string name, STATUS_CHANGE_TYPE st_type, float val, float coef)
 	{
-		string text = string.Empty;
-		string text2 = string.Empty;
-		bool flag = false;
-		int num = BtlFunc.ToPercentage(val, coef);
+		string message = string.Empty;
+		string param_name = string.Empty;
+		bool is_up = false;
+		int percent = BtlFunc.ToPercentage(val, coef);
 		switch (st_type)
 		{
 		case STATUS_CHANGE_TYPE.ATK_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_ATK");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_ATK");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		case STATUS_CHANGE_TYPE.SPD_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_SPD");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_SPD");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		case STATUS_CHANGE_TYPE.ATK_SPD_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_ATK_SPD");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_ATK_SPD");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		case STATUS_CHANGE_TYPE.GUARD:
-			text2 = Localization.Get("BTL_ST_LOG_GUARD");
-			flag = (val < 1f);
-			num = 100 - num;
+			param_name = Localization.Get("BTL_ST_LOG_GUARD");
+			is_up = (val < 1f);
+			percent = 100 - percent;
 			break;
 		case STATUS_CHANGE_TYPE.RANGE_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_RANGE");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_RANGE");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		case STATUS_CHANGE_TYPE.HIT_RANGE_CHANGE:
-			text2 = Localization.Get("BTL_ST_LOG_HIT_RANGE");
-			flag = (val >= 1f);
-			num -= 100;
+			param_name = Localization.Get("BTL_ST_LOG_HIT_RANGE");
+			is_up = (val >= 1f);
+			percent -= 100;
 			break;
 		}
-		num = BtlFunc.BtlAbsI(num);
-		string text3 = string.Empty;
+		percent = BtlFunc.BtlAbsI(percent);
+		string side = string.Empty;
 		if (pl_type == PLAYER_TYPE.PLAYER)
 		{
-			text3 = "PL";
+			side = "PL";
 		}
 		else
 		{
-			text3 = "EN";
+			side = "EN";
 		}
-		if (flag)
+		if (is_up)
 		{
-			text = Localization.Get("BTL_STATUS_TEXT_UP_" + text3);
+			message = Localization.Get("BTL_STATUS_TEXT_UP_" + side);
 		}
 		else
 		{
-			text = Localization.Get("BTL_STATUS_TEXT_DOWN_" + text3);
+			message = Localization.Get("BTL_STATUS_TEXT_DOWN_" + side);
 		}
-		text = text.Replace("{name}", name);
-		text = text.Replace("{param}", text2);
-		text = text.Replace("{val}", num.ToString());
-		this.SetDefeatText(text);
+		message = message.Replace("{name}", name);
+		message = message.Replace("{param}", param_name);
+		message = message.Replace("{val}", percent.ToString());
+		this.SetDefeatText(message);
 	}
 
 	public void Exec()
