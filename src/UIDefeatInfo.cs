@@ -54,21 +54,19 @@ public class UIDefeatInfo : BtlUIComponent
 		this.m_req_list = new List<StatusChangeInfoSet>();
 		for (int i = 0; i < this.m_defeat_text.Length; i++)
 		{
-			GameObject gameObject = SceneManager.Instantiate(this.m_defeat_text_prefab) as GameObject;
-			this.m_defeat_text[i] = gameObject.GetComponent<UIDefeatText>();
+			GameObject text_object = SceneManager.Instantiate(this.m_defeat_text_prefab) as GameObject;
+			this.m_defeat_text[i] = text_object.GetComponent<UIDefeatText>();
 			this.m_defeat_text[i].transform.parent = base.transform;
-			Vector3 localPosition = this.m_defeat_text_prefab.transform.localPosition;
-			this.m_defeat_text[i].transform.localPosition = localPosition;
+			this.m_defeat_text[i].transform.localPosition = this.m_defeat_text_prefab.transform.localPosition;
 			this.m_defeat_text[i].transform.localScale = this.m_defeat_text_prefab.transform.localScale;
 			this.m_defeat_text[i].Init(i);
 		}
 		for (int j = 0; j < this.m_defeat_cut_in_prefab.Length; j++)
 		{
-			GameObject gameObject2 = SceneManager.Instantiate(this.m_defeat_cut_in_prefab[j]) as GameObject;
-			this.m_defeat_cut_in[j] = gameObject2.GetComponent<UIDefeatCutIn>();
+			GameObject cut_in_object = SceneManager.Instantiate(this.m_defeat_cut_in_prefab[j]) as GameObject;
+			this.m_defeat_cut_in[j] = cut_in_object.GetComponent<UIDefeatCutIn>();
 			this.m_defeat_cut_in[j].transform.parent = this.m_defeat_cut_in_attach_node[j].transform;
-			Vector3 localPosition2 = this.m_defeat_cut_in_prefab[j].transform.localPosition;
-			this.m_defeat_cut_in[j].transform.localPosition = localPosition2;
+			this.m_defeat_cut_in[j].transform.localPosition = this.m_defeat_cut_in_prefab[j].transform.localPosition;
 			this.m_defeat_cut_in[j].transform.localScale = this.m_defeat_cut_in_prefab[j].transform.localScale;
 			this.m_defeat_cut_in[j].gameObject.SetActive(false);
 		}
@@ -84,7 +82,7 @@ public class UIDefeatInfo : BtlUIComponent
 	/// </summary>
 	public int FindDefeatText()
 	{
-		float num = float.MaxValue;
+		float min_timer = float.MaxValue;
 		int result = -1;
 		for (int i = 0; i < this.m_defeat_text.Length; i++)
 		{
@@ -92,10 +90,10 @@ public class UIDefeatInfo : BtlUIComponent
 			{
 				return i;
 			}
-			if (this.m_defeat_text[i].m_timer < num)
+			if (this.m_defeat_text[i].m_timer < min_timer)
 			{
 				result = i;
-				num = this.m_defeat_text[i].m_timer;
+				min_timer = this.m_defeat_text[i].m_timer;
 			}
 		}
 		return result;
@@ -103,17 +101,15 @@ public class UIDefeatInfo : BtlUIComponent
 
 	public void SetDefeatTextChara(BtlObject atk_object, CharaHero def_hero)
 	{
-		int num = this.FindDefeatText();
-		if (num != -1)
+		int idx = this.FindDefeatText();
+		if (idx != -1)
 		{
 			CharaHero charaHero = atk_object as CharaHero;
 			if (def_hero.GetPlayerType() == PLAYER_TYPE.ENEMY)
 			{
 				if (charaHero != null)
 				{
-					string chara_name_ = charaHero.m_name;
-					string chara_name_2 = def_hero.m_name;
-					this.m_defeat_text[num].SetDefeatTextEnemyChara(chara_name_, chara_name_2);
+					this.m_defeat_text[idx].SetDefeatTextEnemyChara(charaHero.m_name, def_hero.m_name);
 					// The hero's voice timer limits defeat voices to one per five seconds per
 					// hero; the text is shown either way.
 					if (charaHero.m_voice_wait_timer <= 0f)
@@ -124,14 +120,12 @@ public class UIDefeatInfo : BtlUIComponent
 				}
 				else
 				{
-					string chara_name_3 = def_hero.m_name;
-					this.m_defeat_text[num].SetDefeatTextEnemyChara(chara_name_3);
+					this.m_defeat_text[idx].SetDefeatTextEnemyChara(def_hero.m_name);
 				}
 			}
 			else
 			{
-				string chara_name_4 = def_hero.m_name;
-				this.m_defeat_text[num].SetDefeatTextMyChara(chara_name_4);
+				this.m_defeat_text[idx].SetDefeatTextMyChara(def_hero.m_name);
 			}
 			// The cut-in is shown for both sides, while the defeat voice only plays when an enemy
 			// hero is defeated by a hero.
@@ -142,8 +136,8 @@ public class UIDefeatInfo : BtlUIComponent
 
 	public void SetDefeatTextShip(BtlObject atk_object, Ship ship)
 	{
-		int num = this.FindDefeatText();
-		if (num != -1)
+		int idx = this.FindDefeatText();
+		if (idx != -1)
 		{
 			CharaHero charaHero = atk_object as CharaHero;
 			// Here the side is chosen by the owner's attack/defense role, not by PLAYER_TYPE as
@@ -152,19 +146,19 @@ public class UIDefeatInfo : BtlUIComponent
 			{
 				if (charaHero != null)
 				{
-					string ship_name_ = ship.m_sv_ship_data.ship_name;
-					string chara_name_ = charaHero.m_name;
+					string ship_name = ship.m_sv_ship_data.ship_name;
+					string chara_name = charaHero.m_name;
 					if (ship.m_cl_ship_data.ship_type == BTL_SHIP_TYPE.MONSTER)
 					{
-						this.m_defeat_text[num].SetDefeatTextEnemyMonsterChara(ship_name_, chara_name_);
+						this.m_defeat_text[idx].SetDefeatTextEnemyMonsterChara(ship_name, chara_name);
 					}
 					else if (ship.m_cl_ship_data.ship_type == BTL_SHIP_TYPE.FORT || ship.m_cl_ship_data.ship_type == BTL_SHIP_TYPE.FORT_SUB)
 					{
-						this.m_defeat_text[num].SetDefeatTextEnemyFortChara(ship_name_, chara_name_);
+						this.m_defeat_text[idx].SetDefeatTextEnemyFortChara(ship_name, chara_name);
 					}
 					else
 					{
-						this.m_defeat_text[num].SetDefeatTextEnemyShipChara(ship_name_, chara_name_);
+						this.m_defeat_text[idx].SetDefeatTextEnemyShipChara(ship_name, chara_name);
 					}
 					if (charaHero.m_voice_wait_timer <= 0f)
 					{
@@ -176,26 +170,25 @@ public class UIDefeatInfo : BtlUIComponent
 				{
 					// This first call is overwritten at once by the type-specific call below,
 					// since each call replaces the whole label.
-					string ship_name_2 = ship.m_sv_ship_data.ship_name;
-					this.m_defeat_text[num].SetDefeatTextEnemyShip(ship_name_2);
+					string ship_name = ship.m_sv_ship_data.ship_name;
+					this.m_defeat_text[idx].SetDefeatTextEnemyShip(ship_name);
 					if (ship.m_cl_ship_data.ship_type == BTL_SHIP_TYPE.MONSTER)
 					{
-						this.m_defeat_text[num].SetDefeatTextEnemyMonster(ship_name_2);
+						this.m_defeat_text[idx].SetDefeatTextEnemyMonster(ship_name);
 					}
 					else if (ship.m_cl_ship_data.ship_type == BTL_SHIP_TYPE.FORT || ship.m_cl_ship_data.ship_type == BTL_SHIP_TYPE.FORT_SUB)
 					{
-						this.m_defeat_text[num].SetDefeatTextEnemyFort(ship_name_2);
+						this.m_defeat_text[idx].SetDefeatTextEnemyFort(ship_name);
 					}
 					else
 					{
-						this.m_defeat_text[num].SetDefeatTextEnemyShip(ship_name_2);
+						this.m_defeat_text[idx].SetDefeatTextEnemyShip(ship_name);
 					}
 				}
 			}
 			else
 			{
-				string ship_name_3 = ship.m_sv_ship_data.ship_name;
-				this.m_defeat_text[num].SetDefeatTextMyShip(ship_name_3);
+				this.m_defeat_text[idx].SetDefeatTextMyShip(ship.m_sv_ship_data.ship_name);
 			}
 			this.SortDefeatPosition();
 		}
@@ -233,12 +226,12 @@ public class UIDefeatInfo : BtlUIComponent
 		{
 			return;
 		}
-		int num = this.FindDefeatText();
-		if (num != -1)
+		int idx = this.FindDefeatText();
+		if (idx != -1)
 		{
 			string name = this.GetName(btl_obj);
 			PLAYER_TYPE playerType = btl_obj.GetPlayerType();
-			this.m_defeat_text[num].SetStatusChangeText(playerType, name, passive_type, val, coef);
+			this.m_defeat_text[idx].SetStatusChangeText(playerType, name, passive_type, val, coef);
 			this.SortDefeatPosition();
 		}
 	}
@@ -254,12 +247,12 @@ public class UIDefeatInfo : BtlUIComponent
 		{
 			return;
 		}
-		int num = this.FindDefeatText();
-		if (num != -1)
+		int idx = this.FindDefeatText();
+		if (idx != -1)
 		{
 			string name = this.GetName(btl_obj);
 			PLAYER_TYPE playerType = btl_obj.GetPlayerType();
-			this.m_defeat_text[num].SetStatusChangeText(playerType, name, data.st_type, data.val, coef);
+			this.m_defeat_text[idx].SetStatusChangeText(playerType, name, data.st_type, data.val, coef);
 			this.SortDefeatPosition();
 		}
 	}
@@ -314,16 +307,16 @@ public class UIDefeatInfo : BtlUIComponent
 		// Sorts the keys and carries the indices along, so m_idx_work ends up as line indices in
 		// timer order.
 		Array.Sort<float, int>(this.m_val_work, this.m_idx_work);
-		int num = 0;
+		int shown_count = 0;
 		for (int i = 0; i < this.m_defeat_text.Length; i++)
 		{
-			int num2 = this.m_idx_work[i];
-			if (this.m_defeat_text[num2].m_flag)
+			int line_idx = this.m_idx_work[i];
+			if (this.m_defeat_text[line_idx].m_flag)
 			{
 				Vector3 localPosition = this.m_defeat_text_prefab.transform.localPosition;
-				localPosition.y = -80f + (float)num * -20f;
-				this.m_defeat_text[num2].transform.localPosition = localPosition;
-				num++;
+				localPosition.y = -80f + (float)shown_count * -20f;
+				this.m_defeat_text[line_idx].transform.localPosition = localPosition;
+				shown_count++;
 			}
 		}
 	}
@@ -359,10 +352,10 @@ public class UIDefeatInfo : BtlUIComponent
 
 	public void SetPassiveSkillText(int pl_idx, string chara_name, string skill_name)
 	{
-		int num = this.FindDefeatText();
-		if (num != -1)
+		int idx = this.FindDefeatText();
+		if (idx != -1)
 		{
-			this.m_defeat_text[num].SetPassiveSkillText(pl_idx, chara_name, skill_name);
+			this.m_defeat_text[idx].SetPassiveSkillText(pl_idx, chara_name, skill_name);
 			this.SortDefeatPosition();
 		}
 	}
