@@ -16,15 +16,15 @@ public class FormationData
 	/// </summary>
 	private static int GetShipCount(BtlShipFormationOneData[] formations)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (BtlShipFormationOneData btlShipFormationOneData in formations)
 		{
 			if (btlShipFormationOneData.file_id > -1 && btlShipFormationOneData.placement_id > -1)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>
@@ -32,77 +32,76 @@ public class FormationData
 	/// </summary>
 	private static int[] GetShipObjectIDs(int ship_id, int level)
 	{
-		List<int> list = new List<int>();
+		List<int> ids = new List<int>();
 		for (int i = 1; i <= level; i++)
 		{
 			SvShipLevelData svShipLevelData = BaseDataManager.GetSvShipLevelData(ship_id, i);
-			int[] array = svShipLevelData.obj_list;
-			foreach (int num in array)
+			foreach (int obj_id in svShipLevelData.obj_list)
 			{
-				if (num > 0)
+				if (obj_id > 0)
 				{
-					if (!list.Contains(num))
+					if (!ids.Contains(obj_id))
 					{
-						list.Add(num);
+						ids.Add(obj_id);
 					}
 				}
 			}
 		}
-		return list.ToArray();
+		return ids.ToArray();
 	}
 
 	private static int GetShipObjectCount(BtlShipObjPlacementOneData[] objects)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (BtlShipObjPlacementOneData btlShipObjPlacementOneData in objects)
 		{
 			if (0 < btlShipObjPlacementOneData.ship_obj_id)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private static int GetUnitCount(int[] units)
 	{
-		int num = 0;
-		foreach (int num2 in units)
+		int count = 0;
+		foreach (int unit_id in units)
 		{
-			if (num2 >= 0)
+			if (unit_id >= 0)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	private static int GetFollowerCount(BtlUnitOneData[] followers)
 	{
-		int num = 0;
+		int count = 0;
 		foreach (BtlUnitOneData btlUnitOneData in followers)
 		{
 			if (0 < btlUnitOneData.id)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public static SvShipAllData[] ConvertShipAllData(int id)
 	{
-		Vector3 zero = Vector3.zero;
-		float num = 0f;
-		return FormationData.ConvertShipAllData(ref zero, ref num, id);
+		Vector3 init_pos = Vector3.zero;
+		float init_dir = 0f;
+		return FormationData.ConvertShipAllData(ref init_pos, ref init_dir, id);
 	}
 
 	public static SvShipAllData[] ConvertShipAllData(ref Vector3 init_pos, ref float init_dir, int id)
 	{
-		int[] array = null;
-		int[] array2 = null;
+		int[] placement_file_ids = null;
+		int[] placement_ids = null;
 		BtlShipFormationData data = DataTableManager.GetData<BtlShipFormationData>(id);
-		return FormationData.ConvertShipAllData(ref init_pos, ref init_dir, ref array, ref array2, data);
+		return FormationData.ConvertShipAllData(ref init_pos, ref init_dir, ref placement_file_ids, ref placement_ids, data);
 	}
 
 	public static SvShipAllData[] ConvertShipAllData(ref Vector3 init_pos, ref float init_dir, ref int[] placemnet_file_id, ref int[] placemnet_id, BtlShipFormationData formation)
@@ -115,21 +114,21 @@ public class FormationData
 		init_pos.z = formation.init_y;
 		init_dir = formation.init_dir;
 		// Arrays are sized from the same filter as the loop, so count and entries agree.
-		SvShipAllData[] array = new SvShipAllData[FormationData.GetShipCount(formation.ship_formation_one)];
-		placemnet_file_id = new int[array.Length];
-		placemnet_id = new int[array.Length];
-		int num = 0;
+		SvShipAllData[] ships = new SvShipAllData[FormationData.GetShipCount(formation.ship_formation_one)];
+		placemnet_file_id = new int[ships.Length];
+		placemnet_id = new int[ships.Length];
+		int idx = 0;
 		foreach (BtlShipFormationOneData btlShipFormationOneData in formation.ship_formation_one)
 		{
 			if (btlShipFormationOneData.file_id > -1 && btlShipFormationOneData.placement_id > -1)
 			{
-				array[num] = FormationData.ConvertPlacementData(btlShipFormationOneData);
-				placemnet_file_id[num] = btlShipFormationOneData.file_id;
-				placemnet_id[num] = btlShipFormationOneData.placement_id;
-				num++;
+				ships[idx] = FormationData.ConvertPlacementData(btlShipFormationOneData);
+				placemnet_file_id[idx] = btlShipFormationOneData.file_id;
+				placemnet_id[idx] = btlShipFormationOneData.placement_id;
+				idx++;
 			}
 		}
-		return array;
+		return ships;
 	}
 
 	public static SvShipAllData ConvertPlacementData(BtlShipFormationOneData one)
@@ -153,43 +152,43 @@ public class FormationData
 		{
 			btlShipPlacementExData = DataTableManager.GetLevelData<BtlShipPlacementExData>(placement.key.id, placement.ex_id);
 		}
-		int num = placement.ship_place_one.ship_id;
-		int num2 = placement.ship_place_one.lv;
-		svShipAllData.ship_id = num;
-		svShipAllData.level = num2;
+		int ship_id = placement.ship_place_one.ship_id;
+		int ship_level = placement.ship_place_one.lv;
+		svShipAllData.ship_id = ship_id;
+		svShipAllData.level = ship_level;
 		svShipAllData.pos_x = x;
 		svShipAllData.pos_y = y;
 		svShipAllData.is_building = 0;
 		int[] shipObjectIDs = FormationData.GetShipObjectIDs(svShipAllData.ship_id, svShipAllData.level);
 		// Capacity is base fittings plus positive extra entries; each filler writes only positive
 		// IDs, so the slots are filled exactly.
-		int num3 = shipObjectIDs.Length;
+		int obj_count = shipObjectIDs.Length;
 		if (btlShipPlacementExData != null)
 		{
-			num3 += FormationData.GetShipObjectCount(btlShipPlacementExData.ship_obj_place_one);
+			obj_count += FormationData.GetShipObjectCount(btlShipPlacementExData.ship_obj_place_one);
 		}
-		svShipAllData.objdata = new SvShipObjectOne[num3];
+		svShipAllData.objdata = new SvShipObjectOne[obj_count];
 		int start_idx = 0;
 		// Base fittings use indexes from 0; extra fittings are given indexes after the base list.
-		FormationData.ConvertShipObject(ref svShipAllData, ref start_idx, shipObjectIDs, num2 * 3, 0);
+		FormationData.ConvertShipObject(ref svShipAllData, ref start_idx, shipObjectIDs, ship_level * 3, 0);
 		if (btlShipPlacementExData != null)
 		{
 			FormationData.ConvertShipObjPlacementOneData(ref svShipAllData, ref start_idx, btlShipPlacementExData.ship_obj_place_one, shipObjectIDs.Length);
 		}
-		int num4 = FormationData.GetUnitCount(placement.unit_id);
+		int soldier_count = FormationData.GetUnitCount(placement.unit_id);
 		if (btlShipPlacementExData != null)
 		{
-			num4 += FormationData.GetUnitCount(btlShipPlacementExData.unit_id);
+			soldier_count += FormationData.GetUnitCount(btlShipPlacementExData.unit_id);
 		}
-		svShipAllData.soldiers = new SvSoldierTeamObj[num4];
+		svShipAllData.soldiers = new SvSoldierTeamObj[soldier_count];
 		// start_idx is reused as the running soldier slot, so it restarts at 0 here.
 		start_idx = 0;
 		// Units for both the base and extra lists are looked up in the placement's own file.
-		int num5 = placement.key.id;
-		FormationData.ConvertSoldierPlacementOneData(ref svShipAllData, ref start_idx, placement.unit_id, num5);
+		int unit_file_idx = placement.key.id;
+		FormationData.ConvertSoldierPlacementOneData(ref svShipAllData, ref start_idx, placement.unit_id, unit_file_idx);
 		if (btlShipPlacementExData != null)
 		{
-			FormationData.ConvertSoldierPlacementOneData(ref svShipAllData, ref start_idx, btlShipPlacementExData.unit_id, num5);
+			FormationData.ConvertSoldierPlacementOneData(ref svShipAllData, ref start_idx, btlShipPlacementExData.unit_id, unit_file_idx);
 		}
 		return svShipAllData;
 	}
@@ -238,17 +237,17 @@ public class FormationData
 				// The crew array holds only followers with a positive ID, so gaps in the table are
 				// dropped.
 				all.soldiers[count].crew_list = new SvUserCrewData[FormationData.GetFollowerCount(levelData.unit_follower)];
-				int num = 0;
+				int crew_idx = 0;
 				foreach (BtlUnitOneData btlUnitOneData in levelData.unit_follower)
 				{
 					if (0 < btlUnitOneData.id)
 					{
-						all.soldiers[count].crew_list[num] = new SvUserCrewData();
-						all.soldiers[count].crew_list[num].crew_id = btlUnitOneData.id;
-						all.soldiers[count].crew_list[num].level = btlUnitOneData.lv;
-						all.soldiers[count].crew_list[num].hp = btlUnitOneData.hp;
-						all.soldiers[count].crew_list[num].atk = btlUnitOneData.atk;
-						num++;
+						all.soldiers[count].crew_list[crew_idx] = new SvUserCrewData();
+						all.soldiers[count].crew_list[crew_idx].crew_id = btlUnitOneData.id;
+						all.soldiers[count].crew_list[crew_idx].level = btlUnitOneData.lv;
+						all.soldiers[count].crew_list[crew_idx].hp = btlUnitOneData.hp;
+						all.soldiers[count].crew_list[crew_idx].atk = btlUnitOneData.atk;
+						crew_idx++;
 					}
 				}
 				count++;
@@ -260,13 +259,13 @@ public class FormationData
 	{
 		for (int i = 0; i < ship_obj_ids.Length; i++)
 		{
-			int num = ship_obj_ids[i];
-			if (0 < num)
+			int obj_id = ship_obj_ids[i];
+			if (0 < obj_id)
 			{
-				SvShipObjectLevelData svShipObjectLevelData = BaseDataManager.GetSvShipObjectLevelData(num, level);
+				SvShipObjectLevelData svShipObjectLevelData = BaseDataManager.GetSvShipObjectLevelData(obj_id, level);
 				all.objdata[count] = new SvShipObjectOne();
 				all.objdata[count].level = level;
-				all.objdata[count].obj_id = num;
+				all.objdata[count].obj_id = obj_id;
 				all.objdata[count].hp = svShipObjectLevelData.hp;
 				all.objdata[count].atk = svShipObjectLevelData.atk;
 				all.objdata[count].index = start_idx + i;
