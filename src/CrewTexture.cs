@@ -46,12 +46,12 @@ public class CrewTexture : UITexture
 	/// </summary>
 	private static T Duplicate<T>(GameObject original) where T : MonoBehaviour
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
-		gameObject.transform.parent = original.transform.parent;
-		gameObject.transform.localPosition = original.transform.localPosition;
-		gameObject.transform.localRotation = original.transform.localRotation;
-		gameObject.transform.localScale = original.transform.localScale;
-		return gameObject.GetComponent<T>();
+		GameObject copy = UnityEngine.Object.Instantiate(original) as GameObject;
+		copy.transform.parent = original.transform.parent;
+		copy.transform.localPosition = original.transform.localPosition;
+		copy.transform.localRotation = original.transform.localRotation;
+		copy.transform.localScale = original.transform.localScale;
+		return copy.GetComponent<T>();
 	}
 
 	private static CrewTexture Create(int crew_type, CrewTexture.Size size)
@@ -61,12 +61,12 @@ public class CrewTexture : UITexture
 		{
 			CrewTexture.LoadPrefabs();
 		}
-		GameObject gameObject;
+		GameObject instance;
 		if (size == CrewTexture.Size.S)
 		{
 			// crew_type is 1-based: crew type 1 reads element 0; a value outside 1 to 7 throws
 			// IndexOutOfRangeException.
-			gameObject = (UnityEngine.Object.Instantiate(CrewTexture.s_prefabs_s[crew_type - 1]) as GameObject);
+			instance = (UnityEngine.Object.Instantiate(CrewTexture.s_prefabs_s[crew_type - 1]) as GameObject);
 		}
 		else
 		{
@@ -74,9 +74,9 @@ public class CrewTexture : UITexture
 			{
 				return null;
 			}
-			gameObject = (UnityEngine.Object.Instantiate(CrewTexture.s_prefabs_l[crew_type - 1]) as GameObject);
+			instance = (UnityEngine.Object.Instantiate(CrewTexture.s_prefabs_l[crew_type - 1]) as GameObject);
 		}
-		return gameObject.GetComponent<CrewTexture>();
+		return instance.GetComponent<CrewTexture>();
 	}
 
 	/// <summary>
@@ -125,8 +125,8 @@ public class CrewTexture : UITexture
 		crewTextureHandler.LoadRequest(data, size);
 		// The parts keep the prefab's pixel layout, so they are scaled by target size over prefab
 		// size; for example, a 200-wide target and a 100-wide prefab give x scale 2.
-		float num = (float)target.width / (float)crewTexture.width;
-		float num2 = (float)target.height / (float)crewTexture.height;
+		float scale_x = (float)target.width / (float)crewTexture.width;
+		float scale_y = (float)target.height / (float)crewTexture.height;
 		foreach (Transform current in crewTextureHandler.m_using_parts)
 		{
 			Vector3 localPosition = current.localPosition;
@@ -134,19 +134,19 @@ public class CrewTexture : UITexture
 			// Assigning parent keeps the world transform, so the local position and rotation are
 			// saved first and put back after.
 			current.parent = target.transform;
-			current.transform.localScale = new Vector3(num, num2, 1f);
+			current.transform.localScale = new Vector3(scale_x, scale_y, 1f);
 			current.transform.localPosition = localPosition;
 			current.transform.localRotation = localRotation;
 		}
-		NGUIColorInheritance nGUIColorInheritance = target.GetComponent<NGUIColorInheritance>();
-		if (nGUIColorInheritance == null)
+		NGUIColorInheritance colorInheritance = target.GetComponent<NGUIColorInheritance>();
+		if (colorInheritance == null)
 		{
-			nGUIColorInheritance = target.gameObject.AddComponent<NGUIColorInheritance>();
-			nGUIColorInheritance.target = target;
+			colorInheritance = target.gameObject.AddComponent<NGUIColorInheritance>();
+			colorInheritance.target = target;
 		}
 		// Fires OnEnable again so the inheritance picks up the parts that were just moved under
 		// target.
-		nGUIColorInheritance.SendMessage("OnEnable");
+		colorInheritance.SendMessage("OnEnable");
 		UnityEngine.Object.Destroy(crewTexture.gameObject);
 		return crewTextureHandler;
 	}
@@ -260,18 +260,18 @@ public class CrewTexture : UITexture
 			{
 				return 0;
 			}
-			int num = 0;
+			int count = 0;
 			foreach (CrewAccessoryData crewAccessoryData in targets)
 			{
 				if (crewAccessoryData != null)
 				{
 					if (crewAccessoryData.pos == acce.pos)
 					{
-						num++;
+						count++;
 					}
 				}
 			}
-			return num;
+			return count;
 		}
 
 		protected void SetAccessory(CrewAccessoryData acce, int index)
@@ -338,9 +338,8 @@ public class CrewTexture : UITexture
 		{
 			if (this.m_atlas == null)
 			{
-				GameObject gameObject = (GameObject)ResourceLoader.Load("Assets/Download/Textures/Crew/Atlas/crew_atlas.prefab");
-				UIAtlas component = gameObject.GetComponent<UIAtlas>();
-				this.m_atlas = component;
+				GameObject atlas_prefab = (GameObject)ResourceLoader.Load("Assets/Download/Textures/Crew/Atlas/crew_atlas.prefab");
+				this.m_atlas = atlas_prefab.GetComponent<UIAtlas>();
 			}
 			// Only the base texture is loaded from a file; hair and accessories are sprites in the
 			// shared atlas.
@@ -445,15 +444,15 @@ public class CrewTexture : UITexture
 			}
 			if (index == 1)
 			{
-				UISprite uISprite = CrewTexture.Duplicate<UISprite>(this.m_top_acce.gameObject);
-				this.m_top_acce_2 = uISprite;
-				return uISprite.transform;
+				UISprite copy = CrewTexture.Duplicate<UISprite>(this.m_top_acce.gameObject);
+				this.m_top_acce_2 = copy;
+				return copy.transform;
 			}
 			if (index == 2)
 			{
-				UISprite uISprite2 = CrewTexture.Duplicate<UISprite>(this.m_top_acce.gameObject);
-				this.m_top_acce_3 = uISprite2;
-				return uISprite2.transform;
+				UISprite copy = CrewTexture.Duplicate<UISprite>(this.m_top_acce.gameObject);
+				this.m_top_acce_3 = copy;
+				return copy.transform;
 			}
 			return null;
 		}
@@ -466,15 +465,15 @@ public class CrewTexture : UITexture
 			}
 			if (index == 1)
 			{
-				UISprite uISprite = CrewTexture.Duplicate<UISprite>(this.m_under_acce.gameObject);
-				this.m_under_acce_2 = uISprite;
-				return uISprite.transform;
+				UISprite copy = CrewTexture.Duplicate<UISprite>(this.m_under_acce.gameObject);
+				this.m_under_acce_2 = copy;
+				return copy.transform;
 			}
 			if (index == 2)
 			{
-				UISprite uISprite2 = CrewTexture.Duplicate<UISprite>(this.m_under_acce.gameObject);
-				this.m_under_acce_3 = uISprite2;
-				return uISprite2.transform;
+				UISprite copy = CrewTexture.Duplicate<UISprite>(this.m_under_acce.gameObject);
+				this.m_under_acce_3 = copy;
+				return copy.transform;
 			}
 			return null;
 		}
@@ -663,15 +662,15 @@ public class CrewTexture : UITexture
 			}
 			if (index == 1)
 			{
-				UITexture uITexture = CrewTexture.Duplicate<UITexture>(this.m_top_acce.gameObject);
-				this.m_top_acce_2 = uITexture;
-				return uITexture.transform;
+				UITexture copy = CrewTexture.Duplicate<UITexture>(this.m_top_acce.gameObject);
+				this.m_top_acce_2 = copy;
+				return copy.transform;
 			}
 			if (index == 2)
 			{
-				UITexture uITexture2 = CrewTexture.Duplicate<UITexture>(this.m_top_acce.gameObject);
-				this.m_top_acce_3 = uITexture2;
-				return uITexture2.transform;
+				UITexture copy = CrewTexture.Duplicate<UITexture>(this.m_top_acce.gameObject);
+				this.m_top_acce_3 = copy;
+				return copy.transform;
 			}
 			return null;
 		}
@@ -684,15 +683,15 @@ public class CrewTexture : UITexture
 			}
 			if (index == 1)
 			{
-				UITexture uITexture = CrewTexture.Duplicate<UITexture>(this.m_under_acce.gameObject);
-				this.m_under_acce_2 = uITexture;
-				return uITexture.transform;
+				UITexture copy = CrewTexture.Duplicate<UITexture>(this.m_under_acce.gameObject);
+				this.m_under_acce_2 = copy;
+				return copy.transform;
 			}
 			if (index == 2)
 			{
-				UITexture uITexture2 = CrewTexture.Duplicate<UITexture>(this.m_under_acce.gameObject);
-				this.m_under_acce_3 = uITexture2;
-				return uITexture2.transform;
+				UITexture copy = CrewTexture.Duplicate<UITexture>(this.m_under_acce.gameObject);
+				this.m_under_acce_3 = copy;
+				return copy.transform;
 			}
 			return null;
 		}
