@@ -255,27 +255,27 @@ public class ComposeBaseHero : MonoBehaviour
 		{
 			return;
 		}
-		int hP = m_sv_user_hero.hp;
-		int num = (!ready) ? m_sv_user_hero.rarity : (m_sv_user_hero.rarity + 1);
-		if (num >= 1 && num < 7)
+		int hp = m_sv_user_hero.hp;
+		int target_rarity = (!ready) ? m_sv_user_hero.rarity : (m_sv_user_hero.rarity + 1);
+		if (target_rarity >= 1 && target_rarity < 7)
 		{
-			m_parameter.SetHp(m_sv_user_hero.hero_id, num, hP, ready ? (HeroUtil.GetMaxHP(m_sv_user_hero.hero_id, num) - hP) : 0, Localization.Get("EVOLUTION_MAX"));
-			int aTK = m_sv_user_hero.atk;
-			m_parameter.SetAtk(m_sv_user_hero.hero_id, num, aTK, ready ? (HeroUtil.GetMaxATK(m_sv_user_hero.hero_id, num) - aTK) : 0, Localization.Get("EVOLUTION_MAX"));
+			m_parameter.SetHp(m_sv_user_hero.hero_id, target_rarity, hp, ready ? (HeroUtil.GetMaxHP(m_sv_user_hero.hero_id, target_rarity) - hp) : 0, Localization.Get("EVOLUTION_MAX"));
+			int atk = m_sv_user_hero.atk;
+			m_parameter.SetAtk(m_sv_user_hero.hero_id, target_rarity, atk, ready ? (HeroUtil.GetMaxATK(m_sv_user_hero.hero_id, target_rarity) - atk) : 0, Localization.Get("EVOLUTION_MAX"));
 			SvHeroRarityData svHeroRarityData = BaseDataManager.GetBaseData().heroRarityList[m_sv_user_hero.rarity];
-			SvHeroRarityData svHeroRarityData2 = BaseDataManager.GetBaseData().heroRarityList[num];
+			SvHeroRarityData targetRarityData = BaseDataManager.GetBaseData().heroRarityList[target_rarity];
 			int cannon_skill = m_sv_user_hero.cannon_skill;
 			// The level cap comes from the next rarity, but the current rarity and evolve count
 			// are still passed in.
-			int num2 = ready ? (HeroUtil.GetHeroCannonSkillValue(m_sv_user_hero.hero_id, svHeroRarityData2.levelcap, m_sv_user_hero.rarity, m_sv_user_hero.evolve_count) - cannon_skill) : 0;
+			int skill_add = ready ? (HeroUtil.GetHeroCannonSkillValue(m_sv_user_hero.hero_id, targetRarityData.levelcap, m_sv_user_hero.rarity, m_sv_user_hero.evolve_count) - cannon_skill) : 0;
 			m_canon_skill.text = Localization.Get("EVOLUTION_MAX") + HeroUtil.GetHeroCannonSkillText(cannon_skill, 0);
-			m_canon_skill_add.text = ((num2 <= 0) ? string.Empty : ("+" + num2));
+			m_canon_skill_add.text = ((skill_add <= 0) ? string.Empty : ("+" + skill_add));
 			int cannon_interval = m_sv_user_hero.cannon_interval;
-			int num3 = ready ? (HeroUtil.GetHeroCannonIntervalValue(m_sv_user_hero.hero_id, svHeroRarityData2.levelcap, m_sv_user_hero.rarity, m_sv_user_hero.evolve_count) - cannon_interval) : 0;
+			int interval_add = ready ? (HeroUtil.GetHeroCannonIntervalValue(m_sv_user_hero.hero_id, targetRarityData.levelcap, m_sv_user_hero.rarity, m_sv_user_hero.evolve_count) - cannon_interval) : 0;
 			m_canon_interval.text = Localization.Get("EVOLUTION_MAX") + HeroUtil.GetHeroCannonIntervalText(m_sv_user_hero.cannon_interval, 0);
-			m_canon_interval_add.text = ((num3 <= 0) ? string.Empty : ("+" + num3));
+			m_canon_interval_add.text = ((interval_add <= 0) ? string.Empty : ("+" + interval_add));
 			m_level_max_now.text = "Lv." + svHeroRarityData.levelcap;
-			m_level_max_next.text = (ready ? ("Lv." + svHeroRarityData2.levelcap) : string.Empty);
+			m_level_max_next.text = (ready ? ("Lv." + targetRarityData.levelcap) : string.Empty);
 			m_level_max_cursor.SetActive(ready);
 			m_crew_slot.SetHero(m_sv_user_hero, true);
 			AddCrewSlot(add_crew_slot);
@@ -291,52 +291,52 @@ public class ComposeBaseHero : MonoBehaviour
 	{
 		if (m_sv_user_hero != null)
 		{
-			int num = m_sv_user_hero.exp + exp;
+			int total_exp = m_sv_user_hero.exp + exp;
 			SvHeroRarityData svHeroRarityData = BaseDataManager.GetBaseData().heroRarityList[m_sv_user_hero.rarity];
 			SvHeroData svHeroData = BaseDataManager.GetBaseData().heroList[m_sv_user_hero.hero_id];
-			int num2 = m_sv_user_hero.level;
+			int next_level = m_sv_user_hero.level;
 			Dictionary<int, SvHeroLevelData> heroLevelDataList = BaseDataManager.GetHeroLevelDataList(svHeroData.growth_type);
 			// heroLevelDataList needs an entry for every level from the current level + 1 up to
 			// the cap. At the cap the loop does not run and the level stays the same.
 			for (int i = m_sv_user_hero.level + 1; i <= svHeroRarityData.levelcap; i++)
 			{
-				if (num < heroLevelDataList[i].req_exp)
+				if (total_exp < heroLevelDataList[i].req_exp)
 				{
-					num2 = i - 1;
+					next_level = i - 1;
 					break;
 				}
 				if (i == svHeroRarityData.levelcap)
 				{
-					num2 = svHeroRarityData.levelcap;
+					next_level = svHeroRarityData.levelcap;
 					break;
 				}
 			}
 			m_exp_gauge.gameObject.SetActive(value: true);
 			m_level_now.text = "Lv." + m_sv_user_hero.level;
-			if (num2 > m_sv_user_hero.level)
+			if (next_level > m_sv_user_hero.level)
 			{
 				m_next_cursor.SetActive(value: true);
 				m_level_next.gameObject.SetActive(value: true);
-				m_level_next.text = "Lv." + num2;
+				m_level_next.text = "Lv." + next_level;
 			}
 			else
 			{
 				m_next_cursor.SetActive(value: false);
 				m_level_next.gameObject.SetActive(value: false);
 			}
-			m_exp_gauge.SetExp(m_sv_user_hero.hero_id, num2, m_sv_user_hero.rarity, num);
-			int hP = m_sv_user_hero.hp;
-			m_parameter.SetHp(m_sv_user_hero.hero_id, m_sv_user_hero.rarity, hP, HeroUtil.GetHP(m_sv_user_hero.user_hero_id, num2) - hP, string.Empty);
-			int aTK = m_sv_user_hero.atk;
-			m_parameter.SetAtk(m_sv_user_hero.hero_id, m_sv_user_hero.rarity, aTK, HeroUtil.GetATK(m_sv_user_hero.user_hero_id, num2) - aTK, string.Empty);
+			m_exp_gauge.SetExp(m_sv_user_hero.hero_id, next_level, m_sv_user_hero.rarity, total_exp);
+			int hp = m_sv_user_hero.hp;
+			m_parameter.SetHp(m_sv_user_hero.hero_id, m_sv_user_hero.rarity, hp, HeroUtil.GetHP(m_sv_user_hero.user_hero_id, next_level) - hp, string.Empty);
+			int atk = m_sv_user_hero.atk;
+			m_parameter.SetAtk(m_sv_user_hero.hero_id, m_sv_user_hero.rarity, atk, HeroUtil.GetATK(m_sv_user_hero.user_hero_id, next_level) - atk, string.Empty);
 			int cannon_skill = m_sv_user_hero.cannon_skill;
-			int num3 = HeroUtil.GetHeroCannonSkillValue(m_sv_user_hero.hero_id, num2, m_sv_user_hero.rarity, m_sv_user_hero.evolve_count) - cannon_skill;
+			int skill_add = HeroUtil.GetHeroCannonSkillValue(m_sv_user_hero.hero_id, next_level, m_sv_user_hero.rarity, m_sv_user_hero.evolve_count) - cannon_skill;
 			m_canon_skill.text = HeroUtil.GetHeroCannonSkillText(cannon_skill, 0);
-			m_canon_skill_add.text = ((num3 <= 0) ? string.Empty : ("+" + num3));
+			m_canon_skill_add.text = ((skill_add <= 0) ? string.Empty : ("+" + skill_add));
 			int cannon_interval = m_sv_user_hero.cannon_interval;
-			int num4 = HeroUtil.GetHeroCannonIntervalValue(m_sv_user_hero.hero_id, num2, m_sv_user_hero.rarity, m_sv_user_hero.evolve_count) - cannon_interval;
+			int interval_add = HeroUtil.GetHeroCannonIntervalValue(m_sv_user_hero.hero_id, next_level, m_sv_user_hero.rarity, m_sv_user_hero.evolve_count) - cannon_interval;
 			m_canon_interval.text = HeroUtil.GetHeroCannonIntervalText(m_sv_user_hero.cannon_interval, 0);
-			m_canon_interval_add.text = ((num4 <= 0) ? string.Empty : ("+" + num4));
+			m_canon_interval_add.text = ((interval_add <= 0) ? string.Empty : ("+" + interval_add));
 			AddCrewSlot(add_crew_slot);
 		}
 	}
@@ -354,8 +354,8 @@ public class ComposeBaseHero : MonoBehaviour
 		m_crew_slot.SetHero(m_sv_user_hero, true);
 		m_sv_user_hero.slot_num -= add_crew_slot;
 		// The slot limit is taken from rarity minus evolve_count.
-		int num = m_sv_user_hero.rarity - m_sv_user_hero.evolve_count;
-		SvHeroRarityData svHeroRarityData = BaseDataManager.GetBaseData().heroRarityList[num];
+		int base_rarity = m_sv_user_hero.rarity - m_sv_user_hero.evolve_count;
+		SvHeroRarityData svHeroRarityData = BaseDataManager.GetBaseData().heroRarityList[base_rarity];
 		for (int i = 0; i < svHeroRarityData.max_slot_num; i++)
 		{
 			if (i >= crewIcons.Count)
@@ -372,10 +372,9 @@ public class ComposeBaseHero : MonoBehaviour
 				crewIcons[i].color = Color.white;
 				continue;
 			}
-			UITweener[] components = crewIcons[i].GetComponents<UITweener>();
-			foreach (UITweener uITweener in components)
+			foreach (UITweener tweener in crewIcons[i].GetComponents<UITweener>())
 			{
-				uITweener.enabled = false;
+				tweener.enabled = false;
 			}
 			crewIcons[i].color = color;
 		}
