@@ -253,32 +253,32 @@ public abstract class DialogBase : WindowContentBase
 		m_text.SetTagText(context);
 		// Width follows the printed width of the text, clamped between the minimum and the panel
 		// width. For example, text 500 wide in a 400-wide panel with a 350 minimum gives 400.
-		Vector2 vector = NGUIText.CalculatePrintedSize(m_text.text);
-		float num = Mathf.Clamp(vector.x, scroll_panel_size_min.x, m_scroll_view.panel.width);
-		float num2 = Mathf.Clamp(m_text.height, scroll_panel_size_min.y, m_scroll_view.panel.height);
+		Vector2 printed_size = NGUIText.CalculatePrintedSize(m_text.text);
+		float panel_width = Mathf.Clamp(printed_size.x, scroll_panel_size_min.x, m_scroll_view.panel.width);
+		float panel_height = Mathf.Clamp(m_text.height, scroll_panel_size_min.y, m_scroll_view.panel.height);
 		// Height the panel loses by shrinking to fit the text, for example 300 - 170 = 130. The
 		// window, scroll view, frame and position node are all shifted by half of this amount.
-		float num3 = m_scroll_view.panel.height - num2;
-		m_text.width = (int)num;
+		float shrink = m_scroll_view.panel.height - panel_height;
+		m_text.width = (int)panel_width;
 		// Icon tags are laid out against the label width, so the text is set again after the width
 		// changes.
 		if (m_text.m_icons != null && 0 < m_text.m_icons.Length)
 		{
 			m_text.SetTagText(context);
 		}
-		int num4 = 5;
+		int padding = 5;
 		// The 5-unit padding keeps the last glyphs from being clipped at the panel edge.
-		m_scroll_view.panel.SetRect(0f, m_scroll_view.panel.baseClipRegion.y, num + (float)num4, num2);
+		m_scroll_view.panel.SetRect(0f, m_scroll_view.panel.baseClipRegion.y, panel_width + (float)padding, panel_height);
 		m_text_frame.width = (int)(m_scroll_view.panel.width + spacing_between_panel_frame.x);
 		m_text_frame.height = (int)(m_scroll_view.panel.height + spacing_between_panel_frame.y);
 		m_window_size.x = (float)m_text_frame.width + spacing_between_panel_window;
 		// The shifts below are relative to the current positions, so SetTexts must run only once
 		// per instance or the offsets accumulate.
-		m_window_size.y = m_window_size.y - num3;
+		m_window_size.y = m_window_size.y - shrink;
 		m_window.SetSize(this);
-		m_scroll_view.transform.localPosition += Vector3.up * (0f - num3) * 0.5f;
-		m_text_frame.transform.localPosition += Vector3.up * (0f - num3) * 0.5f;
-		m_position_node.transform.localPosition += Vector3.up * num3 * 0.5f;
+		m_scroll_view.transform.localPosition += Vector3.up * (0f - shrink) * 0.5f;
+		m_text_frame.transform.localPosition += Vector3.up * (0f - shrink) * 0.5f;
+		m_position_node.transform.localPosition += Vector3.up * shrink * 0.5f;
 		// Text taller than the panel scrolls, pinned to the top so it starts from its first line.
 		if (m_scroll_view.panel.height < (float)m_text.height)
 		{
