@@ -18,21 +18,21 @@ public class FullWindowBase : WindowSystem
 	{
 		FullWindow fullWindow = FullWindow.Create();
 		Object original = ResourceLoader.Load(path);
-		GameObject gameObject = (GameObject)Object.Instantiate(original);
-		gameObject.transform.parent = fullWindow.m_bg_root;
-		gameObject.transform.localScale = Vector3.one;
-		fullWindow.name = gameObject.name + "_full_window";
+		GameObject content = (GameObject)Object.Instantiate(original);
+		content.transform.parent = fullWindow.m_bg_root;
+		content.transform.localScale = Vector3.one;
+		fullWindow.name = content.name + "_full_window";
 		Transform anchorTransform = UIManager.GetAnchorTransform(panel, UIAnchor.Side.Center);
 		// Reparented under the panel's centre anchor and rescaled to one, so the anchor's scale
 		// does not leave the window sized wrongly.
 		fullWindow.gameObject.transform.parent = anchorTransform;
 		fullWindow.gameObject.transform.localScale = Vector3.one;
 		UIManager.Manage(fullWindow.gameObject, true);
-		FullWindowBase component = gameObject.GetComponent<FullWindowBase>();
-		component.m_full_window = fullWindow;
+		FullWindowBase window = content.GetComponent<FullWindowBase>();
+		window.m_full_window = fullWindow;
 		// Starts hidden; the caller shows it when it opens the window.
-		component.SetActiveFullWindow(false);
-		return component;
+		window.SetActiveFullWindow(false);
+		return window;
 	}
 
 	public static FullWindowBase CreateFullWindow(GameObject content, PANEL_TYPE panel = PANEL_TYPE.UI_DIALOG)
@@ -45,10 +45,10 @@ public class FullWindowBase : WindowSystem
 		fullWindow.gameObject.transform.parent = anchorTransform;
 		fullWindow.gameObject.transform.localScale = Vector3.one;
 		UIManager.Manage(fullWindow.gameObject, true);
-		FullWindowBase component = content.GetComponent<FullWindowBase>();
-		component.m_full_window = fullWindow;
-		component.SetActiveFullWindow(false);
-		return component;
+		FullWindowBase window = content.GetComponent<FullWindowBase>();
+		window.m_full_window = fullWindow;
+		window.SetActiveFullWindow(false);
+		return window;
 	}
 
 	public void SetDepth(GameObject content, UIWidget widget)
@@ -62,11 +62,9 @@ public class FullWindowBase : WindowSystem
 	/// </summary>
 	public void SetDepth(GameObject content, int depth)
 	{
-		UIWidget[] componentsInChildren = content.GetComponentsInChildren<UIWidget>();
-		UIWidget[] array = componentsInChildren;
-		foreach (UIWidget uIWidget in array)
+		foreach (UIWidget widget in content.GetComponentsInChildren<UIWidget>())
 		{
-			uIWidget.depth += depth + 1;
+			widget.depth += depth + 1;
 		}
 	}
 
@@ -103,16 +101,13 @@ public class FullWindowBase : WindowSystem
 		{
 			return;
 		}
-		MeshRenderer[] array = models;
-		foreach (MeshRenderer meshRenderer in array)
+		foreach (MeshRenderer meshRenderer in models)
 		{
 			// A renderer may have been destroyed while the window was open.
 			if (meshRenderer != null)
 			{
 				meshRenderer.gameObject.SetActive(true);
-				SimChara[] componentsInChildren = meshRenderer.transform.GetComponentsInChildren<SimChara>();
-				SimChara[] array2 = componentsInChildren;
-				foreach (SimChara simChara in array2)
+				foreach (SimChara simChara in meshRenderer.transform.GetComponentsInChildren<SimChara>())
 				{
 					// Characters restart their idle motion, since they were deactivated while the
 					// window was open.
@@ -143,8 +138,7 @@ public class FullWindowBase : WindowSystem
 		// Every MeshRenderer under the SceneManager is hidden and remembered here, so OnClose can
 		// turn them back on.
 		models = SingletonBase<SceneManager>.Instance.gameObject.GetComponentsInChildren<MeshRenderer>();
-		MeshRenderer[] array = models;
-		foreach (MeshRenderer meshRenderer in array)
+		foreach (MeshRenderer meshRenderer in models)
 		{
 			meshRenderer.gameObject.SetActive(false);
 		}
