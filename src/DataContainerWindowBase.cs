@@ -60,8 +60,7 @@ public class DataContainerWindowBase : WindowContentBase
 	protected override void OnClosed()
 	{
 		disabledCollider.Clear();
-		BoxCollider[] componentsInChildren = gameObject.GetComponentsInChildren<BoxCollider>();
-		foreach (BoxCollider boxCollider in componentsInChildren)
+		foreach (BoxCollider boxCollider in gameObject.GetComponentsInChildren<BoxCollider>())
 		{
 			if (boxCollider.enabled)
 			{
@@ -75,14 +74,14 @@ public class DataContainerWindowBase : WindowContentBase
 	public void SetButtonEnable(bool enable)
 	{
 		UIButtonColor.State goalState = (!enable) ? UIButtonColor.State.Disabled : UIButtonColor.State.Normal;
-		UIButtonColor component = m_btn_confirm.gameObject.GetComponent<UIButtonColor>();
-		component.SetState(goalState, true);
-		component.collider.enabled = enable;
+		UIButtonColor buttonColor = m_btn_confirm.gameObject.GetComponent<UIButtonColor>();
+		buttonColor.SetState(goalState, true);
+		buttonColor.collider.enabled = enable;
 		if (!enable)
 		{
 			// A confirm button disabled here is dropped from the list, so reopening the window
 			// does not turn it back on.
-			disabledCollider.Remove(component.collider);
+			disabledCollider.Remove(buttonColor.collider);
 		}
 	}
 
@@ -123,45 +122,45 @@ public class DataContainerWindowBase : WindowContentBase
 	public static void SetButtonText_Scout(DataContainerWindowBase window, ScoutCategoryDef category, Scout.ReqResource type, int price)
 	{
 		window.SetButtonEnable(true);
-		string arg = IconTagDef.Get_24(type);
+		string icon = IconTagDef.Get_24(type);
 		string resourcesStr = SimFunc.GetResourcesStr(price);
 		// Set when the player holds less than price of the chosen resource; an unlisted resource
 		// type is never marked short.
-		bool flag = false;
+		bool is_short = false;
 		switch (type)
 		{
 		case Scout.ReqResource.Food:
 			if (UserDataManager.Param.food < price)
 			{
-				flag = true;
+				is_short = true;
 			}
 			break;
 		case Scout.ReqResource.Gold:
 			if (UserDataManager.Param.gold < price)
 			{
-				flag = true;
+				is_short = true;
 			}
 			break;
 		case Scout.ReqResource.Gem:
 			if (UserDataManager.Cp.cp_total < price)
 			{
-				flag = true;
+				is_short = true;
 			}
 			break;
 		case Scout.ReqResource.DecoPoint:
 			if (UserDataManager.Param.deco_point < price)
 			{
-				flag = true;
+				is_short = true;
 			}
 			break;
 		case Scout.ReqResource.GachaPoint:
 			if (UserDataManager.Param.free_gacha_point < price)
 			{
-				flag = true;
+				is_short = true;
 			}
 			break;
 		}
-		string text = $"{arg} {resourcesStr}";
+		string price_text = $"{icon} {resourcesStr}";
 		string key;
 		if (category == ScoutCategoryDef.Item)
 		{
@@ -173,15 +172,15 @@ public class DataContainerWindowBase : WindowContentBase
 		}
 		// Only the price text changes colour; the button stays enabled even when the player lacks
 		// the resource.
-		if (flag)
+		if (is_short)
 		{
-			ColorCode.ApplyColor_String(ref text, ColorType.LessResource);
+			ColorCode.ApplyColor_String(ref price_text, ColorType.LessResource);
 		}
 		else
 		{
-			ColorCode.ApplyColor_String(ref text, ColorType.JackBlack);
+			ColorCode.ApplyColor_String(ref price_text, ColorType.JackBlack);
 		}
-		window.SetButtonText(Localization.Get(key), text);
+		window.SetButtonText(Localization.Get(key), price_text);
 	}
 
 	public static SvQuestData SetButtonText_WantedPoster(DataContainerWindowBase window, int hero_id)
@@ -190,16 +189,16 @@ public class DataContainerWindowBase : WindowContentBase
 		SvQuestData result = null;
 		SvHeroData svHeroData = BaseDataManager.GetBaseData().heroList[hero_id];
 		SvItemData itemData = UserDataManager.GetItemData(18, hero_id);
-		string arg = "<icon=font_item_tehai_icon_24>";
-		string text = $"{arg} {itemData.num}/{svHeroData.wanted_poster}";
-		string text2 = string.Empty;
+		string icon = "<icon=font_item_tehai_icon_24>";
+		string count_text = $"{icon} {itemData.num}/{svHeroData.wanted_poster}";
+		string title = string.Empty;
 		if (ItemUtil.CanUse(itemData))
 		{
-			text2 = Localization.Get("SCOUT_INFO_WINDOW_BUTTON_TITLE");
+			title = Localization.Get("SCOUT_INFO_WINDOW_BUTTON_TITLE");
 		}
 		else
 		{
-			result = ItemUtil.GetMethodString(itemData, out text2);
+			result = ItemUtil.GetMethodString(itemData, out title);
 			if (result == null)
 			{
 				// The button is disabled only when the item can neither be used nor offers a way
@@ -210,36 +209,36 @@ public class DataContainerWindowBase : WindowContentBase
 		// The count shows as held/needed and is tinted red while held is below needed.
 		if (itemData.num < svHeroData.wanted_poster)
 		{
-			ColorCode.ApplyColor_String(ref text, ColorType.LessResource);
+			ColorCode.ApplyColor_String(ref count_text, ColorType.LessResource);
 		}
 		else
 		{
-			ColorCode.ApplyColor_String(ref text, ColorType.JackBlack);
+			ColorCode.ApplyColor_String(ref count_text, ColorType.JackBlack);
 		}
-		window.SetButtonText(text2, text);
+		window.SetButtonText(title, count_text);
 		return result;
 	}
 
 	public static void SetButtonText_DecoPoint(DataContainerWindowBase window, int price)
 	{
-		string arg = "<icon=font_decoration_icon_24>";
+		string icon = "<icon=font_decoration_icon_24>";
 		string resourcesStr = SimFunc.GetResourcesStr(price);
-		string text = $"{arg} {resourcesStr}";
-		bool flag = false;
+		string price_text = $"{icon} {resourcesStr}";
+		bool is_short = false;
 		if (UserDataManager.Param.deco_point < price)
 		{
-			flag = true;
+			is_short = true;
 		}
-		if (flag)
+		if (is_short)
 		{
-			ColorCode.ApplyColor_String(ref text, ColorType.LessResource);
+			ColorCode.ApplyColor_String(ref price_text, ColorType.LessResource);
 		}
 		else
 		{
-			ColorCode.ApplyColor_String(ref text, ColorType.JackBlack);
+			ColorCode.ApplyColor_String(ref price_text, ColorType.JackBlack);
 		}
 		string key = "SCOUT_INFO_WINDOW_BUTTON_TITLE_ITEM";
-		window.SetButtonText(Localization.Get(key), text);
+		window.SetButtonText(Localization.Get(key), price_text);
 	}
 
 	/// <summary>
