@@ -56,11 +56,11 @@ public class RankingWindow : MonoBehaviour
 	{
 		RankingTabListWindow rankingTabListWindow = (RankingTabListWindow)FullWindowBase.CreateContentAndFullWindow("Assets/Resources/Prefabs/Interfaces/Sim/ranking_tab_list.prefab", PANEL_TYPE.UI_DIALOG);
 		rankingTabListWindow.SetDelegate();
-		RankingWindow component = rankingTabListWindow.gameObject.GetComponent<RankingWindow>();
-		component.Load();
-		component.SetActive(true);
-		component.Open();
-		return component;
+		RankingWindow window = rankingTabListWindow.gameObject.GetComponent<RankingWindow>();
+		window.Load();
+		window.SetActive(true);
+		window.Open();
+		return window;
 	}
 
 	public void Load()
@@ -218,24 +218,24 @@ public class RankingWindow : MonoBehaviour
 	/// </summary>
 	private void CreatePlayerRank()
 	{
-		GameObject gameObject = SceneManager.Instantiate(m_total_ranking_list.prefab) as GameObject;
-		RankingCell component = gameObject.GetComponent<RankingCell>();
+		GameObject row = SceneManager.Instantiate(m_total_ranking_list.prefab) as GameObject;
+		RankingCell cell = row.GetComponent<RankingCell>();
 		// FindIndex returns -1 when the player is absent, and then no row is pinned;
 		// m_near_players must also be non-null here.
 		int playerRankIndex = Array.FindIndex(m_near_players, player => player.user_id == UserDataManager.UserID);
 		if (playerRankIndex < 0)
 		{
-			Destroy(gameObject);
+			Destroy(row);
 			return;
 		}
-		component.SetWindow(this, m_near_players[playerRankIndex], true);
+		cell.SetWindow(this, m_near_players[playerRankIndex], true);
 		// One above the background depth so the pinned row draws over the window.
-		component.SetDepth(m_window.m_full_window.m_bg.depth + 1);
-		Transform transform = gameObject.transform;
-		transform.parent = m_player_node;
-		transform.localPosition = Vector3.zero;
-		transform.localRotation = Quaternion.identity;
-		transform.localScale = Vector3.one;
+		cell.SetDepth(m_window.m_full_window.m_bg.depth + 1);
+		Transform rowTransform = row.transform;
+		rowTransform.parent = m_player_node;
+		rowTransform.localPosition = Vector3.zero;
+		rowTransform.localRotation = Quaternion.identity;
+		rowTransform.localScale = Vector3.one;
 	}
 
 	/// <summary>
@@ -244,8 +244,8 @@ public class RankingWindow : MonoBehaviour
 	/// </summary>
 	private void TotalRankingScrollInEvent(int index, Transform go)
 	{
-		RankingCell component = go.GetComponent<RankingCell>();
-		component.SetWindow(this, m_top_players[index], false);
+		RankingCell cell = go.GetComponent<RankingCell>();
+		cell.SetWindow(this, m_top_players[index], false);
 	}
 
 	/// <summary>
@@ -253,8 +253,8 @@ public class RankingWindow : MonoBehaviour
 	/// </summary>
 	private void TotalRankingScrollOutEvent(int index, Transform go)
 	{
-		RankingCell component = go.GetComponent<RankingCell>();
-		component.Dispose();
+		RankingCell cell = go.GetComponent<RankingCell>();
+		cell.Dispose();
 	}
 
 	private void CreatePlayerRankingCell()
@@ -283,14 +283,14 @@ public class RankingWindow : MonoBehaviour
 
 	private void PlayerRankingScrollInEvent(int index, Transform go)
 	{
-		RankingCell component = go.GetComponent<RankingCell>();
-		component.SetWindow(this, m_near_players[index], false);
+		RankingCell cell = go.GetComponent<RankingCell>();
+		cell.SetWindow(this, m_near_players[index], false);
 	}
 
 	private void PlayerRankingScrollOutEvent(int index, Transform go)
 	{
-		RankingCell component = go.GetComponent<RankingCell>();
-		component.Dispose();
+		RankingCell cell = go.GetComponent<RankingCell>();
+		cell.Dispose();
 	}
 
 	/// <summary>
@@ -319,16 +319,15 @@ public class RankingWindow : MonoBehaviour
 		// Shows start and end of the reward period joined by a full-width tilde, both as yyyy/M/d
 		// H:mm.
 		m_reward_info.m_reward_duraration.text = TimeUtil.GetDateTime(m_start_reward_time, true).ToString("yyyy/M/d H:mm") + "\uff5e" + TimeUtil.GetDateTime(m_end_reward_time, true).ToString("yyyy/M/d H:mm");
-		GameObject gameObject = ResourceLoader.Load("Assets/Resources/Prefabs/Interfaces/Sim/ranking_reward_cell.prefab") as GameObject;
-		SvRankingReward[] reward_list = m_reward_list;
+		GameObject cellPrefab = ResourceLoader.Load("Assets/Resources/Prefabs/Interfaces/Sim/ranking_reward_cell.prefab") as GameObject;
 		// One cell per reward tier, covering ranks start_rank to end_rank inclusive as the server
 		// sends them.
-		foreach (SvRankingReward svRankingReward in reward_list)
+		foreach (SvRankingReward svRankingReward in m_reward_list)
 		{
-			GameObject gameObject2 = SceneManager.Instantiate(gameObject) as GameObject;
-			m_window.AddChild(gameObject2.transform);
-			RankingRewardCell component = gameObject2.GetComponent<RankingRewardCell>();
-			component.SetupCell(svRankingReward.start_rank, svRankingReward.end_rank, svRankingReward.items);
+			GameObject cellObject = SceneManager.Instantiate(cellPrefab) as GameObject;
+			m_window.AddChild(cellObject.transform);
+			RankingRewardCell cell = cellObject.GetComponent<RankingRewardCell>();
+			cell.SetupCell(svRankingReward.start_rank, svRankingReward.end_rank, svRankingReward.items);
 		}
 		// Reposition after all children are added so the grid lays them out in one pass.
 		m_window.ResetPostion();
