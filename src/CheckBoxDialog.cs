@@ -16,18 +16,18 @@ public class CheckBoxDialog : DialogBase
 	{
 		// With localize, every text is passed through Localization.Get; without it, all are used
 		// as given.
-		string text = dialog_data.btn_txt_deny;
+		string btn_deny = dialog_data.btn_txt_deny;
 		string context = dialog_data.context;
 		string title = dialog_data.title;
-		string text2 = dialog_data.btn_txt_accept;
+		string btn_accept = dialog_data.btn_txt_accept;
 		if (localize)
 		{
 			context = Localization.Get(context);
 			title = Localization.Get(title);
-			text2 = Localization.Get(text2);
-			text = Localization.Get(text);
+			btn_accept = Localization.Get(btn_accept);
+			btn_deny = Localization.Get(btn_deny);
 		}
-		return CheckBoxDialog.Open(dialog_data.dialog_type, context, title, text2, text, opened, closed, checkbox_changed, checkbox_label, dialog_data.alignment, side, panel, open_default);
+		return CheckBoxDialog.Open(dialog_data.dialog_type, context, title, btn_accept, btn_deny, opened, closed, checkbox_changed, checkbox_label, dialog_data.alignment, side, panel, open_default);
 	}
 
 	/// <summary>
@@ -47,10 +47,9 @@ public class CheckBoxDialog : DialogBase
 	/// </summary>
 	public static CheckBoxDialog Open(DialogBase.Type dialog_type, string context, string title, string btn_accept, string btn_deny, Action opened, Action<WindowResponse.Reply> closed, Action<bool> checkbox_changed, string checkbox_label, NGUIText.Alignment alignment = NGUIText.Alignment.Center, UIAnchor.Side side = UIAnchor.Side.Center, PANEL_TYPE panel = PANEL_TYPE.UI_DIALOG, bool open_default = true)
 	{
-		string text = "Assets/Resources/Prefabs/Interfaces/Common/checkbox_dialog.prefab";
 		// The name suffix is the current millisecond (0 to 999), so two dialogs opened within the
 		// same millisecond value get the same object name.
-		CheckBoxDialog checkBoxDialog = WindowBase.Create<CheckBoxDialog>(text, panel, side, "dialog_" + DateTime.Now.Millisecond);
+		CheckBoxDialog checkBoxDialog = WindowBase.Create<CheckBoxDialog>("Assets/Resources/Prefabs/Interfaces/Common/checkbox_dialog.prefab", panel, side, "dialog_" + DateTime.Now.Millisecond);
 		if (opened != null)
 		{
 			checkBoxDialog.m_response.eventOpend = opened;
