@@ -180,12 +180,11 @@ public class FleetSetUI : MonoBehaviour
 	{
 		m_param.SetShip(ship_id, now_level);
 
-		string text = Localization.Get("SHIP_SET_UI_UPGRADE");
-		m_upgrade_label.text = text;
+		m_upgrade_label.text = Localization.Get("SHIP_SET_UI_UPGRADE");
 
-		string text2 = Localization.Get("SHIP_SET_UI_INFORMATION");
-		m_info_label.text = text2;
-		m_info_label_03.text = text2;
+		string info_text = Localization.Get("SHIP_SET_UI_INFORMATION");
+		m_info_label.text = info_text;
+		m_info_label_03.text = info_text;
 	}
 
 	private void SetBuildTemp(SimShip ship)
