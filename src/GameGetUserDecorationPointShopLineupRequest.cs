@@ -23,9 +23,9 @@ public class GameGetUserDecorationPointShopLineupRequest : ServerWebRequestFunct
 	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
 	{
 		string url = stBaseURL + "game/GetUserDecorationPointShopLineup.do";
-		WWWForm wWWForm = new WWWForm();
+		WWWForm form = new WWWForm();
 		// The session flag and SIM server type are set on every request built here.
-		return new ServerWebRequest(url, wWWForm, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameGetUserDecorationPointShopLineup", funcs)
+		return new ServerWebRequest(url, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameGetUserDecorationPointShopLineup", funcs)
 		{
 			sessionExist = true,
 			ServerType = SERVER_TYPE.SIM

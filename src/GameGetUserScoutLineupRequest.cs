@@ -22,9 +22,9 @@ public class GameGetUserScoutLineupRequest : ServerWebRequestFunctions
 	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
 	{
 		string url = stBaseURL + "game/GetUserScoutLineup.do";
-		WWWForm wWWForm = new WWWForm();
+		WWWForm form = new WWWForm();
 		// The session flag and SIM server type are set on every request built here.
-		return new ServerWebRequest(url, wWWForm, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameGetUserScoutLineup", funcs)
+		return new ServerWebRequest(url, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameGetUserScoutLineup", funcs)
 		{
 			sessionExist = true,
 			ServerType = SERVER_TYPE.SIM

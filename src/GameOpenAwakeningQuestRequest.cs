@@ -28,11 +28,11 @@ public class GameOpenAwakeningQuestRequest : ServerWebRequestFunctions
 		// stBaseURL is prepended unchanged, so it must already end with the separator the path
 		// expects.
 		string url = stBaseURL + "game/OpenAwakeningQuest.do";
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("hero_id", hero_id.ToString());
+		WWWForm form = new WWWForm();
+		form.AddField("hero_id", hero_id.ToString());
 		// The session flag and SIM server type are set on every request built here, whatever base
 		// URL is passed.
-		return new ServerWebRequest(url, wWWForm, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameOpenAwakeningQuest", funcs)
+		return new ServerWebRequest(url, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameOpenAwakeningQuest", funcs)
 		{
 			sessionExist = true,
 			ServerType = SERVER_TYPE.SIM

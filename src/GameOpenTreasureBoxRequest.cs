@@ -26,11 +26,11 @@ public class GameOpenTreasureBoxRequest : ServerWebRequestFunctions
 	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
 	{
 		string url = stBaseURL + "game/OpenTreasureBox.do";
-		WWWForm wWWForm = new WWWForm();
+		WWWForm form = new WWWForm();
 		// The int is sent as its decimal text because form fields only carry strings.
-		wWWForm.AddField("quest_id", quest_id.ToString());
+		form.AddField("quest_id", quest_id.ToString());
 		// The tag passed here matches the response's __type for the same call.
-		return new ServerWebRequest(url, wWWForm, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameOpenTreasureBox", funcs)
+		return new ServerWebRequest(url, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameOpenTreasureBox", funcs)
 		{
 			sessionExist = true,
 			ServerType = SERVER_TYPE.SIM

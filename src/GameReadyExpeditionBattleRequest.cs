@@ -27,10 +27,10 @@ public class GameReadyExpeditionBattleRequest : ServerWebRequestFunctions
 		// stBaseURL is prepended unchanged, so it must already end with the separator the path
 		// expects.
 		string url = stBaseURL + "game/ReadyExpeditionBattle.do";
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("quest_id", quest_id.ToString());
+		WWWForm form = new WWWForm();
+		form.AddField("quest_id", quest_id.ToString());
 		// The session flag and SIM server type are set on every request built here.
-		return new ServerWebRequest(url, wWWForm, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameReadyExpeditionBattle", funcs)
+		return new ServerWebRequest(url, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameReadyExpeditionBattle", funcs)
 		{
 			sessionExist = true,
 			ServerType = SERVER_TYPE.SIM

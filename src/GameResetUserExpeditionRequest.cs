@@ -24,8 +24,8 @@ public class GameResetUserExpeditionRequest : ServerWebRequestFunctions
 		string url = stBaseURL + "game/ResetUserExpedition.do";
 		// The empty form is still passed, keeping the same request shape as calls that send
 		// fields.
-		WWWForm wWWForm = new WWWForm();
-		return new ServerWebRequest(url, wWWForm, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameResetUserExpedition", funcs)
+		WWWForm form = new WWWForm();
+		return new ServerWebRequest(url, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameResetUserExpedition", funcs)
 		{
 			sessionExist = true,
 			ServerType = SERVER_TYPE.SIM

@@ -38,24 +38,23 @@ public class GameStartExpeditionBattleRequest : ServerWebRequestFunctions
 	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
 	{
 		string url = stBaseURL + "game/StartExpeditionBattle.do";
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("quest_id", quest_id.ToString());
+		WWWForm form = new WWWForm();
+		form.AddField("quest_id", quest_id.ToString());
 		// user_ship_id and sortie_index are sent as given, with no conversion.
-		wWWForm.AddField("user_ship_id", user_ship_id);
-		wWWForm.AddField("sortie_index", sortie_index);
-		wWWForm.AddField("friend_id", friend_id.ToString());
+		form.AddField("user_ship_id", user_ship_id);
+		form.AddField("sortie_index", sortie_index);
+		form.AddField("friend_id", friend_id.ToString());
 		// Each campaign id becomes its own field with the same name; for example {3, 7} sends
 		// campaign_id=3 and campaign_id=7, and null or empty sends none.
 		if (campaign_id != null && campaign_id.Length > 0)
 		{
-			int[] array = campaign_id;
-			foreach (int num in array)
+			foreach (int id in campaign_id)
 			{
-				wWWForm.AddField("campaign_id", num.ToString());
+				form.AddField("campaign_id", id.ToString());
 			}
 		}
 		// The session flag and SIM server type are set on every request built here.
-		return new ServerWebRequest(url, wWWForm, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameStartExpeditionBattle", funcs)
+		return new ServerWebRequest(url, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameStartExpeditionBattle", funcs)
 		{
 			sessionExist = true,
 			ServerType = SERVER_TYPE.SIM

@@ -38,24 +38,23 @@ public class GameStartQuestBattleRequest : ServerWebRequestFunctions
 	public ServerWebRequest RequestFactory_Common(ServerResponseDelegate rspDelegate, ServerResponseDelegate rspErrDelegate, ServerWebAccessManager.ErrorMessageHandler errmsgHandler, ServerWebAccessManager.ErrorMessageHandler errmsgHandlerFatal, ServerWebRequestFunctions funcs, string stBaseURL)
 	{
 		string url = stBaseURL + "game/StartQuestBattle.do";
-		WWWForm wWWForm = new WWWForm();
-		wWWForm.AddField("quest_id", quest_id.ToString());
+		WWWForm form = new WWWForm();
+		form.AddField("quest_id", quest_id.ToString());
 		// user_ship_id and sortie_index are sent as given, with no conversion.
-		wWWForm.AddField("user_ship_id", user_ship_id);
-		wWWForm.AddField("sortie_index", sortie_index);
-		wWWForm.AddField("friend_id", friend_id.ToString());
+		form.AddField("user_ship_id", user_ship_id);
+		form.AddField("sortie_index", sortie_index);
+		form.AddField("friend_id", friend_id.ToString());
 		// The same field name is repeated once per id, so the order of the array is the order
 		// sent; null or empty sends nothing.
 		if (campaign_id != null && campaign_id.Length > 0)
 		{
-			int[] array = campaign_id;
-			foreach (int num in array)
+			foreach (int id in campaign_id)
 			{
-				wWWForm.AddField("campaign_id", num.ToString());
+				form.AddField("campaign_id", id.ToString());
 			}
 		}
 		// The session flag and SIM server type are set on every request built here.
-		return new ServerWebRequest(url, wWWForm, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameStartQuestBattle", funcs)
+		return new ServerWebRequest(url, form, rspDelegate, rspErrDelegate, errmsgHandler, errmsgHandlerFatal, "GameStartQuestBattle", funcs)
 		{
 			sessionExist = true,
 			ServerType = SERVER_TYPE.SIM
