@@ -125,10 +125,10 @@ public class SelectTabItemPart : MonoBehaviour
 
 	private void ForceUpdateColor()
 	{
-		NGUIColorInheritance component = GetComponent<NGUIColorInheritance>();
-		if ((bool)component)
+		NGUIColorInheritance colorInheritance = GetComponent<NGUIColorInheritance>();
+		if ((bool)colorInheritance)
 		{
-			component.UpdateChild(m_item_icon);
+			colorInheritance.UpdateChild(m_item_icon);
 		}
 	}
 
@@ -169,12 +169,11 @@ public class SelectTabItemPart : MonoBehaviour
 	private void SetColor(bool active)
 	{
 		Color color = ((!active) ? Color.gray : Color.white);
-		UIWidget[] widgets = m_widgets;
-		foreach (UIWidget uIWidget in widgets)
+		foreach (UIWidget widget in m_widgets)
 		{
-			if (uIWidget != m_cant_set_label)
+			if (widget != m_cant_set_label)
 			{
-				uIWidget.color = color;
+				widget.color = color;
 			}
 		}
 	}
@@ -184,10 +183,9 @@ public class SelectTabItemPart : MonoBehaviour
 	/// </summary>
 	public void SetDepth(int depth)
 	{
-		UIWidget[] widgets = m_widgets;
-		foreach (UIWidget uIWidget in widgets)
+		foreach (UIWidget widget in m_widgets)
 		{
-			uIWidget.depth += depth;
+			widget.depth += depth;
 		}
 	}
 

@@ -52,8 +52,7 @@ public class SelectTabMenu : MonoBehaviour
 	{
 		get
 		{
-			TweenPosition[] tween_pos = m_tween_pos;
-			foreach (TweenPosition tweenPosition in tween_pos)
+			foreach (TweenPosition tweenPosition in m_tween_pos)
 			{
 				if (tweenPosition.enabled)
 				{
@@ -67,16 +66,16 @@ public class SelectTabMenu : MonoBehaviour
 	public static SelectTabMenu CreateTabMenu(GameObject parent, PANEL_TYPE panel = PANEL_TYPE.UI_MAIN)
 	{
 		GameObject original = ResourceLoader.Load("Assets/Resources/Prefabs/Interfaces/Common/select_tab_item.prefab") as GameObject;
-		GameObject gameObject = UnityEngine.Object.Instantiate(original) as GameObject;
+		GameObject menuObject = UnityEngine.Object.Instantiate(original) as GameObject;
 		Transform anchorTransform = UIManager.GetAnchorTransform(panel, UIAnchor.Side.Center);
-		gameObject.transform.parent = anchorTransform;
-		gameObject.transform.localScale = Vector3.one;
-		gameObject.name = parent.name + "_tab_menu";
-		UIManager.Manage(gameObject, true);
-		SelectTabMenu component = gameObject.GetComponent<SelectTabMenu>();
+		menuObject.transform.parent = anchorTransform;
+		menuObject.transform.localScale = Vector3.one;
+		menuObject.name = parent.name + "_tab_menu";
+		UIManager.Manage(menuObject, true);
+		SelectTabMenu menu = menuObject.GetComponent<SelectTabMenu>();
 		// Created inactive; one of the Set...List methods activates it.
-		gameObject.SetActive(false);
-		return component;
+		menuObject.SetActive(false);
+		return menu;
 	}
 
 	public void SetDepth(UIWidget bg)
@@ -92,10 +91,9 @@ public class SelectTabMenu : MonoBehaviour
 	/// </summary>
 	public void SetDepth(int depth)
 	{
-		UIWidget[] widgets = m_widgets;
-		foreach (UIWidget uIWidget in widgets)
+		foreach (UIWidget widget in m_widgets)
 		{
-			uIWidget.depth += depth;
+			widget.depth += depth;
 		}
 	}
 
@@ -168,8 +166,7 @@ public class SelectTabMenu : MonoBehaviour
 		SetDelegate(selectItem, selectInfo, close, dragOut);
 		// Tweens are turned off so the menu appears at its current position; OpenAnim has to be
 		// called for the slide-in.
-		TweenPosition[] tween_pos = m_tween_pos;
-		foreach (TweenPosition tweenPosition in tween_pos)
+		foreach (TweenPosition tweenPosition in m_tween_pos)
 		{
 			tweenPosition.enabled = false;
 		}
@@ -184,8 +181,7 @@ public class SelectTabMenu : MonoBehaviour
 	{
 		Init();
 		SetDelegate(selectItem, selectInfo, close, dragOut);
-		TweenPosition[] tween_pos = m_tween_pos;
-		foreach (TweenPosition tweenPosition in tween_pos)
+		foreach (TweenPosition tweenPosition in m_tween_pos)
 		{
 			tweenPosition.enabled = false;
 		}
@@ -246,16 +242,15 @@ public class SelectTabMenu : MonoBehaviour
 	/// </summary>
 	public void CloseAndDestroy()
 	{
-		bool flag = false;
-		TweenPosition[] tween_pos = m_tween_pos;
-		foreach (TweenPosition tweenPosition in tween_pos)
+		bool finishHooked = false;
+		foreach (TweenPosition tweenPosition in m_tween_pos)
 		{
 			tweenPosition.enabled = true;
 			tweenPosition.PlayReverse();
-			if (!flag && tweenPosition.gameObject.activeSelf)
+			if (!finishHooked && tweenPosition.gameObject.activeSelf)
 			{
 				tweenPosition.AddOnFinished(new EventDelegate(OnFinishCloseAnim));
-				flag = true;
+				finishHooked = true;
 			}
 		}
 		// Popped at once, before the animation ends, pairing the Push in Awake.
@@ -269,8 +264,7 @@ public class SelectTabMenu : MonoBehaviour
 
 	public void OpenAnim()
 	{
-		TweenPosition[] tween_pos = m_tween_pos;
-		foreach (TweenPosition tweenPosition in tween_pos)
+		foreach (TweenPosition tweenPosition in m_tween_pos)
 		{
 			tweenPosition.enabled = true;
 			tweenPosition.PlayForward();
