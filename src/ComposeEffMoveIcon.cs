@@ -78,10 +78,10 @@ public class ComposeEffMoveIcon : MonoBehaviour
 
 	private void ResetTween(UITweener[] tweens)
 	{
-		foreach (UITweener uITweener in tweens)
+		foreach (UITweener tween in tweens)
 		{
-			uITweener.ResetToBeginning();
-			uITweener.enabled = true;
+			tween.ResetToBeginning();
+			tween.enabled = true;
 		}
 	}
 }
