@@ -44,9 +44,8 @@ public class DialogMessage : DialogBase
 
 	public static DialogBase Open(DialogBase.Type dialog_type, string context, string title, string btn_accept, string btn_deny, System.Action opened, System.Action<WindowResponse.Reply> closed, [Optional][DefaultParameterValue(NGUIText.Alignment.Left)] NGUIText.Alignment alignment, [Optional][DefaultParameterValue(UIAnchor.Side.Center)] UIAnchor.Side side, [Optional][DefaultParameterValue(PANEL_TYPE.UI_DIALOG)] PANEL_TYPE panel, bool open_default = true)
 	{
-		string text = "Assets/Resources/Prefabs/Interfaces/Common/dialog.prefab";
 		// Each call loads and creates a new dialog prefab instance.
-		DialogBase dialogBase = Create<DialogBase>(text, panel, side, "dialog_");
+		DialogBase dialogBase = Create<DialogBase>("Assets/Resources/Prefabs/Interfaces/Common/dialog.prefab", panel, side, "dialog_");
 		dialogBase.SetDelegate(opened, closed);
 		dialogBase.SetTexts(dialog_type, context, title, btn_accept, btn_deny, alignment);
 		// When open_default is false, the caller must call Open() on the returned dialog.

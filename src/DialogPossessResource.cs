@@ -53,10 +53,9 @@ public class DialogPossessResource : DialogBase
 
 	public static DialogPossessResource Open(DialogBase.Type dialog_type, string context, string title, string btn_accept, string btn_deny, System.Action opened, System.Action<WindowResponse.Reply> closed, int item_type, int amount, [Optional][DefaultParameterValue(NGUIText.Alignment.Left)] NGUIText.Alignment alignment, [Optional][DefaultParameterValue(UIAnchor.Side.Center)] UIAnchor.Side side, [Optional][DefaultParameterValue(PANEL_TYPE.UI_DIALOG)] PANEL_TYPE panel, bool open_default = true)
 	{
-		string text = "Assets/Resources/Prefabs/Interfaces/Common/dialog_parameter.prefab";
 		// The name suffix uses the current millisecond (0–999), so two dialogs created in the same
 		// millisecond get the same name.
-		DialogPossessResource dialogPossessResource = Create<DialogPossessResource>(text, panel, side, "dialog_" + DateTime.Now.Millisecond);
+		DialogPossessResource dialogPossessResource = Create<DialogPossessResource>("Assets/Resources/Prefabs/Interfaces/Common/dialog_parameter.prefab", panel, side, "dialog_" + DateTime.Now.Millisecond);
 		dialogPossessResource.SetDelegate(opened, closed);
 		dialogPossessResource.SetTexts(dialog_type, context, title, btn_accept, btn_deny, alignment);
 		// Runs after SetTexts, so the resource line does not affect the size calculated for the
