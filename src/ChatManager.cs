@@ -219,10 +219,8 @@ public class ChatManager : SingletonBase<ChatManager>
 
     private IEnumerator Start()
     {
-        ChatCommData comm = m_Comm;
-        comm.ErrorDelegate = (Action)Delegate.Combine(comm.ErrorDelegate, new Action(OnError));
-        ChatCommData comm2 = m_Comm;
-        comm2.FatalErrorDelegate = (Action)Delegate.Combine(comm2.FatalErrorDelegate, new Action(OnFatalError));
+        m_Comm.ErrorDelegate = (Action)Delegate.Combine(m_Comm.ErrorDelegate, new Action(OnError));
+        m_Comm.FatalErrorDelegate = (Action)Delegate.Combine(m_Comm.FatalErrorDelegate, new Action(OnFatalError));
         m_Proc = new Procedure(null);
         // Chat stays off until boot and the intro tutorial finish; without this, Enable could
         // start the connection before either singleton exists.
@@ -430,9 +428,9 @@ public class ChatManager : SingletonBase<ChatManager>
         List<SSvChatMessage> remove_list = m_MessageList.FindAll((SSvChatMessage msg) => msg.cat == cat);
         if (remove_list.Any())
         {
-            foreach (SSvChatMessage msg2 in remove_list)
+            foreach (SSvChatMessage removed in remove_list)
             {
-                m_MessageList.Remove(msg2);
+                m_MessageList.Remove(removed);
             }
             if (OnMessageUpdated != null)
             {
@@ -515,24 +513,23 @@ public class ChatManager : SingletonBase<ChatManager>
                     }
                     foreach (SSvChatMessage item in list)
                     {
-                        SSvChatMessage tmp;
-                        SSvChatMessage msg = (tmp = item);
+                        SSvChatMessage msg = item;
                         if (m_MessageList.Find((SSvChatMessage m) => m.uid == msg.uid) == null)
                         {
-                            m_MessageList.Add(tmp);
+                            m_MessageList.Add(msg);
                             changed = true;
                         }
                     }
                     // The merge appends out of order when older messages are still present, so the
                     // list is re-sorted before the oldest entries are removed from the front.
                     m_MessageList = m_MessageList.OrderBy((SSvChatMessage m) => m.uid).ToList();
-                    int num = m_MessageList.Count - m_MessageCapacity;
-                    if (num > 0)
+                    int excess = m_MessageList.Count - m_MessageCapacity;
+                    if (excess > 0)
                     {
-                        while (num > 0)
+                        while (excess > 0)
                         {
                             m_MessageList.RemoveAt(0);
-                            num--;
+                            excess--;
                             changed = true;
                         }
                     }
