@@ -89,10 +89,10 @@ public abstract class DialogBase : WindowContentBase
 			// Swaps the accept and deny positions from the prefab, so this layout shows the
 			// buttons in the reverse order of NoYes. Each call swaps again, so Initialize must run
 			// only once per instance.
-			Vector3 localPosition = m_button_deny.transform.localPosition;
-			Vector3 localPosition2 = m_button_accept.transform.localPosition;
-			m_button_accept.transform.localPosition = localPosition;
-			m_button_deny.transform.localPosition = localPosition2;
+			Vector3 deny_pos = m_button_deny.transform.localPosition;
+			Vector3 accept_pos = m_button_accept.transform.localPosition;
+			m_button_accept.transform.localPosition = deny_pos;
+			m_button_deny.transform.localPosition = accept_pos;
 			m_button_accept.onClick = OnClicked;
 			m_button_deny.onClick = OnClicked;
 			m_button_accept.gameObject.SetActive(true);
