@@ -46,11 +46,11 @@ public class Fort : Ship
 				this.ExecSinking();
 				BtlFunc.PROFILE_END(BtlFunc.PROFILE_LV_CLASS);
 				BtlFunc.PROFILE_START("SHIP OBJECT", BtlFunc.PROFILE_LV_CATEGORY);
-				foreach (ShipObject shipObject2 in this.GetShipObject())
+				foreach (ShipObject shipObject in this.GetShipObject())
 				{
-					if (shipObject2 != null)
+					if (shipObject != null)
 					{
-						shipObject2.Exec();
+						shipObject.Exec();
 					}
 				}
 				BtlFunc.PROFILE_END(BtlFunc.PROFILE_LV_CATEGORY);
@@ -89,13 +89,12 @@ public class Fort : Ship
 		MeshCollider componentInChildren = mdl.GetComponentInChildren<MeshCollider>();
 		// Only the first child holding a MeshCollider becomes the tap collider; the rest are left
 		// as they are.
-		foreach (object obj in componentInChildren.transform)
+		foreach (Transform child in componentInChildren.transform)
 		{
-			Transform transform = (Transform)obj;
-			MeshCollider component = transform.GetComponent<MeshCollider>();
-			if (component)
+			MeshCollider childCollider = child.GetComponent<MeshCollider>();
+			if (childCollider)
 			{
-				this.m_tap_collider = component.gameObject.AddComponent<FortTapCollider>();
+				this.m_tap_collider = childCollider.gameObject.AddComponent<FortTapCollider>();
 				this.m_tap_collider.SetOwner(this);
 				this.m_tap_collider.CreateCollider(this.GetCenterPos(), 0f);
 				this.m_tap_collider.gameObject.layer = 9;
