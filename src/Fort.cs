@@ -82,14 +82,14 @@ public class Fort : Ship
 
 	protected override void AddShipTapCollider()
 	{
-		CModelBase cmodelBase = new CModelBase();
+		CModelBase colModel = new CModelBase();
 		// The tap shape comes from a separate collision model loaded under this object.
-		cmodelBase.Load(ShipBase.GetMdlPath(this.m_cl_level_data.col_mdl, this.m_cl_ship_data.ship_type), base.gameObject.transform);
-		GameObject mdl = cmodelBase.m_mdl;
-		MeshCollider componentInChildren = mdl.GetComponentInChildren<MeshCollider>();
+		colModel.Load(ShipBase.GetMdlPath(this.m_cl_level_data.col_mdl, this.m_cl_ship_data.ship_type), base.gameObject.transform);
+		GameObject mdl = colModel.m_mdl;
+		MeshCollider firstCollider = mdl.GetComponentInChildren<MeshCollider>();
 		// Only the first child holding a MeshCollider becomes the tap collider; the rest are left
 		// as they are.
-		foreach (Transform child in componentInChildren.transform)
+		foreach (Transform child in firstCollider.transform)
 		{
 			MeshCollider childCollider = child.GetComponent<MeshCollider>();
 			if (childCollider)
@@ -103,7 +103,7 @@ public class Fort : Ship
 		}
 		// The first MeshCollider found in the model is removed, so only the chosen child collider
 		// stays.
-		UnityEngine.Object.Destroy(componentInChildren);
+		UnityEngine.Object.Destroy(firstCollider);
 	}
 
 	protected override void AddShipHitCollider()
