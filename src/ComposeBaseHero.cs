@@ -131,17 +131,17 @@ public class ComposeBaseHero : MonoBehaviour
 		}
 		m_icon = HeroIcon.Create();
 		m_icon.SetHero(m_sv_user_hero, HeroUtil.IsAwoken(m_sv_user_hero.hero_id), true);
-		Transform transform = m_icon.transform;
-		transform.parent = m_hero_icon_root;
-		transform.localScale = Vector3.one;
+		Transform iconTransform = m_icon.transform;
+		iconTransform.parent = m_hero_icon_root;
+		iconTransform.localScale = Vector3.one;
 		if (immediate)
 		{
-			transform.localPosition = Vector3.zero;
+			iconTransform.localPosition = Vector3.zero;
 		}
 		else
 		{
 			// The icon starts at the list icon's position and travels to the slot root.
-			transform.position = m_list_icon.icon.transform.position;
+			iconTransform.position = m_list_icon.icon.transform.position;
 			ComposeSelect.AutoMoveIcon(m_icon, m_hero_icon_root.transform.position, false, null);
 		}
 		m_icon.eventClicked = OnClickedHeroIcon;

@@ -16,10 +16,10 @@ public class FlyObjectColliderIn : MonoBehaviour
 	/// </summary>
 	private void OnCollisionEnter(Collision collision)
 	{
-		FlyObject component = collision.gameObject.GetComponent<FlyObject>();
-		if (component != null && component.m_flag == FLY_FLAG.PLAY && component.m_fly_data.no_kabe_coli == 0 && component.IsCollisionOK())
+		FlyObject flyObject = collision.gameObject.GetComponent<FlyObject>();
+		if (flyObject != null && flyObject.m_flag == FLY_FLAG.PLAY && flyObject.m_fly_data.no_kabe_coli == 0 && flyObject.IsCollisionOK())
 		{
-			component.SetHitCount(true, false);
+			flyObject.SetHitCount(true, false);
 		}
 	}
 }

@@ -75,9 +75,8 @@ public class FullWindow : MonoBehaviour
 	{
 		string path = "Assets/Resources/Prefabs/Interfaces/Common/common_full_window.prefab";
 		Object original = ResourceLoader.Load(path);
-		GameObject gameObject = (GameObject)Object.Instantiate(original);
-		FullWindow component = gameObject.GetComponent<FullWindow>();
-		return component;
+		GameObject windowObject = (GameObject)Object.Instantiate(original);
+		return windowObject.GetComponent<FullWindow>();
 	}
 
 	private void Awake()

@@ -95,10 +95,10 @@ public class LoginBonusGotWindow : WindowContentBase
                 icon.SetItem(itemData);
                 icon.SetButtonStyle(false);
 
-                Transform transform = icon.transform;
-                transform.parent = m_next_item_grid.transform;
-                transform.localPosition = Vector3.zero;
-                transform.localScale = Vector3.one;
+                Transform iconTransform = icon.transform;
+                iconTransform.parent = m_next_item_grid.transform;
+                iconTransform.localPosition = Vector3.zero;
+                iconTransform.localScale = Vector3.one;
             }
             m_next_item_grid.repositionNow = true;
         }
