@@ -127,16 +127,16 @@ public class CrewTexture : UITexture
 		// size; for example, a 200-wide target and a 100-wide prefab give x scale 2.
 		float scale_x = (float)target.width / (float)crewTexture.width;
 		float scale_y = (float)target.height / (float)crewTexture.height;
-		foreach (Transform current in crewTextureHandler.m_using_parts)
+		foreach (Transform part in crewTextureHandler.m_using_parts)
 		{
-			Vector3 localPosition = current.localPosition;
-			Quaternion localRotation = current.localRotation;
+			Vector3 localPosition = part.localPosition;
+			Quaternion localRotation = part.localRotation;
 			// Assigning parent keeps the world transform, so the local position and rotation are
 			// saved first and put back after.
-			current.parent = target.transform;
-			current.transform.localScale = new Vector3(scale_x, scale_y, 1f);
-			current.transform.localPosition = localPosition;
-			current.transform.localRotation = localRotation;
+			part.parent = target.transform;
+			part.transform.localScale = new Vector3(scale_x, scale_y, 1f);
+			part.transform.localPosition = localPosition;
+			part.transform.localRotation = localRotation;
 		}
 		NGUIColorInheritance colorInheritance = target.GetComponent<NGUIColorInheritance>();
 		if (colorInheritance == null)
@@ -522,9 +522,9 @@ public class CrewTexture : UITexture
 		public override void Load(CrewVisual data)
 		{
 			List<string> assetPathes = CrewTexture.SizeL.GetAssetPathes(data);
-			foreach (string current in assetPathes)
+			foreach (string path in assetPathes)
 			{
-				this.m_textures[current] = (ResourceLoader.Load(current) as Texture2D);
+				this.m_textures[path] = (ResourceLoader.Load(path) as Texture2D);
 			}
 			this.m_base_path = CrewTexture.SizeL.GetBasePath(data.CrewType, data.BaseVisual);
 		}

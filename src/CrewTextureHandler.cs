@@ -144,9 +144,9 @@ public class CrewTextureHandler : MonoBehaviour
 	{
 		if (this.m_using_parts != null)
 		{
-			foreach (Transform current in this.m_using_parts)
+			foreach (Transform part in this.m_using_parts)
 			{
-				UnityEngine.Object.Destroy(current.gameObject);
+				UnityEngine.Object.Destroy(part.gameObject);
 			}
 			this.m_using_parts.Clear();
 		}
@@ -162,9 +162,9 @@ public class CrewTextureHandler : MonoBehaviour
 		{
 			return;
 		}
-		foreach (Transform current in this.m_using_parts)
+		foreach (Transform part in this.m_using_parts)
 		{
-			current.gameObject.SetActive(enable);
+			part.gameObject.SetActive(enable);
 		}
 	}
 }
