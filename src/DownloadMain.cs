@@ -90,15 +90,15 @@ public class DownloadMain : SingletonBase<DownloadMain>
 	{
 		m_Proc.Func = DownloadError;
 
-		IOException e = exception as IOException;
-		AssetBundleDownloadException g = exception as AssetBundleDownloadException;
-		if (e != null || (g != null && g.errorCode == AssetBundleDownloadException.ERRORCODE.FILEIO))
+		IOException ioException = exception as IOException;
+		AssetBundleDownloadException downloadException = exception as AssetBundleDownloadException;
+		if (ioException != null || (downloadException != null && downloadException.errorCode == AssetBundleDownloadException.ERRORCODE.FILEIO))
 		{
-			if (e != null)
+			if (ioException != null)
 			{
 				// Plain IOExceptions are wrapped as FILEIO so the dialog treats every file error
 				// alike; this branch offers no retry button.
-				exception = new AssetBundleDownloadException(e.Message, AssetBundleDownloadException.ERRORCODE.FILEIO);
+				exception = new AssetBundleDownloadException(ioException.Message, AssetBundleDownloadException.ERRORCODE.FILEIO);
 			}
 			NetworkExceptionDialog.Request(NetworkExceptionDialog.CALLER_ID.DLMAIN_TEXT, exception);
 		}
@@ -351,24 +351,24 @@ public class DownloadMain : SingletonBase<DownloadMain>
         {
             m_Proc.Func = DownloadError;
 
-            AssetBundleDownloadException f = exception as AssetBundleDownloadException;
-            IOException e = exception as IOException;
+            AssetBundleDownloadException downloadException = exception as AssetBundleDownloadException;
+            IOException ioException = exception as IOException;
 
-            if (e != null  || (f != null && f.errorCode == AssetBundleDownloadException.ERRORCODE.FILEIO))
+            if (ioException != null  || (downloadException != null && downloadException.errorCode == AssetBundleDownloadException.ERRORCODE.FILEIO))
             {
-                if (e != null)
+                if (ioException != null)
                 {
-                    exception = new AssetBundleDownloadException(e.Message, AssetBundleDownloadException.ERRORCODE.FILEIO);
+                    exception = new AssetBundleDownloadException(ioException.Message, AssetBundleDownloadException.ERRORCODE.FILEIO);
                 }
                 NetworkExceptionDialog.Request(NetworkExceptionDialog.CALLER_ID.ABMGR_DL, exception);
             }
             else
             {
-                if (f != null)
+                if (downloadException != null)
                 {
                     // Marking the exception as retriable lets the dialog present it as such; the
                     // retry resumes the same download through RetryDownload, not from the list.
-                    f.retry = true;
+                    downloadException.retry = true;
                 }
                 NetworkExceptionDialog.Request(NetworkExceptionDialog.CALLER_ID.ABMGR_DL, exception, delegate
                     {
