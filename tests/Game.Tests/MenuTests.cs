@@ -257,7 +257,7 @@ public class MenuTests
 		}
 	}
 
-	// The captain's skills (issue 41): in a quest battle his lit button and the skill button fire his skill; his hero info lists
+	// The captain's skills: in a quest battle his lit button and the skill button fire his skill; his hero info lists
 	// them, a tap shows a skill's name and text (the awakening one locked before his awakening), and a crew with a skill aboard
 	// adds its bonus.
 	[Fact]
