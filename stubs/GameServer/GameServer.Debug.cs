@@ -66,9 +66,9 @@ public partial class GameServer
 			int category = int.Parse(DebugField(f, "category"));
 			foreach (int id in FormIds(f, "id").ConvertAll(x => (int)x))
 			{
-				if (category == 4) user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = id, level = 1, sortie_index = -1 });
-				else if (category == 6) user.Heroes.Add(new SvUserHeroData { user_hero_id = user.NewId(), hero_id = id, personal_id = id, level = 1, rarity = 1, slot_num = 1, hp = 100, atk = 10 });
-				else if (category == 7) user.Crews.Add(new SvUserCrewData { user_crew_id = user.NewId(), crew_id = id, level = 1, rarity = 1, hp = 10, atk = 1 });
+				if (category == ItemDef.SHIP) user.Ships.Add(new SvShipAllData { key = user.NewId(), ship_id = id, level = 1, sortie_index = -1 });
+				else if (category == ItemDef.HERO) user.Heroes.Add(new SvUserHeroData { user_hero_id = user.NewId(), hero_id = id, personal_id = id, level = 1, rarity = 1, slot_num = 1, hp = 100, atk = 10 });
+				else if (category == ItemDef.CREW) user.Crews.Add(new SvUserCrewData { user_crew_id = user.NewId(), crew_id = id, level = 1, rarity = 1, hp = 10, atk = 1 });
 				else return Error(1, "unknown category " + category);
 			}
 			return Ok(("user_data", UserData()));

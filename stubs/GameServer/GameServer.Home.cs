@@ -76,7 +76,7 @@ public partial class GameServer
 		if (!u.InIntroQuests) u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 3, level = 0 });
 		u.Ships.Add(new SvShipAllData { key = u.NewId(), ship_id = 4, level = 1, pos_x = -60, pos_y = -60, is_building = 1,
 			last_build_start_time = now, last_build_end_time = now + 600000 });
-		u.Item(8, 0).num = 2;	// stamina potions
+		u.Item(ItemDef.STAMINA_RECOVERY_POTION, 0).num = 2;	// stamina potions
 		u.Heroes.Add(new SvUserHeroData { user_hero_id = u.NewId(), rarity = 1, level = 1, slot_num = 1, hero_id = 2, personal_id = 2, hp = 100, atk = 10,
 			cannon_skill = 10, cannon_interval = 10 });	// a mate ashore, to put on a ship
 	}
@@ -145,7 +145,7 @@ public partial class GameServer
 			SvShipAllData ship = UserShip(f);
 			JsonElement next = ShipLevel(ship, ship.level + 1);
 			if (ship.is_building == 1 || next.ValueKind == JsonValueKind.Undefined) return Error(1, "the ship cannot be upgraded now");
-			SvItemData drawings = user.Item(17, ship.ship_id);	// the ship's design drawings (ItemDef.SHIP_DESIGN_DRAWING)
+			SvItemData drawings = user.Item(ItemDef.SHIP_DESIGN_DRAWING, ship.ship_id);	// the ship's design drawings
 			int need = next.GetProperty("req_drawings").GetInt32();
 			if (drawings.num < need || !Pay(next.GetProperty("gold").GetInt32(), 0)) return Error(1, "too little gold, gems or drawings");
 			drawings.num -= need;
@@ -216,18 +216,18 @@ public partial class GameServer
 		{
 			int category = int.Parse(f["category"]), id = int.Parse(f["id"]);
 			SvItemData item = user.Item(category, id);
-			if ((category != 8 && category != 9 && category != ItemDef.GOLD_RESOURCE_TICKET && category != ItemDef.FOOD_RESOURCE_TICKET) || item.num <= 0)
+			if ((category != ItemDef.STAMINA_RECOVERY_POTION && category != ItemDef.PVP_RECOVERY_POTION && category != ItemDef.GOLD_RESOURCE_TICKET && category != ItemDef.FOOD_RESOURCE_TICKET) || item.num <= 0)
 				return Error(1, "the item cannot be used");
 			item.num--;
 			if (category == ItemDef.GOLD_RESOURCE_TICKET) user.Param.gold = Math.Min(user.Param.gold + id, user.Param.gold_max);
 			else if (category == ItemDef.FOOD_RESOURCE_TICKET) user.Param.food = Math.Min(user.Param.food + id, user.Param.food_max);
-			else Recover(category == 9);
+			else Recover(category == ItemDef.PVP_RECOVERY_POTION);
 			return Ok(("user_data", UserData()));
 		};
 		api["game/PurchaseProduct.do"] = f =>
 		{
 			JsonElement product = baseData.GetProperty("shopProductList").EnumerateArray().FirstOrDefault(x => x.GetProperty("product_id").GetInt32() == int.Parse(f["product_id"]));
-			if (product.ValueKind == JsonValueKind.Undefined || product.GetProperty("item").GetProperty("category").GetInt32() != 19) return Error(1, "no such product");
+			if (product.ValueKind == JsonValueKind.Undefined || product.GetProperty("item").GetProperty("category").GetInt32() != ItemDef.STAMINA_RECOVERY) return Error(1, "no such product");
 			if (!user.SpendCp(product.GetProperty("req_gem").GetInt32())) return Error(1, "too few gems");
 			Recover(product.GetProperty("item").GetProperty("id").GetInt32() == 1);
 			return Ok(("user_data", UserData()));

@@ -23,12 +23,12 @@ public partial class GameServer
 	{
 		// the leader not yet met (a talk on the island), the first mate met; presents: items (potions, the gold and food tickets, the Parrot
 		// and the Monkey Lady), and heroes and crews to recruit
-		u.Unlocks.Add(new SvUnlockData { item_category = 6, item_id = 1, param_0 = "-1" });
-		u.Unlocks.Add(new SvUnlockData { item_category = 6, item_id = 2, param_0 = "0" });
-		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = 8, id = 0, num = 2 }, new SvItemData { category = 1, num = 1000 },
-			new SvItemData { category = 18, id = 24, num = 1 }, new SvItemData { category = 9, id = 0, num = 2 }, new SvItemData { category = 1000, id = 5000, num = 3 },
-			new SvItemData { category = 2000, id = 5000, num = 1 }, new SvItemData { category = 200, id = 1, num = 1 }, new SvItemData { category = 300, id = 1, num = 1 }));
-		u.Presents.Add(Present(u, "New recruits", "Two heroes and three crews join you.", new SvItemData { category = 6, id = 1, num = 2 }, new SvItemData { category = 7, id = 1, num = 3 }));
+		u.Unlocks.Add(new SvUnlockData { item_category = ItemDef.HERO, item_id = 1, param_0 = "-1" });
+		u.Unlocks.Add(new SvUnlockData { item_category = ItemDef.HERO, item_id = 2, param_0 = "0" });
+		u.Presents.Add(Present(u, "Welcome aboard", "A gift for your first voyage.", new SvItemData { category = ItemDef.STAMINA_RECOVERY_POTION, id = 0, num = 2 }, new SvItemData { category = ItemDef.GOLD, num = 1000 },
+			new SvItemData { category = ItemDef.HERO_WANTED_POSTER, id = 24, num = 1 }, new SvItemData { category = ItemDef.PVP_RECOVERY_POTION, id = 0, num = 2 }, new SvItemData { category = ItemDef.GOLD_RESOURCE_TICKET, id = 5000, num = 3 },
+			new SvItemData { category = ItemDef.FOOD_RESOURCE_TICKET, id = 5000, num = 1 }, new SvItemData { category = ItemDef.PARROT, id = 1, num = 1 }, new SvItemData { category = ItemDef.MONKEY_LADY, id = 1, num = 1 }));
+		u.Presents.Add(Present(u, "New recruits", "Two heroes and three crews join you.", new SvItemData { category = ItemDef.HERO, id = 1, num = 2 }, new SvItemData { category = ItemDef.CREW, id = 1, num = 3 }));
 		u.Presents.Add(Present(u, "Notice", "The harbour opens at dawn.", null));
 	}
 
@@ -90,7 +90,7 @@ public partial class GameServer
 			int crewPrice = crews.Sum(c => SellPrice(c.rarity, "crew_price"));
 			user.Heroes.RemoveAll(heroes.Contains);
 			user.Crews.RemoveAll(crews.Contains);
-			Give(new SvItemData { category = 1, num = heroPrice });
+			Give(new SvItemData { category = ItemDef.GOLD, num = heroPrice });
 			user.Param.free_gacha_point += crewPrice;
 			return Ok(("total_hero_price", heroPrice), ("total_crew_price", crewPrice), ("user_data", UserData()));
 		};
@@ -224,8 +224,8 @@ public partial class GameServer
 	{
 		DateTime day = LocalNow().AddHours(-5).Date;
 		if (user.MissionDay != day) { user.MissionDay = day; user.MailOpenedToday = false; user.MissionsReceived.Clear(); }
-		return new[] { Mission(1, "Daily login", "Log in today.", 1, new SvItemData { category = 1, num = 500 }),
-			Mission(2, "Read the mail", "Open the present box.", user.MailOpenedToday ? 1 : 0, new SvItemData { category = 8, num = 1 }) };
+		return new[] { Mission(1, "Daily login", "Log in today.", 1, new SvItemData { category = ItemDef.GOLD, num = 500 }),
+			Mission(2, "Read the mail", "Open the present box.", user.MailOpenedToday ? 1 : 0, new SvItemData { category = ItemDef.STAMINA_RECOVERY_POTION, num = 1 }) };
 	}
 
 	private SvDailyMission Mission(int id, string title, string text, int val, SvItemData reward)
@@ -238,7 +238,7 @@ public partial class GameServer
 	{
 		bool got = user.AchievementsReceived.Contains(1);
 		return new[] { new SvAchievement { achievement_id = 1, title_text = "Mail carrier", explain_text = "Receive a present.", val = user.PresentsReceived, next_val = 1,
-			progress = got ? 1 : 0, progress_max = 1, is_receivable = !got && user.PresentsReceived >= 1 ? 1 : 0, reward_list = new[] { new SvItemData { category = 3, num = 10 } } } };
+			progress = got ? 1 : 0, progress_max = 1, is_receivable = !got && user.PresentsReceived >= 1 ? 1 : 0, reward_list = new[] { new SvItemData { category = ItemDef.CP, num = 10 } } } };
 	}
 
 	/// <summary>The accounts this server keeps besides its user, which a data transfer swaps in (gameserver_accounts.json
@@ -267,13 +267,13 @@ public partial class GameServer
 	{
 		switch (r.category)
 		{
-			case 1: user.Param.gold = Math.Min(user.Param.gold + r.num, user.Param.gold_max); break;
-			case 2: user.Param.food = Math.Min(user.Param.food + r.num, user.Param.food_max); break;
-			case 3: user.CpFree += r.num; break;
-			case 6:
+			case ItemDef.GOLD: user.Param.gold = Math.Min(user.Param.gold + r.num, user.Param.gold_max); break;
+			case ItemDef.FOOD: user.Param.food = Math.Min(user.Param.food + r.num, user.Param.food_max); break;
+			case ItemDef.CP: user.CpFree += r.num; break;
+			case ItemDef.HERO:
 				for (int i = 0; i < r.num; i++) AddHero(r.id);
 				break;
-			case 7:
+			case ItemDef.CREW:
 				JsonElement c = baseData.GetProperty("crewList").EnumerateArray().First(x => x.GetProperty("id").GetInt32() == r.id);
 				for (int i = 0; i < r.num; i++) user.Crews.Add(NewCrew(c, CrewNames[user.Crews.Count % CrewNames.Length]));
 				break;
@@ -294,8 +294,8 @@ public partial class GameServer
 	/// <summary>Sets the state of the hero's unlock record (-1 not met, 0 met, 1 awakening opened).</summary>
 	private Dictionary<string, object> HeroUnlock(Dictionary<string, string> f, string state, (string, object)? field)
 	{
-		SvUnlockData unlock = user.Unlocks.Find(u => u.item_category == 6 && u.item_id == FormInt(f, "hero_id"));
-		if (unlock == null) user.Unlocks.Add(unlock = new SvUnlockData { item_category = 6, item_id = FormInt(f, "hero_id") });
+		SvUnlockData unlock = user.Unlocks.Find(u => u.item_category == ItemDef.HERO && u.item_id == FormInt(f, "hero_id"));
+		if (unlock == null) user.Unlocks.Add(unlock = new SvUnlockData { item_category = ItemDef.HERO, item_id = FormInt(f, "hero_id") });
 		unlock.param_0 = state;
 		return field == null ? Ok(("user_data", UserData())) : Ok(field.Value, ("user_data", UserData()));
 	}

@@ -220,7 +220,7 @@ public partial class GameServer
 			{
 				int id = hero.GetProperty("id").GetInt32();
 				foreach (SvUserHeroData h in user.Heroes.Where(h => h.hero_id == id)) h.awakening_type = (int)HeroAwakeningTypeDef.Awakening;
-				SvUnlockData unlock = user.Unlocks.Find(u => u.item_category == 6 && u.item_id == id);
+				SvUnlockData unlock = user.Unlocks.Find(u => u.item_category == ItemDef.HERO && u.item_id == id);
 				if (unlock != null) unlock.param_0 = ((int)HeroAwakeningTypeDef.Awakening).ToString();
 			}
 		}

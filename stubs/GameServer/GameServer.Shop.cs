@@ -7,7 +7,7 @@ using System.Text.Json;
 
 public partial class GameServer
 {
-	const int HeroCategory = 6, PosterCategory = 18;
+	const int HeroCategory = ItemDef.HERO, PosterCategory = ItemDef.HERO_WANTED_POSTER;
 
 	/// <summary>The packs of the pub: a premium single and its ten-pack (gems), heroes of the rarities the lineup window shows rates of (3 to 5), and a free pack (gacha points).</summary>
 	List<SvGachaPack> GachaPacks()
@@ -16,7 +16,7 @@ public partial class GameServer
 		// the ★5 hero is the lineup's featured (pickup) hero
 		SvGachaLineup[] hero_lineup = heroes.Select(h => new SvGachaLineup { uniq_id = h, is_semi_pickup = 1, is_pickup = MasterHero(h).GetProperty("init_rarity").GetInt32() == 5 ? 1 : 0,
 			hero_data = new SvGachaHero { hero_id = h, rarity = MasterHero(h).GetProperty("init_rarity").GetInt32(), level = 1 } }).ToArray();
-		SvGachaLineup[] item_lineup = new[] { Goods(1, 0, 500), Goods(2, 0, 500), Goods(10, 0, 1), Goods(8, 0, 1) }
+		SvGachaLineup[] item_lineup = new[] { Goods(ItemDef.GOLD, 0, 500), Goods(ItemDef.FOOD, 0, 500), Goods(ItemDef.GACHA_TICKET, 0, 1), Goods(ItemDef.STAMINA_RECOVERY_POTION, 0, 1) }
 			.Select((i, n) => new SvGachaLineup { uniq_id = 100 + n, item_data = i }).ToArray();
 		var banner = new SvGachaBanner { img_top = "gacha_banner_01", img_bg = "gacha_bg_01" };
 		return new List<SvGachaPack>
@@ -138,10 +138,10 @@ public partial class GameServer
 					if (crews.Length == 0) continue;
 					SvUserCrewData crew = NewCrew(crews[random.Next(crews.Length)], ScoutCrewNames[random.Next(ScoutCrewNames.Length)]);
 					user.ScoutCrews.Add(crew);
-					slot.item_type = 7;
+					slot.item_type = ItemDef.CREW;
 					slot.param_id = crew.user_crew_id;
 					break;
-				case 3: slot.item_type = 8; break;	// a stamina potion (the gacha ticket is the premium item)
+				case 3: slot.item_type = ItemDef.STAMINA_RECOVERY_POTION; break;	// a stamina potion (the gacha ticket is the premium item)
 				default: continue;
 			}
 			user.ScoutItems.Add(slot);
@@ -225,7 +225,7 @@ public partial class GameServer
 		u.Param.free_gacha_point = 300;
 		u.Param.deco_point = 300;
 		u.Item(PosterCategory, 23).num = 3;	// enough wanted posters for the Navigator
-		u.Item(100, 1).num = 3;	// monkeys to train with
+		u.Item(ItemDef.MONKEY, 1).num = 3;	// monkeys to train with
 		u.PremiumItems.Add(new SvUserPremiumItemData { lineup_id = 1, item_type = ItemDef.GACHA_TICKET, item_id = 0, item_num = 1, point_type = ItemDef.CP, price = 50, shop_type = 1 });
 		u.DecoItems.Add(new SvUserDecoPointShopItem { index = 1, lineup_id = 1, item_type = ItemDef.STAMINA_RECOVERY_POTION, item_id = 0, item_num = 1, price = 100 });
 		u.DecoItems.Add(new SvUserDecoPointShopItem { index = 2, lineup_id = 2, item_type = ItemDef.GACHA_TICKET, item_id = 0, item_num = 1, price = 250 });
@@ -324,13 +324,13 @@ public partial class GameServer
 			List<SvUserHeroData> mats = Materials(f, hero);
 			List<long> items = FormIds(f, "material_item_ids"), rare = FormIds(f, "material_crew_item_ids");
 			if (mats == null || mats.Count + items.Count + rare.Count == 0) return Error(1, "No materials");
-			if (items.GroupBy(i => i).Any(g => user.Item(100, (int)g.Key).num < g.Count()) || rare.GroupBy(i => i).Any(g => user.Item(300, (int)g.Key).num < g.Count()))
+			if (items.GroupBy(i => i).Any(g => user.Item(ItemDef.MONKEY, (int)g.Key).num < g.Count()) || rare.GroupBy(i => i).Any(g => user.Item(ItemDef.MONKEY_LADY, (int)g.Key).num < g.Count()))
 				return Error(1, "Not enough training items");
 			int material = mats.Sum(m => MaterialCost(m.level)) + (items.Count + rare.Count) * MaterialCost(1);
 			int cost = FormInt(f, "is_tutorial") == 1 ? 0 : (int)Math.Floor(material * (1 + hero.level * MasterDefine("BASIC_COST_COEFFICIENT")) / 10) * 10;
 			if (!ShopPay(ItemDef.FOOD, cost)) return Error(1, "Not enough food");
 			int exp = mats.Sum(m => (int)((MasterDefine("MATERIAL_BASIC_EXP") + m.exp * MasterDefine("MATERIAL_TOTALEXP_COEFFICIENT")) * MasterRarity(m.rarity).GetProperty("material_coefficient").GetSingle()))
-				+ items.Select(i => (100, i)).Concat(rare.Select(i => (300, i))).Sum(i => TrainingItem(i.Item1, (int)i.Item2).GetProperty("effect_val").GetInt32());
+				+ items.Select(i => (ItemDef.MONKEY, i)).Concat(rare.Select(i => (ItemDef.MONKEY_LADY, i))).Sum(i => TrainingItem(i.Item1, (int)i.Item2).GetProperty("effect_val").GetInt32());
 			bool great = random.Next(10) == 0;
 			if (great) exp = (int)(exp * MasterDefine("GREAT_SUCCESS_COEFFICIENT"));
 			hero.exp += exp;
@@ -340,8 +340,8 @@ public partial class GameServer
 			hero.slot_num = Math.Min(hero.slot_num + slots, Math.Max(hero.slot_num, MasterRarity(hero.rarity - hero.evolve_count).GetProperty("max_slot_num").GetInt32()));
 			SetStats(hero);
 			foreach (SvUserHeroData m in mats) user.Heroes.Remove(m);
-			foreach (long i in items) user.Item(100, (int)i).num--;
-			foreach (long i in rare) user.Item(300, (int)i).num--;
+			foreach (long i in items) user.Item(ItemDef.MONKEY, (int)i).num--;
+			foreach (long i in rare) user.Item(ItemDef.MONKEY_LADY, (int)i).num--;
 			return Ok(("is_great_success", great ? 1 : 0), ("hero", new[] { hero }), ("user_data", UserData()));
 		};
 		api["game/Evolve.do"] = f =>

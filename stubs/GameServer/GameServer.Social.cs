@@ -195,8 +195,8 @@ public partial class GameServer
 			return Ok(("ranking_id", 1), ("start_time", week), ("end_time", week + 7 * 86400000L), ("start_reward_time", week + 7 * 86400000L),
 				("end_reward_time", week + 8 * 86400000L), ("top_players", all.Take(top).ToArray()),
 				("near_players", all.Skip(Math.Max(0, me - 2)).Take(5).ToArray()),
-				("reward_list", new[] { new SvRankingReward { start_rank = 1, end_rank = 1, items = new[] { new SvItemData { category = 3, id = 0, num = 100 } } },
-					new SvRankingReward { start_rank = 2, end_rank = 10, items = new[] { new SvItemData { category = 3, id = 0, num = 30 } } } }));
+				("reward_list", new[] { new SvRankingReward { start_rank = 1, end_rank = 1, items = new[] { new SvItemData { category = ItemDef.CP, id = 0, num = 100 } } },
+					new SvRankingReward { start_rank = 2, end_rank = 10, items = new[] { new SvItemData { category = ItemDef.CP, id = 0, num = 30 } } } }));
 		};
 		api["game/GetPvPLog.do"] = f => Ok(("logs_attack", user.AttackLogs.AsEnumerable().Reverse().ToArray()), ("logs_defence", user.DefenceLogs.AsEnumerable().Reverse().ToArray()));
 		api["game/OpenPvPLog.do"] = f =>
