@@ -21,7 +21,7 @@ public partial class GameServer
 		api["atom/AtomReward.do"] = f =>
 		{
 			string url = DebugField(f, "url_scheme");
-			if (user.AtomSchemes.Contains(url)) return Error(107031, "already received");
+			if (user.AtomSchemes.Contains(url)) return Error(ResCode.ATOM_REWARD_CAMP_NO_REWARD, "already received");
 			user.AtomSchemes.Add(url);
 			user.CpFree += 10;
 			return Ok(("prizepack_id", 1), ("info_msg", "10 gems"), ("user_data", UserData()));

@@ -253,7 +253,7 @@ public partial class GameServer
 		other.Param.name = "Second Captain";
 		other.TransferHash = LoginUtil.CreateHash("captain2");
 		other.KiyakuConsent = 1;
-		other.IntroProgress = 15;	// a player past the intro tutorial
+		other.IntroProgress = (int)TutorialIntroDef.End;	// a player past the intro tutorial
 		return parked = new List<User> { other };
 	}
 

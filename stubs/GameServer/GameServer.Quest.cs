@@ -68,7 +68,7 @@ public partial class GameServer
 		{
 			if (user.ExpeditionResets <= 0) return Error(1, "no expedition reset left today");
 			user.ExpeditionResets--;
-			foreach (SvQuestAllData q in user.Quests.Where(q => Quests().Any(b => b.GetProperty("id").GetInt32() == q.quest_id && b.GetProperty("type").GetInt32() == 9))) q.is_cleared = 0;
+			foreach (SvQuestAllData q in user.Quests.Where(q => Quests().Any(b => b.GetProperty("id").GetInt32() == q.quest_id && b.GetProperty("type").GetInt32() == GameDef.QUEST_EXPEDITION))) q.is_cleared = 0;
 			return Ok(("user_data", UserData()));
 		};
 	}

@@ -8,8 +8,8 @@ using System.Text.Json;
 
 public partial class GameServer
 {
-	const int FriendRequested = 1, FriendReceived = 2, FriendAccepted = 3;
-	const int ChatChannels = 5, ChatRoomExists = 1803, ChatKeep = 60;
+	const int FriendRequested = 1, FriendReceived = FriendWindow.FriendStatus.RecievedApproval, FriendAccepted = FriendWindow.FriendStatus.Friend;
+	const int ChatChannels = 5, ChatRoomExists = ResCode.CHAT_GROUPROOM_CREATE_ALREADY_EXIST, ChatKeep = 60;
 	const int GoldStore = 2, FoodStore = 3;	// shipObjectList
 
 	/// <summary>Another player: what others see of them, their friend code, their fleet and PvP points.</summary>
@@ -162,7 +162,7 @@ public partial class GameServer
 		{
 			int target = FormInt(f, "target");	// 1 friends, 2 requests, 3 both
 			foreach (SvFriendProfileData x in user.Friends)
-				if ((x.status == FriendAccepted && (target & 1) != 0) || (x.status == FriendReceived && (target & 2) != 0)) x.is_new = 0;
+				if ((x.status == FriendAccepted && (target & FriendWindow.ReadTarget.FriendOnly) != 0) || (x.status == FriendReceived && (target & FriendWindow.ReadTarget.ApprovalOnly) != 0)) x.is_new = 0;
 			return Ok();
 		};
 		api["game/GetProfile.do"] = f =>

@@ -19,14 +19,14 @@ public partial class GameServer
 		api["game/NotifyTutorialPhase.do"] = f =>
 		{
 			int phase = int.Parse(f["phase"]);
-			if (user.InIntroQuests && phase > 10)
+			if (user.InIntroQuests && phase > (int)TutorialIntroDef.SIM_1)
 				foreach (int id in new[] { 101, 102 })
 				{
 					SvQuestAllData q = user.Quests.Find(x => x.quest_id == id);
 					if (q == null) user.Quests.Add(q = new SvQuestAllData { quest_id = id, is_accepted = 1 });
 					if (q.is_cleared == 0) Clear(q, Quest(id));
 				}
-			if (user.IntroProgress < 15 && phase >= 15)
+			if (user.IntroProgress < (int)TutorialIntroDef.End && phase >= (int)TutorialIntroDef.End)
 			{
 				user.Ships.Find(s => s.ship_id == 1).level = 2;
 				SvShipAllData frigate = user.Ships.Find(s => s.ship_id == 3 && s.level == 0);

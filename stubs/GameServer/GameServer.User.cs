@@ -37,7 +37,7 @@ public partial class GameServer
 		public SvShipAllData Ship(long key) { return Ships.Find(s => s.key == key); }
 		public SvUserCP Cp() { return new SvUserCP { cp_free = CpFree, cp_buy = CpBuy, cp_total = CpFree + CpBuy }; }
 		/// <summary>In the intro up to its home port's part (SIM_1 = 10), whose quests are free and win what its stored data has.</summary>
-		public bool InIntroQuests { get { return IntroProgress <= 10; } }
+		public bool InIntroQuests { get { return IntroProgress <= (int)TutorialIntroDef.SIM_1; } }
 
 		/// <summary>Spends gems, free ones first; false (nothing spent) when there are too few.</summary>
 		public bool SpendCp(int n)
