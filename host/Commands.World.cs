@@ -40,7 +40,7 @@ namespace Host
 			if (col == null || cam == null || Camera.main == null) return "no drag reaches " + path + "\n";
 			Vector3 from = go.transform.position;
 			Vector2 start = Camera.main.WorldToScreenPoint(col.bounds.center);
-			Vector2 move = (Vector2)Camera.main.WorldToScreenPoint(new Vector3(x, from.y, z)) - (Vector2)Camera.main.WorldToScreenPoint(from);
+			Vector2 move = Camera.main.WorldToScreenPoint(new Vector3(x, from.y, z)) - Camera.main.WorldToScreenPoint(from);
 			var touch = new UICamera.MouseOrTouch { pos = start, current = cam.gameObject };
 			UICamera.currentTouch = touch;
 			UICamera.Notify(cam.gameObject, "OnPress", true);

@@ -60,7 +60,7 @@ namespace Host
 				EngineLoop.FixedDeltaTime = 1f / 60f;	// its frames: the test accessors ask for 60 a second (Application.targetFrameRate)
 			}
 			GameObject prefab = Resources.Load("Prefabs/Tools/" + type.Name) as GameObject;
-			GameObject go = prefab != null ? (GameObject)Object.Instantiate(prefab) : new GameObject();
+			GameObject go = prefab != null ? Object.Instantiate(prefab) : new GameObject();
 			go.name = type.Name;
 			if (go.GetComponent(type) == null) go.AddComponent(type);
 			return go;

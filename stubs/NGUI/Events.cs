@@ -45,7 +45,7 @@ public class EventDelegate
 
 	public override bool Equals(object obj)
 	{
-		if (obj is Callback) { Callback c = (Callback)obj; return mCallback != null ? mCallback.Equals(c) : (mTarget == c.Target as MonoBehaviour && mMethodName == c.Method.Name); }
+		if (obj is Callback c) { return mCallback != null ? mCallback.Equals(c) : (mTarget == c.Target as MonoBehaviour && mMethodName == c.Method.Name); }
 		EventDelegate d = obj as EventDelegate;
 		if (d == null) return false;
 		if (mCallback != null || d.mCallback != null) return mCallback != null && mCallback.Equals(d.mCallback);

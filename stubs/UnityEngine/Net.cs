@@ -30,9 +30,9 @@ namespace UnityEngine
 		readonly CancellationTokenSource m_cancel = new CancellationTokenSource();
 		AssetBundle m_bundle;
 
-		public WWW(string url) : this(url, null, (Dictionary<string, string>)null) { }
+		public WWW(string url) : this(url, null, null) { }
 		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, (Dictionary<string, string>)null) { }
+		public WWW(string url, byte[] postData) : this(url, postData, null) { }
 		public WWW(string url, byte[] postData, Dictionary<string, string> headers)
 		{
 			this.url = url;
