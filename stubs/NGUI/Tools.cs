@@ -69,8 +69,6 @@ public class BetterList<T> : IEnumerable<T>
 			buffer[j + 1] = t;
 		}
 	}
-
-	/// <summary>One caller (CrewInfoWindow) takes UIGrid.GetChildList() as a List: it gets a copy.</summary>
 }
 
 public static class RealTime
