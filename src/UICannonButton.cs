@@ -149,8 +149,8 @@ public class UICannonButton : UISelectButton
 	}
 
 	/// <summary>
-	/// ratio is elapsed progress: 0 shows a full timer fill, 1 or more finishes the reload. E.g.
-	/// 0.25 gives a fill of 0.75.
+	/// ratio is the reload time left over the full reload time (ShipCannonManager.GetCannonTimerRatio):
+	/// the timer fill is 1 - ratio, so 0 or less finishes the reload. E.g. 0.25 left gives a fill of 0.75.
 	/// </summary>
 	public void SetReloadSecRatio(float ratio)
 	{
