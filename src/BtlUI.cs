@@ -148,8 +148,8 @@ public class BtlUI : MonoBehaviour
 
 	public void OnShipObjBroken( ShipObject obj )
 	{
-		// Looks up the recover row only when recover_data is 0, so every broken object reads the
-		// same row with id 0.
+		// Only an ammo facility (recover_data 0, RECOVER_DATA.AMMO_RECOVER) adds bullets: it reads
+		// its own recover row, id 0, for how many.
 		if(obj.m_cl_ship_obj_data.recover_data == 0)
 		{
 			RecoverData recover = DataTableManager.GetData<RecoverData>( (int)obj.m_cl_ship_obj_data.recover_data );
