@@ -7,15 +7,16 @@ using UnityEngine;
 public abstract class BtlBinaryData : BinaryData { }
 
 /// <summary>
-/// Master record for an effect. TextRead must read the fields in the same order and with the same
-/// widths that TextWrite writes them, because the stream carries no field names.
+/// Master record for an effect. TextRead must read the fields in the same order that TextWrite
+/// writes them, one comma-ended text token each, because the text carries no field names.
 /// </summary>
 [Serializable]
 public class EffectData : IdRecord
 {
     public string ptc_id;
     /// <summary>
-    /// These counts are stored as single bytes, so each is limited to 0..255.
+    /// These counts are bytes, written as decimal text and parsed back as bytes, so each is
+    /// limited to 0..255.
     /// </summary>
     public byte btl_count;
     public byte sim_count;
@@ -59,8 +60,8 @@ public class EffectData : IdRecord
 }
 
 /// <summary>
-/// Master record for an attack. The arrays are written as an Int32 length followed by their
-/// elements, and TextRead rebuilds each array with that length.
+/// Master record for an attack. Each array is written as its length followed by its elements, a
+/// token each, and TextRead rebuilds each array with that length.
 /// </summary>
 [Serializable]
 public class AttackData : IdRecord
@@ -81,8 +82,8 @@ public class AttackData : IdRecord
     public int multi_hit;
 
     /// <summary>
-    /// hit and fly are stored as Int16 each. Ids outside -32768..32767 wrap when written, so a
-    /// value such as 40000 reads back as -25536.
+    /// hit and fly are narrowed to short when written, each as its decimal text. Ids outside
+    /// -32768..32767 wrap when written, so a value such as 40000 reads back as -25536.
     /// </summary>
     public int[] hit;
     public int[] fly;
@@ -143,8 +144,8 @@ public class AttackData : IdRecord
         for (int i = 0; i < this.fly.Length; i++){ tw.WriteInt16((short)this.fly[i]); }
         tw.WriteInt32(this.eff_play.Length);
         for (int i = 0; i < this.eff_play.Length; i++){ tw.WriteInt16((short)this.eff_play[i]); }
-        // The strings go through the writer's own string format; the sound id list is a count
-        // followed by that many strings.
+        // The strings are written as they are, each ended by a comma, so a comma inside one would
+        // split it into two tokens; the sound id list is a count followed by that many strings.
         tw.WriteString(this.hit_se);
         tw.WriteInt32(this.se_id.Length);
         for (int i = 0; i < this.se_id.Length; i++){ tw.WriteString(this.se_id[i]); }
@@ -192,8 +193,8 @@ public class AttackData : IdRecord
 }
 
 /// <summary>
-/// Master record for one hit zone and its damage effect. Most enums here are stored as one signed
-/// byte, so their values must fit in -128..127.
+/// Master record for one hit zone and its damage effect. Most enums here are narrowed to sbyte when
+/// written, so their values must fit in -128..127.
 /// </summary>
 [Serializable]
 public class AttackHitData : IdRecord
@@ -336,7 +337,8 @@ public class AttackHitData : IdRecord
     }
 
     /// <summary>
-    /// Mirrors TextWrite field by field. A wrong width anywhere shifts every field read after it.
+    /// Mirrors TextWrite field by field, a token each. A read left out or added anywhere shifts
+    /// every field read after it.
     /// </summary>
     public override void TextRead(TextReader tr)
     {
@@ -386,8 +388,8 @@ public class AttackHitData : IdRecord
 }
 
 /// <summary>
-/// Master record for a projectile. Most fields are floats; the enums use either sbyte or Int32
-/// width, as fixed per field by TextWrite.
+/// Master record for a projectile. Most fields are floats; each enum is narrowed to sbyte or written
+/// as an int, as fixed per field by TextWrite.
 /// </summary>
 [Serializable]
 public class AttackFlyData : IdRecord
@@ -452,8 +454,8 @@ public class AttackFlyData : IdRecord
     public BOM_TYPE bom_type_o;
     public BTL_CAM_MOT_ID bom_cam_mot_id_o;
     /// <summary>
-    /// The homing fields are single bytes for the frame and wait values and floats for the angle
-    /// and decay. The byte fields are limited to 0..255.
+    /// The homing fields are bytes for the frame and wait values and floats for the angle and
+    /// decay. The byte fields are limited to 0..255.
     /// </summary>
     public byte ho_frame; // 誘導開始フレーム
     public float ho_kaku; // 誘導弾の誘導角度
@@ -533,8 +535,8 @@ public class AttackFlyData : IdRecord
     #region TextIO
 
     /// <summary>
-    /// Writes the fields in declaration order. eff_id is written as an Int32 count followed by one
-    /// Int32 per element, so it must not be null.
+    /// Writes the fields in declaration order, all but bom_cam_mot_id_o. eff_id is written as its
+    /// count followed by one int per element, a token each, so it must not be null.
     /// </summary>
     public override void TextWrite(TextWriter tw)
     {
@@ -607,8 +609,8 @@ public class AttackFlyData : IdRecord
     }
 
     /// <summary>
-    /// Reads the fields back in exactly the write order and widths. The length read before eff_id
-    /// sets the array size, and 0 gives an empty array.
+    /// Reads the fields back in exactly the write order and types, a token each. The length read
+    /// before eff_id sets the array size, and 0 gives an empty array.
     /// </summary>
     public override void TextRead(TextReader tr)
     {
