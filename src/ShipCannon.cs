@@ -152,8 +152,8 @@ public class ShipCannon : BtlObject
 		float	rot_y	= GetRotY();		//	射撃弾道の開始方向.
 
 		BtlMain	btl_main	= BtlMain.GetBtlMain();
-		// A new list is built on every call. Each shot hands its own list to _Shoot when it
-		// starts, so later calls do not change it.
+		// A new list is built on every call and handed to this call's _Shoot, so later calls do
+		// not change it.
 		List<System.Action> fly_attacks = new List<System.Action>( BtlDef.ATTACK_FLY_ONE_MAX );
 		m_fly_attacks = fly_attacks;
 
@@ -226,8 +226,7 @@ public class ShipCannon : BtlObject
 			//	射撃.
 			System.Action shot = delegate()
 			{
-				m_fly_attacks = fly_attacks;
-				StartCoroutine( _Shoot( rot_y, wait_time ) );
+				StartCoroutine( _Shoot( rot_y, wait_time, fly_attacks ) );
 			};
 
 			//	チェック.
@@ -242,10 +241,8 @@ public class ShipCannon : BtlObject
 		}
 	}
 
-	private	IEnumerator	_Shoot( float rot_y, float wait_time )
+	private	IEnumerator	_Shoot( float rot_y, float wait_time, List<System.Action> fly_attacks )
 	{
-		List<System.Action> fly_attacks = m_fly_attacks;
-
 		//	少し休む.
 		yield return new WaitForSeconds( wait_time );
 
