@@ -56,16 +56,15 @@ public class SortieHelperWindow : WindowContentBase
 	}
 
 	/// <summary>
-	/// The callback runs before the frame closes; without a callback the window does not close at
-	/// all.
+	/// The callback, if one was passed, runs before the frame closes.
 	/// </summary>
 	public override void Close()
 	{
 		if (eventWindowResponce != null)
 		{
 			eventWindowResponce(m_selected);
-			m_window.Close();
 		}
+		m_window.Close();
 	}
 
 	public void SetupInfo(SvFriendProfileData[] friends, int current)
