@@ -57,7 +57,7 @@ public class MapLandmarkGotWindow : WindowContentBase
 	}
 
 	/// <summary>
-	/// Only closes when a callback was passed; with a null callback the OK button does nothing.
+	/// The callback, if one was passed, runs before the window closes.
 	/// </summary>
 	public override void Close()
 	{
@@ -65,8 +65,8 @@ public class MapLandmarkGotWindow : WindowContentBase
 		{
 			// The callback gets Deny even when OK is pressed.
 			this.eventWindowResponce(WindowResponse.Reply.Deny);
-			this.m_window.Close();
 		}
+		this.m_window.Close();
 	}
 
 	public void SetupInfo(int landmark_id)
