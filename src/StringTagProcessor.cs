@@ -90,11 +90,10 @@ public class StringTagProcessor
 	public static string Translate( string str, params string[] trans_tags )
 	{
 		if( !initialized ) Initialize();
-		if( str.Length <= ignore_length ) return str;
-
 		// icon_names is shared static state, so every Translate call resets it, including plain
 		// ones with no icon tags.
 		icon_names.Clear();
+		if( str.Length <= ignore_length ) return str;
 
 		for (Match m = regex.Match(str); m.Success; m = m.NextMatch())
 		{

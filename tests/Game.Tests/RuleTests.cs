@@ -110,6 +110,17 @@ public class RuleTests : IDisposable
 		Assert.Equal(5, CampaignUtil.GetCost(5, CampaignTypeDef.STAMINA_DISCOUNT_RATE));
 	}
 
+	// --- tagged label text (icons, colours) ---
+
+	[Fact]
+	public void TaggedTextAfterAnIconLabelKeepsItsWords()
+	{
+		var label = new GameObject("reward").AddComponent<UICustomLabel>();
+		label.SetTagText("<icon=font_gold_icon_32>200");
+		Assert.Single(label.m_icons);
+		Assert.Equal("HP < 10", label.SetTagText("HP < 10"));	// short: shown as given, no icon left over
+	}
+
 	// --- time display (build / recovery timers) ---
 
 	[Fact]
