@@ -170,11 +170,11 @@ public class StringTagProcessor
 
 	static string ReplaceColorTag(string str, Match match)
 	{
-		string ret_str = string.Empty;
+		string ret_str = str;
 		string val = match.Groups["val"].Value;
 		string replace = string.Empty;
 
-		// For an unknown colour name the result is an empty string, and the whole text is lost.
+		// An unknown colour name leaves the text as it is, tag included.
 		if( color_tags.ContainsKey(val) ) {
 			replace = color_tags[val];
 			ret_str = str.Replace(match.Value, replace);

@@ -113,12 +113,13 @@ public class RuleTests : IDisposable
 	// --- tagged label text (icons, colours) ---
 
 	[Fact]
-	public void TaggedTextAfterAnIconLabelKeepsItsWords()
+	public void TaggedTextAfterAnIconLabelAndAnUnknownColourKeepsItsWords()
 	{
 		var label = new GameObject("reward").AddComponent<UICustomLabel>();
 		label.SetTagText("<icon=font_gold_icon_32>200");
 		Assert.Single(label.m_icons);
 		Assert.Equal("HP < 10", label.SetTagText("HP < 10"));	// short: shown as given, no icon left over
+		Assert.Equal("<color=red>Storm</color> ahead", StringTagProcessor.Translate("<color=red>Storm</color> ahead"));	// a colour not in the table
 	}
 
 	// --- time display (build / recovery timers) ---
