@@ -46,7 +46,7 @@ public class CrewVisual {
 	}
 
 	public void Set(SvUserCrewData user_data) {
-		Set(user_data.crew_id,
+		Set(BaseDataManager.GetBaseData().crewList[user_data.crew_id].crew_type_id,
 			user_data.skill1_id,
 			user_data.skill2_id,
 			user_data.skill3_id,
