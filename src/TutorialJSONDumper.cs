@@ -338,7 +338,7 @@ public class TutorialJSONDumper : MonoBehaviour
 					return;
 				}
 			}
-			else if (!src.Equals(dst))
+			else if (!System.Object.Equals(src, dst))
 			{
 				m_messages.Add(string.Format("{0}の{1}の値が一致しません. OLD_JSON:{2} NEW_JSON:{3}", m_json_file_name, prop_name, src, dst));
 				m_state = CheckUpdatedResult.State.Updated;
