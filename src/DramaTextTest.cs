@@ -76,8 +76,9 @@ public class DramaTextTest : MonoBehaviour
 			using( StringReader drama_reader = new StringReader( drama_text.text ) ) {
 				int count = 0;
 				while( drama_reader.Peek() > -1 ) {
-					// Lines 0, 2, 4 and so on are kept. These are the same lines DramaFormatTest
-					// reads as its odd 1-based lines.
+					// Peek sees the same line until ReadLine takes it, so a pass with an odd count
+					// reads nothing and every line is kept: each id line as well as the speech after
+					// it. An id line is a bare number and adds no finding.
 					if( count % 2 == 0 ) {
 						string line = drama_reader.ReadLine();
 
