@@ -126,8 +126,8 @@ public class CrewWork {
 	public void Set(SvUserCrewData user_data) {
 		this.user_data = user_data;
 		visual.Set(user_data);
-		// Throws if crew_id has no row in crewList, after user_data and the visual have already
-		// been replaced.
+		// Throws if crew_id has no row in crewList (first in the visual's own lookup), after
+		// user_data has already been replaced.
 		sv_data = BaseDataManager.GetBaseData().crewList[user_data.crew_id];
 		// Skill IDs stay in slot order 1 to 3, and 0 entries are kept.
 		skills = new int[]{user_data.skill1_id, user_data.skill2_id, user_data.skill3_id};

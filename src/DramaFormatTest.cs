@@ -96,8 +96,8 @@ public class DramaFormatTest : MonoBehaviour {
 			using( StringReader drama_reader = new StringReader( drama_text.text ) ) {
 				int count = 1;
 				while( drama_reader.Peek() > -1 ) {
-					// Only the 1st, 3rd, 5th and later odd lines are kept. Even lines are skipped,
-					// because Peek advances nothing without a ReadLine.
+					// Peek sees the same line until ReadLine takes it, so a pass with an even count
+					// reads nothing and every line is kept.
 					if( count % 2 == 1 ) {
 						string line = drama_reader.ReadLine();
 						talk_id_list.Add( line );
