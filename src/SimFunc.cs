@@ -339,31 +339,31 @@ public class SimFunc
         {
 		case 1:
             // 最大値を超えて取ったらマイナス
-            if (UserDataManager.Param.gold + ssm.value > UserDataManager.Param.gold_max)
+            if (UserDataManager.Param.gold + ssm.value * campaign_multiply > UserDataManager.Param.gold_max)
             {
-                sendCollect = UserDataManager.Param.gold_max - UserDataManager.Param.gold;
+                sendCollect = (UserDataManager.Param.gold_max - UserDataManager.Param.gold) / campaign_multiply;
             }
-			UserDataManager.Param.gold += sendCollect;
+			UserDataManager.Param.gold += sendCollect * campaign_multiply;
 			SeManager.PlaySE("SIM_01");
 			break;
 		case 2:
             // 最大値を超えて取ったらマイナス
-            if (UserDataManager.Param.food + ssm.value > UserDataManager.Param.food_max)
+            if (UserDataManager.Param.food + ssm.value * campaign_multiply > UserDataManager.Param.food_max)
             {
-                sendCollect = UserDataManager.Param.food_max - UserDataManager.Param.food;
+                sendCollect = (UserDataManager.Param.food_max - UserDataManager.Param.food) / campaign_multiply;
             }
-			UserDataManager.Param.food += sendCollect;
+			UserDataManager.Param.food += sendCollect * campaign_multiply;
 			SeManager.PlaySE("SIM_02");
 			break;
 		case 3:
 			SeManager.PlayUseGem();
-			UserDataManager.Cp.cp_free += sendCollect;
-			UserDataManager.Cp.cp_total += sendCollect;
+			UserDataManager.Cp.cp_free += sendCollect * campaign_multiply;
+			UserDataManager.Cp.cp_total += sendCollect * campaign_multiply;
 			break;
 		case 4:
 			SeManager.PlayUseGem();
-			UserDataManager.Cp.cp_free += sendCollect;
-			UserDataManager.Cp.cp_total += sendCollect;
+			UserDataManager.Cp.cp_free += sendCollect * campaign_multiply;
+			UserDataManager.Cp.cp_total += sendCollect * campaign_multiply;
 			break;
 		}
 		

@@ -214,6 +214,43 @@ public class ConsumeAndServerTests : IDisposable
 		}
 	}
 
+	// A resource ship's store collected under a bonus of 2: the gold added is the doubled amount that is reported,
+	// and near the cap only as much of the store is taken as, doubled, fills it.
+	[Fact]
+	public void AShipsStoreCollectedUnderABonusAddsWhatItReports_UpToTheCap()
+	{
+		var server = new GameServer(0);
+		server.Start();
+		try
+		{
+			LogIn(server);
+			var sim = new GameObject("sim");
+			SimMain main = sim.AddComponent<SimMain>();
+			main.m_sim_com = sim.AddComponent<SimCommunication>();
+			main.enabled = false;	// the home scene's loading is not needed for its collect
+			long id = server.CurrentUser.Products.Find(p => p.type == 1).user_product_id;
+			UserDataManager.SetUserProducts(new[] { new SvProductAllData { user_product_id = id, type = 1, max = 2000, value = 400, per_hour = 600 } });
+			Func<bool> answered = () => !ServerWebAccessManager.Instance(SERVER_TYPE.SIM).IsConnecting;
+
+			Assert.Equal(800, SimFunc.CorrectUserResource(1, 2));
+			Assert.Equal(1000 + 800, UserDataManager.Param.gold);
+			Assert.True(EngineLoop.RunUntil(answered, 300));
+			UserDataManager.Param.gold = UserDataManager.Param.gold_max - 800;
+			UserDataManager.Products[1].value = 1000;
+			Assert.Equal(800, SimFunc.CorrectUserResource(1, 2));
+			Assert.Equal(UserDataManager.Param.gold_max, UserDataManager.Param.gold);
+			Assert.Equal(600, UserDataManager.Products[1].value);
+			Assert.True(EngineLoop.RunUntil(answered, 300));
+		}
+		finally
+		{
+			server.Stop();
+			EngineLoop.Reset();
+			ForgetServerAccess();
+			NetworkContext.commonURL = string.Empty;
+		}
+	}
+
 	// The weekly quest (1002: Mon, Wed, Fri, Sun) is the user's on its days of the game's day (UTC+9) and
 	// not on the others: at 23:30 on a Monday there, and not an hour later (Tuesday there, Monday in UTC).
 	[Fact]
