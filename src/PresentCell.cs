@@ -41,6 +41,8 @@ public class PresentCell : MonoBehaviour
 	public long m_limit_time;		//!< 受取期限
 
 	private ConnectBase m_Connector = new ConnectBase();
+	// Gold, food and gems before a claim's local add, put back when the claim fails.
+	private int m_gold_before, m_food_before, m_cp_before;
 
 	private void Awake()
 	{
@@ -425,8 +427,12 @@ public class PresentCell : MonoBehaviour
 			return;
 		}
 
-		// Rewards are applied locally before the server confirms; if the request fails,
-		// is_received stays 0 and the same mail can be claimed again.
+		// Rewards are applied locally before the server confirms, and the reply's user data then
+		// replaces them; if the request fails, they are taken back and is_received stays 0, so the
+		// same mail can be claimed again.
+		m_gold_before = UserDataManager.Param.gold;
+		m_food_before = UserDataManager.Param.food;
+		m_cp_before = UserDataManager.Cp.cp_total;
 		for (int i = 0; i < m_present.reward_list.Length; ++i)
 		{
 			int category = m_present.reward_list[i].category;
@@ -500,6 +506,12 @@ public class PresentCell : MonoBehaviour
 
 			// 全て既読が終わったら
 			m_owner.SetAllRecieveType();
+		}
+		else
+		{
+			UserDataManager.Param.gold = m_gold_before;
+			UserDataManager.Param.food = m_food_before;
+			UserDataManager.Cp.cp_total = m_cp_before;
 		}
 	}
 	
