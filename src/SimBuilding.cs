@@ -172,7 +172,7 @@ public class SimBuilding : SimTapObject
 		int camp_param1 = 1;
 		if(is_acquisition_value)
 		{
-			camp = UserDataManager.Campaign[6];
+			camp = UserDataManager.Campaign.Find(c => c.type == (int)CampaignTypeDef.SIM_RESOURCE_SHIP_RATE);
 			camp_param1 = camp.param1;
 		}
 		
