@@ -33,6 +33,8 @@ public class PresentBoxWindow : ScrollListWindow
 
 	private ConnectBase m_Connector = new ConnectBase();
 	private bool m_waiting = true;
+	// Gold, food and gems before the bulk claim's local add, put back when the claim fails.
+	private int m_gold_before, m_food_before, m_cp_before;
 
 	private SvPresent[] m_sv_present = null;
 	private GameObject m_present_cell_prefab = null;
@@ -461,6 +463,9 @@ public class PresentBoxWindow : ScrollListWindow
 		m_Connector.Request(request, CallbackReceivePresent, false, false);
 
 		// 受け取りboxの受け取りを行ったらリソースを受け取る
+		m_gold_before = UserDataManager.Param.gold;
+		m_food_before = UserDataManager.Param.food;
+		m_cp_before = UserDataManager.Cp.cp_total;
 		AllReceiveResource();
 	}
 
@@ -489,6 +494,12 @@ public class PresentBoxWindow : ScrollListWindow
 
 			// 一括ボタンの状態を判断
 			SetAllRecieveType();
+		}
+		else
+		{
+			UserDataManager.Param.gold = m_gold_before;
+			UserDataManager.Param.food = m_food_before;
+			UserDataManager.Cp.cp_total = m_cp_before;
 		}
 	}
 
