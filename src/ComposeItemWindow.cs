@@ -61,15 +61,15 @@ public class ComposeItemWindow : WindowContentBase
 	}
 
 	/// <summary>
-	/// Does nothing when no response handler was given in Open, so the window then stays open.
+	/// Notifies the response handler, when Open was given one, and closes the window.
 	/// </summary>
 	public override void Close()
 	{
 		if (null != eventWindowResponce)
 		{
 			eventWindowResponce(WindowResponse.Reply.Deny);
-			m_window.Close();
 		}
+		m_window.Close();
 	}
 
 	public void SetupInfo(int item_category, int item_id)
