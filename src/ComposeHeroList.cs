@@ -469,8 +469,8 @@ public class ComposeHeroList : MonoBehaviour
 				// handlers are assigned.
 				if (m_filltered)
 				{
-					CreateList(m_type, m_hero_list_callback, true);
 					m_filltered = false;
+					CreateList(m_type, m_hero_list_callback, true);
 				}
 
 				for (int i = 0; i < m_items.Count; ++i)

@@ -221,6 +221,18 @@ public class ShopTests
 			Assert.Contains("hero_info_part(Clone)/level = Lv.2/20", o[o.Length - 1]);
 			Assert.Contains("hero_info_part(Clone)/param/exp/value = Next 100", o[o.Length - 1]);
 			Assert.DoesNotContain("Exception", string.Join("", o));
+
+			// the recruit at his cap, the mate (4 stars, Lv.40) below his: a base chosen and dropped, the full list comes back
+			// ordered as it opened, the recruit at its head
+			user = System.Text.Json.Nodes.JsonNode.Parse(System.IO.File.ReadAllText(file));
+			user["Heroes"].AsArray().First(h => (int)h["hero_id"] == 1 && (int)h["is_leader"] == 0)["level"] = 20;
+			System.IO.File.WriteAllText(file, user.ToJsonString());
+			o = Play(run, "press sim_main_ui/anc_left/tab/grid/root_compose/btn", Evolve, "frames 30", "show", "press dummy_cell#2/hero_icon(Clone)/button",
+				"press compose_select/base/icon/hero_icon(Clone)/button", "show");
+			string[] levels = new[] { o[3], o[6] }.Select(x => string.Join(" ", System.Text.RegularExpressions.Regex.Matches(x, "dummy_cell/hero_icon\\(Clone\\)/button/level = Lv\\.(\\d+)").Select(m => m.Groups[1].Value))).ToArray();
+			Assert.StartsWith("20 ", levels[0]);
+			Assert.Equal(levels[0], levels[1]);
+			Assert.DoesNotContain("Exception", string.Join("", o));
 		}
 	}
 
