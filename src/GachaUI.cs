@@ -181,12 +181,11 @@ public class GachaUI : MonoBehaviour
         SortListByPriorityAndId(ref premium_array);
         SortListByPriorityAndId(ref free_array);
 
-        // Called before the rebuild, so the count comes from the pack states as they were before
-        // this draw.
-        m_gacha_free.CalcBadgeNum();
-        
         m_gacha_premium.RebuildGacha(premium_array, m_exec);
         m_gacha_free.RebuildGacha(free_array, m_exec);
+
+        // Runs after the rebuild, because it reads the free page's packs as this draw left them.
+        m_gacha_free.CalcBadgeNum();
     }
     
     /** ガチャリストを取得した際の、プライオリティとIDによるソート用関数. */
