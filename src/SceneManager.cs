@@ -67,8 +67,8 @@ public class SceneManager : SingletonBase<SceneManager> {
 	private static  Action  m_LoadedSceneDelegate;
 
 	/// <summary>
-	/// Cleared only by ChangeScene(ChangeSceneParam) and set again on the first pass through Wait,
-	/// so IsDone stays false for the whole transition.
+	/// Cleared only by ChangeScene(ChangeSceneParam) and set again once the new scene has loaded
+	/// (WaitSceneLoad); the fade-in that follows keeps IsDone false through Fade or Loading.
 	/// </summary>
 	private static  bool    is_done = true;
 
@@ -952,8 +952,6 @@ public class SceneManager : SingletonBase<SceneManager> {
 				m_SceneObject.SendMessage( "SendCompleteWait", SendMessageOptions.DontRequireReceiver );
 			}
 		}
-
-		is_done = true;
 	}
 
 	private	static	void	WaitSceneLoad()
@@ -974,6 +972,8 @@ public class SceneManager : SingletonBase<SceneManager> {
 		}
 		if( flg )
 		{
+			is_done = true;
+
 			// With fadein false no fade starts, and WaitFadeIn only checks the state of the
 			// earlier fade.
 			if( m_Fadein )
